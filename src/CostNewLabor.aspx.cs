@@ -1,0 +1,50 @@
+namespace Welririx.ResourcesManager
+{
+    using System;
+
+    using Welririx.UI.Web.Controls;
+
+    /// <summary>
+    /// Code-behind for the form that records labor cost against a work order; field names must
+    /// match the markup control IDs.
+    /// </summary>
+    public class CostNewLabor : Page
+    {
+        protected EditBox editboxEmployee;
+        protected EditBox editboxJobClassification;
+        protected EditBox editboxHoursWorked;
+        protected Label lblSourceBudgetNum;
+        protected UserControlContainer uccSourceBudgetNum;
+        protected Label lblDestBudgetNum;
+        protected UserControlContainer uccDestBudgetNum;
+        protected EditBox editboxComments;
+        protected EditBox editboxPayType;
+        protected EditBox ebRate;
+        protected EditBox editboxChargeFrom;
+        protected EditBox editboxChargeTo;
+        protected NavigationBar NavigationBar1;
+        protected EditBox ebWorkOrder;
+        protected GroupBox GroupBox1;
+
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Page_Load is subscribed here, before base.OnInit, so it runs on this request's Load.
+        /// </summary>
+        override protected void OnInit(EventArgs e)
+        {
+            InitializeComponent();
+            base.OnInit(e);
+        }
+
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+
+    }
+
+}

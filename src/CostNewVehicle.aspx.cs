@@ -1,0 +1,51 @@
+namespace Welririx.ResourcesManager
+{
+    using System;
+
+    using Welririx.UI.Web.Controls;
+
+    /// <summary>
+    /// Code-behind for the form that records vehicle cost against a work order; fields bind to
+    /// markup controls by matching ID.
+    /// </summary>
+    public class CostNewVehicle : Page
+    {
+        protected EditBox ebVehicleID;
+        protected EditBox editBoxOperator;
+        protected EditBox editBoxQuantityUsed;
+        protected EditBox editBoxTotalCost;
+        protected Label lblSourceBudgetNum;
+        protected UserControlContainer uccSourceBudgetNum;
+        protected Label lblDestBudgetNum;
+        protected UserControlContainer uccDestBudgetNum;
+        protected EditBox ebRate;
+        protected EditBox editboxChargeFrom;
+        protected EditBox editboxChargeTo;
+        protected EditBox EditBox1;
+
+        protected EditBox ebWorkOrder;
+        protected NavigationBar NavigationBar1;
+        protected GroupBox GroupBox1;
+
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Wires Page_Load before base.OnInit so the handler runs when Load is raised.
+        /// </summary>
+        override protected void OnInit(EventArgs e)
+        {
+            InitializeComponent();
+            base.OnInit(e);
+        }
+
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+
+    }
+
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Welririx.Resources;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Location;
+using Welririx.ApplicationFramework;
+
+namespace Welririx.ResourcesManager
+{
+    /// <summary>
+    /// Page code-behind with the same field set as the availability page, so markup ids must match
+    /// these names.
+    /// </summary>
+    public class SchedulePage2 : Welririx.UI.Web.Controls.Page
+    {
+        protected Welririx.UI.Web.Controls.GroupArea GroupArea1;
+        protected Welririx.UI.Web.Controls.HTMLComments htmlWorkDesc;
+        protected Welririx.UI.Web.Controls.Grid gPoolSchedules;
+        protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+        protected Welririx.UI.Web.Controls.Button button1;
+        protected Welririx.UI.Web.Controls.Button button2;
+        protected Welririx.UI.Web.Controls.Button button3;
+        protected Welririx.UI.Web.Controls.Button button4;
+        protected Welririx.UI.Web.Controls.EditBox ebToTime;
+        protected Welririx.UI.Web.Controls.EditBox ebFromTime;
+        protected Welririx.UI.Web.Controls.EditBox ebType;
+        protected Welririx.UI.Web.Controls.EditBox ebDate;
+
+        private void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+
+        protected override void OnInit(EventArgs e)
+        {
+            InitializeComponent();
+            base.OnInit(e);
+        }
+        private void InitializeComponent()
+        {
+            this.Load += new System.EventHandler(this.Page_Load);
+        }
+    }
+}
