@@ -6,8 +6,6 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.WebExceptions;
-using Welririx.Search.Web;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -5,8 +5,6 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.UI.Base;
-using Welririx.UI.Base.Controls;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.ResourcesManager

@@ -7,8 +7,6 @@ namespace Welririx.ResourcesManager
 
 	using Welririx.Core;
 	using Welririx.Core.Data;
-	using Welririx.UI.Base;
-	using Welririx.UI.Base.Controls;
 	using Welririx.UI.Web.Controls;
 
 	/// <summary>

@@ -8,15 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.Resources;
 using Welririx.Core.Data;
-using Welririx.Security;
-using Welririx.ApplicationFramework;
-using Welririx.Location;
-using Welririx.WorkManagement;
-using Welririx.AssetManagement;
-using Welririx.Share;
-using Welririx.CRM;
 
 namespace Welririx.ResourcesManager
 {

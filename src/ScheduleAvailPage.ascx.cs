@@ -5,13 +5,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Location;
-using Welririx.ApplicationFramework;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,0 +1,10 @@
+// Stand-in for the maker's paged result table (Welririx.Core.Data.Paging.DataTablePager): the
+// rows a search brings, as a DataTable. (Kept beside the search applet, its only user.)
+using System.Data;
+
+namespace Welririx.Core.Data.Paging
+{
+    public class DataTablePager : DataTable
+    {
+    }
+}
