@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Web;
 using Welririx.Resources;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -9,13 +8,8 @@ using Welririx.UI.Web.Controls;
 using Welririx.CRM;
 using Welririx.WorkManagement;
 using Welririx.Inventory;
-using Welririx.OutsideWork;
-using Welririx.AssetManagement;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Resources.AppServices;
-using Welririx.Assets.AppServices;
-using Welririx.Assets;
 
 namespace Welririx.ResourcesManager
 {
@@ -1053,7 +1047,7 @@ namespace Welririx.ResourcesManager
                                        // The parent id here is area-then-class, matching the ids
                                        // built by AddClassPartNode. The part's own id puts the
                                        // class before the area.
-                                       sPartNode = sAppUserID + "." + IDS_NODE_CLASSIFICATION + "." + sStockArea + ".None";
+                                       sPartNode = sAppUserID + "." + IDS_NODE_CLASSIFICATION + "." + sStockArea + "." + NoClassification();
                                     }
                                     else
                                     {
@@ -1488,7 +1482,7 @@ namespace Welririx.ResourcesManager
                      if (oPlantCol != null) CompList.RemoveByID("PlantEquipmentManagers");
                      oPlantCol = (IPlantEquipmentManagerCollection)objType;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentMAnager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
                      oResult += oPlantCol.Load(parentIDSOps);
                      CompList.Add(oPlantCol, "PlantEquipmentManagers");

@@ -1,16 +1,7 @@
 using System;
-using Welririx.CRM;
-using Welririx.ApplicationFramework;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Data;
-using Welririx.Location;
-using Welririx.Security;
-using Welririx.Share;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Controls;
-using Welririx.FleetManagement;
-using Welririx.Resources;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,27 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Web.UI;
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Data.CreateUpdateInfo;
-using Welririx.Core.Data.Default;
 using Welririx.Inventory;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.ClientBase;
-using Welririx.UI.Web.Controls.Common;
-using Welririx.UI.Web.Controls.Events;
-using Welririx.UI.Web.Controls.Helper;
-using Welririx.UI.Web.Controls.HTML;
-using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Events.EventArguments;
-using Welririx.UI.Web.Security;
-using Welririx.UI.Web.Security.FieldSecurity;
 using Welririx.WorkManagement;
-using System.Web;
 
 namespace Welririx.ResourcesManager
 {
@@ -49,7 +33,7 @@ namespace Welririx.ResourcesManager
             serManager.ServiceRequest.ServiceRequestNumber = nSR;
             serManager.Manager.EmployeeID = AppletUser;
             // The new service request is linked to the applet user as its manager.
-            res = AddTransaction(serManager);
+            res = ResourcesManagerBaseMethods.AddTransaction(serManager);
             if (res.IsSuccess)
             {
               string nId = "";
@@ -102,7 +86,7 @@ namespace Welririx.ResourcesManager
           {
             groupManager.GroupProject.GroupProjectKey = gp;
             groupManager.Manager.EmployeeID = AppletUser;
-            res = AddTransaction(groupManager);
+            res = ResourcesManagerBaseMethods.AddTransaction(groupManager);
             if (res.IsSuccess)
             {
               string nId = "";
@@ -157,7 +141,7 @@ namespace Welririx.ResourcesManager
           {
             workOrderManager.WorkOrder.WorkOrderNumber = nWO;
             workOrderManager.Manager.EmployeeID = AppletUser;
-            res = AddTransaction(workOrderManager);
+            res = ResourcesManagerBaseMethods.AddTransaction(workOrderManager);
             if (res.IsSuccess)
             {
               string nId = "";
@@ -337,7 +321,7 @@ namespace Welririx.ResourcesManager
             // not deleted.
             if (res.IsSuccess && res != Result.NoDataFound)
             {
-              res = DeleteTransaction(empMgr);
+              res = ResourcesManagerBaseMethods.DeleteTransaction(empMgr);
               if (res.IsSuccess)
               {
                 res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, sNodeId));
@@ -359,7 +343,7 @@ namespace Welririx.ResourcesManager
           case IDS_NODE_GP:
             IGroupProjectManagerCollection GPManager = (IGroupProjectManagerCollection)NewComponent("Welririx.ResourcesManager.GroupProjectManagerCollection");
             GPManager.Manager = m_sCurrentUser;
-            dbops.Add(new DBOperativeByCommonID(IDS_RM, IDS_GROUP_PROJECT_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
+            dbops.Add(new IDOperativeByCommonID(IDS_RM, IDS_GROUP_PROJECT_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
             res = GPManager.Load(null, dbops);
 
             if (res.IsSuccess && res != Result.NoDataFound)
@@ -368,7 +352,7 @@ namespace Welririx.ResourcesManager
               {
                 if (componentManager.GroupProject.GroupProjectKey == Convert.ToInt32(nKey))
                 {
-                  res = DeleteTransaction(componentManager);
+                  res = ResourcesManagerBaseMethods.DeleteTransaction(componentManager);
                   if (res.IsSuccess)
                   {
                     res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, sNodeId));
@@ -404,7 +388,7 @@ namespace Welririx.ResourcesManager
             if (cWOrder.AssignedTo.EmployeeID == this.AppletUser)
             {
               cWOrder.AssignedTo.EmployeeID = "";
-              res += UpdateTransaction(cWOrder);
+              res += ResourcesManagerBaseMethods.UpdateTransaction(cWOrder);
               // Once the assignment is cleared, notExist is false, so the "assigned" message below
               // is not shown even if no manager link is found.
               notExist = false;
@@ -424,7 +408,7 @@ namespace Welririx.ResourcesManager
 
             cWOManager = (WorkOrderManagerCollection)NewComponent("Welririx.ResourcesManager.WorkOrderManagerCollection");
             cWOManager.Manager = m_sCurrentUser;
-            dbops.Add(new DBOperativeByCommonID(IDS_RM, IDS_WORKORDER_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
+            dbops.Add(new IDOperativeByCommonID(IDS_RM, IDS_WORKORDER_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
             // The result is accumulated, so a failure from the assignment update above carries
             // into the manager-link check that follows.
             res += cWOManager.Load();
@@ -437,7 +421,7 @@ namespace Welririx.ResourcesManager
                 // the loop stops at the break.
                 if (workOrderManager.WorkOrder.WorkOrderNumber == Convert.ToInt32(nKey))
                 {
-                  res = DeleteTransaction(workOrderManager);
+                  res = ResourcesManagerBaseMethods.DeleteTransaction(workOrderManager);
                   // res2 records whether a manager link was actually deleted, which decides below
                   // between removing the tree node and showing the invalid-removal message.
                   res2 = res.IsSuccess;
@@ -485,7 +469,7 @@ namespace Welririx.ResourcesManager
           case IDS_NODE_SERVICE:
 
             ServiceRequestManagerCollection cmanagerCollection = (ServiceRequestManagerCollection)NewComponent("Welririx.ResourcesManager.ServiceRequestManagerCollection");
-            dbops.Add(new DBOperativeByCommonID(IDS_RM, IDS_SERVICEREQUEST_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
+            dbops.Add(new IDOperativeByCommonID(IDS_RM, IDS_SERVICEREQUEST_MGR_MANAGER, ComparisonOperator.Equal, m_sCurrentUser));
             res = cmanagerCollection.Load(null, dbops);
             if (res.IsSuccess && !res.IsNoDataFound)
             {
@@ -493,7 +477,7 @@ namespace Welririx.ResourcesManager
               {
                 if (serviceManager.ServiceRequest.ServiceRequestNumber == Convert.ToInt32(nKey))
                 {
-                  res = DeleteTransaction(serviceManager);
+                  res = ResourcesManagerBaseMethods.DeleteTransaction(serviceManager);
                   // res2 stays false when no manager link matches the key, and the informational
                   // message below is then shown.
                   res2 = res.IsSuccess;
@@ -535,7 +519,7 @@ namespace Welririx.ResourcesManager
             res = vehicleManager.Load();
             if (res.IsSuccess && res != Result.NoDataFound)
             {
-              res = DeleteTransaction(vehicleManager);
+              res = ResourcesManagerBaseMethods.DeleteTransaction(vehicleManager);
               if (res.IsSuccess)
               {
                 res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, IDS_NODE_VEHICLE + "." + nKey));
@@ -571,7 +555,7 @@ namespace Welririx.ResourcesManager
             res = plantManager.Load();
             if (res.IsSuccess && res != Result.NoDataFound)
             {
-              res = DeleteTransaction(plantManager);
+              res = ResourcesManagerBaseMethods.DeleteTransaction(plantManager);
               // Plant and fleet equipment stop at the first failure, so the tree and cached node
               // ids stay unchanged when the delete fails.
               if (!res.IsSuccess) break;
@@ -603,7 +587,7 @@ namespace Welririx.ResourcesManager
             res = fleetManager.Load();
             if (res.IsSuccess && res != Result.NoDataFound)
             {
-              res = DeleteTransaction(fleetManager);
+              res = ResourcesManagerBaseMethods.DeleteTransaction(fleetManager);
               if (!res.IsSuccess) break;
 
               res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, sNodeId));
@@ -642,7 +626,7 @@ namespace Welririx.ResourcesManager
               // DeleteTransaction.
               if (res != Result.NoDataFound)
               {
-                res = DeleteTransaction(cStockAreaManager);
+                res = ResourcesManagerBaseMethods.DeleteTransaction(cStockAreaManager);
                 if (res.IsSuccess)
                 {
                   res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, sNodeId));

@@ -1,20 +1,16 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.DB;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Resources;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.WorkManagement;
 
 namespace Welririx.ResourcesManager
 {
-	public class ResourcesManagerBrowserApplet: ResourcesManagerBase
+	public partial class ResourcesManagerBrowserApplet: ResourcesManagerBase
 	{
 		#region Constants
 
@@ -23,11 +19,6 @@ namespace Welririx.ResourcesManager
 
 		#region Members
 
-		protected const string rm_EmployeeManagerMoniker = "Welririx.ResourcesManager.EmployeeManager";
-		public string m_sCurrentUser;
-		public bool m_bInquireOnly;
-		public string m_ResourceType;
-		public string m_ResourceID;
 
 		#endregion
 

@@ -1,24 +1,11 @@
 using System;
 using System.Collections;
 using System.Data;
-using System.Resources;
-using System.Web;
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Util;
-using Welririx.Security.Authentication;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
 using Welririx.CRM;
-using Welririx.CRM.CodeTables;
-using Welririx.AssetManagement;
-using Welririx.AssetManagement.CodeTables;
-using Welririx.Inventory;
-using Welririx.Inventory.InternalDominions;
-using WMCodeTables = Welririx.WorkManagement.CodeTables;
 
 namespace Welririx.ResourcesManager
 {
@@ -592,8 +579,8 @@ namespace Welririx.ResourcesManager
             ds.Tables[0].Columns.Add("gcSummaryUsage");
             ds.Tables[0].Columns.Add("gcSummaryUnits");
             ds.Tables[0].Columns.Add("gcSummaryCost");
-            ds.Tables[0].Columns.Add("gcSummaryDestBudgetNum", System.Type.GetType("System.String"));
             ds.Tables[0].Columns.Add("gcSummarySourceBudgetNum", System.Type.GetType("System.String"));
+            ds.Tables[0].Columns.Add("gcSummaryDestBudgetNum", System.Type.GetType("System.String"));
             ds.Tables[0].Columns.Add("gcSummaryComments", System.Type.GetType("System.String"));
             ds.Tables[0].Columns.Add("gcEmployeeName", System.Type.GetType("System.String"));
 

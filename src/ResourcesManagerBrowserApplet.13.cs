@@ -1,31 +1,17 @@
 using System;
-using System.Windows;
-using System.Web;
-using System.Web.Caching;
-using System.Resources;
-using System.ComponentModel;
-using System.Xml.Xsl;
 using System.Data;
 
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
-using Welririx.UI.Document;
 
 using Welririx.AssetManagement;
-using Welririx.Security.User;
-using Welririx.Formatter;
-using Welririx.Reporting;
 using Welririx.WorkManagement;
 using Welririx.Resources;
 using Welririx.CRM;
 
-using Welririx.Core.Scheduling;
-using Welririx.NetUtility;
 
 namespace Welririx.ResourcesManager
 {

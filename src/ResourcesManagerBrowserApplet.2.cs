@@ -1,7 +1,6 @@
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.AssetManagement;
 using Welririx.CRM;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.UI.Web;
@@ -337,15 +336,15 @@ namespace Welririx.ResourcesManager
 			{
 				case "Welririx.WorkManagement.WorkOrder":
 					IWorkOrder oWorkOrder = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
-					oResult = CallChildApplet("Welririx.ResourcesManager.ScheduleEquipPopApplet", new EventDelegate(OnScheduledEquipClosed), oWorkOrder, sEquipId, sEquipType);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledEquipClosed), sEquipType, sEquipId, m_sCurrentUser);
 					break;
 				case "Welririx.WorkManagement.GroupProject":
 					IGroupProject oGroupProject = (IGroupProject)NewComponent("Welririx.WorkManagement.GroupProject");
-					oResult = CallChildApplet("Welririx.ResourcesManager.ScheduleEquipPopApplet", new EventDelegate(OnScheduledEquipClosed), oGroupProject, sEquipId, sEquipType);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledEquipClosed), sEquipType, sEquipId, m_sCurrentUser);
 					break;
 				case "Welririx.CRM.ServiceRequest":
 					IServiceRequest oService = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
-					oResult = CallChildApplet("Welririx.ResourcesManager.ScheduleEquipPopApplet", new EventDelegate(OnScheduledEquipClosed), oService, sEquipId, sEquipType);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledEquipClosed), sEquipType, sEquipId, m_sCurrentUser);
 					break;
 			}
 			return oResult;
@@ -382,15 +381,15 @@ namespace Welririx.ResourcesManager
 			{
 				case "WorkOrder":
 					IWorkOrder oWorkOrder = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
-					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), oWorkOrder, sEmployeeId);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), "Employee", sEmployeeId, m_sCurrentUser);
 					break;
 				case "GroupProject":
 					IGroupProject oGroupProject = (IGroupProject)NewComponent("Welririx.WorkManagement.GroupProject");
-					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), oGroupProject, sEmployeeId);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), "Employee", sEmployeeId, m_sCurrentUser);
 					break;
 				case "ServiceRequest":
 					IServiceRequest oService = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
-					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), oService, sEmployeeId);
+					oResult = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", new EventDelegate(OnScheduledClosed), "Employee", sEmployeeId, m_sCurrentUser);
 					break;
 			}
 			return oResult;

@@ -1,30 +1,12 @@
 namespace Welririx.ResourcesManager
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Web.UI;
     using Welririx.AssetManagement;
-    using Welririx.Collections;
-    using Welririx.Comm;
-    using Welririx.Common.Utils;
     using Welririx.Core;
-    using Welririx.Core.Business;
     using Welririx.Core.Data;
-    using Welririx.Core.Security;
-    using Welririx.Core.UI;
-    using Welririx.Core.Utilities;
-    using Welririx.Framework.Common;
     using Welririx.Resources;
-    using Welririx.ResourcesManager.UI;
-    using Welririx.UI.Web;
     using Welririx.UI.Web.Controls;
-    using Welririx.UI.Web.Icons;
-    using Welririx.Work;
-    using Welririx.Work.Assignment;
     using System.Data;
-    using Welririx.Core.Exceptions;
-    using Welririx.Core.Statistics;
 
     /// <summary>A ResourcesMangerBrowserApplet UI class.</summary>
     public partial class ResourcesManagerBrowserApplet : ResourcesManagerBase

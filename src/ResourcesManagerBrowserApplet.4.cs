@@ -2,24 +2,18 @@ using System;
 using System.Data;
 using System.Text;
 
-using Welririx.CORE.Web.BLL;
 using Welririx.CRM;
 using Welririx.Resources;
-using Welririx.ResourcesManager;
 using Welririx.ResourcesManager.Scheduling;
-using Welririx.UI.Web;
 using Welririx.Inventory;
 using Welririx.Inventory.MaterialsManagement;
 using Welririx.WorkManagement;
-using Welririx.Search;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Mapping;
 using ComparisonOperator = Welririx.Core.Data.ComparisonOperator;
 
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.Menu;
-using System.Web.UI;
 
 namespace Welririx.ResourcesManager
 {

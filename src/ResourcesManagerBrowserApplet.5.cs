@@ -1,9 +1,5 @@
 using System;
-using System.ComponentModel;
 using System.Data;
-using System.Web;
-using System.Data.OleDb;
-using System.Resources;
 using Welririx.Core;
 
 

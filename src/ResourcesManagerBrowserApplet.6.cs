@@ -1,22 +1,16 @@
 using System;
-using System.Web;
-using System.Web.UI;
 
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Transactions;
 
-using Welririx.Data;
 
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.AtlasGIS;				//AtlasGISTransport
 
 using Welririx.WorkManagement;					//(IWorkOrder,IGroupProject,IWorkOrderCollection, IGroupProjectCollection)
 using Welririx.ResourcesManager.Scheduling;		//(IWorkOrderSchedule, IGroupProjectSchedule, )
                                                 //IEmployeeCollection, IEmployee
-using Welririx.Property;
 
 using Welririx.AssetManagement;
 using Welririx.CRM;

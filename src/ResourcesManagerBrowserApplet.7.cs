@@ -321,7 +321,7 @@ namespace Welririx.ResourcesManager
                 if (stockAreaKey.Length > 0)
                 {
                     IStockArea sa = (IStockArea)this.NewComponent("Welririx.Inventory.StockArea");
-                    IStockAreaManager sam = (IStockAreaManager) this.NewComponent(this.rm_StockAreaManagerMoniker);
+                    IStockAreaManager sam = (IStockAreaManager) this.NewComponent(rm_StockAreaManagerMoniker);
 
                     sa.StockArea = stockAreaKey;
                     // The stock area is loaded by its id before being attached, so the manager
@@ -394,12 +394,12 @@ namespace Welririx.ResourcesManager
 
 			if( rReturn.IsSuccess )
             {
-                IPartCatalog compPartCatalog = (IPartCatalog)CompList.GetByID(this.m_PARTCATALOG);
+                IPartCatalog compPartCatalog = (IPartCatalog)CompList.GetByID(m_PARTCATALOG);
                 // Any part catalog left over from an earlier selection is removed first. A new one
                 // is registered only after it and its stock information load successfully, so a
                 // failed load leaves no catalog in the list.
                 if (compPartCatalog != null)
-                    CompList.Remove(compPartCatalog, this.m_PARTCATALOG);
+                    CompList.Remove(compPartCatalog, m_PARTCATALOG);
 
                 // populate the component first with the part number being the identifier
                 compPartCatalog = (IPartCatalog)NewComponent("Welririx.Inventory.PartCatalog");
@@ -421,7 +421,7 @@ namespace Welririx.ResourcesManager
                     {
                         // The catalog is registered before the view swap so the swapped-in control
                         // can find it by m_PARTCATALOG.
-                        this.CompList.Add(compPartCatalog, this.m_PARTCATALOG);
+                        this.CompList.Add(compPartCatalog, m_PARTCATALOG);
                         // update the grid decoration according to the new part component
                         rReturn += this.SwapView("uccInformation", sCurrentPage);
                     }

@@ -1,27 +1,14 @@
 namespace Welririx.ResourcesManager{
 	using System;
 	using System.Data;
-	using System.Web;
-	using System.Web.UI;
-	using System.Web.UI.WebControls;
-	using System.Web.UI.HtmlControls;
 	using Welririx.Core;
 	using Welririx.Core.Business;
 	using Welririx.Core.Data;
 	using Welririx.Inventory;
-	using Welririx.Inventory;
-	using Welririx.Licensing;
-	using Welririx.UI.Search;
-	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
-	using Welririx.UI.Web.Query;
-	using Welririx.Utility.Image;
     using Welririx.WorkManagement;
 	using Welririx.CRM;
-	using Welririx.Billing;
 	using Welririx.Resources;
-	using Query = Welririx.UI.Web.Query;
-	using Welririx.UI.Web.Controls.ButtonBars;
 
 
     public partial class ResourcesManagerBrowserApplet : ResourcesManagerBase{
@@ -149,9 +136,9 @@ namespace Welririx.ResourcesManager{
 			Result r = Result.Success;
 			string[] saNodeId = sNodeId.Split('.');
 			// Requires at least two segments; a root id with no dot throws
-			// IndexOutOfRangeException. The last segment is used as the stock area.
+			// IndexOutOfRangeException. The segment before the part number is the stock area.
 			string sInfo = saNodeId[1];
-			string sNodeID = saNodeId[saNodeId.Length-1];
+			string sNodeID = saNodeId[saNodeId.Length-2];
 			// The lookup id and the id used to remove and add differ in spelling; removal runs
 			// only when the lookup finds an entry.
 			IIssueTransactionCollection ii = (IIssueTransactionCollection)CompList.GetByID("IssueTransColleciotn");
@@ -244,6 +231,7 @@ namespace Welririx.ResourcesManager{
 			{
 				Welririx.UI.Web.Controls.TreeNodeWeb rn = new Welririx.UI.Web.Controls.TreeNodeWeb(IDS_NODE_TRUSTEDSUP,NodeTrustedSupervisors());
 				rn.IconUrl = "none";
+				rn.ContextMenu.Add(new MenuCommand(AddTrustedSupervisorList(), "OnAddListRule"));
 				r += Page.AddCommand(new CmdAddTreeNode(IDS_ResoucesManager_Tree,IDS_NODE_ROOT,rn));
 				TrustedUsersVisible = true;
 			}

@@ -1,15 +1,8 @@
 using System;
 using Welririx.Core;
-using Welririx.Inventory.MaterialsManagement;
-using Welririx.Inventory.Setup;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Exceptions;
-using Welririx.Database;
-using Welririx.Expressions;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.Resources;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;

@@ -4,9 +4,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.CRM;
 using Welririx.Resources;
-using Welririx.UI.Web.Applet;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
 
 namespace Welririx.ResourcesManager
@@ -329,9 +327,7 @@ namespace Welririx.ResourcesManager
 		public Result RuleAddWOVehTimeBK()
 		{
 			var iEquipKey = GetEquipmentKeyFromTree();
-			// This applet name differs from the "WorkOrderAddCostsApplet" used by
-			// RuleAddVehTimeBK.
-			var result = CallChildApplet("Welririx.ResourcesManager.WorkOrderCostsAddApplet", OnUpdateCosts, new object[] { IDS_NODE_VEHICLE, iEquipKey });
+			var result = CallChildApplet("Welririx.ResourcesManager.WorkOrderAddCostsApplet", OnUpdateCosts, new object[] { IDS_NODE_VEHICLE, iEquipKey });
 			return result;
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Data;
 using Welririx.Core;
-using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.ResourcesManager.Scheduling;
@@ -15,7 +14,6 @@ using Welririx.CRM;
 using Welririx.AssetManagement;
 using Welririx.AssetManagement.Fleet;
 using Welririx.AssetManagement.Plant;
-using Welririx.Document;
 
 namespace Welririx.ResourcesManager
 {
@@ -1252,11 +1250,13 @@ namespace Welririx.ResourcesManager
 						break;
 					}
 
+					{
 					DBOperativeCollection operWO = new DBOperativeCollection();
 					operWO.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.EqualsTo, m_sCurrentUser));
 					operWO.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.EqualsTo, aServiceRequest.ServiceRequestNumber));
 
 					result = aSRColl.Load(operWO);
+					}
 
 					if (!result.IsSuccess || result.IsNoDataFound)
 					{
@@ -1310,10 +1310,10 @@ namespace Welririx.ResourcesManager
 				sDBOperCol = "EmployeeSchedule.ScheduledStartDateTime";
 				// The date filters are added only when a date was set, so an unset start or end
 				// leaves that side of the query open.
-				if (m_StartDate != Business.NullDefault.DateTimeDefault)
+				if (m_StartDate != NullDefault.DateTimeDefault)
 					dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol, ComparisonOperator.GreaterThanEqualTo, m_StartDate));
 				sDBOperCol = "EmployeeSchedule.ScheduledCompletionDateTime";
-				if (m_EndDate != Business.NullDefault.DateTimeDefault)
+				if (m_EndDate != NullDefault.DateTimeDefault)
 					dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol, ComparisonOperator.LessThanEqualTo, m_EndDate));
 
 				result += oSchedEmps.Load(dbSchedOper);
@@ -1430,9 +1430,9 @@ namespace Welririx.ResourcesManager
 			// matched no case, the prefix is empty and the collection stays null, so no load is
 			// done and the result is empty.
 			dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol + ".Asset.AssetKey", ComparisonOperator.EqualsTo, Converter.CastToInt(sResourceID)));
-			if (m_StartDate != Business.NullDefault.DateTimeDefault)
+			if (m_StartDate != NullDefault.DateTimeDefault)
 				dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol + ".ScheduledStartDateTime", ComparisonOperator.GreaterThanEqualTo, m_StartDate));
-			if (m_EndDate != Business.NullDefault.DateTimeDefault)
+			if (m_EndDate != NullDefault.DateTimeDefault)
 				dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol + ".ScheduledCompletionDateTime", ComparisonOperator.LessThanEqualTo, m_EndDate));
 
 			htAvailability = new Hashtable();

@@ -1,29 +1,16 @@
 namespace Welririx.ResourcesManager
 {
 	using System;
-	using System.Web;
-	using System.Data.SqlClient;
-	using System.Linq;
-	using System.Security.Cryptography;
-	using System.Web.Security;
-	using System.Web.SessionState;
-	using System.Web.UI;
-	using System.Web.UI.WebControls;
-	using System.Web.UI.WebControls.WebParts;
-	using System.Web.UI.HtmlControls;
 	using Welririx.Core;
 	using Welririx.Core.Business;
 	using Welririx.Core.Data;
-	using Welririx.Core.ComponentLib;
 	using Welririx.CRM;
 	using Welririx.Resources;
 	using Welririx.AssetManagement;
 	using Welririx.Inventory;
-	using Welririx.WorkManagement;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
-	using Welririx.UI.Web.Utils;
 
 	/// <summary>
 	/// Applet that adds labor, equipment, vehicle and material costs to a service request.

@@ -2,10 +2,7 @@ using System;
 using Welririx.Core;
 namespace Welririx.ResourcesManager
 {
-    using Welririx.Core.Business;
     using Welririx.Core.Data;
-    using Welririx.CRM;
-    using Welririx.Resources;
     using Welririx.UI.Web.Controls;
     using Welririx.UI.Web.Events;
 
@@ -149,11 +146,11 @@ namespace Welririx.ResourcesManager
             DBOperativeCollection dboc_CheckDup = new DBOperativeCollection();
             DBOperativeCollection dboc_CheckDupNest = new DBOperativeCollection();
 
-            // Duplicate filter: the manager is the applet user AND the request number matches, so
+            // Duplicate filter: the manager is the current supervisor AND the request number matches, so
             // the same request for a different manager is not treated as a duplicate.
-            dboc_CheckDup.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.Equals, AppletUser));
+            dboc_CheckDup.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.Equals, m_sCurrentUser));
             dboc_CheckDupNest.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.Equals, Convert.ToInt32(sServiceRequest)));
-            dboc_CheckDup.Add(new IDOpNestCollection(dboc_CheckDupNest, Concatinator.And));
+            dboc_CheckDup.Add(new IDOpNestCollection(dboc_CheckDupNest, Concatinator.And, Concatinator.And));
 
             // Validate Server-side validation
             if (ValidatePageControls())

@@ -1,11 +1,7 @@
 using System;
 namespace Welririx.ResourcesManager
 {
-    using Welririx.Core.Business;
-    using Welririx.Core.Data;
-    using Welririx.Inventory;
-    using Welririx.Resources;
-    using Welririx.UI.Web.Controls;
+    using Welririx.Core;
     using Welririx.UI.Web.Events;
 
 	/// <summary>

@@ -1,19 +1,8 @@
-using System.Resources;
 
 using Welririx.Core;
-using Welririx.Core.Business;
-using Welririx.Core.Persist;
-using Welririx.Core.ComponentManagement;
-using Welririx.AssetManagement;
-using Welririx.Resources;
 using Welririx.AssetManagement.Fleet;
-using Welririx.AssetManagement.Common;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Util;
-using Welririx.UI.Web.Tree;
 using Welririx.UI.Web.Controls;
-using System.Web.UI.WebControls;
 namespace Welririx.ResourcesManager
 {
 	/// <summary>

@@ -1,15 +1,6 @@
-using System;
-using System.Collections.Generic;
 using Welririx.Core;
-using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Search;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Events;
-using Welririx.Global;
-using Welririx.WorkManagement;
-using Welririx.Resources;
 
 
 
@@ -161,7 +152,7 @@ namespace Welririx.ResourcesManager
                 Welririx.Core.Data.DBOperativeCollection dbOpSearch = new Welririx.Core.Data.DBOperativeCollection();
                 Welririx.Core.Data.DBOperativeCollection dbOpInnerSearch = new Welririx.Core.Data.DBOperativeCollection();
 
-                dbOpSearch.Add(new IDOperativeByCommonID("ResourcesManager", rm_WorkOrderManagerBind + ".Manager.EmployeeID", ComparisonOperator.Equal, AppletUser));
+                dbOpSearch.Add(new IDOperativeByCommonID("ResourcesManager", rm_WorkOrderManagerBind + ".Manager.EmployeeID", ComparisonOperator.Equal, m_sCurrentUser));
                 // Convert.ToInt32 throws if the cell text is not a whole number.
                 dbOpInnerSearch.Add(new IDOperativeByCommonID("ResourcesManager", rm_WorkOrderManagerBind + "." + rm_WorkOrderBind + ".WorkOrderNumber", ComparisonOperator.Equal, System.Convert.ToInt32(sWorkOrder)));
                 // The nested collection joins the work order condition to the employee condition.
