@@ -2019,7 +2019,6 @@ namespace Welririx.ResourcesManager
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.CompletedDateTime", ComparisonOperator.EqualorIsNull, null));
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator.Like, sAppletUser));
 
-            myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.GroupProject", ComparisonOperator.Like, 1));
 
             IWorkOrderCollection getWOCompList1 = NewComponent<IWorkOrderCollection>();
             returnValue += getWOCompList1.Load(myIDSOps);

@@ -410,12 +410,12 @@ namespace Welririx.ResourcesManager
 						case "GroupProject":
 							id = aSchd.GetProperty("GroupProject.GroupProjectKey").ToString();
 							break;
-						case "Leave":
+						case "EmployeeLeave":
 							string hours = aSchd.GetProperty("EmployeeLeave.LeaveHours").ToString();
 							eDate = sDate.AddHours(Converter.CastToDouble(hours));
 							id = "Leave";
 							break;
-						case "Other":
+						case "EmployeeOther":
 							id = "Other";
 							break;
 						default:

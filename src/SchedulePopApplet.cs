@@ -1351,7 +1351,7 @@ namespace Welririx.ResourcesManager
 
 					// For leave, the busy time is the start plus the leave hours. The stored
 					// completion time is not used.
-					if (oSchedEmp.Source.ToString() == "Leave")
+					if (oSchedEmp.Source.ToString() == "EmployeeLeave")
 					{
 						dtSchedEnd = dtSchedStart.AddHours(oSchedEmp.EmployeeLeave.LeaveHours);
 					}
