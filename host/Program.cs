@@ -70,7 +70,9 @@ namespace Welririx.ResourcesManager.Host
                 case "select": return shell.Select(parts[0], parts.Skip(1).SelectMany(p => p.Split(',')).Select(int.Parse).ToArray());
                 case "delete": return shell.DeleteRow(parts[0], int.Parse(parts[1]));
                 case "add": return shell.AddRow(parts[0]);
+                case "zoom": return shell.Zoom(parts[0], int.Parse(parts[1]));
                 case "rule": return shell.Rule(parts[0], parts.Skip(1).Cast<object>().ToArray());
+                case "open": return shell.OpenChild(parts[0], parts.Skip(1).Cast<object>().ToArray());
                 case "answer": return shell.Answer(parts);
                 case "show": return "";
                 default: return "unknown command: " + words[0];

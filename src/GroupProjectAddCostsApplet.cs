@@ -652,6 +652,7 @@ namespace Welririx.ResourcesManager {
             if (chargeDateTimeEnd.Ticks == 0) {
                 workingDateTimeEnd = new DateTime(chargeDateTimeStart.Year, chargeDateTimeStart.Month, chargeDateTimeStart.Day, chargeDateTimeStart.Hour, chargeDateTimeStart.Minute, chargeDateTimeStart.Second, chargeDateTimeStart.Millisecond);
                 eqUsage.SetProperty("ChargeDateTimeEnd", workingDateTimeEnd);
+                chargeDateTimeEnd = workingDateTimeEnd;
             }
             object temp = null;
             string[] tempFrom = null;

@@ -473,6 +473,7 @@ namespace Welririx.ResourcesManager
             {
                 chargeEnd = new DateTime(chargeFrom.Year, chargeFrom.Month, chargeFrom.Day, chargeFrom.Hour, chargeFrom.Minute, chargeFrom.Second, chargeFrom.Millisecond);
                 oComponent.SetProperty("ChargeDateTimeEnd", chargeEnd);
+                chargeTo = chargeEnd;
             }
 
             #region Time check - Do not allow an end time of -before- the starting time.

@@ -130,11 +130,11 @@ namespace Welririx.ResourcesManager
             if (iAIC != null)
             {
                 DBOperativeCollection dbc = new DBOperativeCollection();
-                // Lists only open inspections (no completed time) of the chosen type assigned to
-                // the current user.
+                // Lists only open inspections (no completed time) of the chosen type that nobody
+                // is assigned to.
                 dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.AssetType", ComparisonOperator.Equal, nAssetType));
                 dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.CompletedDateTime", ComparisonOperator.IsNull, null));
-                dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.AssignedTo", ComparisonOperator.Like, this.m_sCurrentUser));
+                dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.AssignedTo", ComparisonOperator.IsNull, null));
                 // An inspection number of 0 or 1 is treated as no filter.
                 if (nInspecNumber > 1)
                 {

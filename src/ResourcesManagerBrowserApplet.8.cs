@@ -199,6 +199,14 @@ namespace Welririx.ResourcesManager{
 		{
 			Result r = Result.Success;
 			r += Page.AddCommand(new CmdResetNode(IDS_ResoucesManager_Tree,"Employees"));
+			// The Employees menu follows the trust of the supervisor now shown, as LoadRootNodes builds it.
+			MenuCommandCollection mcEmployees = new MenuCommandCollection();
+			if (!m_bInquireOnly)
+			{
+				mcEmployees.Add(new MenuCommand(AddEmployeeList(), "OnAddListRule"));
+				mcEmployees.Add(new MenuCommand(EmployeeCalendarViewer(), "OpenEmployeeCalendar"));
+			}
+			r += Page.AddCommand(new CmdAddTreeContextMenuCommands(IDS_ResoucesManager_Tree, "Employees", true, mcEmployees));
 			// Each branch is reset only when the user has its license, matching the nodes that are
 			// shown; "Asset Fleet" covers both fleet equipment and vehicles.
 			if(CurrentUser.HasLicense("Asset Fleet"))

@@ -478,6 +478,7 @@ namespace Welririx.ResourcesManager
 				// Convert.ToInt32 throws on a non-numeric child key, and the key is converted
 				// before nodeType is checked.
 				var childKey = Convert.ToInt32(aSelectedNode[3]);
+				ClearStateValue("_EquipId");	// the callback reloads this node's schedules, not the equipment shown last
 
 				switch (nodeType)
 				{
@@ -535,6 +536,7 @@ namespace Welririx.ResourcesManager
 
 				var nodeType = aSelectedNode[0];
 				var childKey = aSelectedNode[3];
+				ClearStateValue("_EmpId");	// the callback reloads this node's schedules, not the employee shown last
 
 				switch (nodeType)
 				{

@@ -462,6 +462,7 @@ namespace Welririx.ResourcesManager
 					string sMessage;
 					sMessage = "EmpOrClassRequired";
 					this.LoadLocalString(ref sMessage , sMessage);
+					res = this.OpenMessageBox(sMessage, CmdShowMessageBox.MessageBoxType.ERROR);
 												
 				}
 				else
@@ -1169,6 +1170,7 @@ namespace Welririx.ResourcesManager
             {
                 chargeto = new DateTime(chargefrom.Year, chargefrom.Month, chargefrom.Day, chargefrom.Hour, chargefrom.Minute, chargefrom.Second, chargefrom.Millisecond);
                 comp.SetProperty("ChargeDateTimeEnd", chargeto);
+                chargeFromTime = chargeto;
             }
 
 
@@ -1199,8 +1201,8 @@ namespace Welririx.ResourcesManager
             // example, 14:00 to 09:00 on the same day gives code 2.
             dtFrom = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargefromtime[0]), Converter.CastToInt(chargefromtime[1]), 0);
             dtTo = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargetotime[0]), Converter.CastToInt(chargetotime[1]), 0);
-            // chargeFromTime holds the end date as read before any defaulting. When it was empty,
-            // its date differs from the start date and the time check is skipped.
+            // chargeFromTime holds the end date (the start date when none was entered), so the
+            // time check runs for every charge that starts and ends on one date.
             if (dtTo < dtFrom && chargefrom.ToShortDateString() == chargeFromTime.ToShortDateString())
             {
                 string msgCheckTime = "ChargeToLessThanChargeFromTime";

@@ -474,6 +474,7 @@ namespace Welririx.ResourcesManager {
 					dBegTime.Day, dBegTime.Hour, dBegTime.Minute,
 					dBegTime.Second, dBegTime.Millisecond);
 				oComp.SetProperty("ChargeDateTimeEnd", dEndTime);
+				dEndDateTime = dEndTime;
 			}
 
 			//=================VALIDATE====================

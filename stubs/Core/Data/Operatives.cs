@@ -65,6 +65,12 @@ namespace Welririx.Core.Data
             Welririx.Core.Business.BusinessComponent sub = actual as Welririx.Core.Business.BusinessComponent;
             if (sub != null && value != null && !(value is Welririx.Core.Business.BusinessComponent))
                 actual = sub.GetKeyOrID(value is int || value is long || value is short || value is double || value is decimal);
+            // Without a value (IsNull), such an object is null when it names no record.
+            else if (sub != null && value == null)
+            {
+                object id = sub.GetKeyOrID(false);
+                actual = id is int && (int)id <= 0 ? null : id;
+            }
             bool isNull = actual == null || actual is DBNull || (actual is DateTime && (DateTime)actual == DateTime.MinValue)
                 || (actual is string && ((string)actual).Trim().Length == 0);
             switch (op)

@@ -209,8 +209,16 @@ namespace Welririx.UI.Web
             Tree tree;
             string why = TreeOfActivePage(out tree);
             if (why != null) return why;
-            if (tree.FindNode(nodeId) == null)
+            TreeNodeWeb node = tree.FindNode(nodeId);
+            if (node == null)
                 tree.RootNode.Children.Add(new TreeNodeWeb(nodeId, nodeId) { OpenedDirectly = true });
+            else if (node.OpenedDirectly)
+            {
+                // The page never sent this node, so the module sends it no reset: opened again,
+                // it shows only what this expand brings (as a node the page had sent would).
+                node.Children.Clear();
+                node.NoMoreChildren = false;
+            }
             tree.State.ActionNodeId = nodeId;
             return RunRule(ActiveApplet, tree.ClientID, tree.OnNodeExpandRuleId, new object[0]);
         }
@@ -310,6 +318,35 @@ namespace Welririx.UI.Web
             return RunRule(ActiveApplet, grid.ClientID, grid.OnRowAddRuleId, new object[0]);
         }
 
+        /// <summary>The user clicks the zoom (link) cell of a grid row: the column's Zoom rule runs with
+        /// the row's ZoomColumn value (the column's own value when it names none).</summary>
+        public string Zoom(string gridId, int row)
+        {
+            Grid grid;
+            string why = GridOfActivePage(gridId, out grid);
+            if (why != null) return why;
+            GridColumn column = grid.Columns.List.FirstOrDefault(c => !string.IsNullOrEmpty(c.Zoom) && !c.HideAlways);
+            if (column == null) return "grid " + gridId + " has no zoom column";
+            List<GridRowData> current = grid.Rows;
+            if (row < 1 || row > current.Count) return "grid " + gridId + " has no row " + row + " (it has " + current.Count + ")";
+            object value;
+            current[row - 1].Values.TryGetValue(string.IsNullOrEmpty(column.ZoomColumn) ? column.ID : column.ZoomColumn, out value);
+            return RunRule(ActiveApplet, grid.ClientID, column.Zoom, new object[] { value });
+        }
+
+        /// <summary>The user opens one of the module's own applets from the active one, as its child
+        /// (an applet no page of the module opens); args go to its InitView.</summary>
+        public string OpenChild(string appletMoniker, params object[] args)
+        {
+            string why = CannotAct();
+            if (why != null) return why;
+            Type t = FindClass(appletMoniker);
+            if (t == null || !typeof(VisualApplet).IsAssignableFrom(t) || t.IsAbstract)
+                return "no applet class " + appletMoniker;
+            VisualApplet opener = ActiveApplet;
+            return Request(opener, "", true, () => opener.CallChildApplet(appletMoniker, null, args ?? new object[0]));
+        }
+
         string GridOfActivePage(string gridId, out Grid grid)
         {
             grid = null;
@@ -338,10 +375,20 @@ namespace Welririx.UI.Web
             values = values ?? new string[0];
             object[] answer;
             Dictionary<string, object> records = null;
-            if (w.IsLookup)
+            MethodInfo editor = WindowAnswer(w.Moniker);
+            if (editor != null)
+            {
+                object[] call = { w.Args ?? new object[0], values, null };
+                string why = (string)editor.Invoke(null, call);
+                if (why != null) return why;
+                answer = (object[])call[2];
+            }
+            else if (w.IsLookup)
             {
                 string why = LookupAnswer(w, values, out answer, out records);
                 if (why != null) return why;
+                if (idPickers.Contains(w.Moniker))
+                    answer = records.Values.Select(r => ((BusinessComponent)r).GetKeyOrID(false)).ToArray();
             }
             else
             {
@@ -441,7 +488,11 @@ namespace Welririx.UI.Web
                     foreach (ViewWindow vw in windows.OfType<ViewWindow>())
                     {
                         foreach (Grid g in vw.Page.AllControls().OfType<Grid>()) g.State.ClearPosted();
-                        foreach (WelririxControl c in vw.Page.AllControls().OfType<WelririxControl>()) c.Posted = false;
+                        foreach (WelririxControl c in vw.Page.AllControls().OfType<WelririxControl>())
+                        {
+                            c.Posted = c.SetByCode;
+                            c.SetByCode = false;
+                        }
                     }
                 }
             }
@@ -455,6 +506,8 @@ namespace Welririx.UI.Web
                 if (next == null) break;
                 next.PendingInitialLoad = false;
                 Result r = next.RunInitialLoad();
+                // What InitialLoad loaded (e.g. a record opened for editing) shows in the fields still empty.
+                if (next.OwnPage != null) next.FillBound(next.OwnPage);
                 if (r != null && !r.IsSuccess) Message(next, "InitialLoad: " + r.Severity + " " + r.Code + " " + r.Description);
             }
             foreach (ViewWindow vw in windows.OfType<ViewWindow>()) vw.Page.Posted = true;
@@ -614,7 +667,7 @@ namespace Welririx.UI.Web
 
         internal void OpenOtherModule(VisualApplet owner, string moniker, string method, object[] args, EventDelegate callback, string lookupClass, string returnBind)
         {
-            bool lookup = lookupClass != null || LooksLikeLookup(moniker);
+            bool lookup = lookupClass != null || (LooksLikeLookup(moniker) && WindowAnswer(moniker) == null);
             windows.Add(new OtherModuleWindow
             {
                 Moniker = moniker,
@@ -627,6 +680,21 @@ namespace Welririx.UI.Web
                 ReturnBind = returnBind
             });
         }
+
+        /// <summary>Another module's window that does its own work with what the user typed: its
+        /// stand-in, a class named as its moniker, has a static string Answer(object[] args,
+        /// string[] values, out object[] answer) that returns why not, or null.</summary>
+        static MethodInfo WindowAnswer(string moniker)
+        {
+            Type t = moniker == null ? null : ComponentFactory.FindType(moniker);
+            if (t == null || typeof(VisualApplet).IsAssignableFrom(t)) return null;
+            MethodInfo m = t.GetMethod("Answer", BindingFlags.Public | BindingFlags.Static, null,
+                new[] { typeof(object[]), typeof(string[]), typeof(object[]).MakeByRefType() }, null);
+            return m != null && m.ReturnType == typeof(string) ? m : null;
+        }
+
+        /// <summary>Other modules' pickers that hand back the chosen record's ID, not a grid.</summary>
+        static readonly HashSet<string> idPickers = new HashSet<string> { "Welririx.Inventory.Setup.StockAreaPopupApplet" };
 
         static bool LooksLikeLookup(string moniker)
         {

@@ -165,7 +165,7 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Empty fields bound to "CompListId.Property.Path" show the component's value.</summary>
-        void FillBound(Control root)
+        internal void FillBound(Control root)
         {
             var all = new List<Control>();
             Collect(root, all);
@@ -176,8 +176,14 @@ namespace Welririx.UI.Web
                 if (current != null && current.ToString().Length > 0 && !(current is bool)) continue;
                 Welririx.Core.Business.IComponent comp = CompList.GetByID(c.Bind.Substring(0, c.Bind.IndexOf('.')));
                 object v = comp == null ? null : comp.GetProperty(c.Bind.Substring(c.Bind.IndexOf('.') + 1));
-                if (v != null) c.SetValue(v);
+                if (v != null && !IsUnset(v)) c.SetValue(v);
             }
+        }
+
+        /// <summary>A value a new component holds before anything was set: no date, a zero number.</summary>
+        static bool IsUnset(object v)
+        {
+            return (v is DateTime && (DateTime)v == DateTime.MinValue) || ((v is int || v is double || v is decimal) && Convert.ToDouble(v) == 0);
         }
 
         static void Collect(Control c, List<Control> into)
@@ -289,6 +295,7 @@ namespace Welririx.UI.Web
             WelririxControl wc = c as WelririxControl;
             if (wc == null) return new Result(-1, ResultSeverity.Error, "No control " + id);
             wc.SetValue(value);
+            wc.SetByCode = true;
             return Result.Success;
         }
 

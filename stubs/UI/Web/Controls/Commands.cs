@@ -132,9 +132,10 @@ namespace Welririx.UI.Web.Controls
             Tree tree = FindTree(page, TreeId);
             TreeNodeWeb old = tree == null ? null : tree.FindNode(NodeId);
             if (old == null || old.Parent == null || Node == null) return Result.Success;
+            // The new node takes the old one's place as it is (its own menu, no children): the
+            // code reloads the children after replacing it.
             TreeNodeWeb parent = old.Parent;
-            foreach (TreeNodeWeb child in old.Children) Node.Children.Add(child);
-            Node.NoMoreChildren = old.NoMoreChildren;
+            Node.OpenedDirectly = old.OpenedDirectly;
             int i = parent.Children.List.IndexOf(old);
             Node.Parent = parent;
             parent.Children.List[i] = Node;

@@ -171,6 +171,14 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
+        /// <summary>Items written in the markup inside the drop-down.</summary>
+        protected override void AddParsedSubObject(object obj)
+        {
+            DropDownItem item = obj as DropDownItem;
+            if (item != null) items.Add(item);
+            else base.AddParsedSubObject(obj);
+        }
+
         internal override object GetValue() { return SelectedValue; }
 
         /// <summary>Picks the item whose value (or else text) is the given one.</summary>
@@ -275,8 +283,9 @@ namespace Welririx.UI.Web.Controls
 
         internal override void Render(TextWriter w, string indent)
         {
-            w.WriteLine(indent + "[UserControlContainer " + ID + (ContentPath == null ? " (empty)" : ": " + ContentPath) + "]");
-            if (Content != null) WelririxContainer.RenderChildren(Content, w, indent + "  ");
+            w.WriteLine(indent + "[UserControlContainer " + ID + (ContentPath == null ? (HasControls() ? "" : " (empty)") : ": " + ContentPath) + "]");
+            // Controls the markup placed inside the container (e.g. a search edit) show until a view is swapped in.
+            WelririxContainer.RenderChildren(Content ?? this, w, indent + "  ");
         }
     }
 }

@@ -25,6 +25,9 @@ namespace Welririx.UI.Web.Controls
         /// <summary>The user typed into this control since the last request.</summary>
         internal bool Posted { get; set; }
 
+        /// <summary>The code set the value on the client: it is posted with the next request.</summary>
+        internal bool SetByCode { get; set; }
+
         /// <summary>The name of the control on the client: the ids of the user-control containers
         /// it sits in, each followed by "_Content", then its own id, joined by '_'.</summary>
         public override string ClientID { get { return DecoratedName(this); } }
@@ -58,6 +61,7 @@ namespace Welririx.UI.Web.Controls
             if (v is DateTime)
             {
                 DateTime d = (DateTime)v;
+                if (d == DateTime.MinValue) return "";
                 return d.TimeOfDay == TimeSpan.Zero ? d.ToString("yyyy-MM-dd") : d.ToString("yyyy-MM-dd HH:mm");
             }
             return v.ToString();

@@ -1,0 +1,80 @@
+using System.Linq;
+using Xunit;
+
+namespace Welririx.ResourcesManager.Tests
+{
+    /// <summary>Job 10: keeping my work (OnAddListRule on Work Orders / Group Projects / Services ->
+    /// the lookups -> ReturnFromAdd*; OnDeleteRule, RuleDelete*List). The work roots are behind a
+    /// licence: they are opened by id.</summary>
+    public class Job10WorkListTests
+    {
+        // S1 keeps work order 2211 and group project 2214, which S2 keeps too; 2212 is nobody's.
+        const string Records = TestSession.People + @"
+[Welririx.WorkManagement.WorkOrder]
+WorkOrderNumber=2211
+Description=Fix leak
+[Welririx.WorkManagement.WorkOrder]
+WorkOrderNumber=2212
+Description=Paint hydrant
+[Welririx.WorkManagement.GroupProject]
+GroupProjectKey=2214
+ProjectDescription=Main renewal
+[Welririx.ResourcesManager.WorkOrderManager]
+Manager.EmployeeID=S1
+WorkOrder.WorkOrderNumber=2211
+[Welririx.ResourcesManager.GroupProjectManager]
+Manager.EmployeeID=S1
+GroupProject.GroupProjectKey=2214
+[Welririx.ResourcesManager.GroupProjectManager]
+Manager.EmployeeID=S2
+GroupProject.GroupProjectKey=2214
+";
+
+        static int[] WorkOrdersOf(string supervisor)
+        {
+            var links = new WorkOrderManagerCollection { Manager = supervisor };
+            links.Load();
+            return links.Cast<WorkOrderManager>().Select(l => l.WorkOrder.WorkOrderNumber).OrderBy(n => n).ToArray();
+        }
+
+        static string[] GroupProjectManagers(int key)
+        {
+            var links = new GroupProjectManagerCollection();
+            links.Load();
+            return links.Cast<GroupProjectManager>().Where(l => l.GroupProject.GroupProjectKey == key)
+                .Select(l => l.Manager.EmployeeID).OrderBy(m => m).ToArray();
+        }
+
+        [Fact]
+        public void AWorkOrderLookedUpIsLinkedOnceAndShownThenRemoved()
+        {
+            var shell = TestSession.Open("S1", Records);
+            shell.ExpandNode("Work Orders");
+
+            Assert.Null(shell.Rule("OnAddListRule"));
+            Assert.Null(shell.Answer("2212"));
+            Assert.Null(shell.Rule("OnAddListRule"));
+            Assert.Null(shell.Answer("2212"));
+
+            Assert.Equal(new[] { 2211, 2212 }, WorkOrdersOf("S1"));
+            Assert.Contains("Work Orders.2212", TestSession.Children(shell, "Work Orders"));
+
+            Assert.Null(shell.Menu("Work Orders.2212", "OnDeleteRule"));
+
+            Assert.Equal(new[] { 2211 }, WorkOrdersOf("S1"));
+            Assert.DoesNotContain("Work Orders.2212", TestSession.Children(shell, "Work Orders"));
+        }
+
+        [Fact]
+        public void RemovingAGroupProjectFromMyGridKeepsAnotherSupervisorsLink()
+        {
+            var shell = TestSession.Open("S1", Records);
+            shell.ExpandNode("Group Projects");
+            shell.ClickNode("Group Projects");
+
+            Assert.Null(shell.DeleteRow("gdGroupProject", 1));
+
+            Assert.Equal(new[] { "S2" }, GroupProjectManagers(2214));
+        }
+    }
+}

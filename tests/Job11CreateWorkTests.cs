@@ -1,0 +1,69 @@
+using System.Linq;
+using Welririx.CRM;
+using Welririx.UI.Web;
+using Welririx.WorkManagement;
+using Xunit;
+
+namespace Welririx.ResourcesManager.Tests
+{
+    /// <summary>Job 11: creating new work (OnAddWORule, OnAddGPRule, OnAddSRRule -> the other module's
+    /// creator -> OnReturnFromAdd*). The creator is another module's window: the test stores the record
+    /// it would have made and answers with its number. The work roots are behind a licence.</summary>
+    public class Job11CreateWorkTests
+    {
+        static string CreatorOpen(Shell shell)
+        {
+            return shell.Windows.OfType<OtherModuleWindow>().Last().Moniker;
+        }
+
+        [Fact]
+        public void NewWorkMadeByTheCreatorsIsLinkedToTheSupervisor()
+        {
+            var shell = TestSession.Open("S1", TestSession.People);
+            shell.ExpandNode("Work Orders");
+            Assert.Null(shell.Rule("OnAddWORule"));
+            Assert.Equal("Welririx.WorkManagement.CreateWorkOrderApplet", CreatorOpen(shell));
+            new WorkOrder { WorkOrderNumber = 2221, Description = "New valve" }.Add();
+            Assert.Null(shell.Answer("2221"));
+
+            shell.ExpandNode("Group Projects");
+            Assert.Null(shell.Rule("OnAddGPRule"));
+            Assert.Equal("Welririx.WorkManagement.GroupProjectCreatorApplet", CreatorOpen(shell));
+            new GroupProject { GroupProjectKey = 2222, ProjectDescription = "Renewal" }.Add();
+            Assert.Null(shell.Answer("2222"));
+
+            shell.ExpandNode("Services");
+            Assert.Null(shell.Rule("OnAddSRRule"));
+            Assert.Equal("Welririx.CRM.TakeACallApplet", CreatorOpen(shell));
+            new ServiceRequest { ServiceRequestNumber = 2223, Description = "Low pressure", IsResolved = "N" }.Add();
+            Assert.Null(shell.Answer("2223"));
+
+            var wo = new WorkOrderManagerCollection { Manager = "S1" };
+            wo.Load();
+            Assert.Equal(2221, wo.Cast<WorkOrderManager>().Single().WorkOrder.WorkOrderNumber);
+            var gp = new GroupProjectManagerCollection { Manager = "S1" };
+            gp.Load();
+            Assert.Equal(2222, gp.Cast<GroupProjectManager>().Single().GroupProject.GroupProjectKey);
+            var sr = new ServiceRequestManagerCollection { Manager = "S1" };
+            sr.Load();
+            Assert.Equal(2223, sr.Cast<ServiceRequestManager>().Single().ServiceRequest.ServiceRequestNumber);
+
+            shell.ExpandNode("Services");
+            Assert.Contains("Services.2223", TestSession.Children(shell, "Services"));
+        }
+
+        [Fact]
+        public void ACreatorClosedWithoutANewItemLinksNothing()
+        {
+            var shell = TestSession.Open("S1", TestSession.People);
+            shell.ExpandNode("Work Orders");
+            Assert.Null(shell.Rule("OnAddWORule"));
+
+            Assert.Null(shell.Answer());
+
+            var wo = new WorkOrderManagerCollection();
+            wo.Load();
+            Assert.Equal(0, wo.Count);
+        }
+    }
+}

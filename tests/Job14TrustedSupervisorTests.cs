@@ -1,0 +1,93 @@
+using System.Linq;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Xunit;
+
+namespace Welririx.ResourcesManager.Tests
+{
+    /// <summary>Job 14: trusted supervisors (OnAddTrustSupervisor / OnAddListRule ->
+    /// TrustedSupervisorPopApplet; RuleDeleteTrustedSupervisor; OnSelectSupervisor).</summary>
+    public class Job14TrustedSupervisorTests
+    {
+        /// <summary>The people, S1 trusting S2 (read-only when inquireOnly is "Y").</summary>
+        static string Trusting(string inquireOnly)
+        {
+            return TestSession.People + @"
+[Welririx.ResourcesManager.TrustedSupervisorManager]
+Manager.EmployeeID=S1
+TrustedSupervisor.EmployeeID=S2
+IsInquireOnly=" + inquireOnly + "\n";
+        }
+
+        static TrustedSupervisorManager[] Trusts()
+        {
+            var all = new TrustedSupervisorManagerCollection();
+            all.Load();
+            return all.Cast<TrustedSupervisorManager>().ToArray();
+        }
+
+        static string[] Menu(Shell shell, string nodeId)
+        {
+            return TestSession.Tree(shell).FindNode(nodeId).ContextMenu.Cast<MenuCommand>().Select(m => m.RuleId).ToArray();
+        }
+
+        [Fact]
+        public void ATrustGivenInThePickerIsListedAndRemovedAgain()
+        {
+            var shell = TestSession.Open("S1", TestSession.People);
+            shell.ClickNode("Trusted Supervisors");
+
+            Assert.Null(shell.AddRow("gdTrustedSupervisors"));
+            Assert.Null(shell.Select("gdSupervisors", 1));   // S2, the only other supervisor
+            Assert.Null(shell.Set("cbInquireOnly", "false"));
+            Assert.Null(shell.Rule("OnTrustSupervisors"));
+
+            TrustedSupervisorManager trust = Trusts().Single();
+            Assert.Equal("S2", trust.TrustedSupervisor.EmployeeID);
+            Assert.Equal("N", trust.IsInquireOnly);
+            var grid = (Grid)shell.FindControl("gdTrustedSupervisors");
+            shell.Select("gdTrustedSupervisors", 1);
+            Assert.Equal("S2", grid.State.SelectedRows[0].Cells["gcEmployeeID"].Value);
+            Assert.Equal(false, grid.State.SelectedRows[0].Cells["gcInquireOnly"].Value);
+
+            Assert.Null(shell.DeleteRow("gdTrustedSupervisors", 1));
+
+            Assert.Empty(Trusts());
+            Assert.NotNull(shell.Select("gdTrustedSupervisors", 1));   // no row left
+        }
+
+        [Fact]
+        public void AReadOnlyTrustShowsTheOtherSupervisorsTreeWithoutCommands()
+        {
+            var shell = TestSession.Open("S2", Trusting("Y"));
+
+            Assert.Null(shell.Set("ddbSupervisors", "S1"));
+            shell.ExpandNode("Employees");
+
+            Assert.Equal(new[] { "Employees.E1", "Employees.E2", "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));
+            Assert.Empty(Menu(shell, "Employees"));
+            Assert.Empty(Menu(shell, "Employees.E1"));
+            var grid = (Grid)shell.FindControl("EmployeeGrid1");
+            Assert.False(grid.CanAdd);
+            Assert.False(grid.CanDelete);
+            Assert.Null(TestSession.Tree(shell).FindNode("Trusted Supervisors"));
+        }
+
+        [Fact]
+        public void AFullTrustLetsTheTrustedSupervisorChangeTheOtherList()
+        {
+            var shell = TestSession.Open("S2", Trusting("N"));
+            shell.Set("ddbSupervisors", "S1");
+            shell.ExpandNode("Employees");
+
+            Assert.Contains("OnAddListRule", Menu(shell, "Employees"));
+            Assert.Null(shell.Menu("Employees.E1", "OnDeleteRule"));
+
+            Assert.Equal(new[] { "Employees.E2", "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));
+
+            Assert.Null(shell.Set("ddbSupervisors", "S2"));
+            shell.ExpandNode("Employees");
+            Assert.Equal(new[] { "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));
+        }
+    }
+}
