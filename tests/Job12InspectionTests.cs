@@ -49,6 +49,7 @@ CompletedDateTime=2025-03-01 10:00
             Assert.Null(shell.Rule("OnAddListRule"));
             Assert.Null(shell.Set("ddbAssetType", "11"));
             Assert.Null(shell.Rule("OnSearch"));
+            Assert.DoesNotContain("7103", shell.Render());
             Assert.Null(shell.Select("gdInspections", 1, 2));
             Assert.Null(shell.Rule("RuleAddInspection"));
 

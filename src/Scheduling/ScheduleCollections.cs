@@ -5,6 +5,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -78,16 +79,38 @@ namespace Welririx.ResourcesManager.Scheduling
         public string Source { get; set; }
         public int Inspection { get; set; }
 
+        /// <summary>
+        /// Loads the schedules the filters set since the last load ask for. The filters hold for
+        /// that one load: the browser keeps one list for its employee, work and inspection views,
+        /// and a filter one view set must not narrow the next view's load.
+        /// </summary>
         public override Result Load(DBOperativeCollection operatives)
         {
             Result result = base.Load(operatives);
-            if (!result.IsSuccess) return result;
-            foreach (T item in Items.Cast<T>().ToList())
+            if (result.IsSuccess)
             {
-                if (!Accepts(item)) Items.Remove(item);
+                foreach (T item in Items.Cast<T>().ToList())
+                {
+                    if (!Accepts(item)) Items.Remove(item);
+                }
+                IsLoaded = Items.Count > 0;
+                result = Items.Count > 0 ? Result.Success : Result.NoDataFound;
             }
-            IsLoaded = Items.Count > 0;
-            return Items.Count > 0 ? Result.Success : Result.NoDataFound;
+            ResetFilters();
+            return result;
+        }
+
+        void ResetFilters()
+        {
+            WorkOrder = 0;
+            AssetType = 0;
+            Source = null;
+            Inspection = 0;
+            foreach (PropertyInfo p in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                if (p.CanWrite && p.GetIndexParameters().Length == 0)
+                    p.SetValue(this, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null, null);
+            }
         }
 
         bool Accepts(T item)
