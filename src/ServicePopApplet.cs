@@ -150,7 +150,7 @@ namespace Welririx.ResourcesManager
             // the same request for a different manager is not treated as a duplicate.
             dboc_CheckDup.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.Equals, m_sCurrentUser));
             dboc_CheckDupNest.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.Equals, Convert.ToInt32(sServiceRequest)));
-            dboc_CheckDup.Add(new IDOpNestCollection(dboc_CheckDupNest, Concatinator.And, Concatinator.And));
+            dboc_CheckDup.Add(new IDOpNestCollection(dboc_CheckDupNest, Concatinator.And));
 
             // Validate Server-side validation
             if (ValidatePageControls())

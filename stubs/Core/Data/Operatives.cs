@@ -138,6 +138,11 @@ namespace Welririx.Core.Data
         public Concatinator Within { get; private set; }
         public Concatinator ToNext { get; private set; }
 
+        public IDOpNestCollection(DBOperativeCollection operatives, Concatinator within)
+            : this(operatives, within, Concatinator.And)
+        {
+        }
+
         public IDOpNestCollection(DBOperativeCollection operatives, Concatinator within, Concatinator toNext)
         {
             Operatives = operatives;
