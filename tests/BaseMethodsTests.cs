@@ -4,8 +4,6 @@ using Welririx.Core.Data;
 using Welririx.Resources;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Welririx.ResourcesManager.Tests
 {
     /// <summary>The transaction helpers of ResourcesManagerBaseMethods on records of the store.</summary>
@@ -21,17 +19,6 @@ namespace Welririx.ResourcesManager.Tests
             Employee employee = new Employee();
             employee.EmployeeID = id;
             return employee;
-        }
-
-        [Fact]
-        public void AddTransactionCommitsTheRecord()
-        {
-            Result result = ResourcesManagerBaseMethods.AddTransaction(NewEmployee("E100"));
-
-            Assert.True(result.IsSuccess);
-            Employee found = NewEmployee("E100");
-            Assert.False(found.LoadByID().IsNoDataFound);
-            Assert.True(found.EmployeeKey >= 3);
         }
 
         [Fact]

@@ -7,14 +7,7 @@ namespace Welririx.ResourcesManager.Tests
     /// opened by id, as the page never shows them.</summary>
     public class Job02BrowseTests
     {
-        const string Records = TestSession.People + @"
-[Welririx.AssetManagement.Fleet.FleetEquipment]
-AssetKey=2010
-ID=FE-1
-[Welririx.ResourcesManager.FleetEquipmentManager]
-Manager.EmployeeID=S1
-CurrentManager.EmployeeID=S1
-Asset.AssetKey=2010
+        static readonly string Records = TestSession.People + TestSession.FleetUnit + TestSession.MainStockArea + @"
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2011
 AssignedTo.EmployeeID=S1
@@ -22,12 +15,6 @@ AssignedTo.EmployeeID=S1
 WorkOrderNumber=2012
 AssignedTo.EmployeeID=S1
 CompletedDateTime=2025-03-05 11:30
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2011
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2012
 [Welririx.CRM.ServiceRequest]
 ServiceRequestNumber=2013
 Inspector.EmployeeID=S1
@@ -39,12 +26,6 @@ IsResolved=Y
 ServiceRequestNumber=2015
 Inspector.EmployeeID=E1
 IsResolved=N
-[Welririx.ResourcesManager.ServiceRequestManager]
-Manager.EmployeeID=S1
-ServiceRequest.ServiceRequestNumber=2014
-[Welririx.ResourcesManager.ServiceRequestManager]
-Manager.EmployeeID=S1
-ServiceRequest.ServiceRequestNumber=2015
 [Welririx.AssetManagement.AssetInspection]
 CommonInspectionKey=2016
 InspectionNumber=7016
@@ -58,10 +39,6 @@ CompletedDateTime=2025-02-20 15:00
 CommonInspectionKey=2018
 InspectionNumber=7018
 AssignedTo.EmployeeID=S2
-[Welririx.Inventory.StockArea]
-StockAreaKey=2020
-StockArea=SA1
-IsActive=Y
 [Welririx.Inventory.PartCatalog]
 PartKey=2021
 PartNumber=P-A
@@ -70,15 +47,13 @@ PartClassification.Code=PIPE
 PartKey=2022
 PartNumber=P-B
 [Welririx.Inventory.StockInformation]
-StockArea.StockArea=SA1
+StockArea.StockArea=MAIN
 Part.PartNumber=P-A
 [Welririx.Inventory.StockInformation]
-StockArea.StockArea=SA1
+StockArea.StockArea=MAIN
 Part.PartNumber=P-B
-[Welririx.ResourcesManager.StockAreaManager]
-Manager.EmployeeID=S1
-StockArea.StockAreaKey=2020
-";
+" + TestSession.Links("WorkOrderManager", "S1", "WorkOrder.WorkOrderNumber", 2011, 2012)
+            + TestSession.Links("ServiceRequestManager", "S1", "ServiceRequest.ServiceRequestNumber", 2014, 2015);
 
         static string[] Expand(Welririx.UI.Web.Shell shell, string nodeId)
         {
@@ -87,15 +62,15 @@ StockArea.StockAreaKey=2020
         }
 
         [Fact]
-        public void ExpandingANodeListsItsStoredRecordsAndFolders()
+        public void Job02_BrowseTheTree()
         {
             var shell = TestSession.Open("S1", Records);
 
             Assert.Equal(new[] { "Employees.E1", "Employees.E2", "Employees.EMPTIMEBANKNODE" }, Expand(shell, "Employees"));
             Assert.Equal(new[] { "Employees.Assigned.E1", "Employees.EmpJobClass.E1", "Employees.EmpQuals.E1", "Employees.EmpSchedule.E1", "Employees.EmpTimeBk.E1" },
                 Expand(shell, "Employees.E1"));
-            Assert.Equal(new[] { "Fleet Equipment.2010" }, Expand(shell, "Fleet Equipment"));
-            Assert.Equal(new[] { "Fleet Equipment.Assigned.2010", "Fleet Equipment.Time Breakdown.2010" }, Expand(shell, "Fleet Equipment.2010"));
+            Assert.Equal(new[] { "Fleet Equipment.2045" }, Expand(shell, "Fleet Equipment"));
+            Assert.Equal(new[] { "Fleet Equipment.Assigned.2045", "Fleet Equipment.Time Breakdown.2045" }, Expand(shell, "Fleet Equipment.2045"));
             Assert.Null(shell.ExpandNode("Work Orders"));
             Assert.Equal(new[] { "Work Orders.Assigned.2011", "Work Orders.Costs.2011" }, Expand(shell, "Work Orders.2011"));
             // Without the asset and inventory licences only labour is costed.
@@ -120,12 +95,12 @@ StockArea.StockAreaKey=2020
         {
             var shell = TestSession.Open("S1", Records);
 
-            Assert.Equal(new[] { "Stock Area.SA1" }, Expand(shell, "Stock Area"));
-            Assert.Equal(new[] { "Stock Area.Classification.SA1", "Stock Area.Part.SA1" }, Expand(shell, "Stock Area.SA1"));
-            Assert.Equal(new[] { "Stock Area.Part.SA1.P-A", "Stock Area.Part.SA1.P-B" }, Expand(shell, "Stock Area.Part.SA1"));
-            Assert.Equal(new[] { "Stock Area.Classification.SA1.None", "Stock Area.Classification.SA1.PIPE" }, Expand(shell, "Stock Area.Classification.SA1"));
-            Assert.Equal(new[] { "Stock Area.Classification..SA1.P-B" }, Expand(shell, "Stock Area.Classification.SA1.None"));
-            Assert.Equal(new[] { "Stock Area.Classification.PIPE.SA1.P-A" }, Expand(shell, "Stock Area.Classification.SA1.PIPE"));
+            Assert.Equal(new[] { "Stock Area.MAIN" }, Expand(shell, "Stock Area"));
+            Assert.Equal(new[] { "Stock Area.Classification.MAIN", "Stock Area.Part.MAIN" }, Expand(shell, "Stock Area.MAIN"));
+            Assert.Equal(new[] { "Stock Area.Part.MAIN.P-A", "Stock Area.Part.MAIN.P-B" }, Expand(shell, "Stock Area.Part.MAIN"));
+            Assert.Equal(new[] { "Stock Area.Classification.MAIN.None", "Stock Area.Classification.MAIN.PIPE" }, Expand(shell, "Stock Area.Classification.MAIN"));
+            Assert.Equal(new[] { "Stock Area.Classification..MAIN.P-B" }, Expand(shell, "Stock Area.Classification.MAIN.None"));
+            Assert.Equal(new[] { "Stock Area.Classification.PIPE.MAIN.P-A" }, Expand(shell, "Stock Area.Classification.MAIN.PIPE"));
         }
     }
 }

@@ -1,41 +1,12 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using Welririx.UI.Web;
 using Xunit;
 
 namespace Welririx.ResourcesManager.Tests
 {
-    /// <summary>What the page prints of the information panel and its grids.</summary>
-    internal static class ShownInfo
-    {
-        /// <summary>The printed information panel (from its container to the open windows).</summary>
-        public static string Panel(Shell shell)
-        {
-            string page = shell.Render();
-            int from = page.IndexOf("UserControlContainer uccInformation", StringComparison.Ordinal);
-            int to = page.IndexOf("Open windows:", StringComparison.Ordinal);
-            return from < 0 ? "" : page.Substring(from, to - from);
-        }
-
-        /// <summary>The first printed column of the grid's rows, or null when the page shows no such grid.</summary>
-        public static string[] Keys(Shell shell, string gridId)
-        {
-            List<string> lines = shell.Render().Split('\n').Select(l => l.Trim()).ToList();
-            int at = lines.FindIndex(l => l == "Grid " + gridId || l.StartsWith("Grid " + gridId + " ", StringComparison.Ordinal));
-            if (at < 0) return null;
-            var keys = new List<string>();
-            for (int i = at + 2; i < lines.Count && lines[i].StartsWith("| ", StringComparison.Ordinal); i++)
-                keys.Add(lines[i].Split('|')[2].Trim());
-            return keys.ToArray();
-        }
-    }
-
     /// <summary>Job 3: clicking a node (OnClickNodeRule -> UpdateInfoPanel) shows its view with the
     /// grid filled: lists, equipment, stock areas and parts, employees, trusted supervisors.</summary>
     public class Job03InfoTests
     {
-        const string Records = TestSession.People + @"
+        static readonly string Records = TestSession.People + TestSession.FleetUnit + TestSession.MainStockArea + @"
 [Welririx.WorkManagement.GroupProject]
 GroupProjectKey=2042
 ProjectDescription=Main renewal
@@ -61,9 +32,6 @@ CompletedDateTime=2025-03-11 12:00
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2055
 ScheduledDateTime=2025-03-11 08:00
-[Welririx.ResourcesManager.GroupProjectManager]
-Manager.EmployeeID=S1
-GroupProject.GroupProjectKey=2042
 [Welririx.CRM.ServiceRequest]
 ServiceRequestNumber=2043
 Inspector.EmployeeID=S1
@@ -72,28 +40,13 @@ IsResolved=N
 CommonInspectionKey=2044
 InspectionNumber=7044
 AssignedTo.EmployeeID=S1
-[Welririx.AssetManagement.Fleet.FleetEquipment]
-AssetKey=2045
-ID=FE-1
-UnitDesc=Loader
-[Welririx.ResourcesManager.FleetEquipmentManager]
-Manager.EmployeeID=S1
-CurrentManager.EmployeeID=S1
-Asset.AssetKey=2045
-[Welririx.Inventory.StockArea]
-StockAreaKey=2046
-StockArea=SA1
-IsActive=Y
 [Welririx.Inventory.PartCatalog]
 PartKey=2047
 PartNumber=P-A
 [Welririx.Inventory.StockInformation]
-StockArea.StockArea=SA1
+StockArea.StockArea=MAIN
 Part.PartNumber=P-A
 QuantityOnHand=40
-[Welririx.ResourcesManager.StockAreaManager]
-Manager.EmployeeID=S1
-StockArea.StockAreaKey=2046
 [Welririx.ResourcesManager.TrustedSupervisorManager]
 Manager.EmployeeID=S1
 TrustedSupervisor.EmployeeID=S2
@@ -108,7 +61,7 @@ JobClassification.Code=PLMB
 [Welririx.Resources.EmployeeQualification]
 Employee.EmployeeID=E1
 Qualification.Code=CDL
-";
+" + TestSession.Links("GroupProjectManager", "S1", "GroupProject.GroupProjectKey", 2042);
 
         [Theory]
         [InlineData("Employees", "EmployeeGrid1", "| 1 | E1 |")]
@@ -121,16 +74,16 @@ Qualification.Code=CDL
         [InlineData("Inspection", "gdInspections", "| 1 | 7044 |")]
         [InlineData("Fleet Equipment", "gResourceEquipment", "| 1 | 2045 | FE-1 | Loader | S1 | Sam Super |")]
         [InlineData("Fleet Equipment.2045", "gbAssetInfo", "ebAssetID (ID) = \"FE-1\"")]
-        [InlineData("Stock Area", "gdStockAreaInfo", "| 1 | SA1 |")]
-        [InlineData("Stock Area.Part.SA1.P-A", "gdStockInformation", "| 1 | SA1 | 40 |")]
+        [InlineData("Stock Area", "gdStockAreaInfo", "| 1 | MAIN |")]
+        [InlineData("Stock Area.Part.MAIN.P-A", "gdStockInformation", "| 1 | MAIN | 40 |")]
         [InlineData("Trusted Supervisors", "gdTrustedSupervisors", "| 1 | S2 | Other | Sue | True |")]
-        public void ClickingANodeShowsItsViewFilled(string node, string control, string shown)
+        public void Job03_SeeANodesInformation(string node, string control, string shown)
         {
             var shell = TestSession.Open("S1", Records);
 
             Assert.Null(shell.ClickNode(node));
 
-            string panel = ShownInfo.Panel(shell);
+            string panel = TestSession.Panel(shell);
             Assert.Contains(" " + control + " ", panel);
             Assert.Contains(shown, panel);
             Assert.Empty(shell.Messages);
@@ -139,13 +92,12 @@ Qualification.Code=CDL
         [Fact]
         public void AGroupProjectShowsItsOwnOpenWorkOrdersFromTheViewDate()
         {
-            var shell = TestSession.Open("S1", Records);
-            Assert.Null(shell.Set("ebDate", "2025-03-10"));
+            var shell = TestSession.Open("S1", Records, "2025-03-10");
 
             Assert.Null(shell.ClickNode("Group Projects.2042"));
 
             // 2053 is scheduled before the view date, 2054 is completed, 2055 is in no project.
-            Assert.Equal(new[] { "2051", "2052" }, ShownInfo.Keys(shell, "gdWorkOrder"));
+            Assert.Equal(new[] { "2051", "2052" }, TestSession.GridKeys(shell, "gdWorkOrder"));
         }
     }
 }

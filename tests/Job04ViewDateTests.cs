@@ -12,7 +12,7 @@ namespace Welririx.ResourcesManager.Tests
     public class Job04ViewDateTests
     {
         // S1's work orders around Monday 2025-03-10; 2038 is his only through his group project.
-        const string Records = TestSession.People + @"
+        static readonly string Records = TestSession.People + @"
 [Welririx.WorkManagement.GroupProject]
 GroupProjectKey=2037
 [Welririx.WorkManagement.WorkOrder]
@@ -38,28 +38,8 @@ WorkOrderNumber=2038
 AssignedTo.EmployeeID=E1
 GroupProject.GroupProjectKey=2037
 ScheduledDateTime=2025-03-10 10:00
-[Welririx.ResourcesManager.GroupProjectManager]
-Manager.EmployeeID=S1
-GroupProject.GroupProjectKey=2037
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2031
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2032
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2033
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2034
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2035
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2036
-";
+" + TestSession.Links("GroupProjectManager", "S1", "GroupProject.GroupProjectKey", 2037)
+            + TestSession.Links("WorkOrderManager", "S1", "WorkOrder.WorkOrderNumber", 2031, 2032, 2033, 2034, 2035, 2036);
 
         /// <summary>The work orders the tree shows, by number.</summary>
         static string[] WorkOrderNodes(Shell shell)
@@ -69,14 +49,13 @@ WorkOrder.WorkOrderNumber=2036
 
         static Shell OpenOnMarch10()
         {
-            var shell = TestSession.Open("S1", Records);
-            Assert.Null(shell.Set("ebDate", "2025-03-10"));
+            var shell = TestSession.Open("S1", Records, "2025-03-10");
             Assert.Null(shell.ExpandNode("Work Orders"));
             return shell;
         }
 
         [Fact]
-        public void TheViewDateMovesAndTheTreeIsRebuiltForIt()
+        public void Job04_MoveTheViewDateAndRange()
         {
             var shell = TestSession.Open("S1", Records);
             Assert.Null(shell.ExpandNode("Employees"));
@@ -91,7 +70,7 @@ WorkOrder.WorkOrderNumber=2036
             Assert.Equal(new DateTime(2025, 3, 11).ToShortDateString(), ((EditBox)shell.FindControl("ebDate")).Text);
             Assert.Null(shell.ExpandNode("Work Orders"));
             Assert.Equal(new[] { "2034", "2035" }, WorkOrderNodes(shell));
-            Assert.Equal(new[] { "2034", "2035" }, ShownInfo.Keys(shell, "gdWorkOrder"));
+            Assert.Equal(new[] { "2034", "2035" }, TestSession.GridKeys(shell, "gdWorkOrder"));
 
             Assert.Null(shell.Rule("OnPreviousRule"));
             Assert.Null(shell.Rule("OnPreviousRule"));
@@ -124,7 +103,7 @@ WorkOrder.WorkOrderNumber=2036
 
             Assert.Null(shell.Rule("HideGroupProjects"));
             Assert.DoesNotContain("2038", WorkOrderNodes(shell));
-            Assert.DoesNotContain("2038", ShownInfo.Keys(shell, "gdWorkOrder"));
+            Assert.DoesNotContain("2038", TestSession.GridKeys(shell, "gdWorkOrder"));
             Assert.True(TestSession.Tree(shell).FindNode("Work Orders").ContextMenu.HasRule("ShowGroupProjects"));
 
             Assert.Null(shell.Rule("ShowGroupProjects"));

@@ -1,5 +1,4 @@
 using System.Linq;
-using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Xunit;
 
@@ -27,9 +26,7 @@ Employee.EmployeeID=E4
 
         static EmployeeManager[] Links(string employeeId)
         {
-            var all = new EmployeeManagerCollection();
-            all.Load();
-            return all.Cast<EmployeeManager>().Where(l => l.Employee.EmployeeID == employeeId).ToArray();
+            return TestSession.Stored<EmployeeManager>(l => l.Employee.EmployeeID == employeeId);
         }
 
         /// <summary>Finds the employees by the search text in the picker, selects them and adds them.</summary>
@@ -43,7 +40,7 @@ Employee.EmployeeID=E4
         }
 
         [Fact]
-        public void AnEmployeeAddedFromThePickerIsLinkedAndShownThenRemoved()
+        public void Job05_KeepMyEmployeeList()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Employees");

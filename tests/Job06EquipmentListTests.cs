@@ -9,10 +9,7 @@ namespace Welririx.ResourcesManager.Tests
     public class Job06EquipmentListTests
     {
         // S1 keeps FE-1 and VH-1; FE-2 and PE-1 are nobody's; S2 keeps FE-3.
-        const string Records = TestSession.People + @"
-[Welririx.AssetManagement.Fleet.FleetEquipment]
-AssetKey=2101
-ID=FE-1
+        const string Records = TestSession.People + TestSession.FleetUnit + @"
 [Welririx.AssetManagement.Fleet.FleetEquipment]
 AssetKey=2102
 ID=FE-2
@@ -26,10 +23,6 @@ ID=PE-1
 AssetKey=2105
 ID=VH-1
 [Welririx.ResourcesManager.FleetEquipmentManager]
-Manager.EmployeeID=S1
-CurrentManager.EmployeeID=S1
-Asset.AssetKey=2101
-[Welririx.ResourcesManager.FleetEquipmentManager]
 Manager.EmployeeID=S2
 CurrentManager.EmployeeID=S2
 Asset.AssetKey=2103
@@ -41,13 +34,11 @@ Asset.AssetKey=2105
 
         static FleetEquipmentManager[] FleetLinks(int assetKey)
         {
-            var all = new FleetEquipmentManagerCollection();
-            all.Load();
-            return all.Cast<FleetEquipmentManager>().Where(l => l.Asset.AssetKey == assetKey).ToArray();
+            return TestSession.Stored<FleetEquipmentManager>(l => l.Asset.AssetKey == assetKey);
         }
 
         [Fact]
-        public void EquipmentPickedInTheSearchIsLinkedAndShownAndTheGridRemovesIt()
+        public void Job06_KeepMyEquipmentList()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Fleet Equipment");
@@ -55,12 +46,12 @@ Asset.AssetKey=2105
             Assert.Null(shell.AddRow("gResourceEquipment"));
             Assert.Null(shell.Answer("FE-2"));
 
-            Assert.Equal(new[] { "Fleet Equipment.2101", "Fleet Equipment.2102" }, TestSession.Children(shell, "Fleet Equipment"));
+            Assert.Equal(new[] { "Fleet Equipment.2045", "Fleet Equipment.2102" }, TestSession.Children(shell, "Fleet Equipment"));
             Assert.Equal("S1", FleetLinks(2102).Single().CurrentManager.EmployeeID);
 
             Assert.Null(shell.DeleteRow("gResourceEquipment", 1));   // FE-1
 
-            Assert.Empty(FleetLinks(2101));
+            Assert.Empty(FleetLinks(2045));
             Assert.Equal(new[] { "Fleet Equipment.2102" }, TestSession.Children(shell, "Fleet Equipment"));
         }
 
@@ -74,14 +65,14 @@ Asset.AssetKey=2105
             shell.Answer("FE-1");
 
             Assert.Single(shell.Messages, m => m.StartsWith("MessageBox"));
-            Assert.Single(FleetLinks(2101));
+            Assert.Single(FleetLinks(2045));
 
             shell.Rule("OnAddListRule");
             shell.Answer("FE-3");
 
             Assert.Single(shell.Messages, m => m.StartsWith("MessageBox") && m.Contains("S2"));
             Assert.Equal("S2", FleetLinks(2103).Single().Manager.EmployeeID);
-            Assert.Equal(new[] { "Fleet Equipment.2101" }, TestSession.Children(shell, "Fleet Equipment"));
+            Assert.Equal(new[] { "Fleet Equipment.2045" }, TestSession.Children(shell, "Fleet Equipment"));
         }
 
         [Fact]
@@ -97,9 +88,7 @@ Asset.AssetKey=2105
 
             Assert.Equal(new[] { "Plant Equipment.2104" }, TestSession.Children(shell, "Plant Equipment"));
             Assert.Empty(TestSession.Children(shell, "Vehicle"));
-            var vehicles = new VehicleManagerCollection();
-            vehicles.Load();
-            Assert.Equal(0, vehicles.Count);
+            Assert.Empty(TestSession.Stored<VehicleManager>());
         }
     }
 }

@@ -19,20 +19,11 @@ Contact.Identity.LastName=Three
 Manager.EmployeeID=S2
 CurrentManager.EmployeeID=S1
 Employee.EmployeeID=E3
-[Welririx.AssetManagement.Fleet.FleetEquipment]
-AssetKey=2150
-ID=FE-1
-[Welririx.ResourcesManager.FleetEquipmentManager]
-Manager.EmployeeID=S1
-CurrentManager.EmployeeID=S1
-Asset.AssetKey=2150
-";
+" + TestSession.FleetUnit;
 
         static string Holder(string employeeId)
         {
-            var all = new EmployeeManagerCollection();
-            all.Load();
-            return all.Cast<EmployeeManager>().Single(l => l.Employee.EmployeeID == employeeId).CurrentManager.EmployeeID;
+            return TestSession.Stored<EmployeeManager>(l => l.Employee.EmployeeID == employeeId).Single().CurrentManager.EmployeeID;
         }
 
         static TreeNodeWeb Node(Shell shell, string nodeId)
@@ -40,13 +31,8 @@ Asset.AssetKey=2150
             return TestSession.Tree(shell).FindNode(nodeId);
         }
 
-        static string[] Menu(Shell shell, string nodeId)
-        {
-            return Node(shell, nodeId).ContextMenu.Cast<MenuCommand>().Select(m => m.RuleId).ToArray();
-        }
-
         [Fact]
-        public void ALentEmployeeShowsAsLentOutUntilTheLoanIsRevoked()
+        public void Job07_LendAResource()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Employees");
@@ -56,14 +42,14 @@ Asset.AssetKey=2150
 
             Assert.Equal("S2", Holder("E1"));
             Assert.Equal("resourceout", Node(shell, "Employees.E1").IconUrl);
-            Assert.Contains("RevokeResource", Menu(shell, "Employees.E1"));
-            Assert.DoesNotContain("OnDeleteRule", Menu(shell, "Employees.E1"));
+            Assert.Contains("RevokeResource", TestSession.MenuRules(shell, "Employees.E1"));
+            Assert.DoesNotContain("OnDeleteRule", TestSession.MenuRules(shell, "Employees.E1"));
 
             Assert.Null(shell.Menu("Employees.E1", "RevokeResource"));
 
             Assert.Equal("S1", Holder("E1"));
             Assert.Equal("resource", Node(shell, "Employees.E1").IconUrl);
-            Assert.Contains("LoanResource", Menu(shell, "Employees.E1"));
+            Assert.Contains("LoanResource", TestSession.MenuRules(shell, "Employees.E1"));
         }
 
         [Fact]
@@ -85,19 +71,16 @@ Asset.AssetKey=2150
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Fleet Equipment");
 
-            shell.Menu("Fleet Equipment.2150", "LoanResource");
+            shell.Menu("Fleet Equipment.2045", "LoanResource");
             shell.Answer("S2");
 
-            var links = new FleetEquipmentManagerCollection();
-            links.Load();
-            Assert.Equal("S2", ((FleetEquipmentManager)links[0]).CurrentManager.EmployeeID);
-            Assert.Equal("resourceout", Node(shell, "Fleet Equipment.2150").IconUrl);
+            Assert.Equal("S2", TestSession.Stored<FleetEquipmentManager>().Single().CurrentManager.EmployeeID);
+            Assert.Equal("resourceout", Node(shell, "Fleet Equipment.2045").IconUrl);
 
-            shell.Menu("Fleet Equipment.2150", "RevokeResource");
+            shell.Menu("Fleet Equipment.2045", "RevokeResource");
 
-            links.Load();
-            Assert.Equal("S1", ((FleetEquipmentManager)links[0]).CurrentManager.EmployeeID);
-            Assert.Equal(new[] { "OpenViewerRule", "LoanResource", "OnDeleteRule" }, Menu(shell, "Fleet Equipment.2150"));
+            Assert.Equal("S1", TestSession.Stored<FleetEquipmentManager>().Single().CurrentManager.EmployeeID);
+            Assert.Equal(new[] { "OpenViewerRule", "LoanResource", "OnDeleteRule" }, TestSession.MenuRules(shell, "Fleet Equipment.2045"));
         }
     }
 }

@@ -8,29 +8,20 @@ namespace Welririx.ResourcesManager.Tests
     public class Job08StockAreaTests
     {
         // S1 keeps MAIN; EAST is nobody's.
-        const string Records = TestSession.People + @"
-[Welririx.Inventory.StockArea]
-StockAreaKey=2201
-StockArea=MAIN
-IsActive=Y
+        const string Records = TestSession.People + TestSession.MainStockArea + @"
 [Welririx.Inventory.StockArea]
 StockAreaKey=2202
 StockArea=EAST
 IsActive=Y
-[Welririx.ResourcesManager.StockAreaManager]
-Manager.EmployeeID=S1
-StockArea.StockAreaKey=2201
 ";
 
         static string[] AreasOf(string supervisor)
         {
-            var links = new StockAreaManagerCollection { Manager = supervisor };
-            links.Load();
-            return links.Cast<StockAreaManager>().Select(l => l.StockArea.StockArea).OrderBy(a => a).ToArray();
+            return TestSession.Stored<StockAreaManager>(l => l.Manager.EmployeeID == supervisor).Select(l => l.StockArea.StockArea).OrderBy(a => a).ToArray();
         }
 
         [Fact]
-        public void AnAreaPickedIsLinkedAndShownThenRemoved()
+        public void Job08_KeepMyStockAreas()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Stock Area");

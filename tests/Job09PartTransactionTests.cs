@@ -10,11 +10,7 @@ namespace Welririx.ResourcesManager.Tests
     public class Job09PartTransactionTests
     {
         // S1 keeps MAIN, which holds part P-1.
-        const string Records = TestSession.People + @"
-[Welririx.Inventory.StockArea]
-StockAreaKey=2201
-StockArea=MAIN
-IsActive=Y
+        const string Records = TestSession.People + TestSession.MainStockArea + @"
 [Welririx.Inventory.PartCatalog]
 PartKey=2202
 PartNumber=P-1
@@ -24,13 +20,10 @@ StockInformationKey=2203
 StockArea.StockArea=MAIN
 Part.PartNumber=P-1
 QuantityOnHand=10
-[Welririx.ResourcesManager.StockAreaManager]
-Manager.EmployeeID=S1
-StockArea.StockAreaKey=2201
 ";
 
         [Fact]
-        public void EachTransactionOfAPartOpensTheInventoryWindowForThatAreaAndPart()
+        public void Job09_PartTransactions()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Stock Area");

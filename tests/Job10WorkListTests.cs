@@ -9,7 +9,7 @@ namespace Welririx.ResourcesManager.Tests
     public class Job10WorkListTests
     {
         // S1 keeps work order 2211 and group project 2214, which S2 keeps too; 2212 is nobody's.
-        const string Records = TestSession.People + @"
+        static readonly string Records = TestSession.People + @"
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2211
 Description=Fix leak
@@ -19,34 +19,22 @@ Description=Paint hydrant
 [Welririx.WorkManagement.GroupProject]
 GroupProjectKey=2214
 ProjectDescription=Main renewal
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2211
-[Welririx.ResourcesManager.GroupProjectManager]
-Manager.EmployeeID=S1
-GroupProject.GroupProjectKey=2214
-[Welririx.ResourcesManager.GroupProjectManager]
-Manager.EmployeeID=S2
-GroupProject.GroupProjectKey=2214
-";
+" + TestSession.Links("WorkOrderManager", "S1", "WorkOrder.WorkOrderNumber", 2211)
+            + TestSession.Links("GroupProjectManager", "S1", "GroupProject.GroupProjectKey", 2214)
+            + TestSession.Links("GroupProjectManager", "S2", "GroupProject.GroupProjectKey", 2214);
 
         static int[] WorkOrdersOf(string supervisor)
         {
-            var links = new WorkOrderManagerCollection { Manager = supervisor };
-            links.Load();
-            return links.Cast<WorkOrderManager>().Select(l => l.WorkOrder.WorkOrderNumber).OrderBy(n => n).ToArray();
+            return TestSession.Stored<WorkOrderManager>(l => l.Manager.EmployeeID == supervisor).Select(l => l.WorkOrder.WorkOrderNumber).OrderBy(n => n).ToArray();
         }
 
         static string[] GroupProjectManagers(int key)
         {
-            var links = new GroupProjectManagerCollection();
-            links.Load();
-            return links.Cast<GroupProjectManager>().Where(l => l.GroupProject.GroupProjectKey == key)
-                .Select(l => l.Manager.EmployeeID).OrderBy(m => m).ToArray();
+            return TestSession.Stored<GroupProjectManager>(l => l.GroupProject.GroupProjectKey == key).Select(l => l.Manager.EmployeeID).OrderBy(m => m).ToArray();
         }
 
         [Fact]
-        public void AWorkOrderLookedUpIsLinkedOnceAndShownThenRemoved()
+        public void Job10_KeepMyWork()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Work Orders");

@@ -17,7 +17,7 @@ namespace Welririx.ResourcesManager.Tests
         }
 
         [Fact]
-        public void NewWorkMadeByTheCreatorsIsLinkedToTheSupervisor()
+        public void Job11_CreateNewWork()
         {
             var shell = TestSession.Open("S1", TestSession.People);
             shell.ExpandNode("Work Orders");
@@ -38,15 +38,9 @@ namespace Welririx.ResourcesManager.Tests
             new ServiceRequest { ServiceRequestNumber = 2223, Description = "Low pressure", IsResolved = "N" }.Add();
             Assert.Null(shell.Answer("2223"));
 
-            var wo = new WorkOrderManagerCollection { Manager = "S1" };
-            wo.Load();
-            Assert.Equal(2221, wo.Cast<WorkOrderManager>().Single().WorkOrder.WorkOrderNumber);
-            var gp = new GroupProjectManagerCollection { Manager = "S1" };
-            gp.Load();
-            Assert.Equal(2222, gp.Cast<GroupProjectManager>().Single().GroupProject.GroupProjectKey);
-            var sr = new ServiceRequestManagerCollection { Manager = "S1" };
-            sr.Load();
-            Assert.Equal(2223, sr.Cast<ServiceRequestManager>().Single().ServiceRequest.ServiceRequestNumber);
+            Assert.Equal(2221, TestSession.Stored<WorkOrderManager>(l => l.Manager.EmployeeID == "S1").Single().WorkOrder.WorkOrderNumber);
+            Assert.Equal(2222, TestSession.Stored<GroupProjectManager>(l => l.Manager.EmployeeID == "S1").Single().GroupProject.GroupProjectKey);
+            Assert.Equal(2223, TestSession.Stored<ServiceRequestManager>(l => l.Manager.EmployeeID == "S1").Single().ServiceRequest.ServiceRequestNumber);
 
             shell.ExpandNode("Services");
             Assert.Contains("Services.2223", TestSession.Children(shell, "Services"));
@@ -61,9 +55,7 @@ namespace Welririx.ResourcesManager.Tests
 
             Assert.Null(shell.Answer());
 
-            var wo = new WorkOrderManagerCollection();
-            wo.Load();
-            Assert.Equal(0, wo.Count);
+            Assert.Empty(TestSession.Stored<WorkOrderManager>());
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Welririx.AssetManagement;
 using Xunit;
 
@@ -38,7 +37,7 @@ CompletedDateTime=2025-03-01 10:00
         }
 
         [Fact]
-        public void AnInspectionRemovedFromMeCanBeFoundAndAssignedAgainWithAnOpenOne()
+        public void Job12_Inspections()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Inspection");

@@ -8,14 +8,11 @@ namespace Welririx.ResourcesManager.Tests
     /// RuleUpdateEmp, OpenEmployeeCalendar). The Work Orders root is behind a licence: it is opened by id.</summary>
     public class Job13OpenRecordTests
     {
-        const string Records = TestSession.People + @"
+        static readonly string Records = TestSession.People + @"
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2241
 Description=Fix leak
-[Welririx.ResourcesManager.WorkOrderManager]
-Manager.EmployeeID=S1
-WorkOrder.WorkOrderNumber=2241
-";
+" + TestSession.Links("WorkOrderManager", "S1", "WorkOrder.WorkOrderNumber", 2241);
 
         static string LastViewer(Shell shell)
         {
@@ -24,7 +21,7 @@ WorkOrder.WorkOrderNumber=2241
         }
 
         [Fact]
-        public void TheViewerOfTheRecordOpens()
+        public void Job13_OpenARecord()
         {
             var shell = TestSession.Open("S1", Records);
             shell.ExpandNode("Employees");

@@ -1,5 +1,4 @@
 using System.Linq;
-using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Xunit;
 
@@ -19,20 +18,8 @@ TrustedSupervisor.EmployeeID=S2
 IsInquireOnly=" + inquireOnly + "\n";
         }
 
-        static TrustedSupervisorManager[] Trusts()
-        {
-            var all = new TrustedSupervisorManagerCollection();
-            all.Load();
-            return all.Cast<TrustedSupervisorManager>().ToArray();
-        }
-
-        static string[] Menu(Shell shell, string nodeId)
-        {
-            return TestSession.Tree(shell).FindNode(nodeId).ContextMenu.Cast<MenuCommand>().Select(m => m.RuleId).ToArray();
-        }
-
         [Fact]
-        public void ATrustGivenInThePickerIsListedAndRemovedAgain()
+        public void Job14_TrustedSupervisors()
         {
             var shell = TestSession.Open("S1", TestSession.People);
             shell.ClickNode("Trusted Supervisors");
@@ -42,7 +29,7 @@ IsInquireOnly=" + inquireOnly + "\n";
             Assert.Null(shell.Set("cbInquireOnly", "false"));
             Assert.Null(shell.Rule("OnTrustSupervisors"));
 
-            TrustedSupervisorManager trust = Trusts().Single();
+            TrustedSupervisorManager trust = TestSession.Stored<TrustedSupervisorManager>().Single();
             Assert.Equal("S2", trust.TrustedSupervisor.EmployeeID);
             Assert.Equal("N", trust.IsInquireOnly);
             var grid = (Grid)shell.FindControl("gdTrustedSupervisors");
@@ -52,7 +39,7 @@ IsInquireOnly=" + inquireOnly + "\n";
 
             Assert.Null(shell.DeleteRow("gdTrustedSupervisors", 1));
 
-            Assert.Empty(Trusts());
+            Assert.Empty(TestSession.Stored<TrustedSupervisorManager>());
             Assert.NotNull(shell.Select("gdTrustedSupervisors", 1));   // no row left
         }
 
@@ -65,8 +52,8 @@ IsInquireOnly=" + inquireOnly + "\n";
             shell.ExpandNode("Employees");
 
             Assert.Equal(new[] { "Employees.E1", "Employees.E2", "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));
-            Assert.Empty(Menu(shell, "Employees"));
-            Assert.Empty(Menu(shell, "Employees.E1"));
+            Assert.Empty(TestSession.MenuRules(shell, "Employees"));
+            Assert.Empty(TestSession.MenuRules(shell, "Employees.E1"));
             var grid = (Grid)shell.FindControl("EmployeeGrid1");
             Assert.False(grid.CanAdd);
             Assert.False(grid.CanDelete);
@@ -80,7 +67,7 @@ IsInquireOnly=" + inquireOnly + "\n";
             shell.Set("ddbSupervisors", "S1");
             shell.ExpandNode("Employees");
 
-            Assert.Contains("OnAddListRule", Menu(shell, "Employees"));
+            Assert.Contains("OnAddListRule", TestSession.MenuRules(shell, "Employees"));
             Assert.Null(shell.Menu("Employees.E1", "OnDeleteRule"));
 
             Assert.Equal(new[] { "Employees.E2", "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));

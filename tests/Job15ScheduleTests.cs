@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.UI.Web;
@@ -15,22 +14,9 @@ namespace Welririx.ResourcesManager.Tests
     {
         // Monday 2025-03-10: E1 works 07:00-15:30, is booked on 2301 08:00-12:00 and on leave from
         // 13:00 for one hour (the stored end is later); E2 works 08:00-12:00, booked on 2302 09:00-10:00.
-        // S1 keeps work order 2301 and fleet unit 2341 (booked 09:00-11:00); 2302 is S2's.
-        const string Records = TestSession.People + @"
-[Welririx.Resources.Availability]
-ResourceAvailabilityKey=2331
-Employee.EmployeeID=E1
-DayOfWeek=1
-AlternatingWeekString=All
-ShiftBeginTime=2000-01-01 07:00
-ShiftEndTime=2000-01-01 15:30
-[Welririx.Resources.Availability]
-ResourceAvailabilityKey=2332
-Employee.EmployeeID=E2
-DayOfWeek=1
-AlternatingWeekString=All
-ShiftBeginTime=2000-01-01 08:00
-ShiftEndTime=2000-01-01 12:00
+        // S1 keeps work order 2301 and fleet unit 2045 (booked 09:00-11:00); 2302 is S2's.
+        static readonly string Records = TestSession.People + TestSession.FleetUnit
+            + TestSession.Shift(2331, "E1", 1, "07:00", "15:30") + TestSession.Shift(2332, "E2", 1, "08:00", "12:00") + @"
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2301
 Description=Repair hydrant
@@ -66,17 +52,9 @@ WorkOrder.WorkOrderNumber=2302
 Source=WorkOrder
 ScheduledStartDateTime=2025-03-10 09:00
 ScheduledCompletionDateTime=2025-03-10 10:00
-[Welririx.AssetManagement.Fleet.FleetEquipment]
-AssetKey=2341
-ID=FE-1
-UnitDesc=Backhoe
-[Welririx.ResourcesManager.FleetEquipmentManager]
-Manager.EmployeeID=S1
-CurrentManager.EmployeeID=S1
-Asset.AssetKey=2341
 [Welririx.ResourcesManager.Scheduling.FleetEquipmentSchedule]
 ScheduleKey=2342
-Asset.AssetKey=2341
+Asset.AssetKey=2045
 WorkOrder.WorkOrderNumber=2301
 Source=WorkOrder
 ScheduledStartDateTime=2025-03-10 09:00
@@ -85,19 +63,9 @@ ScheduledCompletionDateTime=2025-03-10 11:00
 
         static Shell OpenOnMarch10()
         {
-            var shell = TestSession.Open("S1", Records);
-            Assert.Null(shell.Set("ebDate", "2025-03-10"));
+            var shell = TestSession.Open("S1", Records, "2025-03-10");
             Assert.Null(shell.ExpandNode("Employees"));
             return shell;
-        }
-
-        /// <summary>Every row of a grid of the active page, as the grid posts it when selected.</summary>
-        static List<GridState.GridRow> Rows(Shell shell, string gridId)
-        {
-            var rows = new List<GridState.GridRow>();
-            for (int n = 1; shell.Select(gridId, n) == null; n++)
-                rows.Add(((Grid)shell.FindControl(gridId)).State.SelectedRows[0]);
-            return rows;
         }
 
         static string Span(GridState.GridRow row, string from, string to)
@@ -105,18 +73,22 @@ ScheduledCompletionDateTime=2025-03-10 11:00
             return ((DateTime)row.Cells[from].Value).ToString("HH:mm") + "-" + ((DateTime)row.Cells[to].Value).ToString("HH:mm");
         }
 
-        /// <summary>The free slots listed, "[who ]HH:mm-HH:mm", sorted.</summary>
+        /// <summary>A free slot listed: "[who ]HH:mm-HH:mm".</summary>
+        static string Slot(GridState.GridRow row)
+        {
+            return (row.Cells["gcNameKey"] == null ? "" : row.Cells["gcNameKey"].Value + " ") + Span(row, "gcStartTime", "gcEndTime");
+        }
+
+        /// <summary>The free slots listed, sorted.</summary>
         static string[] FreeSlots(Shell shell)
         {
-            return Rows(shell, "gdSchedules")
-                .Select(r => (r.Cells["gcNameKey"] == null ? "" : r.Cells["gcNameKey"].Value + " ") + Span(r, "gcStartTime", "gcEndTime"))
-                .OrderBy(s => s, StringComparer.Ordinal).ToArray();
+            return TestSession.Rows(shell, "gdSchedules").Select(Slot).OrderBy(s => s, StringComparer.Ordinal).ToArray();
         }
 
         /// <summary>On the free-time page: picks the listed slot, books from-to in it.</summary>
         static void Book(Shell shell, string slot, string from, string to)
         {
-            int row = Array.IndexOf(Rows(shell, "gdSchedules").Select(r => (r.Cells["gcNameKey"] == null ? "" : r.Cells["gcNameKey"].Value + " ") + Span(r, "gcStartTime", "gcEndTime")).ToArray(), slot);
+            int row = TestSession.Rows(shell, "gdSchedules").FindIndex(r => Slot(r) == slot);
             Assert.True(row >= 0, "no free slot " + slot);
             Assert.Null(shell.Select("gdSchedules", row + 1));
             Assert.Null(shell.Set("ebFromTime", from));
@@ -136,13 +108,11 @@ ScheduledCompletionDateTime=2025-03-10 11:00
 
         static EmployeeSchedule[] Schedules(string employeeId)
         {
-            var all = new EmployeeScheduleCollection { Employee = employeeId };
-            all.Load();
-            return all.Cast<EmployeeSchedule>().OrderBy(s => s.ScheduledStartDateTime).ToArray();
+            return TestSession.Stored<EmployeeSchedule>(s => s.Employee.EmployeeID == employeeId).OrderBy(s => s.ScheduledStartDateTime).ToArray();
         }
 
         [Fact]
-        public void AnEmployeeBookedInAFreeSlotShowsInTheAssignedGridsUntilDeleted()
+        public void Job15_ScheduleResources()
         {
             var shell = OpenOnMarch10();
             Assert.Null(shell.ClickNode("Employees.Assigned.E1"));
@@ -155,14 +125,14 @@ ScheduledCompletionDateTime=2025-03-10 11:00
             Assert.Equal(new DateTime(2025, 3, 10, 12, 45, 0), booked.ScheduledCompletionDateTime);
             Assert.Equal(2301, booked.WorkOrder.WorkOrderNumber);
             Assert.Equal(ScheduleSource.WorkOrder, booked.Source);
-            Assert.Equal(new[] { "08:00-12:00", "12:00-12:45" }, Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStart", "gcEnd")).ToArray());
+            Assert.Equal(new[] { "08:00-12:00", "12:00-12:45" }, TestSession.Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStart", "gcEnd")).ToArray());
 
-            int row = Rows(shell, "gd_WOAssigned").FindIndex(r => (int)r.Cells["gcScheduleKey"].Value == booked.ScheduleKey);
+            int row = TestSession.Rows(shell, "gd_WOAssigned").FindIndex(r => (int)r.Cells["gcScheduleKey"].Value == booked.ScheduleKey);
             Assert.Null(shell.DeleteRow("gd_WOAssigned", row + 1));
             Assert.Null(shell.ClickNode("Employees.Assigned.E1"));
 
             Assert.DoesNotContain(Schedules("E1"), s => s.ScheduleKey == booked.ScheduleKey);
-            Assert.Equal(new[] { "08:00-12:00" }, Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStart", "gcEnd")).ToArray());
+            Assert.Equal(new[] { "08:00-12:00" }, TestSession.Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStart", "gcEnd")).ToArray());
         }
 
         [Fact]
@@ -202,7 +172,7 @@ ScheduledCompletionDateTime=2025-03-10 11:00
 
             Assert.Equal(2301, Schedules("E2").Single(s => s.ScheduledStartDateTime.Hour == 10).WorkOrder.WorkOrderNumber);
             Assert.Equal(new[] { "E1 08:00-12:00", "E2 10:00-11:00" },
-                Rows(shell, "gEmpSchedule").Select(r => r.Cells["gcEmployeeID"].Value + " " + Span(r, "gcStart", "gcEnd")).OrderBy(s => s).ToArray());
+                TestSession.Rows(shell, "gEmpSchedule").Select(r => r.Cells["gcEmployeeID"].Value + " " + Span(r, "gcStart", "gcEnd")).OrderBy(s => s).ToArray());
         }
 
         [Fact]
@@ -210,22 +180,20 @@ ScheduledCompletionDateTime=2025-03-10 11:00
         {
             var shell = OpenOnMarch10();
             Assert.Null(shell.ExpandNode("Fleet Equipment"));
-            Assert.Null(shell.ClickNode("Fleet Equipment.Assigned.2341"));
+            Assert.Null(shell.ClickNode("Fleet Equipment.Assigned.2045"));
 
             Assert.Null(shell.AddRow("gd_WOAssigned"));
             Assert.Null(Criteria(shell, "2301", "08:00", "17:00"));
             Assert.Equal(new[] { "08:00-09:00", "11:00-17:00" }, FreeSlots(shell));
             Book(shell, "11:00-17:00", "13:00", "14:00");
 
-            Assert.Equal(new[] { "09:00-11:00", "13:00-14:00" }, Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStartDate", "gcEndDate")).OrderBy(s => s).ToArray());
-            int row = Rows(shell, "gd_WOAssigned").FindIndex(r => ((DateTime)r.Cells["gcStartDate"].Value).Hour == 13);
+            Assert.Equal(new[] { "09:00-11:00", "13:00-14:00" }, TestSession.Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStartDate", "gcEndDate")).OrderBy(s => s).ToArray());
+            int row = TestSession.Rows(shell, "gd_WOAssigned").FindIndex(r => ((DateTime)r.Cells["gcStartDate"].Value).Hour == 13);
             Assert.Null(shell.DeleteRow("gd_WOAssigned", row + 1));
-            Assert.Null(shell.ClickNode("Fleet Equipment.Assigned.2341"));
+            Assert.Null(shell.ClickNode("Fleet Equipment.Assigned.2045"));
 
-            var left = new FleetEquipmentScheduleCollection { Asset = 2341 };
-            left.Load();
-            Assert.Equal(new[] { 2342 }, left.Cast<FleetEquipmentSchedule>().Select(s => s.ScheduleKey).ToArray());
-            Assert.Equal(new[] { "09:00-11:00" }, Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStartDate", "gcEndDate")).ToArray());
+            Assert.Equal(new[] { 2342 }, TestSession.Stored<FleetEquipmentSchedule>(s => s.Asset.AssetKey == 2045).Select(s => s.ScheduleKey).ToArray());
+            Assert.Equal(new[] { "09:00-11:00" }, TestSession.Rows(shell, "gd_WOAssigned").Select(r => Span(r, "gcStartDate", "gcEndDate")).ToArray());
         }
     }
 }

@@ -65,8 +65,7 @@ ChargeDateTimeEnd=2025-03-10 11:00
         static Shell OpenCosts(string kind, bool withStoredCosts = false)
         {
             string records = withStoredCosts ? Records : Records.Substring(0, Records.IndexOf("[Welririx.WorkManagement.LaborCost]"));
-            Shell shell = TestSession.Open("S1", records);
-            Assert.Null(shell.Set("ebDate", "2025-03-10"));
+            Shell shell = TestSession.Open("S1", records, "2025-03-10");
             Assert.Null(shell.ClickNode("Work Orders.Costs." + kind + ".2410"));
             return shell;
         }
@@ -75,17 +74,8 @@ ChargeDateTimeEnd=2025-03-10 11:00
         static void AddCost(Shell shell, string kind, string saveRule, string fields)
         {
             Assert.Null(shell.AddRow(Grids[kind]));
-            foreach (string pair in fields.Split(';'))
-                Assert.Null(shell.Set(pair.Substring(0, pair.IndexOf('=')), pair.Substring(pair.IndexOf('=') + 1)));
+            TestSession.Fill(shell, fields);
             Assert.Null(shell.Rule(saveRule));
-        }
-
-        static List<GridState.GridRow> Rows(Shell shell, string gridId)
-        {
-            var rows = new List<GridState.GridRow>();
-            for (int n = 1; shell.Select(gridId, n) == null; n++)
-                rows.Add(((Grid)shell.FindControl(gridId)).State.SelectedRows[0]);
-            return rows;
         }
 
         static object Cell(GridState.GridRow row, string column)
@@ -104,14 +94,14 @@ ChargeDateTimeEnd=2025-03-10 11:00
         }
 
         [Fact]
-        public void RecordsALabourCostThatTheWorkOrdersCostGridShows()
+        public void Job16_RecordCosts()
         {
             Shell shell = OpenCosts("Labor");
 
             AddCost(shell, "Labor", "RuleAddLaborUsage", "editboxEmployee=E1;editboxHoursWorked=4;editboxChargeFrom=2025-03-10;"
                 + "ebChargeFromTime=8:00;ebChargeToTime=12:00;uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber=BN-1");
 
-            GridState.GridRow row = Assert.Single(Rows(shell, "gd_LaborCosts"));
+            GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_LaborCosts"));
             Assert.Equal("E1", Cell(row, "gcSummaryItem"));
             Assert.Equal(4.0, Cell(row, "gcSummaryUsage"));
             Assert.Equal(new DateTime(2025, 3, 10, 12, 0, 0), Cell(row, "gcSummaryChargeEnd"));
@@ -175,13 +165,13 @@ ChargeDateTimeEnd=2025-03-10 11:00
             Assert.Null(shell.Set("ebChargeToTime", "11:00"));
             Assert.Null(shell.Set("editboxHoursWorked", "3"));
             Assert.Null(shell.Rule("RuleAddLaborUsage"));
-            GridState.GridRow row = Assert.Single(Rows(shell, "gd_LaborCosts"));
+            GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_LaborCosts"));
             Assert.Equal("L2440", Cell(row, "gcSummaryOrdinal"));
             Assert.Equal(3.0, Cell(row, "gcSummaryUsage"));
             Assert.Equal(new DateTime(2025, 3, 10, 11, 0, 0), Cell(row, "gcSummaryChargeEnd"));
 
             Assert.Null(shell.DeleteRow("gd_LaborCosts", 1));
-            Assert.Empty(Rows(shell, "gd_LaborCosts"));
+            Assert.Empty(TestSession.Rows(shell, "gd_LaborCosts"));
             Assert.Null(shell.ClickNode("Work Orders.Costs.Fleet Equipment.2410"));
             Assert.Null(shell.DeleteRow("gd_EquipCosts", 1));
             Assert.Empty(StoredCosts());

@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Welririx.CRM;
 using Welririx.Resources;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Controls;
 using Welririx.WorkManagement;
 using Xunit;
 
@@ -19,34 +17,8 @@ namespace Welririx.ResourcesManager.Tests
         // Monday 2025-03-10: E1 works 07:00-11:00 and 12:00-16:00, has 3 + 1.5 + 0.5 hours of work order,
         // group project and service request labour and 1 hour of other time (and 2 hours of labour on
         // the 11th); E2 works 08:00-12:00 and has 2 hours of leave.
-        const string Records = TestSession.People + @"
-[Welririx.Resources.Availability]
-ResourceAvailabilityKey=2431
-Employee.EmployeeID=E1
-DayOfWeek=1
-AlternatingWeekString=All
-ShiftBeginTime=2000-01-01 07:00
-ShiftEndTime=2000-01-01 11:00
-EffectiveDate=2024-01-01 00:00
-ExpireDate=2099-12-31 00:00
-[Welririx.Resources.Availability]
-ResourceAvailabilityKey=2432
-Employee.EmployeeID=E1
-DayOfWeek=1
-AlternatingWeekString=All
-ShiftBeginTime=2000-01-01 12:00
-ShiftEndTime=2000-01-01 16:00
-EffectiveDate=2024-01-01 00:00
-ExpireDate=2099-12-31 00:00
-[Welririx.Resources.Availability]
-ResourceAvailabilityKey=2433
-Employee.EmployeeID=E2
-DayOfWeek=1
-AlternatingWeekString=All
-ShiftBeginTime=2000-01-01 08:00
-ShiftEndTime=2000-01-01 12:00
-EffectiveDate=2024-01-01 00:00
-ExpireDate=2099-12-31 00:00
+        static readonly string Records = TestSession.People + TestSession.Shift(2431, "E1", 1, "07:00", "11:00")
+            + TestSession.Shift(2432, "E1", 1, "12:00", "16:00") + TestSession.Shift(2433, "E2", 1, "08:00", "12:00") + @"
 [Welririx.WorkManagement.WorkOrder]
 WorkOrderNumber=2401
 [Welririx.WorkManagement.GroupProject]
@@ -99,51 +71,36 @@ LeaveDateTimeEnd=2025-03-10 10:00
 
         static Shell OpenTimeBreakdownOfE1()
         {
-            var shell = TestSession.Open("S1", Records);
-            Assert.Null(shell.Set("ebDate", "2025-03-10"));
+            var shell = TestSession.Open("S1", Records, "2025-03-10");
             Assert.Null(shell.ExpandNode("Employees"));
             Assert.Null(shell.ClickNode("Employees.EmpTimeBk.E1"));
             return shell;
-        }
-
-        static List<GridState.GridRow> Rows(Shell shell, string gridId)
-        {
-            var rows = new List<GridState.GridRow>();
-            for (int n = 1; shell.Select(gridId, n) == null; n++)
-                rows.Add(((Grid)shell.FindControl(gridId)).State.SelectedRows[0]);
-            return rows;
         }
 
         /// <summary>Fills the window the grid's add opened ("id=text;...") and saves it.</summary>
         static void AddTime(Shell shell, string gridId, string saveRule, string fields)
         {
             Assert.Null(shell.AddRow(gridId));
-            foreach (string pair in fields.Split(';'))
-                Assert.Null(shell.Set(pair.Substring(0, pair.IndexOf('=')), pair.Substring(pair.IndexOf('=') + 1)));
+            TestSession.Fill(shell, fields);
             Assert.Null(shell.Rule(saveRule));
             Assert.Equal("ResourcesManagerBrowser.aspx", shell.ActivePage.ViewPage);
         }
 
-        static T[] Stored<T>(Func<T, bool> which) where T : Welririx.Core.Business.BusinessComponent, new()
-        {
-            return Welririx.Core.Data.Store.Rows(typeof(T)).Select(r => { var t = new T(); t.FromRow(r); return t; }).Where(which).ToArray();
-        }
-
         [Fact]
-        public void LeaveOverThreeDaysIsKeptPerDayAndShownOnItsDay()
+        public void Job17_TimeBreakdownAndTimeBank()
         {
             var shell = OpenTimeBreakdownOfE1();
 
             AddTime(shell, "gd_EmployeeLeave", "AddEmployeeLeaveLaborUsage",
                 "ebLeaveType=VAC;ebLeaveFrom=2025-03-10 08:00;ebLeaveTo=2025-03-12 16:00;ebLeaveHours=24");
 
-            EmployeeLeave[] leave = Stored<EmployeeLeave>(l => l.Employee.EmployeeID == "E1").OrderBy(l => l.LeaveDateTime).ToArray();
+            EmployeeLeave[] leave = TestSession.Stored<EmployeeLeave>(l => l.Employee.EmployeeID == "E1").OrderBy(l => l.LeaveDateTime).ToArray();
             Assert.Equal(new[] { 10, 11, 12 }, leave.Select(l => l.LeaveDateTime.Day).ToArray());
             Assert.All(leave, l => Assert.Equal(8, l.LeaveHours));
             Assert.All(leave, l => Assert.Equal("08:00-16:00", l.LeaveDateTime.ToString("HH:mm") + "-" + l.LeaveDateTimeEnd.ToString("HH:mm")));
             Assert.Equal(leave.Select(l => l.CostKey).ToArray(),
-                Stored<EmployeeSchedule>(s => s.Source == ScheduleSource.EmployeeLeave).Select(s => s.EmployeeLeave.CostKey).OrderBy(k => k).ToArray());
-            Assert.Equal(new object[] { leave[0].CostKey }, Rows(shell, "gd_EmployeeLeave").Select(r => r.Cells["gcCostKey"].Value).ToArray());
+                TestSession.Stored<EmployeeSchedule>(s => s.Source == ScheduleSource.EmployeeLeave).Select(s => s.EmployeeLeave.CostKey).OrderBy(k => k).ToArray());
+            Assert.Equal(new object[] { leave[0].CostKey }, TestSession.Rows(shell, "gd_EmployeeLeave").Select(r => r.Cells["gcCostKey"].Value).ToArray());
         }
 
         [Fact]
@@ -155,10 +112,10 @@ LeaveDateTimeEnd=2025-03-10 10:00
             AddTime(shell, "gd_EmployeeOther", "AddEmployeeOtherLaborUsage",
                 "ebLaborType=MEET;ebChargeFrom=2025-03-10 14:00;ebChargeTo=2025-03-11 16:00;ebWorkHours=4");
 
-            EmployeeLeave sick = Stored<EmployeeLeave>(l => l.LeaveType.Code == "SICK").Single();
+            EmployeeLeave sick = TestSession.Stored<EmployeeLeave>(l => l.LeaveType.Code == "SICK").Single();
             Assert.Equal(new DateTime(2025, 3, 10, 9, 0, 0), sick.LeaveDateTime);
             Assert.Equal(4, sick.LeaveHours);
-            EmployeeOther[] meetings = Stored<EmployeeOther>(o => o.LaborType.Code == "MEET").OrderBy(o => o.ChargeDateTime).ToArray();
+            EmployeeOther[] meetings = TestSession.Stored<EmployeeOther>(o => o.LaborType.Code == "MEET").OrderBy(o => o.ChargeDateTime).ToArray();
             Assert.Equal(new[] { new DateTime(2025, 3, 10, 14, 0, 0), new DateTime(2025, 3, 11, 14, 0, 0) }, meetings.Select(o => o.ChargeDateTime).ToArray());
             Assert.All(meetings, o => Assert.Equal(2, o.WorkHours));
         }
@@ -171,7 +128,7 @@ LeaveDateTimeEnd=2025-03-10 10:00
             Assert.Null(shell.ClickNode("Employees.EMPTIMEBANKNODE"));
 
             string[] columns = { "gcHours", "gcLeave", "gcWork", "gcOther", "gcSlack" };
-            var bank = Rows(shell, "gdEmployeeTimeBank").ToDictionary(r => (string)r.Cells["gcEmployeeID"].Value,
+            var bank = TestSession.Rows(shell, "gdEmployeeTimeBank").ToDictionary(r => (string)r.Cells["gcEmployeeID"].Value,
                 r => columns.Select(c => Convert.ToDouble(r.Cells[c].Value)).ToArray());
             Assert.Equal(new[] { 8, 0, 5, 1, 2.0 }, bank["E1"]);
             Assert.Equal(new[] { 4, 2, 0, 0, 2.0 }, bank["E2"]);
@@ -185,16 +142,16 @@ LeaveDateTimeEnd=2025-03-10 10:00
             Assert.Null(shell.Zoom("gd_EmployeeOther", 1));
             Assert.Null(shell.Set("ebWorkHours", "1.5"));
             Assert.Null(shell.Rule("AddEmployeeOtherLaborUsage"));
-            Assert.Equal(1.5, Stored<EmployeeOther>(o => o.CostKey == 2415).Single().WorkHours);
-            Assert.Single(Stored<EmployeeOther>(o => true));
+            Assert.Equal(1.5, TestSession.Stored<EmployeeOther>(o => o.CostKey == 2415).Single().WorkHours);
+            Assert.Single(TestSession.Stored<EmployeeOther>());
 
             Assert.Null(shell.DeleteRow("gd_WOEmployeeTimeBreakdown", 1));
             Assert.Null(shell.DeleteRow("gd_GPEmployeeTimeBreakdown", 1));
             Assert.Null(shell.DeleteRow("gd_SREmployeeTimeBreakdown", 1));
 
-            Assert.Equal(new[] { 2414 }, Stored<LaborCost>(c => true).Select(c => c.CostKey).ToArray());
-            Assert.Empty(Stored<GroupProjectLaborCost>(c => true));
-            Assert.Empty(Stored<LaborInspectionCost>(c => true));
+            Assert.Equal(new[] { 2414 }, TestSession.Stored<LaborCost>().Select(c => c.CostKey).ToArray());
+            Assert.Empty(TestSession.Stored<GroupProjectLaborCost>());
+            Assert.Empty(TestSession.Stored<LaborInspectionCost>());
         }
     }
 }
