@@ -25,7 +25,8 @@ namespace Welririx.ResourcesManager
         /// addRecord. Each piece runs on its own day from the start clock time to the end clock
         /// time (to the next day when the end time is not after the start time, an overnight
         /// shift). A charge of one piece is handed on whole with days 0. The first failure stops
-        /// the split and is returned, so that the caller rolls back.
+        /// the split and is returned, so that the caller rolls back. The split needs neither the
+        /// range nor the user the callers also pass.
         /// </summary>
         public static Result ResourceUsageDateAndTimeCosting(DateTime rangeStart, DateTime rangeEnd, DateTime fromDateTime, DateTime toDateTime,
             ResourceUsageParams parameters, AddUsageRecord addRecord, object user)
@@ -41,22 +42,13 @@ namespace Welririx.ResourcesManager
             if (pieces <= 1)
                 return addRecord(fromDateTime, toDateTime, 0, 100, parameters);
 
-            DateTime[] starts = new DateTime[pieces];
-            DateTime[] ends = new DateTime[pieces];
-            double totalHours = 0;
-            for (int i = 0; i < pieces; i++)
-            {
-                DateTime day = fromDateTime.Date.AddDays(i);
-                starts[i] = day + startTime;
-                ends[i] = (overnight ? day.AddDays(1) : day) + endTime;
-                totalHours += (ends[i] - starts[i]).TotalHours;
-            }
-
+            // Every piece runs the same clock times, so each takes an equal share.
             Result result = Result.Success;
             for (int i = 0; i < pieces; i++)
             {
-                double percentage = totalHours > 0 ? (ends[i] - starts[i]).TotalHours / totalHours * 100.0 : 100.0 / pieces;
-                result += addRecord(starts[i], ends[i], pieces, percentage, parameters);
+                DateTime day = fromDateTime.Date.AddDays(i);
+                DateTime end = (overnight ? day.AddDays(1) : day) + endTime;
+                result += addRecord(day + startTime, end, pieces, 100.0 / pieces, parameters);
                 if (!result.IsSuccess) break;
             }
             return result;

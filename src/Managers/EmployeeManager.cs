@@ -26,12 +26,7 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "EmployeeManagerKey"; } }
 
         public int EmployeeManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
-        public IEmployee CurrentManager { get; set; }
         public IEmployee Employee { get; set; }
-
-        protected override IEmployee OwningManager { get { return Manager; } }
-        protected override IEmployee HoldingManager { get { return CurrentManager; } }
     }
 
     /// <summary>Links of the owning Manager (an employee id), or those a query selects.</summary>

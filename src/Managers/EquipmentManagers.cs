@@ -10,36 +10,31 @@ using Welririx.Resources;
 
 namespace Welririx.ResourcesManager
 {
-    public interface IFleetEquipmentManager : IComponent
+    /// <summary>What the callers use of every equipment link.</summary>
+    public interface IAssetManagerLink : IComponent
     {
-        int EquipmentManagerKey { get; }
         IEmployee Manager { get; }
         IEmployee CurrentManager { get; }
         IAsset Asset { get; }
         Result Load(DBOperativeCollection operatives);
         void Clear();
+    }
+
+    public interface IFleetEquipmentManager : IAssetManagerLink
+    {
+        int EquipmentManagerKey { get; }
         Result AddFleetEquipmentManager();
     }
 
-    public interface IPlantEquipmentManager : IComponent
+    public interface IPlantEquipmentManager : IAssetManagerLink
     {
         int EquipmentManagerKey { get; }
-        IEmployee Manager { get; }
-        IEmployee CurrentManager { get; }
-        IAsset Asset { get; }
-        Result Load(DBOperativeCollection operatives);
-        void Clear();
         Result AddPlantEquipmentManager();
     }
 
-    public interface IVehicleManager : IComponent
+    public interface IVehicleManager : IAssetManagerLink
     {
         int VehicleManagerKey { get; }
-        IEmployee Manager { get; }
-        IEmployee CurrentManager { get; }
-        IAsset Asset { get; }
-        Result Load(DBOperativeCollection operatives);
-        void Clear();
         Result AddVehicleManager();
     }
 
@@ -58,36 +53,29 @@ namespace Welririx.ResourcesManager
         string Manager { get; set; }
     }
 
-    public class FleetEquipmentManager : LoanableManagerLinkBase, IFleetEquipmentManager
+    /// <summary>A lendable asset link; the Add... methods store it under a new key.</summary>
+    public abstract class AssetManagerLinkBase : LoanableManagerLinkBase, IAssetManagerLink
+    {
+        public IAsset Asset { get; set; }
+    }
+
+    public class FleetEquipmentManager : AssetManagerLinkBase, IFleetEquipmentManager
     {
         protected override string KeyProperty { get { return "EquipmentManagerKey"; } }
 
         public int EquipmentManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
-        public IEmployee CurrentManager { get; set; }
-        public IAsset Asset { get; set; }
 
-        protected override IEmployee OwningManager { get { return Manager; } }
-        protected override IEmployee HoldingManager { get { return CurrentManager; } }
-
-        /// <summary>Stores the link (asset, manager, current manager) under a new key.</summary>
         public Result AddFleetEquipmentManager()
         {
             return ResourcesManagerBaseMethods.AddTransaction(this);
         }
     }
 
-    public class PlantEquipmentManager : LoanableManagerLinkBase, IPlantEquipmentManager
+    public class PlantEquipmentManager : AssetManagerLinkBase, IPlantEquipmentManager
     {
         protected override string KeyProperty { get { return "EquipmentManagerKey"; } }
 
         public int EquipmentManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
-        public IEmployee CurrentManager { get; set; }
-        public IAsset Asset { get; set; }
-
-        protected override IEmployee OwningManager { get { return Manager; } }
-        protected override IEmployee HoldingManager { get { return CurrentManager; } }
 
         public Result AddPlantEquipmentManager()
         {
@@ -95,17 +83,11 @@ namespace Welririx.ResourcesManager
         }
     }
 
-    public class VehicleManager : LoanableManagerLinkBase, IVehicleManager
+    public class VehicleManager : AssetManagerLinkBase, IVehicleManager
     {
         protected override string KeyProperty { get { return "VehicleManagerKey"; } }
 
         public int VehicleManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
-        public IEmployee CurrentManager { get; set; }
-        public IAsset Asset { get; set; }
-
-        protected override IEmployee OwningManager { get { return Manager; } }
-        protected override IEmployee HoldingManager { get { return CurrentManager; } }
 
         public Result AddVehicleManager()
         {

@@ -2,17 +2,22 @@
 // Manager) keeps a resource or a piece of work in his list. Loanable links also hold the
 // CurrentManager, the supervisor who holds the resource now (a loan changes it, a revoke or a
 // return sets it back to the Manager). Links live in the in-memory store like every business
-// component; keys are given from 3 up.
+// component; keys are given from 3 up. Each link collection declares its own Manager filter: the
+// collection base filters by the properties declared on the concrete collection class.
 using System;
 using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.Resources;
 
 namespace Welririx.ResourcesManager
 {
     public abstract class ManagerLinkBase : BusinessComponent
     {
+        /// <summary>The supervisor who keeps the resource or the work in his list.</summary>
+        public IEmployee Manager { get; set; }
+
         /// <summary>
         /// Loads the first link that the query accepts. Paths start with the class name
         /// ("EmployeeManager.Manager.EmployeeID"); no match gives NoDataFound and IsLoaded false.
@@ -59,13 +64,13 @@ namespace Welririx.ResourcesManager
     /// <summary>A link whose resource can be lent: a new link is held by its owner.</summary>
     public abstract class LoanableManagerLinkBase : ManagerLinkBase
     {
-        protected abstract Welririx.Resources.IEmployee OwningManager { get; }
-        protected abstract Welririx.Resources.IEmployee HoldingManager { get; }
+        /// <summary>The supervisor who holds the resource now.</summary>
+        public IEmployee CurrentManager { get; set; }
 
         public override Result Add()
         {
-            if (HoldingManager.EmployeeID.Trim().Length == 0)
-                HoldingManager.EmployeeID = OwningManager.EmployeeID;
+            if (CurrentManager.EmployeeID.Trim().Length == 0)
+                CurrentManager.EmployeeID = Manager.EmployeeID;
             return base.Add();
         }
     }

@@ -26,7 +26,6 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "StockAreaManagerKey"; } }
 
         public int StockAreaManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
         public IStockArea StockArea { get; set; }
     }
 

@@ -24,7 +24,6 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "TrustedSupervisorManagerKey"; } }
 
         public int TrustedSupervisorManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
         public IEmployee TrustedSupervisor { get; set; }
         public string IsInquireOnly { get; set; }
 

@@ -56,7 +56,6 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "WorkOrderManagerKey"; } }
 
         public int WorkOrderManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
         public IWorkOrder WorkOrder { get; set; }
     }
 
@@ -65,7 +64,6 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "GroupProjectManagerKey"; } }
 
         public int GroupProjectManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
         public IGroupProject GroupProject { get; set; }
     }
 
@@ -75,7 +73,6 @@ namespace Welririx.ResourcesManager
         protected override string KeyProperty { get { return "ServiceRequestManagerKey"; } }
 
         public int ServiceRequestManagerKey { get; set; }
-        public IEmployee Manager { get; set; }
         public IServiceRequest ServiceRequest { get; set; }
     }
 

@@ -15,12 +15,12 @@ namespace Welririx.ResourcesManager.Scheduling
 {
     public interface IPoolType : IComponent
     {
-        string Code { get; set; }
+        string Code { get; }
     }
 
     public interface IPoolEmployeeType : IComponent
     {
-        int PoolTypeKey { get; set; }
+        int PoolTypeKey { get; }
         IPoolType PoolType { get; }
         PoolEmployeeCollection PoolEmployees { get; }
     }
@@ -29,7 +29,7 @@ namespace Welririx.ResourcesManager.Scheduling
     {
         IEmployee Employee { get; set; }
         IPoolEmployeeType PoolType { get; }
-        int OrderOfAssignment { get; set; }
+        int OrderOfAssignment { get; }
         Result GetResourceAvailability(DateTime day, string fromTime, string toTime, bool workHoursOnly, ref Hashtable freeBlocks);
     }
 
@@ -82,18 +82,20 @@ namespace Welririx.ResourcesManager.Scheduling
         /// </summary>
         public override Result LoadByID()
         {
-            string employeeId = Employee.EmployeeID.Trim();
-            string supervisorId = employeeId.Length > 0 ? "" : Converter.CastToString(GetProperty("Employee.Supervisor.EmployeeID")).Trim();
-            if (employeeId.Length == 0 && supervisorId.Length == 0)
+            string path = "Employee.EmployeeID";
+            string id = Employee.EmployeeID.Trim();
+            if (id.Length == 0)
+            {
+                path = "Employee.Supervisor.EmployeeID";
+                id = Converter.CastToString(GetProperty(path)).Trim();
+            }
+            if (id.Length == 0)
                 return Result.NoDataFound;
             foreach (Row row in Store.Rows(typeof(PoolEmployee)))
             {
                 PoolEmployee candidate = new PoolEmployee();
                 candidate.FromRow(row);
-                bool match = employeeId.Length > 0
-                    ? string.Equals(candidate.Employee.EmployeeID.Trim(), employeeId, StringComparison.OrdinalIgnoreCase)
-                    : string.Equals(Converter.CastToString(candidate.GetProperty("Employee.Supervisor.EmployeeID")).Trim(), supervisorId, StringComparison.OrdinalIgnoreCase);
-                if (match)
+                if (string.Equals(Converter.CastToString(candidate.GetProperty(path)).Trim(), id, StringComparison.OrdinalIgnoreCase))
                 {
                     FromRow(row);
                     return Result.Success;

@@ -4,7 +4,6 @@
 // (GetAssigned...) and the costing rows made from schedules (GetCostingData).
 using System;
 using System.Data;
-using System.Linq;
 using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -12,9 +11,9 @@ using Welririx.Core.Data;
 
 namespace Welririx.ResourcesManager.Scheduling
 {
-    public interface IEmployeeScheduleCollection : IComponentCollection
+    /// <summary>What the callers use of every schedule list.</summary>
+    public interface IScheduleCollection : IComponentCollection
     {
-        string Employee { get; set; }
         int WorkOrder { get; set; }
         int AssetType { get; set; }
         string Source { get; set; }
@@ -23,43 +22,30 @@ namespace Welririx.ResourcesManager.Scheduling
         Result GetCostingData(ref DataSet data);
     }
 
-    public interface IFleetEquipmentScheduleCollection : IComponentCollection
+    public interface IEmployeeScheduleCollection : IScheduleCollection
+    {
+        string Employee { get; set; }
+    }
+
+    public interface IFleetEquipmentScheduleCollection : IScheduleCollection
     {
         int Asset { get; set; }
-        int WorkOrder { get; set; }
-        int AssetType { get; set; }
-        string Source { get; set; }
-        int Inspection { get; set; }
-        Result GetScheduleWithNumDate(string workType, int workNumber, DateTime viewDate);
-        Result GetCostingData(ref DataSet data);
         Result GetAssignedWorkOrderFleetEquip(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedGroupProjectFleetEquip(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedServiceRequestFleetEquip(ref DataSet data, int assetKey, DateTime day);
     }
 
-    public interface IPlantEquipmentScheduleCollection : IComponentCollection
+    public interface IPlantEquipmentScheduleCollection : IScheduleCollection
     {
         int Asset { get; set; }
-        int WorkOrder { get; set; }
-        int AssetType { get; set; }
-        string Source { get; set; }
-        int Inspection { get; set; }
-        Result GetScheduleWithNumDate(string workType, int workNumber, DateTime viewDate);
-        Result GetCostingData(ref DataSet data);
         Result GetAssignedWorkOrderPlantEquip(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedGroupProjectPlantEquip(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedServiceRequestPlantEquip(ref DataSet data, int assetKey, DateTime day);
     }
 
-    public interface IVehicleScheduleCollection : IComponentCollection
+    public interface IVehicleScheduleCollection : IScheduleCollection
     {
         int Asset { get; set; }
-        int WorkOrder { get; set; }
-        int AssetType { get; set; }
-        string Source { get; set; }
-        int Inspection { get; set; }
-        Result GetScheduleWithNumDate(string workType, int workNumber, DateTime viewDate);
-        Result GetCostingData(ref DataSet data);
         Result GetAssignedWorkOrderVehicle(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedGroupProjectVehicle(ref DataSet data, int assetKey, DateTime day);
         Result GetAssignedServiceRequestVehicle(ref DataSet data, int assetKey, DateTime day);
@@ -72,7 +58,7 @@ namespace Welririx.ResourcesManager.Scheduling
     /// inspection's source letter (S, P, C, F); a schedule does not keep it, so the inspection is
     /// told apart by its number and asset type.
     /// </summary>
-    public abstract class ScheduleCollectionBase<T> : ComponentCollection<T> where T : ScheduleBase, new()
+    public abstract class ScheduleCollectionBase<T> : ComponentCollection<T>, IScheduleCollection where T : ScheduleBase, new()
     {
         public int WorkOrder { get; set; }
         public int AssetType { get; set; }
@@ -89,12 +75,8 @@ namespace Welririx.ResourcesManager.Scheduling
             Result result = base.Load(operatives);
             if (result.IsSuccess)
             {
-                foreach (T item in Items.Cast<T>().ToList())
-                {
-                    if (!Accepts(item)) Items.Remove(item);
-                }
-                IsLoaded = Items.Count > 0;
-                result = Items.Count > 0 ? Result.Success : Result.NoDataFound;
+                Items.RemoveAll(item => !Accepts((T)item));
+                result = Loaded();
             }
             ResetFilters();
             return result;
@@ -133,14 +115,7 @@ namespace Welririx.ResourcesManager.Scheduling
         /// </summary>
         public Result GetScheduleWithNumDate(string workType, int workNumber, DateTime viewDate)
         {
-            Items.Clear();
-            foreach (T item in AllSchedules())
-            {
-                if (BookedOn(item, workType, workNumber) && item.IsOnDay(viewDate))
-                    Items.Add(item);
-            }
-            IsLoaded = Items.Count > 0;
-            return Items.Count > 0 ? Result.Success : Result.NoDataFound;
+            return LoadStored(item => BookedOn(item, workType, workNumber) && item.IsOnDay(viewDate));
         }
 
         static bool BookedOn(T item, string workType, int workNumber)
@@ -150,21 +125,27 @@ namespace Welririx.ResourcesManager.Scheduling
                 case "WorkOrder": return item.WorkOrder.WorkOrderNumber == workNumber;
                 case "GroupProject": return item.GroupProject.GroupProjectKey == workNumber;
                 case "ServiceRequest": return item.ServiceRequestNumber.ServiceRequestNumber == workNumber;
-                case "Inspection": return item.Source == ScheduleSource.Inspection && item.Inspection == workNumber;
             }
             return false;
         }
 
-        static System.Collections.Generic.List<T> AllSchedules()
+        /// <summary>Lists the stored schedules that the test accepts.</summary>
+        protected Result LoadStored(Func<T, bool> accepts)
         {
-            var all = new System.Collections.Generic.List<T>();
+            Items.Clear();
             foreach (Row row in Store.Rows(typeof(T)))
             {
                 T item = new T();
                 item.FromRow(row);
-                all.Add(item);
+                if (accepts(item)) Items.Add(item);
             }
-            return all;
+            return Loaded();
+        }
+
+        Result Loaded()
+        {
+            IsLoaded = Items.Count > 0;
+            return Items.Count > 0 ? Result.Success : Result.NoDataFound;
         }
 
         /// <summary>
@@ -227,13 +208,7 @@ namespace Welririx.ResourcesManager.Scheduling
         /// </summary>
         protected Result GetAssigned(ScheduleSource source, ref DataSet data, int assetKey, DateTime day)
         {
-            Items.Clear();
-            foreach (T item in AllSchedulesOf(assetKey))
-            {
-                if (item.Source == source && item.IsOnDay(day))
-                    Items.Add(item);
-            }
-            IsLoaded = Items.Count > 0;
+            Result result = LoadStored(item => item.Asset.AssetKey == assetKey && item.Source == source && item.IsOnDay(day));
 
             data = new DataSet();
             DataTable table = data.Tables.Add();
@@ -251,17 +226,7 @@ namespace Welririx.ResourcesManager.Scheduling
                     item.Source.ToString(), item.WorkNumber.ToString(), item.WorkDescription
                 });
             }
-            return Items.Count > 0 ? Result.Success : Result.NoDataFound;
-        }
-
-        static System.Collections.Generic.IEnumerable<T> AllSchedulesOf(int assetKey)
-        {
-            foreach (Row row in Store.Rows(typeof(T)))
-            {
-                T item = new T();
-                item.FromRow(row);
-                if (item.Asset.AssetKey == assetKey) yield return item;
-            }
+            return result;
         }
     }
 

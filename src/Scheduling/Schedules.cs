@@ -24,7 +24,8 @@ namespace Welririx.ResourcesManager.Scheduling
         EmployeeOther
     }
 
-    public interface IEmployeeSchedule : IComponent
+    /// <summary>What the callers use of every schedule (the booking is set on employee schedules).</summary>
+    public interface ISchedule : IComponent
     {
         int ScheduleKey { get; set; }
         DateTime ScheduledStartDateTime { get; set; }
@@ -34,55 +35,35 @@ namespace Welririx.ResourcesManager.Scheduling
         IWorkOrder WorkOrder { get; }
         IGroupProject GroupProject { get; }
         IServiceRequest ServiceRequestNumber { get; }
+    }
+
+    public interface IEmployeeSchedule : ISchedule
+    {
         IEmployee Employee { get; }
         IEmployeeLeave EmployeeLeave { get; }
         IEmployeeOther EmployeeOther { get; }
         Result AddEmployeeSchedule();
     }
 
-    public interface IFleetEquipmentSchedule : IComponent
+    public interface IFleetEquipmentSchedule : ISchedule
     {
-        int ScheduleKey { get; set; }
-        DateTime ScheduledStartDateTime { get; set; }
-        DateTime ScheduledCompletionDateTime { get; set; }
-        string WorkDescription { get; set; }
-        ScheduleSource Source { get; set; }
-        IWorkOrder WorkOrder { get; }
-        IGroupProject GroupProject { get; }
-        IServiceRequest ServiceRequestNumber { get; }
         IAsset Asset { get; }
         Result AddFleetEquipmentSchedule();
     }
 
-    public interface IPlantEquipmentSchedule : IComponent
+    public interface IPlantEquipmentSchedule : ISchedule
     {
-        int ScheduleKey { get; set; }
-        DateTime ScheduledStartDateTime { get; set; }
-        DateTime ScheduledCompletionDateTime { get; set; }
-        string WorkDescription { get; set; }
-        ScheduleSource Source { get; set; }
-        IWorkOrder WorkOrder { get; }
-        IGroupProject GroupProject { get; }
-        IServiceRequest ServiceRequestNumber { get; }
         IAsset Asset { get; }
         Result AddPlantEquipmentSchedule();
     }
 
-    public interface IVehicleSchedule : IComponent
+    public interface IVehicleSchedule : ISchedule
     {
-        int ScheduleKey { get; set; }
-        DateTime ScheduledStartDateTime { get; set; }
-        DateTime ScheduledCompletionDateTime { get; set; }
-        string WorkDescription { get; set; }
-        ScheduleSource Source { get; set; }
-        IWorkOrder WorkOrder { get; }
-        IGroupProject GroupProject { get; }
-        IServiceRequest ServiceRequestNumber { get; }
         IAsset Asset { get; }
         Result AddVehicleSchedule();
     }
 
-    public abstract class ScheduleBase : BusinessComponent
+    public abstract class ScheduleBase : BusinessComponent, ISchedule
     {
         protected override string KeyProperty { get { return "ScheduleKey"; } }
 
@@ -105,7 +86,7 @@ namespace Welririx.ResourcesManager.Scheduling
         /// <summary>The usage type of a cost made from this schedule.</summary>
         internal abstract string UsageType { get; }
 
-        /// <summary>The number of the work this schedule books on, for its Source.</summary>
+        /// <summary>The number of the work order, group project or service request this schedule books on.</summary>
         internal int WorkNumber
         {
             get
@@ -115,7 +96,6 @@ namespace Welririx.ResourcesManager.Scheduling
                     case ScheduleSource.WorkOrder: return WorkOrder.WorkOrderNumber;
                     case ScheduleSource.GroupProject: return GroupProject.GroupProjectKey;
                     case ScheduleSource.ServiceRequest: return ServiceRequestNumber.ServiceRequestNumber;
-                    case ScheduleSource.Inspection: return Inspection;
                 }
                 return 0;
             }
