@@ -28,7 +28,8 @@ namespace Welririx.ResourcesManager.Host
             Shell.LoadModuleAssemblies();
             DataFile.Load(data);
             Shell shell = Shell.Start(args[0]);
-            Console.WriteLine(shell.Open(Applet));
+            string opened = shell.Open(Applet);
+            if (opened != null) Console.WriteLine(opened);
             shell.Render(Console.Out);
             string line;
             while ((line = Console.ReadLine()) != null)

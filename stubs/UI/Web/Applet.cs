@@ -49,9 +49,6 @@ namespace Welririx.UI.Web
             if (key != null) state.Remove(key);
             return Result.Success;
         }
-
-        /// <summary>The keys saved now (for the host and tests).</summary>
-        public IEnumerable<string> StateKeys { get { return new List<string>(state.Keys); } }
         #endregion
 
         #region components

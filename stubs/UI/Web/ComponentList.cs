@@ -32,6 +32,15 @@ namespace Welririx.UI.Web
             return GetObject(id) as IComponent;
         }
 
+        /// <summary>The component a "CompListId.Property.Path" bind names (null when there is none) and
+        /// the path under it.</summary>
+        internal IComponent ByBind(string bind, out string path)
+        {
+            int dot = bind == null ? -1 : bind.IndexOf('.');
+            path = dot <= 0 ? null : bind.Substring(dot + 1);
+            return dot <= 0 ? null : GetByID(bind.Substring(0, dot));
+        }
+
         public T GetById<T>(string id)
         {
             object o = GetObject(id);
@@ -63,9 +72,5 @@ namespace Welririx.UI.Web
             items.Clear();
             return Result.Success;
         }
-
-        public int Count { get { return items.Count; } }
-
-        public IEnumerable<string> Ids { get { return new List<string>(items.Keys); } }
     }
 }

@@ -1,29 +1,23 @@
 // Stand-in for the web server's file mapping: where the module's views (src/Views/) and its
 // strings file (src/Strings.txt) are. The folder is found by looking upwards from the program's
-// folder and the current folder for "src/Views" (or a "Views" folder beside the program); it can
-// also be set, or given in the environment variable WELRIRIX_MODULE_DIR.
+// folder and the current folder for "src/Views".
 using System;
 using System.Collections.Generic;
 using System.IO;
 
 namespace Welririx.UI.Web
 {
-    public static class ModuleFiles
+    internal static class ModuleFiles
     {
         static string folder;
 
-        /// <summary>The module folder (the one holding Views/ and Strings.txt).</summary>
-        public static string Folder
+        /// <summary>The module folder (the one holding Views/ and Strings.txt), or null.</summary>
+        static string Folder
         {
             get
             {
                 if (folder == null) folder = Find();
                 return folder;
-            }
-            set
-            {
-                folder = value;
-                LocalStrings.Reset();
             }
         }
 
@@ -33,17 +27,12 @@ namespace Welririx.UI.Web
 
         static string Find()
         {
-            string env = Environment.GetEnvironmentVariable("WELRIRIX_MODULE_DIR");
-            if (!string.IsNullOrEmpty(env) && Directory.Exists(env)) return Path.GetFullPath(env);
-            var starts = new List<string> { AppDomain.CurrentDomain.BaseDirectory, Directory.GetCurrentDirectory() };
-            foreach (string start in starts)
+            foreach (string start in new[] { AppDomain.CurrentDomain.BaseDirectory, Directory.GetCurrentDirectory() })
             {
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
                     if (Directory.Exists(Path.Combine(d.FullName, "src", "Views")))
                         return Path.Combine(d.FullName, "src");
-                    if (Directory.Exists(Path.Combine(d.FullName, "Views")) && File.Exists(Path.Combine(d.FullName, "Strings.txt")))
-                        return d.FullName;
                 }
             }
             return null;
@@ -57,8 +46,6 @@ namespace Welririx.UI.Web
     public static class LocalStrings
     {
         static Dictionary<string, string> table;
-
-        internal static void Reset() { table = null; }
 
         public static bool TryGet(string key, out string text)
         {

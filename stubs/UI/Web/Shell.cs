@@ -72,12 +72,12 @@ namespace Welririx.UI.Web
 
     public class Shell
     {
-        static readonly List<string> trace = new List<string>();
         readonly List<OpenWindow> windows = new List<OpenWindow>();
         readonly List<string> messages = new List<string>();
-        readonly List<string> allMessages = new List<string>();
         readonly List<VisualApplet> touched = new List<VisualApplet>();
-        bool inRequest;
+
+        /// <summary>What the last request's rule or callback returned.</summary>
+        Result lastResult;
 
         /// <summary>The shell started last (applets created without one join it).</summary>
         public static Shell Current { get; private set; }
@@ -85,26 +85,11 @@ namespace Welririx.UI.Web
         public SignedInUser User { get; private set; }
         public SessionValues Session { get; private set; }
 
-        /// <summary>The applet opened by Open (the module's main applet).</summary>
-        public VisualApplet MainApplet { get; private set; }
-
-        /// <summary>What the last rule or callback returned.</summary>
-        public Result LastResult { get; private set; }
-
-        /// <summary>The exception that stopped the last operation, or null.</summary>
-        public Exception LastException { get; private set; }
-
         /// <summary>Messages, message boxes and errors of the last operation.</summary>
         public IList<string> Messages { get { return messages.AsReadOnly(); } }
 
-        /// <summary>Every message since the start.</summary>
-        public IList<string> AllMessages { get { return allMessages.AsReadOnly(); } }
-
         /// <summary>The windows open now, the oldest first.</summary>
         public IList<OpenWindow> Windows { get { return windows.AsReadOnly(); } }
-
-        /// <summary>Host notes (dropped commands, stack traces).</summary>
-        public static IList<string> TraceLines { get { return trace.AsReadOnly(); } }
 
         Shell(string employeeId)
         {
@@ -132,14 +117,15 @@ namespace Welririx.UI.Web
                 string name = Path.GetFileNameWithoutExtension(file);
                 if (loaded.Contains(name)) continue;
                 try { Assembly.Load(AssemblyName.GetAssemblyName(file)); }
-                catch (Exception e) { Trace("cannot load " + file + ": " + e.Message); }
+                catch (Exception) { }   // a file that does not load is skipped
             }
         }
 
-        static Type FindClass(string fullName)
+        /// <summary>The module's own applet class moniker names, or null (another module's applet).</summary>
+        internal static Type AppletClass(string moniker)
         {
-            return ComponentFactory.FindType(fullName)
-                ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName, false)).FirstOrDefault(x => x != null);
+            Type t = moniker == null ? null : ComponentFactory.FindType(moniker);
+            return t != null && typeof(VisualApplet).IsAssignableFrom(t) && !t.IsAbstract ? t : null;
         }
 
         #region what is active
@@ -187,12 +173,10 @@ namespace Welririx.UI.Web
         /// <summary>Creates the applet, runs SetDefaultValues, InitView(args) and InitialLoad.</summary>
         public string Open(string appletMoniker, params object[] args)
         {
-            Type t = FindClass(appletMoniker);
-            if (t == null || !typeof(VisualApplet).IsAssignableFrom(t) || t.IsAbstract)
-                return "no applet class " + appletMoniker;
+            Type t = AppletClass(appletMoniker);
+            if (t == null) return "no applet class " + appletMoniker;
             VisualApplet applet = (VisualApplet)Activator.CreateInstance(t);
             applet.Shell = this;
-            if (MainApplet == null) MainApplet = applet;
             return Request(applet, null, false, () =>
             {
                 Result r = applet.RunSetDefaultValues();
@@ -203,7 +187,7 @@ namespace Welririx.UI.Web
 
         #region what a user does
         /// <summary>The user expands a tree node: the tree posts the node and the tree's expand rule
-        /// (LoadChildrenRule) runs. A node the page never showed is opened by its id.</summary>
+        /// (OnNodeExpandRuleId) runs. A node the page never showed is opened by its id.</summary>
         public string ExpandNode(string nodeId)
         {
             Tree tree;
@@ -223,7 +207,7 @@ namespace Welririx.UI.Web
             return RunRule(ActiveApplet, tree.ClientID, tree.OnNodeExpandRuleId, new object[0]);
         }
 
-        /// <summary>The user clicks a tree node: the tree's click rule (OnClickNodeRule) runs.</summary>
+        /// <summary>The user clicks a tree node: the tree's click rule (OnNodeClickRuleId) runs.</summary>
         public string ClickNode(string nodeId)
         {
             Tree tree;
@@ -243,8 +227,7 @@ namespace Welririx.UI.Web
             if (node == null) return "the tree has no node " + nodeId;
             if (!node.ContextMenu.HasRule(rule))
             {
-                var rules = new List<string>();
-                foreach (MenuCommand m in node.ContextMenu) rules.Add(m.RuleId);
+                List<string> rules = node.ContextMenu.Rules;
                 return "node " + nodeId + " has no menu command " + rule + " (its menu: " + (rules.Count == 0 ? "none" : string.Join(", ", rules.ToArray())) + ")";
             }
             tree.State.ActionNodeId = nodeId;
@@ -268,7 +251,7 @@ namespace Welririx.UI.Web
             if (why != null) return why;
             WelririxControl c = ActivePage.Find(controlId) as WelririxControl;
             if (c == null) return "the active page has no control " + controlId;
-            if (!(c is EditBox || c is TextBox || c is DropDownBox || c is CheckBox || c is HTMLComments || c is SearchRange))
+            if (!(c is EditBox || c is DropDownBox || c is CheckBox || c is HTMLComments || c is SearchRange))
                 return controlId + " is a " + c.GetType().Name + ": nothing to type into";
             if (!c.Enabled && !(c is EditBox && ((EditBox)c).DisabledCanEdit)) return controlId + " is disabled";
             DropDownBox ddb = c as DropDownBox;
@@ -287,14 +270,15 @@ namespace Welririx.UI.Web
             string why = GridOfActivePage(gridId, out grid);
             if (why != null) return why;
             List<GridRowData> current = grid.Rows;
-            foreach (int n in rows)
-                if (n < 1 || n > current.Count) return "grid " + gridId + " has no row " + n + " (it has " + current.Count + ")";
+            why = rows.Select(n => NoRow(gridId, current, n)).FirstOrDefault(w => w != null);
+            if (why != null) return why;
             grid.State.Select(rows.Select(n => current[n - 1].RowId));
             return null;
         }
 
         /// <summary>The user deletes a grid row: its key is posted in DeletedKeys and the grid's
-        /// delete rule runs.</summary>
+        /// delete rule runs. The row is gone from the grid on the page unless the rule fails (the
+        /// browser drops it; the rows the code gives the grid next show as given).</summary>
         public string DeleteRow(string gridId, int row)
         {
             Grid grid;
@@ -302,10 +286,19 @@ namespace Welririx.UI.Web
             if (why != null) return why;
             if (!grid.CanDelete || string.IsNullOrEmpty(grid.OnRowDeleteRuleId)) return "grid " + gridId + " does not let rows be deleted";
             List<GridRowData> current = grid.Rows;
-            if (row < 1 || row > current.Count) return "grid " + gridId + " has no row " + row + " (it has " + current.Count + ")";
+            why = NoRow(gridId, current, row);
+            if (why != null) return why;
+            object key = grid.KeyOf(current[row - 1]);
             grid.State.DeletedKeys.Clear();
-            grid.State.DeletedKeys.Add(grid.KeyOf(current[row - 1]));
-            return RunRule(ActiveApplet, grid.ClientID, grid.OnRowDeleteRuleId, new object[0]);
+            grid.State.DeletedKeys.Add(key);
+            why = RunRule(ActiveApplet, grid.ClientID, grid.OnRowDeleteRuleId, new object[0]);
+            if (why == null && lastResult.IsSuccess) grid.Drop(key);
+            return why;
+        }
+
+        static string NoRow(string gridId, List<GridRowData> rows, int n)
+        {
+            return n < 1 || n > rows.Count ? "grid " + gridId + " has no row " + n + " (it has " + rows.Count + ")" : null;
         }
 
         /// <summary>The user presses a grid's add button: the grid's add rule runs.</summary>
@@ -328,7 +321,8 @@ namespace Welririx.UI.Web
             GridColumn column = grid.Columns.List.FirstOrDefault(c => !string.IsNullOrEmpty(c.Zoom) && !c.HideAlways);
             if (column == null) return "grid " + gridId + " has no zoom column";
             List<GridRowData> current = grid.Rows;
-            if (row < 1 || row > current.Count) return "grid " + gridId + " has no row " + row + " (it has " + current.Count + ")";
+            why = NoRow(gridId, current, row);
+            if (why != null) return why;
             object value;
             current[row - 1].Values.TryGetValue(string.IsNullOrEmpty(column.ZoomColumn) ? column.ID : column.ZoomColumn, out value);
             return RunRule(ActiveApplet, grid.ClientID, column.Zoom, new object[] { value });
@@ -340,11 +334,9 @@ namespace Welririx.UI.Web
         {
             string why = CannotAct();
             if (why != null) return why;
-            Type t = FindClass(appletMoniker);
-            if (t == null || !typeof(VisualApplet).IsAssignableFrom(t) || t.IsAbstract)
-                return "no applet class " + appletMoniker;
+            if (AppletClass(appletMoniker) == null) return "no applet class " + appletMoniker;
             VisualApplet opener = ActiveApplet;
-            return Request(opener, "", true, () => opener.CallChildApplet(appletMoniker, null, args ?? new object[0]));
+            return Request(opener, "", true, () => opener.CallChildApplet(appletMoniker, null, args));
         }
 
         string GridOfActivePage(string gridId, out Grid grid)
@@ -374,7 +366,7 @@ namespace Welririx.UI.Web
             if (w == null) return "no window of another module is open";
             values = values ?? new string[0];
             object[] answer;
-            Dictionary<string, object> records = null;
+            List<BusinessComponent> records = null;
             MethodInfo editor = WindowAnswer(w.Moniker);
             if (editor != null)
             {
@@ -388,7 +380,7 @@ namespace Welririx.UI.Web
                 string why = LookupAnswer(w, values, out answer, out records);
                 if (why != null) return why;
                 if (idPickers.Contains(w.Moniker))
-                    answer = records.Values.Select(r => ((BusinessComponent)r).GetKeyOrID(false)).ToArray();
+                    answer = records.Select(r => r.GetKeyOrID(false)).ToArray();
             }
             else
             {
@@ -396,11 +388,11 @@ namespace Welririx.UI.Web
             }
             windows.Remove(w);
             VisualApplet owner = w.Owner;
-            if (owner == null || owner.Closed) return null;
+            if (owner.Closed) return null;
             return Request(owner, "", !touched.Contains(owner), () =>
             {
                 if (w.ReturnBind != null && records != null && records.Count > 0)
-                    ReturnToBind(owner, w.ReturnBind, records.Values.First());
+                    ReturnToBind(owner, w.ReturnBind, records[0]);
                 return w.Callback == null ? Result.Success : w.Callback(answer);
             });
         }
@@ -446,53 +438,41 @@ namespace Welririx.UI.Web
             return Request(applet, sourceId, true, () => Invoke(applet, m, callArgs));
         }
 
-        /// <summary>One request to an applet: state retrieved, posted values bound, the action, then
-        /// the new pages' InitialLoad and every touched applet's state saved.</summary>
+        /// <summary>One request to an applet (what a user does): state retrieved, posted values bound,
+        /// the action, then the new pages' InitialLoad and every touched applet's state saved; the
+        /// values the code set are posted with the next request.</summary>
         string Request(VisualApplet applet, string sourceId, bool retrieve, Func<Result> action)
         {
-            bool outer = !inRequest;
-            if (outer)
-            {
-                messages.Clear();
-                touched.Clear();
-                LastException = null;
-                inRequest = true;
-            }
+            messages.Clear();
+            touched.Clear();
             try
             {
                 Touch(applet);
                 applet.VContext.SourceID = sourceId ?? "";
                 if (retrieve) applet.RunRetrieveStateSettings();
                 if (applet.OwnPage != null) BindPosted(applet, applet.OwnPage);
-                Result r = action();
-                if (outer) Finish();
-                LastResult = r;
-                if (r != null && !r.IsSuccess) Message(applet, "Result: " + r.Severity + " " + r.Code + " " + r.Description);
+                Result r = action() ?? Result.Success;
+                Finish();
+                lastResult = r;
+                if (!r.IsSuccess) Message(applet, "Result: " + r.Severity + " " + r.Code + " " + r.Description);
                 return null;
             }
             catch (Exception e)
             {
                 Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                LastException = inner;
-                LastResult = new Result(-1, ResultSeverity.Error, inner.Message);
-                Trace(inner.ToString());
                 string why = "exception in " + applet.Moniker + ": " + inner.GetType().Name + ": " + inner.Message;
                 Message(applet, why);
                 return why;
             }
             finally
             {
-                if (outer)
+                foreach (ViewWindow vw in windows.OfType<ViewWindow>())
                 {
-                    inRequest = false;
-                    foreach (ViewWindow vw in windows.OfType<ViewWindow>())
+                    foreach (WelririxControl c in vw.Page.AllControls().OfType<WelririxControl>())
                     {
-                        foreach (Grid g in vw.Page.AllControls().OfType<Grid>()) g.State.ClearPosted();
-                        foreach (WelririxControl c in vw.Page.AllControls().OfType<WelririxControl>())
-                        {
-                            c.Posted = c.SetByCode;
-                            c.SetByCode = false;
-                        }
+                        c.Posted = c.SetByCode;
+                        c.SetByCode = false;
+                        if (c is Grid) ((Grid)c).State.DeletedKeys.Clear();
                     }
                 }
             }
@@ -525,11 +505,10 @@ namespace Welririx.UI.Web
         {
             foreach (WelririxControl c in page.AllControls().OfType<WelririxControl>())
             {
-                if (!c.Posted || string.IsNullOrEmpty(c.Bind) || c is Grid) continue;
-                int dot = c.Bind.IndexOf('.');
-                if (dot <= 0) continue;
-                IComponent comp = applet.CompList.GetByID(c.Bind.Substring(0, dot));
-                if (comp != null) comp.SetProperty(c.Bind.Substring(dot + 1), c.GetValue());
+                if (!c.Posted || c is Grid) continue;
+                string path;
+                IComponent comp = applet.CompList.ByBind(c.Bind, out path);
+                if (comp != null) comp.SetProperty(path, c.GetValue());
             }
         }
 
@@ -542,37 +521,33 @@ namespace Welririx.UI.Web
         /// <summary>Runs the public method name whose parameters fit the arguments' runtime types best.</summary>
         internal static Result InvokeByArguments(VisualApplet applet, string name, object[] args)
         {
-            MethodInfo best = null;
-            object[] bestArgs = null;
-            int bestScore = -1;
-            foreach (MethodInfo m in applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(x => x.Name == name))
-            {
-                object[] callArgs;
-                int score = Fit(m, args, false, out callArgs);
-                if (score > bestScore)
-                {
-                    best = m;
-                    bestArgs = callArgs;
-                    bestScore = score;
-                }
-            }
-            if (best == null)
+            MethodInfo best;
+            object[] bestArgs;
+            if (!BestFit(applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(x => x.Name == name), args, false, out best, out bestArgs))
                 return new Result(-1, ResultSeverity.Error, applet.Moniker + " has no " + name + " for (" + string.Join(", ", args.Select(a => a == null ? "null" : a.GetType().Name).ToArray()) + ")");
             return Invoke(applet, best, bestArgs);
         }
 
+        /// <summary>The public rule (a method returning Result) name that takes the arguments (typed
+        /// text converted) best; else why there is none.</summary>
         static string FindRule(VisualApplet applet, string name, object[] args, out MethodInfo best, out object[] bestArgs)
+        {
+            var named = applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .Where(x => x.Name == name && typeof(Result).IsAssignableFrom(x.ReturnType)).ToList();
+            if (BestFit(named, args, true, out best, out bestArgs)) return null;
+            return named.Count == 0 ? applet.Moniker + " has no rule " + name
+                : "rule " + name + " of " + applet.Moniker + " takes no " + args.Length + " argument(s) like these";
+        }
+
+        static bool BestFit(IEnumerable<MethodInfo> methods, object[] args, bool convert, out MethodInfo best, out object[] bestArgs)
         {
             best = null;
             bestArgs = null;
             int bestScore = -1;
-            var named = applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .Where(x => x.Name == name && typeof(Result).IsAssignableFrom(x.ReturnType)).ToList();
-            if (named.Count == 0) return applet.Moniker + " has no rule " + name;
-            foreach (MethodInfo m in named)
+            foreach (MethodInfo m in methods)
             {
                 object[] callArgs;
-                int score = Fit(m, args, true, out callArgs);
+                int score = Fit(m, args, convert, out callArgs);
                 if (score > bestScore)
                 {
                     best = m;
@@ -580,7 +555,7 @@ namespace Welririx.UI.Web
                     bestScore = score;
                 }
             }
-            return best == null ? "rule " + name + " of " + applet.Moniker + " takes no " + args.Length + " argument(s) like these" : null;
+            return best != null;
         }
 
         /// <summary>How well the arguments fit the method (-1: not at all); typed text is converted
@@ -589,8 +564,7 @@ namespace Welririx.UI.Web
         {
             callArgs = null;
             ParameterInfo[] ps = m.GetParameters();
-            bool paramArray = ps.Length > 0 && ps[ps.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
-            if (paramArray && ps.Length == 1 && ps[0].ParameterType == typeof(object[]))
+            if (ps.Length == 1 && ps[0].ParameterType == typeof(object[]) && ps[0].IsDefined(typeof(ParamArrayAttribute), false))
             {
                 callArgs = new object[] { args };
                 return 1;
@@ -696,10 +670,13 @@ namespace Welririx.UI.Web
         /// <summary>Other modules' pickers that hand back the chosen record's ID, not a grid.</summary>
         static readonly HashSet<string> idPickers = new HashSet<string> { "Welririx.Inventory.Setup.StockAreaPopupApplet" };
 
+        /// <summary>The words that name a lookup applet (longest first where one holds another).</summary>
+        static readonly string[] lookupWords = { "Popup", "Lookup", "Search", "Picker", "Pop" };
+
         static bool LooksLikeLookup(string moniker)
         {
             string name = moniker == null ? "" : moniker.Substring(moniker.LastIndexOf('.') + 1);
-            return new[] { "Popup", "Lookup", "Search", "Pop", "Picker" }.Any(k => name.IndexOf(k, StringComparison.Ordinal) >= 0);
+            return lookupWords.Any(k => name.IndexOf(k, StringComparison.Ordinal) >= 0);
         }
 
         /// <summary>The business class a lookup applet lists: its name less "Applet" and the lookup
@@ -710,10 +687,8 @@ namespace Welririx.UI.Web
             string ns = dot < 0 ? "" : moniker.Substring(0, dot);
             string name = moniker.Substring(dot + 1);
             if (name.EndsWith("Applet")) name = name.Substring(0, name.Length - 6);
-            foreach (string k in new[] { "Popup", "Lookup", "Search", "Picker", "Pop" })
-            {
-                if (name.EndsWith(k)) { name = name.Substring(0, name.Length - k.Length); break; }
-            }
+            string word = lookupWords.FirstOrDefault(k => name.EndsWith(k, StringComparison.Ordinal));
+            if (word != null) name = name.Substring(0, name.Length - word.Length);
             if (name.Length == 0) return null;
             Type t = ComponentFactory.FindType(ns + "." + name);
             if (t == null)
@@ -733,22 +708,17 @@ namespace Welririx.UI.Web
         /// <summary>A GridState whose rows (all selected) are the lookup class's records for the typed
         /// keys or IDs: cells in the order key, ID, then the other properties; column ids
         /// "Class.Property", binds "Property". Without a known class each row carries the typed value.</summary>
-        string LookupAnswer(OtherModuleWindow w, string[] values, out object[] answer, out Dictionary<string, object> records)
+        static string LookupAnswer(OtherModuleWindow w, string[] values, out object[] answer, out List<BusinessComponent> records)
         {
             answer = null;
-            records = new Dictionary<string, object>();
+            records = new List<BusinessComponent>();
             var grid = new Grid { ID = "lookup" };
             Type t = w.LookupClass == null ? null : ComponentFactory.FindType(w.LookupClass);
-            var table = new System.Data.DataTable();
             if (t == null)
             {
                 grid.Columns.Add(new GridColumn("Value", "Value", "Value"));
-                foreach (string v in values)
-                {
-                    string rowId = grid.AddRow();
-                    grid.SetCellData(rowId, "Value", Typed(v));
-                }
-                MarkTyped(grid);
+                foreach (string v in values) grid.SetCellData(grid.AddRow(), "Value", Typed(v));
+                foreach (GridRowData r in grid.Rows) r.TypedValue = true;
             }
             else
             {
@@ -758,7 +728,7 @@ namespace Welririx.UI.Web
                 {
                     BusinessComponent rec = FindRecord(t, v);
                     if (rec == null) return "no " + t.FullName + " record with key or ID " + v;
-                    records[v] = rec;
+                    records.Add(rec);
                     string rowId = grid.AddRow();
                     foreach (PropertyInfo p in props) grid.SetCellData(rowId, t.Name + "." + p.Name, p.GetValue(rec, null));
                 }
@@ -766,11 +736,6 @@ namespace Welririx.UI.Web
             grid.State.Select(grid.Rows.Select(r => r.RowId));
             answer = new object[] { grid.State };
             return null;
-        }
-
-        static void MarkTyped(Grid grid)
-        {
-            foreach (GridRowData r in grid.Rows) r.Item = new TypedValueRow();
         }
 
         static List<PropertyInfo> LookupProperties(Type t)
@@ -813,19 +778,18 @@ namespace Welririx.UI.Web
             return r.IsSuccess && !r.IsNoDataFound ? rec : null;
         }
 
-        /// <summary>A search popup without a callback: the chosen record's value goes to the controls
-        /// bound to returnBind and to the CompList component it names.</summary>
-        static void ReturnToBind(VisualApplet owner, string returnBind, object record)
+        /// <summary>A search popup: the chosen record's value goes to the controls bound to returnBind
+        /// and to the CompList component it names (before the callback, if any, runs).</summary>
+        static void ReturnToBind(VisualApplet owner, string returnBind, BusinessComponent record)
         {
-            int dot = returnBind.IndexOf('.');
-            string path = dot < 0 ? returnBind : returnBind.Substring(dot + 1);
-            object value = ((IComponent)record).GetProperty(path);
+            string path;
+            IComponent comp = owner.CompList.ByBind(returnBind, out path);
+            object value = record.GetProperty(path ?? returnBind);
             if (owner.OwnPage != null)
             {
                 foreach (WelririxControl c in owner.OwnPage.AllControls().OfType<WelririxControl>())
                     if (string.Equals(c.Bind, returnBind, StringComparison.OrdinalIgnoreCase)) c.SetValue(value);
             }
-            IComponent comp = dot < 0 ? null : owner.CompList.GetByID(returnBind.Substring(0, dot));
             if (comp != null) comp.SetProperty(path, value);
         }
 
@@ -852,20 +816,12 @@ namespace Welririx.UI.Web
         }
         #endregion
 
-        #region messages and notes
+        #region messages
         /// <summary>Shows a message of the applet's page (message boxes, errors, page messages).</summary>
         public static void Message(VisualApplet applet, string text)
         {
             Shell s = applet != null && applet.Shell != null ? applet.Shell : Current;
-            if (s == null) return;
-            s.messages.Add(text);
-            s.allMessages.Add(text);
-        }
-
-        public static void Trace(string text)
-        {
-            trace.Add(text);
-            if (trace.Count > 500) trace.RemoveAt(0);
+            if (s != null) s.messages.Add(text);
         }
         #endregion
     }

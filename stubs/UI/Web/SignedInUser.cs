@@ -21,10 +21,5 @@ namespace Welririx.UI.Web
         {
             return false;
         }
-
-        public override string ToString()
-        {
-            return Employee.EmployeeID;
-        }
     }
 }

@@ -21,15 +21,13 @@ namespace Welririx.UI.Web
         internal VisualApplet Applet { get; private set; }
 
         internal VisualDelegate(VisualApplet applet) { Applet = applet; }
-
-        public string Moniker { get { return Applet.Moniker; } }
     }
 
     public abstract class VisualApplet : Applet
     {
         /// <summary>The module's page folder; views are found under src/Views/ from the path after it
         /// (or after its parent folder).</summary>
-        public const string ModulePagePath = "~/ResourcesManager/ResourcesManagerApplet";
+        const string ModulePagePath = "~/ResourcesManager/ResourcesManagerApplet";
 
         static int instances;
         readonly VisualContext context;
@@ -52,7 +50,6 @@ namespace Welririx.UI.Web
 
         internal bool PendingInitialLoad { get; set; }
         internal bool Closed { get; set; }
-        internal List<VisualApplet> Children { get { return children; } }
 
         public string Moniker { get { return GetType().FullName; } }
         #endregion
@@ -108,74 +105,55 @@ namespace Welririx.UI.Web
         /// <summary>Shows the view at url in this applet's window (opening one when it has none).</summary>
         public Result SetViewPage(string url)
         {
-            return ShowView(url, 0, 0, null, false, false);
+            return ShowView(url, null, false, false);
         }
 
+        /// <summary>The window's size is not used by the stand-in.</summary>
         public Result OpenWindow(string url, int width, int height)
         {
-            return ShowView(url, width, height, null, false, true);
+            return ShowView(url, null, false, true);
         }
 
         public Result OpenModalWindow(string url, int width, int height)
         {
-            return ShowView(url, width, height, null, true, true);
+            return ShowView(url, null, true, true);
         }
 
         public Result OpenModalWindow(string url, int width, int height, string title)
         {
-            return ShowView(url, width, height, title, true, true);
+            return ShowView(url, title, true, true);
         }
 
-        Result ShowView(string url, int width, int height, string title, bool modal, bool popup)
+        Result ShowView(string url, string title, bool modal, bool popup)
         {
-            Welririx.UI.Web.Controls.Page page;
-            string reason = LoadPage(url, out page);
-            if (reason != null)
+            Welririx.UI.Web.Controls.Page page = null;
+            string reason = LoadView(url, root =>
             {
-                Shell.Message(this, "Error: " + reason);
-                return new Result(-1, ResultSeverity.Error, reason);
-            }
+                page = root as Welririx.UI.Web.Controls.Page;
+                if (page == null) return url + " is not a page";
+                page.Applet = this;
+                page.ViewPath = url;
+                page.ViewPage = Path.GetFileName(url.Replace('\\', '/'));
+                return null;
+            });
+            if (reason != null) return Fail(reason);
             OwnPage = page;
             PendingInitialLoad = true;
-            if (Shell != null) Shell.ShowView(this, page, title, modal, popup);
+            Shell.ShowView(this, page, title, modal, popup);
             return Result.Success;
-        }
-
-        string LoadPage(string url, out Welririx.UI.Web.Controls.Page page)
-        {
-            page = null;
-            Control root;
-            string reason = LoadView(url, false, out root);
-            if (reason != null) return reason;
-            page = root as Welririx.UI.Web.Controls.Page;
-            if (page == null) return url + " is not a page";
-            page.Applet = this;
-            page.ViewPath = url;
-            page.ViewPage = Path.GetFileName(url.Replace('\\', '/'));
-            try
-            {
-                Welririx.UI.Web.Controls.Page.RunInitAndLoad(page);
-            }
-            catch (Exception e)
-            {
-                return url + ": Init/Load failed: " + e.Message;
-            }
-            FillBound(page);
-            return null;
         }
 
         /// <summary>Empty fields bound to "CompListId.Property.Path" show the component's value.</summary>
         internal void FillBound(Control root)
         {
-            var all = new List<Control>();
-            Collect(root, all);
-            foreach (WelririxControl c in all.OfType<WelririxControl>())
+            foreach (WelririxControl c in Welririx.UI.Web.Controls.Page.Descendants(root).OfType<WelririxControl>())
             {
-                if (string.IsNullOrEmpty(c.Bind) || c is Grid || c is GridColumn || c.Bind.IndexOf('.') <= 0) continue;
+                string path;
+                Welririx.Core.Business.IComponent comp = CompList.ByBind(c.Bind, out path);
+                if (comp == null || c is Grid || c is GridColumn) continue;
                 object current = c.GetValue();
                 if (current != null && current.ToString().Length > 0 && !(current is bool)) continue;
-                Welririx.Core.Business.IComponent comp = CompList.GetByID(c.Bind.Substring(0, c.Bind.IndexOf('.')));
-                object v = comp == null ? null : comp.GetProperty(c.Bind.Substring(c.Bind.IndexOf('.') + 1));
+                object v = comp.GetProperty(path);
                 if (v != null && !IsUnset(v)) c.SetValue(v);
             }
         }
@@ -186,17 +164,8 @@ namespace Welririx.UI.Web
             return (v is DateTime && (DateTime)v == DateTime.MinValue) || ((v is int || v is double || v is decimal) && Convert.ToDouble(v) == 0);
         }
 
-        static void Collect(Control c, List<Control> into)
-        {
-            foreach (Control child in c.Controls)
-            {
-                into.Add(child);
-                Collect(child, into);
-            }
-        }
-
         /// <summary>The view file for a path the code built (see ModulePagePath).</summary>
-        public static string ViewFile(string url)
+        static string ViewFile(string url)
         {
             if (url == null || ModuleFiles.ViewsFolder == null) return null;
             string p = url.Replace('\\', '/');
@@ -208,20 +177,33 @@ namespace Welririx.UI.Web
             return Path.Combine(ModuleFiles.ViewsFolder, p.Replace('/', Path.DirectorySeparatorChar));
         }
 
-        string LoadView(string url, bool userControl, out Control root)
+        /// <summary>Reads the view at url, places it (place says why not, or null), runs its Init and
+        /// Load and fills its empty bound fields; returns why not, or null.</summary>
+        string LoadView(string url, Func<Control, string> place)
         {
-            root = null;
             string file = ViewFile(url);
-            if (file == null) return "no module folder with Views/ found (ModuleFiles.Folder)";
+            if (file == null) return "no src/Views folder found above the program's folder or the current folder";
             if (!File.Exists(file)) return "no view file " + file + " (for " + url + ")";
+            Control root;
             try
             {
-                root = ViewLoader.Load(file, userControl);
+                root = ViewLoader.Load(file);
             }
             catch (ViewException e)
             {
                 return e.Message;
             }
+            string reason = place(root);
+            if (reason != null) return reason;
+            try
+            {
+                Welririx.UI.Web.Controls.Page.RunInitAndLoad(root);
+            }
+            catch (Exception e)
+            {
+                return url + ": Init/Load failed: " + e.Message;
+            }
+            FillBound(root);
             return null;
         }
 
@@ -231,20 +213,12 @@ namespace Welririx.UI.Web
             UserControlContainer ucc = Page.Find(containerId) as UserControlContainer;
             if (ucc == null)
                 return Fail("SwapView: the page has no user-control container " + containerId);
-            Control content;
-            string reason = LoadView(path, true, out content);
-            if (reason != null) return Fail("SwapView: " + reason);
-            ucc.SetContent(content, path);
-            try
+            string reason = LoadView(path, content =>
             {
-                Welririx.UI.Web.Controls.Page.RunInitAndLoad(content);
-            }
-            catch (Exception e)
-            {
-                return Fail("SwapView: " + path + ": Init/Load failed: " + e.Message);
-            }
-            FillBound(content);
-            return Result.Success;
+                ucc.SetContent(content, path);
+                return null;
+            });
+            return reason == null ? Result.Success : Fail("SwapView: " + reason);
         }
 
         Result Fail(string reason)
@@ -341,35 +315,35 @@ namespace Welririx.UI.Web
         /// another module's applet becomes an open window the user answers (Shell.Answer).</summary>
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
-            return OpenChild(moniker, "InitView", callback, args ?? new object[0]);
+            return OpenChild(moniker, "InitView", callback, args);
         }
 
-        internal Result OpenChild(string moniker, string method, EventDelegate callback, object[] args)
+        Result OpenChild(string moniker, string method, EventDelegate callback, object[] args)
         {
-            Type t = moniker == null ? null : ComponentFactory.FindType(moniker);
-            if (t != null && typeof(VisualApplet).IsAssignableFrom(t) && !t.IsAbstract)
+            args = args ?? new object[0];
+            Type t = Shell.AppletClass(moniker);
+            if (t == null)
             {
-                VisualApplet child = (VisualApplet)Activator.CreateInstance(t);
-                child.Shell = Shell;
-                child.Parent = this;
-                child.Callback = callback;
-                children.Add(child);
-                if (Shell != null) Shell.Touch(child);
-                Result r = child.RunSetDefaultValues();
-                if (!r.IsSuccess) return r;
-                return Shell.InvokeByArguments(child, method, args);
+                Shell.OpenOtherModule(this, moniker, method, args, callback, null, null);
+                return Result.Success;
             }
-            if (Shell != null) Shell.OpenOtherModule(this, moniker, method, args, callback, null, null);
-            return Result.Success;
+            VisualApplet child = (VisualApplet)Activator.CreateInstance(t);
+            child.Shell = Shell;
+            child.Parent = this;
+            child.Callback = callback;
+            children.Add(child);
+            Shell.Touch(child);
+            Result r = child.RunSetDefaultValues();
+            return r.IsSuccess ? Shell.InvokeByArguments(child, method, args) : r;
         }
 
         /// <summary>Opens an applet and runs its method (InitView) with args, as a viewer.</summary>
         public static Result CallEventProc(object sender, string moniker, string method, object a, object b,
             Welririx.UI.Web.Controls.Page page, object c, params object[] args)
         {
-            VisualApplet owner = page != null && page.Applet != null ? page.Applet : (Shell.Current == null ? null : Shell.Current.ActiveApplet);
+            VisualApplet owner = page == null ? null : page.Applet;
             if (owner == null) return new Result(-1, ResultSeverity.Error, "CallEventProc: no applet");
-            return owner.OpenChild(moniker, method ?? "InitView", null, args ?? new object[0]);
+            return owner.OpenChild(moniker, method ?? "InitView", null, args);
         }
 
         /// <summary>The search popup of another module for the records of class moniker; the chosen
@@ -381,13 +355,13 @@ namespace Welririx.UI.Web
 
         public Result SystemPopupSearch(string moniker, string returnBind, EventDelegate callback)
         {
-            if (Shell != null) Shell.OpenOtherModule(this, moniker, "SystemPopupSearch", new object[] { moniker, returnBind }, callback, moniker, returnBind);
+            Shell.OpenOtherModule(this, moniker, "SystemPopupSearch", new object[] { moniker, returnBind }, callback, moniker, returnBind);
             return Result.Success;
         }
 
         public Result OpenGenericSearchWindow(EventDelegate callback, bool multiSelect, bool flag, string moniker, string returnBind)
         {
-            if (Shell != null) Shell.OpenOtherModule(this, moniker, "OpenGenericSearchWindow", new object[] { multiSelect, flag, moniker, returnBind }, callback, moniker, returnBind);
+            Shell.OpenOtherModule(this, moniker, "OpenGenericSearchWindow", new object[] { multiSelect, flag, moniker, returnBind }, callback, moniker, returnBind);
             return Result.Success;
         }
 
@@ -405,17 +379,16 @@ namespace Welririx.UI.Web
         /// <summary>Closes the applet and runs the opener's rule with args.</summary>
         public Result CloseModalView(string parentRule, params object[] args)
         {
-            return Close(args ?? new object[0], parentRule);
+            return Close(args, parentRule);
         }
 
         public Result CloseApplet(bool flag)
         {
-            return Close(new object[0], null);
+            return Close(null, null);
         }
 
         Result Close(object[] values, string parentRule)
         {
-            if (Shell == null) return Result.Success;
             return Shell.CloseApplet(this, values ?? new object[0], parentRule);
         }
 
@@ -450,15 +423,12 @@ namespace Welririx.UI.Web
 
         public Result OpenErrorBox(Exception e)
         {
-            Shell.Message(this, "ErrorBox: " + (e == null ? "" : e.Message));
-            if (e != null) Shell.Trace(e.ToString());
-            return Result.Success;
+            return OpenErrorBox(e, Page);
         }
 
         public static Result OpenErrorBox(Exception e, Welririx.UI.Web.Controls.Page page)
         {
             Shell.Message(page == null ? null : page.Applet, "ErrorBox: " + (e == null ? "" : e.Message));
-            if (e != null) Shell.Trace(e.ToString());
             return Result.Success;
         }
         #endregion

@@ -16,8 +16,6 @@ namespace Welririx.UI.Web
         }
 
         public void Remove(string key) { values.Remove(key); }
-        public void Clear() { values.Clear(); }
-        public int Count { get { return values.Count; } }
     }
 
     public class VisualContext
@@ -27,7 +25,6 @@ namespace Welririx.UI.Web
         internal VisualContext(VisualApplet applet)
         {
             this.applet = applet;
-            Data = "";
             SourceID = "";
         }
 
@@ -36,13 +33,13 @@ namespace Welririx.UI.Web
 
         public SessionValues Session { get { return applet.Shell == null ? null : applet.Shell.Session; } }
 
-        /// <summary>The posted client data of the current request ("" when none).</summary>
-        public string Data { get; set; }
+        /// <summary>The posted client data of the current request: the stand-in's pages post none ("").</summary>
+        public string Data { get { return ""; } }
 
         /// <summary>The applet instance's id.</summary>
         public object InstanceId { get; internal set; }
 
         /// <summary>The decorated name of the control that raised the current event ("" for none).</summary>
-        public string SourceID { get; set; }
+        public string SourceID { get; internal set; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the maker's page commands (Welririx.UI.Web.Controls): what an applet tells the
 // browser to do to a page. The stand-in applies each at once to the page's controls; a command
-// for a control the page does not have changes nothing (as in the browser).
-using System.Web.UI;
+// for a control or node the page does not have changes nothing (as in the browser).
 using Welririx.Core;
 
 namespace Welririx.UI.Web.Controls
@@ -9,206 +8,147 @@ namespace Welririx.UI.Web.Controls
     public abstract class PageCommand
     {
         internal abstract Result Apply(Page page);
-
-        internal static Tree FindTree(Page page, string treeId)
-        {
-            return page.Find(treeId) as Tree;
-        }
     }
 
-    /// <summary>Adds a node under a parent (a node with the same id there is replaced).</summary>
-    public class CmdAddTreeNode : PageCommand
+    /// <summary>A command on one node of a tree: applied when the page's tree has that node.</summary>
+    public abstract class TreeNodeCommand : PageCommand
     {
-        public string TreeId { get; private set; }
-        public string ParentNodeId { get; private set; }
-        public TreeNodeWeb Node { get; private set; }
+        readonly string treeId;
+        readonly string nodeId;
 
-        public CmdAddTreeNode(string treeId, string parentNodeId, TreeNodeWeb node)
+        protected TreeNodeCommand(string treeId, string nodeId)
         {
-            TreeId = treeId;
-            ParentNodeId = parentNodeId;
-            Node = node;
+            this.treeId = treeId;
+            this.nodeId = nodeId;
         }
 
         internal override Result Apply(Page page)
         {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb parent = tree == null ? null : tree.FindNode(ParentNodeId);
-            if (parent == null || Node == null)
-            {
-                Shell.Trace("CmdAddTreeNode: no node " + ParentNodeId + " in tree " + TreeId + "; " + (Node == null ? "" : Node.NodeId) + " dropped");
-                return Result.Success;
-            }
-            TreeNodeWeb old = tree.FindNode(Node.NodeId);
-            if (old != null && old.Parent != null && old.Parent != parent) old.Parent.Children.Remove(old);
-            parent.Children.Add(Node);
-            parent.NoMoreChildren = false;
+            Tree tree = page.Find(treeId) as Tree;
+            TreeNodeWeb node = tree == null ? null : tree.FindNode(nodeId);
+            if (node != null) Apply(tree, node);
             return Result.Success;
+        }
+
+        internal abstract void Apply(Tree tree, TreeNodeWeb node);
+    }
+
+    /// <summary>Adds a node under a parent (in place of a node with the same id, there or elsewhere).</summary>
+    public class CmdAddTreeNode : TreeNodeCommand
+    {
+        readonly TreeNodeWeb node;
+
+        public CmdAddTreeNode(string treeId, string parentNodeId, TreeNodeWeb node) : base(treeId, parentNodeId)
+        {
+            this.node = node;
+        }
+
+        internal override void Apply(Tree tree, TreeNodeWeb parent)
+        {
+            if (node == null) return;
+            TreeNodeWeb old = tree.FindNode(node.NodeId);
+            if (old != null && old.Parent != null && old.Parent != parent) old.Parent.Children.Remove(old);
+            parent.Children.Add(node);
+            parent.NoMoreChildren = false;
         }
     }
 
     /// <summary>Clears a node's children so that they are asked for again.</summary>
-    public class CmdResetNode : PageCommand
+    public class CmdResetNode : TreeNodeCommand
     {
-        public string TreeId { get; private set; }
-        public string NodeId { get; private set; }
+        public CmdResetNode(string treeId, string nodeId) : base(treeId, nodeId) { }
 
-        public CmdResetNode(string treeId, string nodeId)
+        internal override void Apply(Tree tree, TreeNodeWeb node)
         {
-            TreeId = treeId;
-            NodeId = nodeId;
-        }
-
-        internal override Result Apply(Page page)
-        {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb node = tree == null ? null : tree.FindNode(NodeId);
-            if (node != null)
-            {
-                node.Children.Clear();
-                node.NoMoreChildren = false;
-            }
-            return Result.Success;
+            node.Children.Clear();
+            node.NoMoreChildren = false;
         }
     }
 
     /// <summary>Marks a node as having no (more) children.</summary>
-    public class CmdNoMoreTreeNodes : PageCommand
+    public class CmdNoMoreTreeNodes : TreeNodeCommand
     {
-        public string TreeId { get; private set; }
-        public string NodeId { get; private set; }
+        public CmdNoMoreTreeNodes(string treeId, string nodeId) : base(treeId, nodeId) { }
 
-        public CmdNoMoreTreeNodes(string treeId, string nodeId)
+        internal override void Apply(Tree tree, TreeNodeWeb node)
         {
-            TreeId = treeId;
-            NodeId = nodeId;
-        }
-
-        internal override Result Apply(Page page)
-        {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb node = tree == null ? null : tree.FindNode(NodeId);
-            if (node != null && node.Children.Count == 0) node.NoMoreChildren = true;
-            return Result.Success;
+            if (node.Children.Count == 0) node.NoMoreChildren = true;
         }
     }
 
-    public class CmdTreeDeleteNode : PageCommand
+    public class CmdTreeDeleteNode : TreeNodeCommand
     {
-        public string TreeId { get; private set; }
-        public string NodeId { get; private set; }
+        public CmdTreeDeleteNode(string treeId, string nodeId) : base(treeId, nodeId) { }
 
-        public CmdTreeDeleteNode(string treeId, string nodeId)
+        internal override void Apply(Tree tree, TreeNodeWeb node)
         {
-            TreeId = treeId;
-            NodeId = nodeId;
-        }
-
-        internal override Result Apply(Page page)
-        {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb node = tree == null ? null : tree.FindNode(NodeId);
-            if (node != null && node.Parent != null) node.Parent.Children.Remove(node);
-            return Result.Success;
+            if (node.Parent != null) node.Parent.Children.Remove(node);
         }
     }
 
-    /// <summary>Puts a new node (text, icon, menu) in place of a node; its children stay.</summary>
-    public class CmdTreeReplaceNode : PageCommand
+    /// <summary>Puts a new node (text, icon, menu) in place of a node, as it is: its own menu and no
+    /// children (the code reloads the children after replacing it).</summary>
+    public class CmdTreeReplaceNode : TreeNodeCommand
     {
-        public string TreeId { get; private set; }
-        public string NodeId { get; private set; }
-        public TreeNodeWeb Node { get; private set; }
+        readonly TreeNodeWeb node;
 
-        public CmdTreeReplaceNode(string treeId, string nodeId, TreeNodeWeb node)
+        public CmdTreeReplaceNode(string treeId, string nodeId, TreeNodeWeb node) : base(treeId, nodeId)
         {
-            TreeId = treeId;
-            NodeId = nodeId;
-            Node = node;
+            this.node = node;
         }
 
-        internal override Result Apply(Page page)
+        internal override void Apply(Tree tree, TreeNodeWeb old)
         {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb old = tree == null ? null : tree.FindNode(NodeId);
-            if (old == null || old.Parent == null || Node == null) return Result.Success;
-            // The new node takes the old one's place as it is (its own menu, no children): the
-            // code reloads the children after replacing it.
+            if (old.Parent == null || node == null) return;
             TreeNodeWeb parent = old.Parent;
-            Node.OpenedDirectly = old.OpenedDirectly;
-            int i = parent.Children.List.IndexOf(old);
-            Node.Parent = parent;
-            parent.Children.List[i] = Node;
-            return Result.Success;
+            node.OpenedDirectly = old.OpenedDirectly;
+            node.Parent = parent;
+            parent.Children.List[parent.Children.List.IndexOf(old)] = node;
         }
     }
 
     /// <summary>Adds commands to a node's context menu, or replaces its menu with them.</summary>
-    public class CmdAddTreeContextMenuCommands : PageCommand
+    public class CmdAddTreeContextMenuCommands : TreeNodeCommand
     {
-        public string TreeId { get; private set; }
-        public string NodeId { get; private set; }
-        public bool Replace { get; private set; }
-        public MenuCommandCollection Commands { get; private set; }
+        readonly bool replace;
+        readonly MenuCommandCollection commands;
 
-        public CmdAddTreeContextMenuCommands(string treeId, string nodeId, bool replace, MenuCommandCollection commands)
+        public CmdAddTreeContextMenuCommands(string treeId, string nodeId, bool replace, MenuCommandCollection commands) : base(treeId, nodeId)
         {
-            TreeId = treeId;
-            NodeId = nodeId;
-            Replace = replace;
-            Commands = commands;
+            this.replace = replace;
+            this.commands = commands;
         }
 
-        internal override Result Apply(Page page)
+        internal override void Apply(Tree tree, TreeNodeWeb node)
         {
-            Tree tree = FindTree(page, TreeId);
-            TreeNodeWeb node = tree == null ? null : tree.FindNode(NodeId);
-            if (node == null || Commands == null) return Result.Success;
-            if (Replace) node.ContextMenu.Clear();
-            foreach (MenuCommand m in Commands) node.ContextMenu.Add(m);
-            return Result.Success;
+            if (commands == null) return;
+            if (replace) node.ContextMenu.Clear();
+            foreach (MenuCommand m in commands) node.ContextMenu.Add(m);
         }
     }
 
-    /// <summary>A message shown at the top of the page.</summary>
+    /// <summary>A message shown at the top of the page (the control id is not used by the stand-in).</summary>
     public class CmdSetPageLevelMsg : PageCommand
     {
-        public string ControlId { get; private set; }
-        public string Message { get; private set; }
-        public bool IsError { get; private set; }
+        readonly string message;
+        readonly bool isError;
 
         public CmdSetPageLevelMsg(string controlId, string message, bool isError)
         {
-            ControlId = controlId;
-            Message = message;
-            IsError = isError;
+            this.message = message;
+            this.isError = isError;
         }
 
         internal override Result Apply(Page page)
         {
-            Shell.Message(page.Applet, (IsError ? "Error: " : "Message: ") + Message);
+            Shell.Message(page.Applet, (isError ? "Error: " : "Message: ") + message);
             return Result.Success;
         }
     }
 
-    /// <summary>A message box.</summary>
-    public class CmdShowMessageBox : PageCommand
+    /// <summary>The message box command; the module only names its box types (OpenMessageBox).</summary>
+    public class CmdShowMessageBox
     {
         public enum MessageBoxType { OK, YesNo, Informational, Warning, Error, ERROR = Error }
-
-        public string Message { get; private set; }
-        public MessageBoxType Type { get; private set; }
-
-        public CmdShowMessageBox(string message, MessageBoxType type)
-        {
-            Message = message;
-            Type = type;
-        }
-
-        internal override Result Apply(Page page)
-        {
-            Shell.Message(page.Applet, "MessageBox (" + Type + "): " + Message);
-            return Result.Success;
-        }
     }
 }

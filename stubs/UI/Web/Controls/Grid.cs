@@ -1,6 +1,7 @@
 // Stand-in for the maker's grid control (Welririx.UI.Web.Controls): columns, rows either given by
 // the code (AddData, AddRow/SetCellData) or read from the CompList collection its Bind names, and
-// the posted GridState (selected rows with their cells, deleted row keys).
+// the posted GridState (selected rows with their cells, deleted row keys). A row the user deleted
+// stays off the grid until the code gives or refreshes its rows.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,9 +33,6 @@ namespace Welririx.UI.Web.Controls
         public string Zoom { get; set; }
         public string ZoomColumn { get; set; }
         public bool HideAlways { get; set; }
-
-        /// <summary>The column whose value is the row's key.</summary>
-        public bool Key { get; set; }
     }
 
     public class GridColumnCollection : IEnumerable
@@ -55,11 +53,14 @@ namespace Welririx.UI.Web.Controls
         internal List<GridColumn> List { get { return items; } }
     }
 
-    /// <summary>One row of a grid: its values by column id (or data column name) and its key.</summary>
+    /// <summary>One row of a grid: its values by column id (or data column name).</summary>
     internal class GridRowData
     {
         public string RowId;
-        public object Item;
+
+        /// <summary>A lookup row that only carries the value the user typed: it answers any column.</summary>
+        public bool TypedValue;
+
         public readonly Dictionary<string, object> Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
     }
 
@@ -67,6 +68,7 @@ namespace Welririx.UI.Web.Controls
     {
         readonly GridColumnCollection columns = new GridColumnCollection();
         readonly List<GridRowData> rows = new List<GridRowData>();
+        readonly List<object> dropped = new List<object>();
         bool hasData;
         int nextRow;
         GridState state;
@@ -85,8 +87,7 @@ namespace Welririx.UI.Web.Controls
         public string OnRowDeleteRuleId { get; set; }
         public string OrderIndexColumn { get; set; }
 
-        /// <summary>The column id (or data column name) whose value is a row's key; else the column
-        /// marked Key, else the first column.</summary>
+        /// <summary>The column id (or data column name) whose value is a row's key; else the first column.</summary>
         public string KeyColumn { get; set; }
 
         /// <summary>Where a Bind name finds its rows when the CompList holds them under another id:
@@ -126,6 +127,7 @@ namespace Welririx.UI.Web.Controls
         public Result AddData(DataTable table, bool flag)
         {
             rows.Clear();
+            dropped.Clear();
             hasData = true;
             if (table == null) return Result.Success;
             if (columns.Count == 0)
@@ -162,11 +164,18 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Drops the rows given by the code; the grid shows its bound rows again.</summary>
-        public Result ClearData()
+        internal Result ClearData()
         {
             rows.Clear();
+            dropped.Clear();
             hasData = false;
             return Result.Success;
+        }
+
+        /// <summary>Shows the bound rows again, the rows the user deleted included.</summary>
+        internal void Refresh()
+        {
+            dropped.Clear();
         }
 
         GridRowData NewRow()
@@ -176,10 +185,17 @@ namespace Welririx.UI.Web.Controls
         #endregion
 
         #region rows shown
-        /// <summary>The rows shown now: those the code gave, else the bound collection's items.</summary>
+        /// <summary>The rows shown now: those the code gave, else the bound collection's items; less
+        /// the rows the user deleted.</summary>
         internal List<GridRowData> Rows
         {
-            get { return hasData ? rows : BoundRows(); }
+            get { return (hasData ? rows : BoundRows()).Where(r => !dropped.Contains(KeyOf(r))).ToList(); }
+        }
+
+        /// <summary>The user deleted the row with this key (and the rule took it).</summary>
+        internal void Drop(object key)
+        {
+            dropped.Add(key);
         }
 
         List<GridRowData> BoundRows()
@@ -187,12 +203,11 @@ namespace Welririx.UI.Web.Controls
             var list = new List<GridRowData>();
             object source = BoundSource();
             if (source == null) return list;
-            IEnumerable items = source is IComponentCollection || (source is IEnumerable && !(source is string))
-                ? (IEnumerable)source : new object[] { source };
+            IEnumerable items = source is IEnumerable && !(source is string) ? (IEnumerable)source : new object[] { source };
             int i = 0;
             foreach (object item in items)
             {
-                var row = new GridRowData { RowId = "b" + (++i), Item = item };
+                var row = new GridRowData { RowId = "b" + (++i) };
                 IComponent comp = item as IComponent;
                 foreach (GridColumn c in columns.List)
                 {
@@ -205,7 +220,7 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>The CompList entry the Bind names (through Sources), or a property path under one.</summary>
-        internal object BoundSource()
+        object BoundSource()
         {
             if (string.IsNullOrEmpty(Bind)) return null;
             VisualApplet applet = Welririx.UI.Web.Controls.Page.OwnerApplet(this);
@@ -222,20 +237,15 @@ namespace Welririx.UI.Web.Controls
             }
             object whole = applet.CompList.GetObject(bind);
             if (whole != null) return whole;
-            int dot = bind.IndexOf('.');
-            if (dot <= 0) return null;
-            IComponent root = applet.CompList.GetByID(bind.Substring(0, dot));
-            return root == null ? null : root.GetProperty(bind.Substring(dot + 1));
+            string path;
+            IComponent root = applet.CompList.ByBind(bind, out path);
+            return root == null ? null : root.GetProperty(path);
         }
 
         internal object KeyOf(GridRowData row)
         {
             string keyColumn = KeyColumn;
-            if (string.IsNullOrEmpty(keyColumn))
-            {
-                GridColumn marked = columns.List.FirstOrDefault(c => c.Key) ?? columns.List.FirstOrDefault();
-                keyColumn = marked == null ? null : marked.ID;
-            }
+            if (string.IsNullOrEmpty(keyColumn)) keyColumn = columns.Count == 0 ? null : columns[0].ID;
             object v;
             if (keyColumn != null && row.Values.TryGetValue(keyColumn, out v)) return v;
             return row.Values.Count > 0 ? row.Values.Values.First() : row.RowId;
@@ -271,7 +281,7 @@ namespace Welririx.UI.Web.Controls
         readonly List<string> selected = new List<string>();
         readonly ArrayList deletedKeys = new ArrayList();
 
-        public GridState(Grid grid)
+        internal GridState(Grid grid)
         {
             this.grid = grid;
         }
@@ -316,8 +326,6 @@ namespace Welririx.UI.Web.Controls
             readonly GridCellCollection cells = new GridCellCollection();
 
             public GridCellCollection Cells { get { return cells; } }
-            public string RowId { get; internal set; }
-            public object Key { get; internal set; }
         }
 
         public class GridRowCollection : IEnumerable
@@ -328,8 +336,6 @@ namespace Welririx.UI.Web.Controls
             public GridRow this[int index] { get { return Items[index]; } }
             public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
         }
-
-        internal Grid Grid { get { return grid; } }
 
         public string Bind { get { return grid.Bind; } }
 
@@ -386,7 +392,9 @@ namespace Welririx.UI.Web.Controls
         /// <summary>Shows the bound rows again as they are now (bound rows are always read afresh).</summary>
         public Result Refresh(bool flag)
         {
-            selected.RemoveAll(id => !grid.Rows.Any(r => r.RowId == id));
+            grid.Refresh();
+            List<GridRowData> rows = grid.Rows;
+            selected.RemoveAll(id => !rows.Any(r => r.RowId == id));
             return Result.Success;
         }
 
@@ -399,11 +407,6 @@ namespace Welririx.UI.Web.Controls
             selected.AddRange(rowIds);
         }
 
-        internal void ClearPosted()
-        {
-            deletedKeys.Clear();
-        }
-
         List<GridRowData> SelectedData()
         {
             List<GridRowData> rows = grid.Rows;
@@ -412,7 +415,7 @@ namespace Welririx.UI.Web.Controls
 
         GridRow ToGridRow(GridRowData row)
         {
-            var gr = new GridRow { RowId = row.RowId, Key = grid.KeyOf(row) };
+            var gr = new GridRow();
             var done = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (GridColumn c in grid.Columns.List)
             {
@@ -426,14 +429,9 @@ namespace Welririx.UI.Web.Controls
                 if (!done.Contains(kv.Key))
                     gr.Cells.Items.Add(new GridCell { Column = new GridColumn(kv.Key, kv.Key, kv.Key), Value = kv.Value });
             }
-            if (row.Item is TypedValueRow) gr.Cells.TypedValue = gr.Cells.Items.FirstOrDefault();
+            if (row.TypedValue) gr.Cells.TypedValue = gr.Cells.Items.FirstOrDefault();
             return gr;
         }
         #endregion
-    }
-
-    /// <summary>Marks a lookup row that only carries the value the user typed.</summary>
-    internal class TypedValueRow
-    {
     }
 }

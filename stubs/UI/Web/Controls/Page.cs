@@ -3,6 +3,7 @@
 // once to its controls.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using Welririx.Core;
@@ -11,8 +12,6 @@ namespace Welririx.UI.Web.Controls
 {
     public class Page : System.Web.UI.Page
     {
-        readonly List<object> commands = new List<object>();
-
         /// <summary>The view's file name (e.g. "SchedulePage2.aspx").</summary>
         public string ViewPage { get; internal set; }
 
@@ -24,16 +23,10 @@ namespace Welririx.UI.Web.Controls
         /// <summary>The page has been shown: the tree and grids post their states from now on.</summary>
         internal bool Posted { get; set; }
 
-        /// <summary>The commands sent to this page, in order.</summary>
-        public IList<object> Commands { get { return commands.AsReadOnly(); } }
-
         /// <summary>Sends a command to the browser; the stand-in applies it at once.</summary>
-        public Result AddCommand(object cmd)
+        public Result AddCommand(PageCommand cmd)
         {
-            if (cmd == null) return new Result(-1, ResultSeverity.Error, "No command");
-            commands.Add(cmd);
-            PageCommand pc = cmd as PageCommand;
-            return pc == null ? Result.Success : pc.Apply(this);
+            return cmd == null ? new Result(-1, ResultSeverity.Error, "No command") : cmd.Apply(this);
         }
 
         internal static VisualApplet OwnerApplet(Control c)
@@ -49,8 +42,14 @@ namespace Welririx.UI.Web.Controls
         /// <summary>Every control of the page in document order, user controls' contents included.</summary>
         internal IEnumerable<Control> AllControls()
         {
+            return Descendants(this);
+        }
+
+        /// <summary>The controls under root in document order.</summary>
+        internal static List<Control> Descendants(Control root)
+        {
             var list = new List<Control>();
-            Walk(this, list);
+            Walk(root, list);
             return list;
         }
 
@@ -103,19 +102,14 @@ namespace Welririx.UI.Web.Controls
 
         static void InitTree(Control c)
         {
-            foreach (Control child in new List<Control>(ChildrenOf(c))) InitTree(child);
+            foreach (Control child in c.Controls.Cast<Control>().ToList()) InitTree(child);
             Invoke(onInit, c);
         }
 
         static void LoadTree(Control c)
         {
             Invoke(onLoad, c);
-            foreach (Control child in new List<Control>(ChildrenOf(c))) LoadTree(child);
-        }
-
-        static IEnumerable<Control> ChildrenOf(Control c)
-        {
-            foreach (Control child in c.Controls) yield return child;
+            foreach (Control child in c.Controls.Cast<Control>().ToList()) LoadTree(child);
         }
 
         static void Invoke(MethodInfo m, Control c)

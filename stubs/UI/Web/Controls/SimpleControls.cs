@@ -10,9 +10,22 @@ using Welririx.Core;
 
 namespace Welririx.UI.Web.Controls
 {
-    public class EditBox : WelririxControl
+    /// <summary>A control whose value is its text.</summary>
+    public abstract class TextControl : WelririxControl
     {
         public string Text { get; set; }
+
+        internal override object GetValue() { return Text ?? ""; }
+        internal override void SetValue(object value) { Text = value == null ? "" : value.ToString(); }
+
+        internal override void Render(TextWriter w, string indent)
+        {
+            w.WriteLine(indent + GetType().Name + " " + ID + " = \"" + (Text ?? "") + "\"");
+        }
+    }
+
+    public class EditBox : TextControl
+    {
         public string LabelText { get; set; }
         public bool HasPopupButton { get; set; }
         public bool DisabledCanEdit { get; set; }
@@ -37,7 +50,7 @@ namespace Welririx.UI.Web.Controls
                     double n;
                     return double.TryParse(t, NumberStyles.Any, CultureInfo.InvariantCulture, out n) ? (object)n : null;
                 default:
-                    return Text ?? "";
+                    return base.GetValue();
             }
         }
 
@@ -46,7 +59,7 @@ namespace Welririx.UI.Web.Controls
             if (value is DateTime && (DataType ?? "").ToUpperInvariant() == "DATE")
                 Text = ((DateTime)value).ToShortDateString();
             else
-                Text = value == null ? "" : value.ToString();
+                base.SetValue(value);
         }
 
         internal override void Render(TextWriter w, string indent)
@@ -56,55 +69,26 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    public class TextBox : WelririxControl
+    /// <summary>One box of a SearchRange.</summary>
+    public class TextBox : TextControl
     {
-        public string Text { get; set; }
-
-        internal override object GetValue() { return Text ?? ""; }
-        internal override void SetValue(object value) { Text = value == null ? "" : value.ToString(); }
-
-        internal override void Render(TextWriter w, string indent)
-        {
-            w.WriteLine(indent + "TextBox " + ID + " = \"" + (Text ?? "") + "\"");
-        }
     }
 
-    public class Label : WelririxControl
+    public class Label : TextControl
     {
-        public string Text { get; set; }
-
-        internal override object GetValue() { return Text ?? ""; }
-        internal override void SetValue(object value) { Text = value == null ? "" : value.ToString(); }
-
         internal override void Render(TextWriter w, string indent)
         {
             w.WriteLine(indent + "Label " + ID + " \"" + (Text ?? "") + "\"");
         }
     }
 
-    public class HTMLComments : WelririxControl
+    public class HTMLComments : TextControl
     {
-        public string Text { get; set; }
-
-        internal override object GetValue() { return Text ?? ""; }
-        internal override void SetValue(object value) { Text = value == null ? "" : value.ToString(); }
-
-        internal override void Render(TextWriter w, string indent)
-        {
-            w.WriteLine(indent + "HTMLComments " + ID + " = \"" + (Text ?? "") + "\"");
-        }
     }
 
-    /// <summary>A button; pressing it runs the applet rule named by RuleId.</summary>
+    /// <summary>A button (the schedule pages' code-behinds hold some; no view shows one).</summary>
     public class Button : WelririxControl
     {
-        public string Text { get; set; }
-        public string RuleId { get; set; }
-
-        internal override void Render(TextWriter w, string indent)
-        {
-            w.WriteLine(indent + "Button " + ID + " \"" + (Text ?? "") + "\"" + (string.IsNullOrEmpty(RuleId) ? "" : " -> rule " + RuleId));
-        }
     }
 
     public class CheckBox : WelririxControl
@@ -130,7 +114,6 @@ namespace Welririx.UI.Web.Controls
     {
         public string Text { get; set; }
         public string Value { get; set; }
-        public object Tag { get; set; }
 
         public DropDownItem() { }
 
@@ -140,9 +123,9 @@ namespace Welririx.UI.Web.Controls
             Value = value;
         }
 
+        /// <summary>The tag is not used by the stand-in.</summary>
         public DropDownItem(string text, string value, object tag) : this(text, value)
         {
-            Tag = tag;
         }
     }
 
@@ -151,9 +134,6 @@ namespace Welririx.UI.Web.Controls
         readonly List<DropDownItem> items = new List<DropDownItem>();
 
         public void Add(DropDownItem item) { items.Add(item); }
-        public void Clear() { items.Clear(); }
-        public int Count { get { return items.Count; } }
-        public DropDownItem this[int index] { get { return items[index]; } }
         public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
     }
 
@@ -265,27 +245,25 @@ namespace Welririx.UI.Web.Controls
     /// <summary>The slot a user control is swapped into (SwapView).</summary>
     public class UserControlContainer : WelririxControl
     {
-        /// <summary>The user control shown now, or null.</summary>
-        public Control Content { get; private set; }
-
-        /// <summary>The view file the content was read from.</summary>
-        public string ContentPath { get; private set; }
+        /// <summary>The user control shown now (null until one is swapped in) and its view file.</summary>
+        Control content;
+        string contentPath;
 
         internal void SetContent(Control content, string path)
         {
             Controls.Clear();
-            Content = content;
-            ContentPath = path;
-            if (content != null) Controls.Add(content);
+            this.content = content;
+            contentPath = path;
+            Controls.Add(content);
         }
 
         internal override object GetValue() { return this; }
 
         internal override void Render(TextWriter w, string indent)
         {
-            w.WriteLine(indent + "[UserControlContainer " + ID + (ContentPath == null ? (HasControls() ? "" : " (empty)") : ": " + ContentPath) + "]");
+            w.WriteLine(indent + "[UserControlContainer " + ID + (contentPath == null ? (HasControls() ? "" : " (empty)") : ": " + contentPath) + "]");
             // Controls the markup placed inside the container (e.g. a search edit) show until a view is swapped in.
-            WelririxContainer.RenderChildren(Content ?? this, w, indent + "  ");
+            WelririxContainer.RenderChildren(content ?? this, w, indent + "  ");
         }
     }
 }

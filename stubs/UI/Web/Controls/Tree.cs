@@ -27,14 +27,15 @@ namespace Welririx.UI.Web.Controls
 
         public void Add(MenuCommand command) { items.Add(command); }
         public void Clear() { items.Clear(); }
-        public int Count { get { return items.Count; } }
-        public MenuCommand this[int index] { get { return items[index]; } }
         public IEnumerator GetEnumerator() { return items.ToList().GetEnumerator(); }
 
         public bool HasRule(string ruleId)
         {
-            return items.Any(m => string.Equals(m.RuleId, ruleId, StringComparison.Ordinal));
+            return Rules.Contains(ruleId, StringComparer.Ordinal);
         }
+
+        /// <summary>The rules of the commands, in order.</summary>
+        internal List<string> Rules { get { return items.Select(m => m.RuleId).ToList(); } }
     }
 
     public class TreeNodeCollection : IEnumerable
@@ -65,7 +66,6 @@ namespace Welririx.UI.Web.Controls
         public void Remove(TreeNodeWeb node) { items.Remove(node); }
         public void Clear() { items.Clear(); }
         public int Count { get { return items.Count; } }
-        public TreeNodeWeb this[int index] { get { return items[index]; } }
         public IEnumerator GetEnumerator() { return items.ToList().GetEnumerator(); }
         internal List<TreeNodeWeb> List { get { return items; } }
     }
@@ -122,25 +122,13 @@ namespace Welririx.UI.Web.Controls
         readonly TreeNodeWeb root = new TreeNodeWeb("Root", "");
         readonly TreeSelectionState state = new TreeSelectionState();
 
-        public Tree()
-        {
-            OnNodeExpandRuleId = "LoadChildrenRule";
-            OnNodeClickRuleId = "OnClickNodeRule";
-        }
-
+        /// <summary>The unseen root node; commands name it "Root".</summary>
         public TreeNodeWeb RootNode { get { return root; } }
 
-        /// <summary>The id commands use for the (unseen) root node; "Root" unless the view says otherwise.</summary>
-        public string RootNodeId
-        {
-            get { return root.NodeId; }
-            set { root.NodeId = value; }
-        }
-
-        /// <summary>The applet rule run when the user expands a node.</summary>
+        /// <summary>The applet rule run when the user expands a node (a view attribute).</summary>
         public string OnNodeExpandRuleId { get; set; }
 
-        /// <summary>The applet rule run when the user clicks a node.</summary>
+        /// <summary>The applet rule run when the user clicks a node (a view attribute).</summary>
         public string OnNodeClickRuleId { get; set; }
 
         internal TreeSelectionState State { get { return state; } }
@@ -166,8 +154,7 @@ namespace Welririx.UI.Web.Controls
                 nodes = nodes.OrderBy(n => n.Text ?? "", StringComparer.OrdinalIgnoreCase).ToList();
             foreach (TreeNodeWeb n in nodes)
             {
-                var rules = new List<string>();
-                foreach (MenuCommand m in n.ContextMenu) rules.Add(m.RuleId);
+                List<string> rules = n.ContextMenu.Rules;
                 w.WriteLine(indent + n.NodeId + " \"" + n.Text + "\""
                     + (string.IsNullOrEmpty(n.IconUrl) || n.IconUrl == "none" ? "" : " (" + n.IconUrl + ")")
                     + (rules.Count > 0 ? " menu: " + string.Join(", ", rules.ToArray()) : "")

@@ -9,12 +9,10 @@ namespace Welririx.UI.Web.Controls
 {
     public abstract class WelririxControl : Control
     {
-        bool enabled = true;
-
         /// <summary>A "CompListId.Property.Path" the control's value is bound to ("" for none).</summary>
         public virtual string Bind { get; set; }
 
-        public bool Enabled { get { return enabled; } set { enabled = value; } }
+        public bool Enabled { get; set; } = true;
 
         /// <summary>The applet rule run when the user changes the control's value ("" for none).</summary>
         public string OnChangeRuleId { get; set; }
@@ -22,25 +20,27 @@ namespace Welririx.UI.Web.Controls
         /// <summary>A field that must not be left empty when the page is validated.</summary>
         public bool Required { get; set; }
 
-        /// <summary>The user typed into this control since the last request.</summary>
+        /// <summary>The value goes into the bound component with the next request: the user typed it,
+        /// or the code set it in the last request (SetControlValue).</summary>
         internal bool Posted { get; set; }
 
-        /// <summary>The code set the value on the client: it is posted with the next request.</summary>
+        /// <summary>The code set the value in this request: it is posted with the next one.</summary>
         internal bool SetByCode { get; set; }
 
         /// <summary>The name of the control on the client: the ids of the user-control containers
         /// it sits in, each followed by "_Content", then its own id, joined by '_'.</summary>
-        public override string ClientID { get { return DecoratedName(this); } }
-
-        internal static string DecoratedName(Control c)
+        public override string ClientID
         {
-            string name = c.ID ?? "";
-            for (Control p = c.Parent; p != null; p = p.Parent)
+            get
             {
-                if (p is UserControlContainer)
-                    name = (p.ID ?? "") + "_Content_" + name;
+                string name = ID ?? "";
+                for (Control p = Parent; p != null; p = p.Parent)
+                {
+                    if (p is UserControlContainer)
+                        name = (p.ID ?? "") + "_Content_" + name;
+                }
+                return name;
             }
-            return name;
         }
 
         /// <summary>The value the page posts for this control.</summary>
