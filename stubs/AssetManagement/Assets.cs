@@ -2,7 +2,6 @@
 // equipment, plant equipment and vehicles), asset types and the equipment and vehicle type codes.
 using System.Collections.Generic;
 using System.Linq;
-using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 
@@ -77,7 +76,6 @@ namespace Welririx.AssetManagement
 
     public interface IEquipmentType : IComponent
     {
-        string Code { get; set; }
         string Description { get; }
     }
 

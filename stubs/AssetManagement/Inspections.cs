@@ -102,19 +102,9 @@ namespace Welririx.AssetManagement
         int InspectionType { get; set; }
     }
 
-    public interface IAssetInspectionLaborCost : IInspectionCharge
+    public interface IAssetInspectionLaborCost : IInspectionCharge, ILaborCharge
     {
-        IEmployee Employee { get; }
-        IJobClassification JobClassification { get; }
-        IPayType PayType { get; }
-        double HoursWorked { get; set; }
-        string Comments { get; set; }
         DateTime ChargeDateTime { get; set; }
-        DateTime ChargeDateTimeEnd { get; set; }
-        decimal Rate { get; set; }
-        IBudgetNumber SourceBudgetKey { get; set; }
-        IBudgetNumber DestinationBudgetKey { get; set; }
-        Result CalculateHoursWorked(double hours, double days, double percentageHours, ref double result);
     }
 
     public interface IAssetInspectionFleetEquipmentCost : IInspectionCharge
@@ -138,87 +128,52 @@ namespace Welririx.AssetManagement
     public interface IAssetInspectionPlantEquipmentCostCollection : IComponentCollection { }
     public interface IAssetInspectionVehicleCostCollection : IComponentCollection { }
 
-    /// <summary>Key CostKey. A query on Source compares the one-letter source code (S, P, C, F).</summary>
+    /// <summary>Key CostKey. A query on Source compares the one-letter source code (see WorkCharge).</summary>
     public class AssetInspectionLaborCost : LaborCharge, IAssetInspectionLaborCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
         public int InspectionType { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-
-        public override object GetProperty(string path)
-        {
-            return path == "Source" ? AssetInspection.SourceCode(Source) : base.GetProperty(path);
-        }
     }
 
-    /// <summary>Key CostKey. A query on Source compares the one-letter source code (S, P, C, F).</summary>
+    /// <summary>Key CostKey. A query on Source compares the one-letter source code (see WorkCharge).</summary>
     public class AssetInspectionFleetEquipmentCost : EquipmentCharge<IFleetEquipment>, IAssetInspectionFleetEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
-        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
         public int InspectionType { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Fleet Equipment"; } }
-        internal override string Prefix { get { return "F"; } }
-
-        public override object GetProperty(string path)
-        {
-            return path == "Source" ? AssetInspection.SourceCode(Source) : base.GetProperty(path);
-        }
     }
 
-    /// <summary>Key CostKey. A query on Source compares the one-letter source code (S, P, C, F).</summary>
+    /// <summary>Key CostKey. A query on Source compares the one-letter source code (see WorkCharge).</summary>
     public class AssetInspectionPlantEquipmentCost : EquipmentCharge<IPlantEquipment>, IAssetInspectionPlantEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
-        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
         public int InspectionType { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Plant Equipment"; } }
-        internal override string Prefix { get { return "P"; } }
-
-        public override object GetProperty(string path)
-        {
-            return path == "Source" ? AssetInspection.SourceCode(Source) : base.GetProperty(path);
-        }
     }
 
-    /// <summary>Key CostKey. A query on Source compares the one-letter source code (S, P, C, F).</summary>
+    /// <summary>Key CostKey. A query on Source compares the one-letter source code (see WorkCharge).</summary>
     public class AssetInspectionVehicleCost : VehicleCharge, IAssetInspectionVehicleCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
-        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
         public int InspectionType { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-
-        public override object GetProperty(string path)
-        {
-            return path == "Source" ? AssetInspection.SourceCode(Source) : base.GetProperty(path);
-        }
     }
 
     public class AssetInspectionLaborCostCollection : StoredCollection<AssetInspectionLaborCost>, IAssetInspectionLaborCostCollection { }

@@ -1,9 +1,7 @@
 // Stand-in for the maker's Welririx.CRM module: service requests, their collection and cost summary,
 // and the labour, equipment, vehicle and material costs charged to a service request.
 using System;
-using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.AssetManagement;
 using Welririx.AssetManagement.Fleet;
 using Welririx.AssetManagement.Plant;
@@ -55,17 +53,10 @@ namespace Welririx.CRM
         /// </summary>
         public Result SummarizeServiceRequestCosts(ref DataSet ds, string usageType)
         {
-            DBOperativeCollection mine = Where("X.ServiceRequest.ServiceRequestNumber", ServiceRequestNumber);
-            var costs = new List<ChargeRecord>();
-            if (ServiceRequestNumber > 0)
-            {
-                costs.AddRange(Query<LaborInspectionCost>(mine));
-                costs.AddRange(Query<FleetEquipmentInspectionCost>(mine));
-                costs.AddRange(Query<PlantEquipmentInspectionCost>(mine));
-                costs.AddRange(Query<VehicleInspectionCost>(mine));
-                costs.AddRange(Query<MaterialInspectionCost>(mine));
-            }
-            return CostSummary.Build(ref ds, "gcSummarySR", ServiceRequestNumber, costs, usageType, null);
+            return CostSummary.Build(ref ds, "gcSummarySR", "X.ServiceRequest.ServiceRequestNumber", ServiceRequestNumber, usageType, null,
+                new ComponentCollection<LaborInspectionCost>(), new ComponentCollection<FleetEquipmentInspectionCost>(),
+                new ComponentCollection<PlantEquipmentInspectionCost>(), new ComponentCollection<VehicleInspectionCost>(),
+                new ComponentCollection<MaterialInspectionCost>());
         }
     }
 
@@ -110,19 +101,9 @@ namespace Welririx.CRM
         IServiceRequest ServiceRequest { get; }
     }
 
-    public interface ILaborInspectionCost : IServiceRequestCharge
+    public interface ILaborInspectionCost : IServiceRequestCharge, ILaborCharge
     {
-        IEmployee Employee { get; }
-        IJobClassification JobClassification { get; }
-        IPayType PayType { get; }
-        double HoursWorked { get; set; }
-        string Comments { get; set; }
         DateTime ChargeDateTimeStart { get; set; }
-        DateTime ChargeDateTimeEnd { get; set; }
-        decimal Rate { get; set; }
-        IBudgetNumber SourceBudgetKey { get; set; }
-        IBudgetNumber DestinationBudgetKey { get; set; }
-        Result CalculateHoursWorked(double hours, double days, double percentageHours, ref double result);
     }
 
     public interface IFleetEquipmentInspectionCost : IServiceRequestCharge
@@ -153,13 +134,11 @@ namespace Welririx.CRM
     public interface ILaborInspectionCostCollection : IComponentCollection
     {
         string Employee { get; set; }
-        new Result Clear();
     }
 
     public interface IFleetEquipmentInspectionCostCollection : IComponentCollection
     {
         int EquipmentUnit { get; set; }
-        new Result Clear();
     }
 
     public interface IPlantEquipmentInspectionCostCollection : IComponentCollection
@@ -171,55 +150,42 @@ namespace Welririx.CRM
     public interface IVehicleInspectionCostCollection : IComponentCollection
     {
         int Vehicle { get; set; }
-        new Result Clear();
     }
 
     /// <summary>Key CostKey.</summary>
     public class LaborInspectionCost : LaborCharge, ILaborInspectionCost
     {
         public DateTime ChargeDateTimeStart { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IServiceRequest ServiceRequest { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTimeStart; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     /// <summary>Key CostKey.</summary>
     public class FleetEquipmentInspectionCost : EquipmentCharge<IFleetEquipment>, IFleetEquipmentInspectionCost
     {
         public DateTime ChargeDateTimeStart { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IServiceRequest ServiceRequest { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTimeStart; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Fleet Equipment"; } }
-        internal override string Prefix { get { return "F"; } }
     }
 
     /// <summary>Key CostKey.</summary>
     public class PlantEquipmentInspectionCost : EquipmentCharge<IPlantEquipment>, IPlantEquipmentInspectionCost
     {
         public DateTime ChargeDateTimeStart { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IServiceRequest ServiceRequest { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTimeStart; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Plant Equipment"; } }
-        internal override string Prefix { get { return "P"; } }
     }
 
     /// <summary>Key CostKey.</summary>
     public class VehicleInspectionCost : VehicleCharge, IVehicleInspectionCost
     {
         public DateTime ChargeDateTimeStart { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IServiceRequest ServiceRequest { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTimeStart; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     /// <summary>Key CostKey.</summary>

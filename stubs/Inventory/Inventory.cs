@@ -2,7 +2,6 @@
 // information (a part held in a stock area), issue and reserve transactions.
 using System;
 using Welririx.CRM;
-using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.WorkManagement;
@@ -39,7 +38,7 @@ namespace Welririx.Inventory
 
         public bool HasStockAreaAccess()
         {
-            Row stored = StockAreaKey > 0 ? Store.Find(typeof(StockArea), StockAreaKey) : FindRow();
+            Row stored = FindRow();
             if (stored == null) return false;
             var area = new StockArea();
             area.FromRow(stored);

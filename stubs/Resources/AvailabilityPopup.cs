@@ -49,9 +49,7 @@ namespace Welririx.Resources
             if (values.Length > 3) availability.EffectiveDate = DateTime.Parse(values[3]);
             if (values.Length > 4) availability.ExpireDate = DateTime.Parse(values[4]);
 
-            Result result = availability.BeginTransaction();
-            Result written = key != null ? availability.Update() : availability.Add();
-            result += written.IsSuccess ? availability.CommitTransaction() : availability.RollBackTransaction();
+            Result written = availability.InTransaction(key != null ? (Func<Result>)availability.Update : availability.Add);
             if (!written.IsSuccess) return written.Description;
             answer = new object[] { availability };
             return null;

@@ -16,8 +16,6 @@ namespace Welririx.Resources
         IEmployee Supervisor { get; set; }
         /// <summary>NullDefault.DateTimeDefault when the employee never expires.</summary>
         DateTime ExpireDate { get; }
-        IEmployeeJobClassificationCollection JobClassifications { get; }
-        IEmployeeQualificationCollection Qualifications { get; }
         IAvailabilityCollection Availabilities { get; }
     }
 
@@ -40,8 +38,8 @@ namespace Welririx.Resources
     /// <summary>Key EmployeeKey, ID EmployeeID.</summary>
     public class Employee : StoredComponent, IEmployee
     {
-        IEmployeeJobClassificationCollection jobClassifications;
-        IEmployeeQualificationCollection qualifications;
+        EmployeeJobClassificationCollection jobClassifications;
+        EmployeeQualificationCollection qualifications;
         AvailabilityCollection availabilities;
 
         public int EmployeeKey { get; set; }
@@ -64,51 +62,41 @@ namespace Welririx.Resources
             }
         }
 
-        /// <summary>The employee's stored job classes.</summary>
-        public IEmployeeJobClassificationCollection JobClassifications
+        /// <summary>The employee's stored job classes (bound by the view as "Employee.JobClassifications").</summary>
+        public EmployeeJobClassificationCollection JobClassifications
         {
-            get
-            {
-                var c = jobClassifications as EmployeeJobClassificationCollection;
-                if (c == null || c.Employee != EmployeeID)
-                {
-                    c = new EmployeeJobClassificationCollection { Employee = EmployeeID };
-                    c.Load();
-                    jobClassifications = c;
-                }
-                return c;
-            }
+            get { return Records(ref jobClassifications); }
         }
 
-        /// <summary>The employee's stored qualifications.</summary>
-        public IEmployeeQualificationCollection Qualifications
+        /// <summary>The employee's stored qualifications (bound by the view as "Employee.Qualifications").</summary>
+        public EmployeeQualificationCollection Qualifications
         {
-            get
-            {
-                var c = qualifications as EmployeeQualificationCollection;
-                if (c == null || c.Employee != EmployeeID)
-                {
-                    c = new EmployeeQualificationCollection { Employee = EmployeeID };
-                    c.Load();
-                    qualifications = c;
-                }
-                return c;
-            }
+            get { return Records(ref qualifications); }
         }
 
-        /// <summary>The employee's availability rows; one instance per employee, reloaded by Load().</summary>
+        /// <summary>The employee's availability rows.</summary>
         public IAvailabilityCollection Availabilities
         {
-            get
-            {
-                if (availabilities == null || availabilities.Employee != EmployeeID)
-                {
-                    availabilities = new AvailabilityCollection { Employee = EmployeeID };
-                    availabilities.Load();
-                }
-                return availabilities;
-            }
+            get { return Records(ref availabilities); }
         }
+
+        /// <summary>The employee's records of one kind: one loaded instance per employee ID.</summary>
+        T Records<T>(ref T cached) where T : class, IEmployeeRecords, new()
+        {
+            if (cached == null || cached.Employee != EmployeeID)
+            {
+                cached = new T();
+                cached.Employee = EmployeeID;
+                cached.Load();
+            }
+            return cached;
+        }
+    }
+
+    /// <summary>A collection of one employee's records: the filter Employee is the employee ID.</summary>
+    internal interface IEmployeeRecords : IComponentCollection
+    {
+        string Employee { get; set; }
     }
 
     /// <summary>Kept with its employee (no table of its own).</summary>
@@ -141,16 +129,8 @@ namespace Welririx.Resources
         protected override string KeyProperty { get { return "JobClassificationKey"; } }
     }
 
-    public interface IEmployeeJobClassification : IComponent
-    {
-    }
-
-    public interface IEmployeeJobClassificationCollection : IComponentCollection
-    {
-    }
-
     /// <summary>An employee's job class (key EmployeeJobClassificationKey).</summary>
-    public class EmployeeJobClassification : StoredComponent, IEmployeeJobClassification
+    public class EmployeeJobClassification : StoredComponent
     {
         public int EmployeeJobClassificationKey { get; set; }
         public IEmployee Employee { get; set; }
@@ -161,43 +141,31 @@ namespace Welririx.Resources
         protected override string KeyProperty { get { return "EmployeeJobClassificationKey"; } }
     }
 
-    public class EmployeeJobClassificationCollection : StoredCollection<EmployeeJobClassification>, IEmployeeJobClassificationCollection
+    public class EmployeeJobClassificationCollection : StoredCollection<EmployeeJobClassification>, IEmployeeRecords
     {
         public string Employee { get; set; }
     }
 
-    public interface IQualification : IComponent
-    {
-    }
-
     /// <summary>A qualification (ID Code).</summary>
-    public class Qualification : CodeComponent, IQualification
+    public class Qualification : CodeComponent
     {
         public int QualificationKey { get; set; }
 
         protected override string KeyProperty { get { return "QualificationKey"; } }
     }
 
-    public interface IEmployeeQualification : IComponent
-    {
-    }
-
-    public interface IEmployeeQualificationCollection : IComponentCollection
-    {
-    }
-
     /// <summary>An employee's qualification (key EmployeeQualificationKey).</summary>
-    public class EmployeeQualification : StoredComponent, IEmployeeQualification
+    public class EmployeeQualification : StoredComponent
     {
         public int EmployeeQualificationKey { get; set; }
         public IEmployee Employee { get; set; }
-        public IQualification Qualification { get; set; }
+        public Qualification Qualification { get; set; }
         public DateTime ExpireDate { get; set; }
 
         protected override string KeyProperty { get { return "EmployeeQualificationKey"; } }
     }
 
-    public class EmployeeQualificationCollection : StoredCollection<EmployeeQualification>, IEmployeeQualificationCollection
+    public class EmployeeQualificationCollection : StoredCollection<EmployeeQualification>, IEmployeeRecords
     {
         public string Employee { get; set; }
     }
@@ -242,7 +210,7 @@ namespace Welririx.Resources
         }
     }
 
-    public class AvailabilityCollection : StoredCollection<Availability>, IAvailabilityCollection
+    public class AvailabilityCollection : StoredCollection<Availability>, IAvailabilityCollection, IEmployeeRecords
     {
         public string Employee { get; set; }
     }

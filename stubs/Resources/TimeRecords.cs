@@ -7,22 +7,36 @@ using Welririx.Core.Data;
 
 namespace Welririx.Resources
 {
-    public interface IEmployeeLeave : IComponent
+    /// <summary>The fields leave and other time have.</summary>
+    public interface IEmployeeTime : IComponent
     {
         int CostKey { get; set; }
         IEmployee Employee { get; }
-        DateTime LeaveDateTime { get; set; }
-        DateTime LeaveDateTimeEnd { get; set; }
-        double LeaveHours { get; set; }
-        ILeaveType LeaveType { get; }
         IJobClassification JobClassification { get; }
         decimal Rate { get; set; }
         string Comments { get; set; }
         IBudgetNumber DestBudgetNumber { get; }
         IBudgetNumber SourceBudgetNumber { get; }
-        Result Load(DBOperativeCollection operatives);
         Result AddCost();
         Result UpdateCost();
+    }
+
+    /// <summary>Time an employee spent off work orders (key CostKey).</summary>
+    public abstract class EmployeeTime : ChargeRecord
+    {
+        public IEmployee Employee { get; set; }
+        public IJobClassification JobClassification { get; set; }
+        public IBudgetNumber DestBudgetNumber { get; set; }
+        public IBudgetNumber SourceBudgetNumber { get; set; }
+    }
+
+    public interface IEmployeeLeave : IEmployeeTime
+    {
+        DateTime LeaveDateTime { get; set; }
+        DateTime LeaveDateTimeEnd { get; set; }
+        double LeaveHours { get; set; }
+        ILeaveType LeaveType { get; }
+        Result Load(DBOperativeCollection operatives);
     }
 
     public interface IEmployeeLeaveCollection : IComponentCollection
@@ -31,26 +45,26 @@ namespace Welririx.Resources
         new Result Clear();
     }
 
-    /// <summary>Leave taken by an employee (key CostKey).</summary>
-    public class EmployeeLeave : ChargeRecord, IEmployeeLeave
+    /// <summary>Leave taken by an employee.</summary>
+    public class EmployeeLeave : EmployeeTime, IEmployeeLeave
     {
-        public IEmployee Employee { get; set; }
         public DateTime LeaveDateTime { get; set; }
         public DateTime LeaveDateTimeEnd { get; set; }
         public double LeaveHours { get; set; }
         public ILeaveType LeaveType { get; set; }
-        public IJobClassification JobClassification { get; set; }
-        public IBudgetNumber DestBudgetNumber { get; set; }
-        public IBudgetNumber SourceBudgetNumber { get; set; }
 
         internal override DateTime ChargeFrom { get { return LeaveDateTime; } }
         internal override DateTime ChargeTo { get { return LeaveDateTimeEnd; } }
-        internal override string UsageType { get { return "Leave"; } }
-        internal override string Prefix { get { return "E"; } }
-        internal override string Item { get { return Employee.EmployeeID; } }
-        internal override string ItemDescription { get { return LeaveType.Code; } }
-        internal override double Usage { get { return LeaveHours; } }
-        internal override string Units { get { return "hours"; } }
+
+        /// <summary>Loads the first stored leave that the query matches; NoDataFound when none does.</summary>
+        public Result Load(DBOperativeCollection operatives)
+        {
+            var found = new EmployeeLeaveCollection();
+            found.Load(operatives);
+            if (found.Count == 0) return Result.NoDataFound;
+            CostKey = ((EmployeeLeave)found[0]).CostKey;
+            return Load();
+        }
     }
 
     public class EmployeeLeaveCollection : StoredCollection<EmployeeLeave>, IEmployeeLeaveCollection
@@ -58,22 +72,13 @@ namespace Welririx.Resources
         public string Employee { get; set; }
     }
 
-    public interface IEmployeeOther : IComponent
+    public interface IEmployeeOther : IEmployeeTime
     {
-        int CostKey { get; set; }
-        IEmployee Employee { get; }
         DateTime ChargeDateTime { get; set; }
         DateTime ChargeDateTimeEnd { get; set; }
         double WorkHours { get; set; }
         IPayType PayType { get; }
         ILaborType LaborType { get; }
-        IJobClassification JobClassification { get; }
-        decimal Rate { get; set; }
-        string Comments { get; set; }
-        IBudgetNumber DestBudgetNumber { get; }
-        IBudgetNumber SourceBudgetNumber { get; }
-        Result AddCost();
-        Result UpdateCost();
     }
 
     public interface IEmployeeOtherCollection : IComponentCollection
@@ -82,27 +87,17 @@ namespace Welririx.Resources
         new Result Clear();
     }
 
-    /// <summary>Other time of an employee, such as training or meetings (key CostKey).</summary>
-    public class EmployeeOther : ChargeRecord, IEmployeeOther
+    /// <summary>Other time of an employee, such as training or meetings.</summary>
+    public class EmployeeOther : EmployeeTime, IEmployeeOther
     {
-        public IEmployee Employee { get; set; }
         public DateTime ChargeDateTime { get; set; }
         public DateTime ChargeDateTimeEnd { get; set; }
         public double WorkHours { get; set; }
         public IPayType PayType { get; set; }
         public ILaborType LaborType { get; set; }
-        public IJobClassification JobClassification { get; set; }
-        public IBudgetNumber DestBudgetNumber { get; set; }
-        public IBudgetNumber SourceBudgetNumber { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
         internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Other"; } }
-        internal override string Prefix { get { return "O"; } }
-        internal override string Item { get { return Employee.EmployeeID; } }
-        internal override string ItemDescription { get { return LaborType.Code; } }
-        internal override double Usage { get { return WorkHours; } }
-        internal override string Units { get { return "hours"; } }
     }
 
     public class EmployeeOtherCollection : StoredCollection<EmployeeOther>, IEmployeeOtherCollection

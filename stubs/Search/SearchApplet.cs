@@ -47,10 +47,7 @@ namespace Welririx.Search
             return LoadGridData(table, grid.State);
         }
 
-        /// <summary>Puts the found records into the result grid.</summary>
-        protected virtual Result LoadGridData(DataTablePager table, GridState gridState)
-        {
-            return gridState.AddData(table);
-        }
+        /// <summary>Puts the found records into the result grid (the applet names the columns).</summary>
+        protected abstract Result LoadGridData(DataTablePager table, GridState gridState);
     }
 }

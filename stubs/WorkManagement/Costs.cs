@@ -29,29 +29,15 @@ namespace Welririx.WorkManagement
         IGroupProject GroupProject { get; }
     }
 
-    /// <summary>The fields of a labour cost.</summary>
-    public interface ILaborCharge : IComponent
-    {
-        IEmployee Employee { get; }
-        IJobClassification JobClassification { get; }
-        IPayType PayType { get; }
-        double HoursWorked { get; set; }
-        string Comments { get; set; }
-        DateTime ChargeDateTime { get; set; }
-        DateTime ChargeDateTimeEnd { get; set; }
-        decimal Rate { get; set; }
-        IBudgetNumber SourceBudgetKey { get; set; }
-        IBudgetNumber DestinationBudgetKey { get; set; }
-        Result CalculateHoursWorked(double hours, double days, double percentageHours, ref double result);
-    }
-
     public interface ILaborCost : IWorkOrderCharge, ILaborCharge
     {
+        DateTime ChargeDateTime { get; set; }
         Result AddCost();
     }
 
     public interface IGroupProjectLaborCost : IGroupProjectCharge, ILaborCharge
     {
+        DateTime ChargeDateTime { get; set; }
     }
 
     public interface IFleetEquipmentCost : IWorkOrderCharge
@@ -107,25 +93,21 @@ namespace Welririx.WorkManagement
     public interface ILaborCostCollection : IComponentCollection
     {
         string Employee { get; set; }
-        new Result Clear();
     }
 
     public interface IGroupProjectLaborCostCollection : IComponentCollection
     {
         string Employee { get; set; }
-        new Result Clear();
     }
 
     public interface IFleetEquipmentCostCollection : IComponentCollection
     {
         int EquipmentUnit { get; set; }
-        new Result Clear();
     }
 
     public interface IGroupProjectFleetEquipmentCostCollection : IComponentCollection
     {
         int EquipmentUnit { get; set; }
-        new Result Clear();
     }
 
     public interface IPlantEquipmentCostCollection : IComponentCollection
@@ -143,13 +125,11 @@ namespace Welririx.WorkManagement
     public interface IVehicleCostCollection : IComponentCollection
     {
         int Vehicle { get; set; }
-        new Result Clear();
     }
 
     public interface IGroupProjectVehicleCostCollection : IComponentCollection
     {
         int Vehicle { get; set; }
-        new Result Clear();
     }
     #endregion
 
@@ -157,49 +137,37 @@ namespace Welririx.WorkManagement
     public class LaborCost : LaborCharge, ILaborCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IWorkOrder WorkOrder { get; set; }
         public ITaskDefinition Task { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     public class FleetEquipmentCost : EquipmentCharge<IFleetEquipment>, IFleetEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IWorkOrder WorkOrder { get; set; }
         public ITaskDefinition Task { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Fleet Equipment"; } }
-        internal override string Prefix { get { return "F"; } }
     }
 
     public class PlantEquipmentCost : EquipmentCharge<IPlantEquipment>, IPlantEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IWorkOrder WorkOrder { get; set; }
         public ITaskDefinition Task { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Plant Equipment"; } }
-        internal override string Prefix { get { return "P"; } }
     }
 
     public class VehicleCost : VehicleCharge, IVehicleCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IWorkOrder WorkOrder { get; set; }
         public ITaskDefinition Task { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     public class MaterialCost : MaterialCharge, IMaterialCost
@@ -213,45 +181,33 @@ namespace Welririx.WorkManagement
     public class GroupProjectLaborCost : LaborCharge, IGroupProjectLaborCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IGroupProject GroupProject { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     public class GroupProjectFleetEquipmentCost : EquipmentCharge<IFleetEquipment>, IGroupProjectFleetEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IGroupProject GroupProject { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Fleet Equipment"; } }
-        internal override string Prefix { get { return "F"; } }
     }
 
     public class GroupProjectPlantEquipmentCost : EquipmentCharge<IPlantEquipment>, IGroupProjectPlantEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IGroupProject GroupProject { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
-        internal override string UsageType { get { return "Plant Equipment"; } }
-        internal override string Prefix { get { return "P"; } }
     }
 
     public class GroupProjectVehicleCost : VehicleCharge, IGroupProjectVehicleCost
     {
         public DateTime ChargeDateTime { get; set; }
-        public DateTime ChargeDateTimeEnd { get; set; }
         public IGroupProject GroupProject { get; set; }
 
         internal override DateTime ChargeFrom { get { return ChargeDateTime; } }
-        internal override DateTime ChargeTo { get { return ChargeDateTimeEnd; } }
     }
 
     public class GroupProjectPartCost : MaterialCharge, IGroupProjectPartCost

@@ -2,9 +2,7 @@
 // orders are the stored work orders that name them), their collections, code objects and cost
 // summaries.
 using System;
-using System.Collections.Generic;
 using System.Data;
-using System.Linq;
 using Welririx.AssetManagement;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -69,41 +67,22 @@ namespace Welririx.WorkManagement
 
         public ILaborCostCollection LaborCosts
         {
-            get { return Costs<LaborCostCollection>(); }
-        }
-
-        T Costs<T>() where T : IComponentCollection, new()
-        {
-            var costs = new T();
-            if (WorkOrderNumber > 0)
-                costs.Load(Where("X.WorkOrder.WorkOrderNumber", WorkOrderNumber));
-            return costs;
+            get { return LoadWhere(new LaborCostCollection(), "X.WorkOrder.WorkOrderNumber", WorkOrderNumber); }
         }
 
         /// <summary>
         /// One row per stored labour, fleet, plant, vehicle and material cost of this work order:
         /// gcSummary{Ordinal, CostKey, Key, ChargeFrom, ChargeEnd, UsageType, Item, Description, Usage,
-        /// Units, Comments, Activity, HistKey, Task, TaskKey}; the ordinal is the kind letter (L, F, P,
-        /// V, M) and the cost key, the usage type "Labor", "Fleet Equipment", "Plant Equipment",
-        /// "Vehicle" or "Materials".
+        /// Units, Comments, Activity, HistKey, Task, TaskKey}.
         /// </summary>
         public Result SummarizeWorkManagementCosts(ref DataSet ds, string usageType)
         {
-            DBOperativeCollection mine = Where("X.WorkOrder.WorkOrderNumber", WorkOrderNumber);
-            var costs = new List<ChargeRecord>();
-            if (WorkOrderNumber > 0)
-            {
-                costs.AddRange(Query<LaborCost>(mine));
-                costs.AddRange(Query<FleetEquipmentCost>(mine));
-                costs.AddRange(Query<PlantEquipmentCost>(mine));
-                costs.AddRange(Query<VehicleCost>(mine));
-                costs.AddRange(Query<MaterialCost>(mine));
-            }
-            return CostSummary.Build(ref ds, "gcSummary", WorkOrderNumber, costs, usageType, c =>
+            return CostSummary.Build(ref ds, "gcSummary", "X.WorkOrder.WorkOrderNumber", WorkOrderNumber, usageType, c =>
             {
                 ITaskDefinition task = ((IWorkOrderCharge)c).Task;
                 return new object[] { Activity.ActivityCode, WorkOrderNumber, task.Code, task.TaskDefinitionKey };
-            });
+            }, new ComponentCollection<LaborCost>(), new ComponentCollection<FleetEquipmentCost>(), new ComponentCollection<PlantEquipmentCost>(),
+                new ComponentCollection<VehicleCost>(), new ComponentCollection<MaterialCost>());
         }
     }
 
@@ -146,24 +125,12 @@ namespace Welririx.WorkManagement
 
         public IWorkOrderCollection WorkOrders
         {
-            get
-            {
-                var orders = new WorkOrderCollection();
-                if (GroupProjectKey > 0)
-                    orders.Load(Where("WorkOrder.GroupProject.GroupProjectKey", GroupProjectKey));
-                return orders;
-            }
+            get { return LoadWhere(new WorkOrderCollection(), "WorkOrder.GroupProject.GroupProjectKey", GroupProjectKey); }
         }
 
         public IGroupProjectLaborCostCollection GroupProjectLaborCosts
         {
-            get
-            {
-                var costs = new GroupProjectLaborCostCollection();
-                if (GroupProjectKey > 0)
-                    costs.Load(Where("X.GroupProject.GroupProjectKey", GroupProjectKey));
-                return costs;
-            }
+            get { return LoadWhere(new GroupProjectLaborCostCollection(), "X.GroupProject.GroupProjectKey", GroupProjectKey); }
         }
 
         /// <summary>
@@ -173,17 +140,10 @@ namespace Welririx.WorkManagement
         /// </summary>
         public Result SummarizeCosts(ref DataSet ds, string usageType)
         {
-            DBOperativeCollection mine = Where("X.GroupProject.GroupProjectKey", GroupProjectKey);
-            var costs = new List<ChargeRecord>();
-            if (GroupProjectKey > 0)
-            {
-                costs.AddRange(Query<GroupProjectLaborCost>(mine));
-                costs.AddRange(Query<GroupProjectFleetEquipmentCost>(mine));
-                costs.AddRange(Query<GroupProjectPlantEquipmentCost>(mine));
-                costs.AddRange(Query<GroupProjectVehicleCost>(mine));
-                costs.AddRange(Query<GroupProjectPartCost>(mine));
-            }
-            return CostSummary.Build(ref ds, "gcSummary", GroupProjectKey, costs, usageType, null);
+            return CostSummary.Build(ref ds, "gcSummary", "X.GroupProject.GroupProjectKey", GroupProjectKey, usageType, null,
+                new ComponentCollection<GroupProjectLaborCost>(), new ComponentCollection<GroupProjectFleetEquipmentCost>(),
+                new ComponentCollection<GroupProjectPlantEquipmentCost>(), new ComponentCollection<GroupProjectVehicleCost>(),
+                new ComponentCollection<GroupProjectPartCost>());
         }
     }
 
@@ -195,7 +155,6 @@ namespace Welririx.WorkManagement
     public interface IActivity : IComponent
     {
         string ActivityCode { get; }
-        ITaskDefinition TaskDefnActKey { get; }
     }
 
     /// <summary>The work done (ID ActivityCode) and the task it is charged to; kept with its work order.</summary>

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Welririx.Core.Business;
 
 namespace Welririx.Core.Data
@@ -87,8 +86,8 @@ namespace Welririx.Core.Data
     }
 
     /// <summary>
-    /// Base of the other modules' records. In a query a sub-component stands for its ID, or its key
-    /// when it has no ID (ToString), so "WorkOrderManager.Manager" compares with an employee ID.
+    /// Base of the other modules' records. A sub-component shows (ToString) as its ID, or its key when
+    /// it has no ID: in a grid cell, and where a query compares it with another component.
     /// </summary>
     public abstract class StoredComponent : BusinessComponent
     {
@@ -98,24 +97,8 @@ namespace Welririx.Core.Data
             return id.Length > 0 ? id : Key.ToString();
         }
 
-        /// <summary>Loads the first stored record that the query matches; NoDataFound when none does.</summary>
-        public virtual Result Load(DBOperativeCollection operatives)
-        {
-            foreach (Row row in Store.Rows(GetType()))
-            {
-                var candidate = (BusinessComponent)Activator.CreateInstance(GetType());
-                candidate.FromRow(row);
-                if (operatives == null || operatives.Matches(p => candidate.GetProperty(p.Substring(p.IndexOf('.') + 1))))
-                {
-                    FromRow(row);
-                    return Result.Success;
-                }
-            }
-            return Result.NoDataFound;
-        }
-
         /// <summary>Begin, write, then commit, or roll back when the write failed.</summary>
-        protected Result InTransaction(Func<Result> write)
+        internal Result InTransaction(Func<Result> write)
         {
             Result result = BeginTransaction();
             Result written = write();
@@ -124,26 +107,16 @@ namespace Welririx.Core.Data
             return result;
         }
 
-        /// <summary>The stored records of type T that the query matches.</summary>
-        internal static List<T> Query<T>(DBOperativeCollection operatives) where T : BusinessComponent, new()
+        /// <summary>The collection loaded with its stored items whose path equals key; left empty for no key (0).</summary>
+        internal static T LoadWhere<T>(T collection, string path, int key) where T : IComponentCollection
         {
-            var found = new List<T>();
-            foreach (Row row in Store.Rows(typeof(T)))
+            if (key > 0)
             {
-                T item = new T();
-                item.FromRow(row);
-                if (operatives == null || operatives.Matches(p => item.GetProperty(p.Substring(p.IndexOf('.') + 1))))
-                    found.Add(item);
+                var operatives = new DBOperativeCollection();
+                operatives.Add(new IDOperativeByCommonID("", path, ComparisonOperator.Equal, key));
+                collection.Load(operatives);
             }
-            return found;
-        }
-
-        /// <summary>A one-condition query on a path of type T.</summary>
-        internal static DBOperativeCollection Where(string path, object value)
-        {
-            var operatives = new DBOperativeCollection();
-            operatives.Add(new IDOperativeByCommonID("", path, ComparisonOperator.Equal, value));
-            return operatives;
+            return collection;
         }
     }
 

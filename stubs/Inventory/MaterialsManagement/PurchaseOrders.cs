@@ -12,12 +12,8 @@ namespace Welririx.Inventory.MaterialsManagement
             bool distinct, bool brief, object scope);
     }
 
-    public interface IPurchaseOrder : IComponent
-    {
-    }
-
     /// <summary>Key PurchaseOrderKey, ID ReferenceNumber.</summary>
-    public class PurchaseOrder : StoredComponent, IPurchaseOrder
+    public class PurchaseOrder : StoredComponent
     {
         public int PurchaseOrderKey { get; set; }
         public string ReferenceNumber { get; set; }
@@ -30,7 +26,7 @@ namespace Welririx.Inventory.MaterialsManagement
     public class PurchaseOrderLineItem : StoredComponent
     {
         public int LineItemKey { get; set; }
-        public IPurchaseOrder PurchaseOrder { get; set; }
+        public PurchaseOrder PurchaseOrder { get; set; }
         public IPartCatalog PartCatalog { get; set; }
         public double QuantityOrdered { get; set; }
         public double QuantityReceived { get; set; }
@@ -48,12 +44,8 @@ namespace Welririx.Inventory.MaterialsManagement
             bool distinct, bool brief, object scope);
     }
 
-    public interface IRequisition : IComponent
-    {
-    }
-
     /// <summary>Key RequisitionKey; status "O" open, "C" closed, "M" moved to a purchase order.</summary>
-    public class Requisition : StoredComponent, IRequisition
+    public class Requisition : StoredComponent
     {
         public int RequisitionKey { get; set; }
         public string RequisitionStatus { get; set; }
@@ -61,15 +53,11 @@ namespace Welririx.Inventory.MaterialsManagement
         protected override string KeyProperty { get { return "RequisitionKey"; } }
     }
 
-    public interface IRequisitionLine : IComponent
-    {
-    }
-
     /// <summary>A part asked for on a requisition (key LineItemSingleKey).</summary>
-    public class RequisitionLine : StoredComponent, IRequisitionLine
+    public class RequisitionLine : StoredComponent
     {
         public int LineItemSingleKey { get; set; }
-        public IRequisition Requisition { get; set; }
+        public Requisition Requisition { get; set; }
         public IPartCatalog Part { get; set; }
         public double Quantity { get; set; }
 
@@ -80,7 +68,7 @@ namespace Welririx.Inventory.MaterialsManagement
     public class PurchaseOrderRequest : StoredComponent
     {
         public int RequestKey { get; set; }
-        public IRequisitionLine RequisitionLine { get; set; }
+        public RequisitionLine RequisitionLine { get; set; }
 
         protected override string KeyProperty { get { return "RequestKey"; } }
     }
