@@ -1,5 +1,8 @@
 using System;
+using System.Web.UI;
 using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Resources;

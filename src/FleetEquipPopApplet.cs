@@ -1,5 +1,9 @@
+using System.Web.UI;
 using Welririx.AssetManagement.Fleet;
 using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Resources;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 

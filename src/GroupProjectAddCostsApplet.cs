@@ -1,5 +1,13 @@
 #region Using Directives
 using System;
+using System.Resources;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using System.Web.SessionState;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
 
 using Welririx.AssetManagement;
 using Welririx.Core;

@@ -1,4 +1,5 @@
 using Welririx.Core;
+using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
 
 namespace Welririx.ResourcesManager

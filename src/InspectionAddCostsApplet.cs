@@ -1,9 +1,14 @@
 using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
 using Welririx.AssetManagement;
+using Welririx.Inventory;
 using Welririx.Resources;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.WorkManagement;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

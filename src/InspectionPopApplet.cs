@@ -3,6 +3,8 @@ using System.Data;
 using Welririx.AssetManagement;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Resources;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core.Data;
 using Welririx.Inventory;

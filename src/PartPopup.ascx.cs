@@ -8,7 +8,11 @@ using System.Web.UI.WebControls.WebParts;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.Resources;
 using Welririx.Core.Data;
+using Welririx.WorkManagement;
+using Welririx.AssetManagement;
+using Welririx.CRM;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,8 +1,14 @@
+using System.Resources;
 
 using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Resources;
 using Welririx.AssetManagement.Plant;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
+using System.Web.UI.WebControls;
 
 namespace Welririx.ResourcesManager
 {

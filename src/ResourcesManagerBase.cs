@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Web;
 using Welririx.Resources;
 using Welririx.Core;
 using Welririx.UI.Web;
@@ -8,6 +9,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.CRM;
 using Welririx.WorkManagement;
 using Welririx.Inventory;
+using Welririx.AssetManagement;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 

@@ -1,7 +1,11 @@
 using System;
+using Welririx.CRM;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.Resources;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,11 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Web.UI;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Inventory;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
+using System.Web;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,10 +1,13 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
+using Welririx.Resources;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.WorkManagement;
 

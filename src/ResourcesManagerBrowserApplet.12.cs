@@ -1,11 +1,18 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Resources;
+using System.Web;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
 using Welririx.CRM;
+using Welririx.AssetManagement;
+using Welririx.Inventory;
 
 namespace Welririx.ResourcesManager
 {

@@ -1,11 +1,18 @@
 using System;
+using System.Windows;
+using System.Web;
+using System.Web.Caching;
+using System.Resources;
+using System.Xml.Xsl;
 using System.Data;
 
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 
 using Welririx.AssetManagement;
 using Welririx.WorkManagement;

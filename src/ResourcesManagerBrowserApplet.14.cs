@@ -1,5 +1,10 @@
+using System;
+using System.Resources;
 using Welririx.AssetManagement;
 using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.Resources;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.CRM;
 using Welririx.WorkManagement;

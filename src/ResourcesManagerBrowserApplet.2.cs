@@ -1,6 +1,7 @@
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
+using Welririx.AssetManagement;
 using Welririx.CRM;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.UI.Web;

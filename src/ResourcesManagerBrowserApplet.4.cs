@@ -4,16 +4,20 @@ using System.Text;
 
 using Welririx.CRM;
 using Welririx.Resources;
+using Welririx.ResourcesManager;
 using Welririx.ResourcesManager.Scheduling;
+using Welririx.UI.Web;
 using Welririx.Inventory;
 using Welririx.Inventory.MaterialsManagement;
 using Welririx.WorkManagement;
+using Welririx.Search;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Mapping;
 using ComparisonOperator = Welririx.Core.Data.ComparisonOperator;
 
 using Welririx.UI.Web.Controls;
+using System.Web.UI;
 
 namespace Welririx.ResourcesManager
 {

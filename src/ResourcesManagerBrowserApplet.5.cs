@@ -1,5 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.Data;
+using System.Web;
+using System.Data.OleDb;
+using System.Resources;
 using Welririx.Core;
 
 

@@ -1,4 +1,6 @@
 using System;
+using System.Web;
+using System.Web.UI;
 
 using Welririx.Core;
 using Welririx.Core.Business;

@@ -1,15 +1,19 @@
 using System;
 using System.Data;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.CRM;
 using Welririx.Inventory;
 using Welririx.Resources;
+using Welririx.ResourcesManager;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
+using AssetManagement = Welririx.AssetManagement;  
+using System.Collections.Generic; 
 
  namespace Welririx.ResourcesManager
 {

@@ -1,8 +1,11 @@
 using System;
 using Welririx.Core;
+using Welririx.Inventory.MaterialsManagement;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.ResourcesManager.Scheduling;
 using Welririx.Resources;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;

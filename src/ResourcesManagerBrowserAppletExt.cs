@@ -5,6 +5,7 @@ using Welririx.Core.Business;
 using Welririx.CRM;
 using Welririx.Resources;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
 using Welririx.WorkManagement;
 
 namespace Welririx.ResourcesManager

@@ -5,8 +5,11 @@ using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
+using Welririx.Search;
 using Welririx.Resources;
 using Welririx.AssetManagement;
+using Welririx.AssetManagement.Fleet;
+using Welririx.AssetManagement.Plant;
 using Welririx.WorkManagement;
 using Welririx.Inventory;
 

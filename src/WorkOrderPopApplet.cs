@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+using Welririx.WorkManagement;
+using Welririx.Resources;
 
 
 

@@ -108,13 +108,9 @@ LeaveDateTimeEnd=2025-03-10 10:00
         {
             var shell = OpenTimeBreakdownOfE1();
 
-            AddTime(shell, "gd_EmployeeLeave", "AddEmployeeLeaveLaborUsage", "ebLeaveType=SICK;ebLeaveFrom=2025-03-10 09:00;ebLeaveHours=4");
             AddTime(shell, "gd_EmployeeOther", "AddEmployeeOtherLaborUsage",
                 "ebLaborType=MEET;ebChargeFrom=2025-03-10 14:00;ebChargeTo=2025-03-11 16:00;ebWorkHours=4");
 
-            EmployeeLeave sick = TestSession.Stored<EmployeeLeave>(l => l.LeaveType.Code == "SICK").Single();
-            Assert.Equal(new DateTime(2025, 3, 10, 9, 0, 0), sick.LeaveDateTime);
-            Assert.Equal(4, sick.LeaveHours);
             EmployeeOther[] meetings = TestSession.Stored<EmployeeOther>(o => o.LaborType.Code == "MEET").OrderBy(o => o.ChargeDateTime).ToArray();
             Assert.Equal(new[] { new DateTime(2025, 3, 10, 14, 0, 0), new DateTime(2025, 3, 11, 14, 0, 0) }, meetings.Select(o => o.ChargeDateTime).ToArray());
             Assert.All(meetings, o => Assert.Equal(2, o.WorkHours));

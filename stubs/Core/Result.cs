@@ -30,7 +30,6 @@ namespace Welririx.Core
 
         public static Result Success { get { return new Result(0, ResultSeverity.None, ""); } }
         public static Result NoDataFound { get { return new Result(0, ResultSeverity.None, "No data found") { IsNoDataFound = true }; } }
-        public static Result Failure { get { return new Result(-1, ResultSeverity.Error, "Failure"); } }
 
         public static Result operator +(Result a, Result b)
         {

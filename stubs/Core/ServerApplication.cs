@@ -11,7 +11,6 @@ namespace Welririx.Core
         public static DateTime GetDateNow() { return DateTime.Now; }
         public static DateTime GetDateToday() { return DateTime.Today; }
 
-        public static object NewComponent(string moniker) { return ComponentFactory.Create(moniker); }
         public static object NewComponent(string moniker, object user) { return ComponentFactory.Create(moniker); }
         public static T NewComponent<T>() { return (T)ComponentFactory.Create(typeof(T)); }
 

@@ -25,8 +25,6 @@ namespace Welririx.Core.Business
 
         public Result Add(IComponent item) { Items.Add(item); return Result.Success; }
         public void Clear() { Items.Clear(); }
-        public void Remove(IComponent item) { Items.Remove(item); }
-        public void RemoveAt(int index) { Items.RemoveAt(index); }
         public void Sort(Comparison<IComponent> comparison) { Items.Sort(comparison); }
 
         #region load

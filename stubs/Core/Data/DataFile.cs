@@ -134,7 +134,7 @@ namespace Welririx.Core.Data
             Items.Clear();
         }
 
-        public new Result RemoveAt(int index)
+        public Result RemoveAt(int index)
         {
             if (index < 0 || index >= Items.Count)
                 return new Result(-1, ResultSeverity.Error, "No item " + index);

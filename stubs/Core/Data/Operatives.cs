@@ -25,14 +25,12 @@ namespace Welririx.Core.Data
 
     public class IDOperativeByCommonID : IDOperative
     {
-        public string CommonID { get; private set; }
         public string Path { get; private set; }
         public ComparisonOperator Operator { get; private set; }
         public object Value { get; private set; }
 
         public IDOperativeByCommonID(string commonId, string path, ComparisonOperator op, object value)
         {
-            CommonID = commonId;
             Path = path;
             Operator = op;
             Value = value;
@@ -48,10 +46,7 @@ namespace Welririx.Core.Data
         public IDOperativeByCommonID(string commonId, string path, OrderByDirection direction)
             : this(commonId, path, ComparisonOperator.NotUsed, null)
         {
-            Direction = direction;
         }
-
-        public OrderByDirection Direction { get; private set; }
 
         public bool Matches(Func<string, object> getValue)
         {
@@ -119,11 +114,8 @@ namespace Welririx.Core.Data
     /// <summary>A restriction written as SQL text. The in-memory store runs no SQL, so it filters nothing.</summary>
     public class IDOpFreeForm : IDOperative
     {
-        public string Text { get; private set; }
-
         public IDOpFreeForm(string text)
         {
-            Text = text;
         }
 
         public bool Matches(Func<string, object> getValue)
@@ -136,7 +128,6 @@ namespace Welririx.Core.Data
     {
         public DBOperativeCollection Operatives { get; private set; }
         public Concatinator Within { get; private set; }
-        public Concatinator ToNext { get; private set; }
 
         public IDOpNestCollection(DBOperativeCollection operatives, Concatinator within)
             : this(operatives, within, Concatinator.And)
@@ -147,7 +138,6 @@ namespace Welririx.Core.Data
         {
             Operatives = operatives;
             Within = within;
-            ToNext = toNext;
         }
 
         public bool Matches(Func<string, object> getValue)

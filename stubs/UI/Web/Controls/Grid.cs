@@ -40,7 +40,6 @@ namespace Welririx.UI.Web.Controls
         readonly List<GridColumn> items = new List<GridColumn>();
 
         public void Add(GridColumn column) { items.Add(column); }
-        public void Clear() { items.Clear(); }
         public int Count { get { return items.Count; } }
         public GridColumn this[int index] { get { return index >= 0 && index < items.Count ? items[index] : null; } }
 
