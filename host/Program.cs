@@ -27,7 +27,16 @@ namespace Welririx.ResourcesManager.Host
             }
             Shell.LoadModuleAssemblies();
             DataFile.Load(data);
-            Shell shell = Shell.Start(args[0]);
+            Shell shell;
+            try
+            {
+                shell = Shell.Start(args[0]);
+            }
+            catch (ArgumentException ex)
+            {
+                Console.WriteLine(ex.Message);
+                return 1;
+            }
             string opened = shell.Open(Applet);
             if (opened != null) Console.WriteLine(opened);
             shell.Render(Console.Out);

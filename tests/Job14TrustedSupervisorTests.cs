@@ -76,5 +76,15 @@ IsInquireOnly=" + inquireOnly + "\n";
             shell.ExpandNode("Employees");
             Assert.Equal(new[] { "Employees.EMPTIMEBANKNODE" }, TestSession.Children(shell, "Employees"));
         }
+
+        [Fact]
+        public void TheSupervisorDropDownOffersOnlyWhoTrustsTheUserEvenWithAnEmptyID()
+        {
+            // An employee stored without an ID signs in under the empty ID; S1 trusts S2, not him.
+            var shell = TestSession.Open("", Trusting("Y") + "[Welririx.Resources.Employee]\nContact.Identity.FirstName=Ned\n");
+
+            var supervisors = (DropDownBox)shell.FindControl("ddbSupervisors");
+            Assert.Equal(new[] { "" }, supervisors.Items.Cast<DropDownItem>().Select(i => i.Value).ToArray());
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace Welririx.Core.Business
             {
                 if (!p.CanRead || p.GetSetMethod() == null || p.GetIndexParameters().Length > 0) continue;
                 object v = p.GetValue(this, null);
-                if (!Equals(v, p.GetValue(fresh, null)) && !(v is string && ((string)v).Length == 0 && p.GetValue(fresh, null) == null))
+                if (!Equals(v, p.GetValue(fresh, null)))
                     filters.Add(new KeyValuePair<string, object>(p.Name, v));
             }
             return filters;

@@ -91,17 +91,19 @@ namespace Welririx.UI.Web
         /// <summary>The windows open now, the oldest first.</summary>
         public IList<OpenWindow> Windows { get { return windows.AsReadOnly(); } }
 
-        Shell(string employeeId)
+        Shell(SignedInUser user)
         {
-            User = new SignedInUser(employeeId);
+            User = user;
             Session = new SessionValues();
         }
 
-        /// <summary>Signs in the employee; the new shell becomes Shell.Current.</summary>
+        /// <summary>Signs in the stored employee (ArgumentException when none is stored); the new shell becomes Shell.Current.</summary>
         public static Shell Start(string employeeId)
         {
             LoadModuleAssemblies();
-            Current = new Shell(employeeId);
+            SignedInUser user = SignedInUser.SignIn(employeeId);
+            if (user == null) throw new ArgumentException("No employee \"" + employeeId + "\" is stored: nobody is signed in.");
+            Current = new Shell(user);
             return Current;
         }
 
