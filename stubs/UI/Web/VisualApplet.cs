@@ -215,7 +215,7 @@ namespace Welririx.UI.Web
                 return Fail("SwapView: the page has no user-control container " + containerId);
             string reason = LoadView(path, content =>
             {
-                ucc.SetContent(content, path);
+                ucc.SetContent(content, path, this);
                 return null;
             });
             return reason == null ? Result.Success : Fail("SwapView: " + reason);

@@ -29,10 +29,14 @@ namespace Welririx.UI.Web.Controls
             return cmd == null ? new Result(-1, ResultSeverity.Error, "No command") : cmd.Apply(this);
         }
 
+        /// <summary>The applet whose CompList the control shows: the one that swapped in its user
+        /// control, else the page's.</summary>
         internal static VisualApplet OwnerApplet(Control c)
         {
             for (Control p = c; p != null; p = p.Parent)
             {
+                UserControlContainer ucc = p as UserControlContainer;
+                if (ucc != null && ucc.Applet != null) return ucc.Applet;
                 Page page = p as Page;
                 if (page != null) return page.Applet;
             }

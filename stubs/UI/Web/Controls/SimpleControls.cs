@@ -249,11 +249,15 @@ namespace Welririx.UI.Web.Controls
         Control content;
         string contentPath;
 
-        internal void SetContent(Control content, string path)
+        /// <summary>The applet that swapped the user control in: its grids show that applet's CompList.</summary>
+        internal VisualApplet Applet { get; private set; }
+
+        internal void SetContent(Control content, string path, VisualApplet applet)
         {
             Controls.Clear();
             this.content = content;
             contentPath = path;
+            Applet = applet;
             Controls.Add(content);
         }
 
