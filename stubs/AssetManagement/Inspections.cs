@@ -1,6 +1,6 @@
 // Stand-in for the maker's Welririx.AssetManagement inspections: the common inspection record, its
-// collection, the per-asset-type monikers (BaseClassUtil) and the labour, equipment and vehicle
-// costs charged to an inspection.
+// collection, the inspection types, the per-asset-type monikers (BaseClassUtil) and the labour,
+// equipment and vehicle costs charged to an inspection.
 using System;
 using Welririx.AssetManagement.Fleet;
 using Welririx.AssetManagement.Plant;
@@ -61,6 +61,15 @@ namespace Welririx.AssetManagement
     {
     }
 
+    /// <summary>An inspection type (key InspectionTypeKey), found by its name InspectionType.</summary>
+    public class AssetInspectionType : StoredComponent
+    {
+        public int InspectionTypeKey { get; set; }
+        public string InspectionType { get; set; }
+
+        protected override string KeyProperty { get { return "InspectionTypeKey"; } }
+    }
+
     /// <summary>The monikers that belong to an asset type's inspections.</summary>
     public static class BaseClassUtil
     {
@@ -84,10 +93,13 @@ namespace Welririx.AssetManagement
             return Known(assetType) ? "Welririx.AssetManagement.AssetInspection" : "";
         }
 
-        /// <summary>The stand-in keeps no inspection type tables: always "".</summary>
+        /// <summary>
+        /// The component of a stored asset type's inspection types, or "" for an unknown type. The
+        /// stand-in keeps every asset type's inspection types in the common AssetInspectionType table.
+        /// </summary>
         public static string GetAssetInspectionTypeTableMoniker(int assetType, string source)
         {
-            return "";
+            return Known(assetType) ? "Welririx.AssetManagement.AssetInspectionType" : "";
         }
     }
 
@@ -144,6 +156,7 @@ namespace Welririx.AssetManagement
     public class AssetInspectionFleetEquipmentCost : EquipmentCharge<IFleetEquipment>, IAssetInspectionFleetEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
+        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
@@ -156,6 +169,7 @@ namespace Welririx.AssetManagement
     public class AssetInspectionPlantEquipmentCost : EquipmentCharge<IPlantEquipment>, IAssetInspectionPlantEquipmentCost
     {
         public DateTime ChargeDateTime { get; set; }
+        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
@@ -168,6 +182,7 @@ namespace Welririx.AssetManagement
     public class AssetInspectionVehicleCost : VehicleCharge, IAssetInspectionVehicleCost
     {
         public DateTime ChargeDateTime { get; set; }
+        public IAsset Asset { get; set; }
         public IAssetType AssetType { get; set; }
         public int InspectionKey { get; set; }
         public AssetInspectionSource Source { get; set; }
