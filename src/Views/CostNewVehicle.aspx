@@ -14,11 +14,11 @@
   <wx:EditBox id="ebTotalUsage" runat="server" LabelText="Meter Reading (total usage)" />
   <wx:Label id="lblSourceBudgetNum" runat="server" Text="Source Budget Number" />
   <wx:UserControlContainer id="uccSourceBudgetNum" runat="server">
-    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" />
+    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" Bind="VehicleCost.SourceBudgetKey.Code" />
   </wx:UserControlContainer>
   <wx:Label id="lblDestBudgetNum" runat="server" Text="Destination Budget Number" />
   <wx:UserControlContainer id="uccDestBudgetNum" runat="server">
-    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" />
+    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" Bind="VehicleCost.DestinationBudgetKey.Code" />
   </wx:UserControlContainer>
   <wx:NavigationBar id="NavigationBar1" runat="server">
     <wx:NavigationCommand id="cmdSave" runat="server" Text="Save" RuleId="RuleAddEquipUsage" />

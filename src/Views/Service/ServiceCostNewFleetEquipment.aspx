@@ -15,11 +15,11 @@
   <wx:EditBox id="editBoxComments" runat="server" LabelText="Comments" Bind="FleetEquipmentInspectionCost.Comments" />
   <wx:Label id="lblSourceBudgetNum" runat="server" Text="Source Budget Number" />
   <wx:UserControlContainer id="uccSourceBudgetNum" runat="server">
-    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" />
+    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" Bind="FleetEquipmentInspectionCost.SourceBudgetKey.Code" />
   </wx:UserControlContainer>
   <wx:Label id="lblDestBudgetNum" runat="server" Text="Destination Budget Number" />
   <wx:UserControlContainer id="uccDestBudgetNum" runat="server">
-    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" />
+    <wx:EditBox id="SearchEdit_ebBudgetNumber" runat="server" LabelText="Budget number" Bind="FleetEquipmentInspectionCost.DestinationBudgetKey.Code" />
   </wx:UserControlContainer>
   <wx:NavigationBar id="NavigationBar1" runat="server">
     <wx:NavigationCommand id="cmdSave" runat="server" Text="Save" RuleId="RuleAddEquipUsage" />
