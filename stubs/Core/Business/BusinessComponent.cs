@@ -233,6 +233,8 @@ namespace Welririx.Core.Business
 
         protected Row FindRow()
         {
+            // An ID the caller set after a load (e.g. a corrected part number) names the record.
+            if (ID.Length > 0) ResolveKeyByID();
             if (Key > 0) return Store.Find(GetType(), Key);
             if (ID.Length > 0) return FindByID();
             var filter = new List<KeyValuePair<string, object>>();
