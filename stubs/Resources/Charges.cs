@@ -150,7 +150,7 @@ namespace Welririx.Resources
 
         internal override string UsageType { get { return "Labor"; } }
         internal override string Item { get { return Employee.EmployeeID; } }
-        internal override string ItemDescription { get { return Employee.Name; } }
+        internal override string ItemDescription { get { return PayType.Code; } }
         internal override double Usage { get { return HoursWorked; } }
         internal override string Units { get { return "hours"; } }
 
@@ -224,7 +224,9 @@ namespace Welririx.Resources
         /// Adds to ds a table of the stored costs of the given kinds (empty collections of labour,
         /// fleet, plant, vehicle and material costs) whose ownerPath is key, one row each in order
         /// of their start, with the columns prefix + Columns (and, for a work order,
-        /// gcSummaryActivity, gcSummaryHistKey, gcSummaryTask, gcSummaryTaskKey filled by extra). The
+        /// gcSummaryActivity, gcSummaryHistKey, gcSummaryTask, gcSummaryTaskKey filled by extra), then
+        /// gcEmployeeName, a labour cost's employee name (its Description is the pay type, as in the
+        /// module's inspection summary). The
         /// ordinal is the first letter of the usage type and the cost key (L, F, P, V, M). A
         /// non-empty usageType keeps only the rows of that usage type.
         /// </summary>
@@ -242,6 +244,7 @@ namespace Welririx.Resources
                 table.Columns.Add("gcSummaryTask", typeof(string));
                 table.Columns.Add("gcSummaryTaskKey", typeof(int));
             }
+            table.Columns.Add("gcEmployeeName", typeof(string));
             var costs = kinds.SelectMany(kind => StoredComponent.LoadWhere(kind, ownerPath, key).Cast<WorkCharge>());
             foreach (WorkCharge c in costs.OrderBy(c => c.ChargeFrom))
             {
@@ -252,6 +255,7 @@ namespace Welririx.Resources
                     c.Item, c.ItemDescription.Trim(), c.Usage, c.Units, c.Comments
                 };
                 if (extra != null) values.AddRange(extra(c));
+                values.Add(c is LaborCharge ? ((LaborCharge)c).Employee.Name : "");
                 table.Rows.Add(values.ToArray());
             }
             return Result.Success;
