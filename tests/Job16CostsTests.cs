@@ -14,7 +14,8 @@ namespace Welririx.ResourcesManager.Tests
     public class Job16CostsTests
     {
         /// <summary>S1 with employee E1, expired employee E9, budget BN-1, work order 2410, fleet unit
-        /// FE-1, part P-1 (10 issued to 2410), and a labour and a fleet cost of 2410 on 2025-03-10.</summary>
+        /// FE-1, part P-1 (10 issued to 2410), part P-2 (none issued), and a labour and a fleet cost of
+        /// 2410 on 2025-03-10.</summary>
         const string Records = TestSession.People + @"
 [Welririx.Resources.Employee]
 EmployeeID=E9
@@ -35,6 +36,9 @@ TotalUsage=100
 PartKey=2425
 PartNumber=P-1
 Description=Pipe
+[Welririx.Inventory.PartCatalog]
+PartKey=2426
+PartNumber=P-2
 [Welririx.Inventory.IssueTransaction]
 TransactionKey=2430
 Part.PartNumber=P-1
@@ -107,6 +111,48 @@ ChargeDateTimeEnd=2025-03-10 11:00
             Assert.Equal(new DateTime(2025, 3, 10, 12, 0, 0), Cell(row, "gcSummaryChargeEnd"));
             var wo = new WorkOrder { WorkOrderNumber = 2410 };
             Assert.Equal(2401, ((ILaborCost)wo.LaborCosts[0]).SourceBudgetKey.BudgetNumberKey);
+        }
+
+        [Fact]
+        public void AnInspectionFleetCostOverTwoDaysIsStoredAsTwoRecordsOfTheInspectionsType()
+        {
+            Shell shell = TestSession.Open("S1", Records + @"
+[Welririx.AssetManagement.AssetType]
+AssetType=11
+[Welririx.AssetManagement.AssetInspection]
+CommonInspectionKey=2450
+InspectionNumber=7450
+InspectionType=Annual safety
+AssetType.AssetType=11
+AssignedTo.EmployeeID=S1
+[Welririx.AssetManagement.AssetInspectionType]
+InspectionTypeKey=2451
+InspectionType=Annual safety
+", "2025-03-10");
+            Assert.Null(shell.ClickNode("Inspection.Costs.Fleet Equipment.2450"));
+
+            AddCost(shell, "Fleet Equipment", "RuleAddEquipUsage", "ebEquipment=FE-1;editBoxQuantityUsed=2;editboxChargeFrom=2025-03-10;"
+                + "editboxChargeTo=2025-03-11;ebChargeFromTime=8:00;ebChargeToTime=16:00");
+
+            var costs = TestSession.Stored<Welririx.AssetManagement.AssetInspectionFleetEquipmentCost>().OrderBy(c => c.ChargeDateTime).ToArray();
+            Assert.Equal(new[] { 10, 11 }, costs.Select(c => c.ChargeDateTime.Day).ToArray());
+            Assert.All(costs, c => Assert.Equal(2451, c.InspectionType));
+            GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_EquipCosts"));
+            Assert.Equal("F" + costs[0].CostKey, Cell(row, "gcSummaryOrdinal"));
+        }
+
+        [Fact]
+        public void APartCorrectedAfterARefusalIsChargedAsTyped()
+        {
+            Shell shell = OpenCosts("Material");
+            AddCost(shell, "Material", "RuleAddMaterialUsage", "ebPartNumber=P-2;EBQuantityUsed=5;editboxChargeFrom=2025-03-10");
+            Assert.Contains(shell.Messages, m => m.EndsWith("Not enough of this part has been issued."));
+
+            Assert.Null(shell.Set("ebPartNumber", "P-1"));
+            Assert.Null(shell.Rule("RuleAddMaterialUsage"));
+
+            GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_MaterialCosts"));
+            Assert.Equal("P-1", Cell(row, "gcSummaryItem"));
         }
 
         [Fact]
