@@ -226,9 +226,8 @@ namespace Welririx.Resources
         /// of their start, with the columns prefix + Columns (and, for a work order,
         /// gcSummaryActivity, gcSummaryHistKey, gcSummaryTask, gcSummaryTaskKey filled by extra), then
         /// gcEmployeeName, a labour cost's employee name (its Description is the pay type, as in the
-        /// module's inspection summary). The
-        /// ordinal is the first letter of the usage type and the cost key (L, F, P, V, M). A
-        /// non-empty usageType keeps only the rows of that usage type.
+        /// module's inspection summary). The ordinal is the first letter of the usage type and the
+        /// cost key (L, F, P, V, M). A non-empty usageType keeps only the rows of that usage type.
         /// </summary>
         internal static Result Build(ref DataSet ds, string prefix, string ownerPath, int key, string usageType,
             Func<WorkCharge, object[]> extra, params IComponentCollection[] kinds)
