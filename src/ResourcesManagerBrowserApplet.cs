@@ -208,12 +208,12 @@ namespace Welririx.ResourcesManager {
 				//Plant Equipment Schedules
 				IPlantEquipmentScheduleCollection iplql=(IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
 				CompList.Add(iplql,rm_PeqScheduleBind);
-				IFleetEquipmentScheduleCollection iplqlWO=(IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
-				CompList.Add(ifeqlWO,rm_PeqWOAssignedBind);
-				IFleetEquipmentScheduleCollection iplqlGP=(IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
-				CompList.Add(ifeqlGP,rm_PeqGPAssignedBind);
-				IFleetEquipmentScheduleCollection iplqlSR=(IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
-				CompList.Add(ifeqlSR,rm_PeqSRAssignedBind);
+				IPlantEquipmentScheduleCollection iplqlWO=(IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
+				CompList.Add(iplqlWO,rm_PeqWOAssignedBind);
+				IPlantEquipmentScheduleCollection iplqlGP=(IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
+				CompList.Add(iplqlGP,rm_PeqGPAssignedBind);
+				IPlantEquipmentScheduleCollection iplqlSR=(IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
+				CompList.Add(iplqlSR,rm_PeqSRAssignedBind);
 				//Vehicle Schedules
 				IVehicleScheduleCollection ivql=(IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
 				CompList.Add(ivql,rm_VehScheduleBind);
