@@ -440,7 +440,7 @@ namespace Welririx.ResourcesManager
 							}
 							else
 							{
-								oResult = ((IComponent)oEmployeeManager).RollBackTransaction();
+								oResult += ((IComponent)oEmployeeManager).RollBackTransaction();
 							}
 						}
 						if (oResult.IsSuccess)

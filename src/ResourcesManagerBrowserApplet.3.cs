@@ -499,7 +499,7 @@ namespace Welririx.ResourcesManager
                                 {
                                     grid.CanAdd = false;
                                     grid.CanDelete = false;
-                                    
+                                    grid.CanEdit = false;
                                 }
                             }
                             break;
