@@ -174,7 +174,7 @@ namespace Welririx.ResourcesManager
 						{
 							oResult = oPlantEquipmentSchedule.Delete();
 							if (oResult.IsSuccess)
-								((IComponent)oPlantEquipmentSchedule).CommitTransaction("delPeqSchedule");
+								oResult = ((IComponent)oPlantEquipmentSchedule).CommitTransaction("delPeqSchedule");
 							else
 								((IComponent)oPlantEquipmentSchedule).RollBackTransaction("delPeqSchedule");
 						}
@@ -204,7 +204,7 @@ namespace Welririx.ResourcesManager
 						{
 							oResult = oVehicleSchedule.Delete();
 							if (oResult.IsSuccess)
-								((IComponent)oVehicleSchedule).CommitTransaction("delVehSchedule");
+								oResult = ((IComponent)oVehicleSchedule).CommitTransaction("delVehSchedule");
 							else
 								((IComponent)oVehicleSchedule).RollBackTransaction("delVehSchedule");
 						}
@@ -234,7 +234,7 @@ namespace Welririx.ResourcesManager
 						{
 							oResult = oFleetEquipmentSchedule.Delete();
 							if (oResult.IsSuccess)
-								((IComponent)oFleetEquipmentSchedule).CommitTransaction("delFeqSchedule");
+								oResult = ((IComponent)oFleetEquipmentSchedule).CommitTransaction("delFeqSchedule");
 							else
 								((IComponent)oFleetEquipmentSchedule).RollBackTransaction("delFeqSchedule");
 						}
@@ -293,7 +293,7 @@ namespace Welririx.ResourcesManager
 					{
 						oResult = oEmpSchedule.Delete();
 						if (oResult.IsSuccess)
-							((IComponent)oEmpSchedule).CommitTransaction("delEmpSchedule");
+							oResult = ((IComponent)oEmpSchedule).CommitTransaction("delEmpSchedule");
 						else
 							((IComponent)oEmpSchedule).RollBackTransaction("delEmpSchedule");
 					}
