@@ -511,7 +511,7 @@ namespace Welririx.ResourcesManager
 					break;
 				case 1:
 					oResult = SetGPCompList(m_sCurrentUser);
-					oResult = SwapView("uccInformation", PagePath + "/GroupProject/WorkOrderGroupProjectInfo.ascx");
+					oResult += SwapView("uccInformation", PagePath + "/GroupProject/WorkOrderGroupProjectInfo.ascx");
 					Grid grid = (Grid)FindControl("gdGroupProject");
 					if (grid != null && m_bInquireOnly)
 					{
@@ -582,27 +582,27 @@ namespace Welririx.ResourcesManager
 					{
 						case IDS_NODE_FLEETEQUIP:
 							oResult = LoadCostsGrids(arrayNode[0], arrayNode[arrayNode.Length - 1], IDS_NODE_FLEETEQUIP, out oDallyDs);
-							oResult = SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
+							oResult += SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
 							sGridId = "gd_EquipCosts";
 							break;
 						case IDS_NODE_PLANTEQUIP:
 							oResult = LoadCostsGrids(arrayNode[0], arrayNode[arrayNode.Length - 1], IDS_NODE_PLANTEQUIP, out oDallyDs);
-							oResult = SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
+							oResult += SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
 							sGridId = "gd_EquipCosts";
 							break;
 						case IDS_NODE_MATERIAL:
 							oResult = LoadCostsGrids(arrayNode[0], arrayNode[arrayNode.Length - 1], "Materials", out oDallyDs);
-							oResult = SwapView("uccInformation", PagePath + "/MaterialCosts.ascx");
+							oResult += SwapView("uccInformation", PagePath + "/MaterialCosts.ascx");
 							sGridId = "gd_MaterialCosts";
 							break;
 						case IDS_NODE_LABOR:
 							oResult = LoadCostsGrids(arrayNode[0], arrayNode[arrayNode.Length - 1], IDS_NODE_LABOR, out oDallyDs);
-							oResult = SwapView("uccInformation", PagePath + "/LaborCosts.ascx");
+							oResult += SwapView("uccInformation", PagePath + "/LaborCosts.ascx");
 							sGridId = "gd_LaborCosts";
 							break;
 						case IDS_NODE_VEHICLE:
 							oResult = LoadCostsGrids(arrayNode[0], arrayNode[arrayNode.Length - 1], IDS_NODE_VEHICLE, out oDallyDs);
-							oResult = SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
+							oResult += SwapView("uccInformation", PagePath + "/EquipmentCosts.ascx");
 							sGridId = "gd_EquipCosts";
 							break;
 					}

@@ -33,7 +33,7 @@ namespace Welririx.ResourcesManager
                     rReturn += this.SetWOCompList(this.m_sCurrentUser,
                                                   this.m_iViewRange_WO,
                                                   this.m_bHide_GP_WOs);
-                    rReturn = this.SwapView("uccInformation", this.PagePath + "/WorkOrder/WorkOrderInfo.ascx");
+                    rReturn += this.SwapView("uccInformation", this.PagePath + "/WorkOrder/WorkOrderInfo.ascx");
                     var gdWorkOrder = this.FindControl("gdWorkOrder") as Grid;
 
                     if (gdWorkOrder != null && this.m_bInquireOnly)
@@ -180,7 +180,7 @@ namespace Welririx.ResourcesManager
                                 // swap, so later requests know which page is showing.
                                 this.SaveStateValue("CurrentPage",sTemp);
                                 rReturn = this.SwapView("uccInformation", sTemp);
-                                rReturn = this.LoadEquipAssignedGrid(resourceId, resourceType);
+                                rReturn += this.LoadEquipAssignedGrid(resourceId, resourceType);
                                 rReturn += this.LoadSchedulesGrid(resourceType, resourceId);
                                 // The resource type and id are kept in fields so that later grid
                                 // actions act on the same resource.
@@ -395,7 +395,7 @@ namespace Welririx.ResourcesManager
                     rReturn += emComp.Load(dbOperativeCollectionAll);
                     
                     this.CompList.Add(emComp, ResourcesManagerBase.rm_EMCollectionBind);
-                    rReturn = this.SwapView("uccInformation", this.PagePath + "/Employee/EmployeeInfo.ascx");
+                    rReturn += this.SwapView("uccInformation", this.PagePath + "/Employee/EmployeeInfo.ascx");
                     if (this.m_bInquireOnly)
                     {
                         var employeegrid = this.FindControl("EmployeeGrid1") as Grid;
@@ -488,7 +488,7 @@ namespace Welririx.ResourcesManager
                             string sTemp1 = this.PagePath + "/Employee/EmployeeAssignment.ascx";
                             this.SaveStateValue("CurrentPage",sTemp1);
                             rReturn = this.SwapView("uccInformation", sTemp1);
-                            rReturn = this.LoadEmpAssignedGrid(resourceID);
+                            rReturn += this.LoadEmpAssignedGrid(resourceID);
                             rReturn += this.LoadSchedulesGrid("Employee", resourceID);
                             if (rReturn.IsSuccess)
                             {
@@ -566,7 +566,7 @@ namespace Welririx.ResourcesManager
                             DataSet dsEmpData = null;
                             // "Employees" is the type key passed for employee time breakdown. The
                             // equipment branch passes its equipment type here instead.
-                            rReturn = this.LoadTimeBKGrids(resourceID, "Employees", out dsEmpData);
+                            rReturn += this.LoadTimeBKGrids(resourceID, "Employees", out dsEmpData);
                             if (this.m_bInquireOnly)
                             {
                                 var grid = (Grid)this.FindControl("gd_WOEmployeeTimeBreakdown");

@@ -465,30 +465,30 @@ namespace Welririx.ResourcesManager
 			{
 				case IDS_NODE_FLEETEQUIP:
 					IFleetEquipmentScheduleCollection objFleetEquip = (IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
-					// Each call overwrites the result, so only the last of the three calls decides
-					// what is returned. The collection is cleared between calls so one query's
-					// rows do not carry into the next.
+					// The three results are added up, so a failure of any call is returned. The
+					// collection is cleared between calls so one query's rows do not carry into
+					// the next.
 					result = objFleetEquip.GetAssignedWorkOrderFleetEquip(ref dsWOAssigned, equipKey, dtViewDate);
 					objFleetEquip.Clear();
-					result = objFleetEquip.GetAssignedGroupProjectFleetEquip(ref dsGPAssigned, equipKey, dtViewDate);
+					result += objFleetEquip.GetAssignedGroupProjectFleetEquip(ref dsGPAssigned, equipKey, dtViewDate);
 					objFleetEquip.Clear();
-					result = objFleetEquip.GetAssignedServiceRequestFleetEquip(ref dsSRAssigned, equipKey, dtViewDate);
+					result += objFleetEquip.GetAssignedServiceRequestFleetEquip(ref dsSRAssigned, equipKey, dtViewDate);
 					break;
 				case IDS_NODE_PLANTEQUIP:
 					IPlantEquipmentScheduleCollection objPlantEquip = (IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
 					result = objPlantEquip.GetAssignedWorkOrderPlantEquip(ref dsWOAssigned, equipKey, dtViewDate);
 					objPlantEquip.Clear();
-					result = objPlantEquip.GetAssignedGroupProjectPlantEquip(ref dsGPAssigned, equipKey, dtViewDate);
+					result += objPlantEquip.GetAssignedGroupProjectPlantEquip(ref dsGPAssigned, equipKey, dtViewDate);
 					objPlantEquip.Clear();
-					result = objPlantEquip.GetAssignedServiceRequestPlantEquip(ref dsSRAssigned, equipKey, dtViewDate);
+					result += objPlantEquip.GetAssignedServiceRequestPlantEquip(ref dsSRAssigned, equipKey, dtViewDate);
 					break;
 				case IDS_NODE_VEHICLE:
 					IVehicleScheduleCollection objVehicle = (IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
 					result = objVehicle.GetAssignedWorkOrderVehicle(ref dsWOAssigned, equipKey, dtViewDate);
 					objVehicle.Clear();
-					result = objVehicle.GetAssignedGroupProjectVehicle(ref dsGPAssigned, equipKey, dtViewDate);
+					result += objVehicle.GetAssignedGroupProjectVehicle(ref dsGPAssigned, equipKey, dtViewDate);
 					objVehicle.Clear();
-					result = objVehicle.GetAssignedServiceRequestVehicle(ref dsSRAssigned, equipKey, dtViewDate);
+					result += objVehicle.GetAssignedServiceRequestVehicle(ref dsSRAssigned, equipKey, dtViewDate);
 					break;
 				default:
 					break;

@@ -400,7 +400,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result = SetEquipGrid("VEHICLE", m_bInquireOnly);
+							result += SetEquipGrid("VEHICLE", m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}
@@ -437,7 +437,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result = SetEquipGrid("PLANT", m_bInquireOnly);
+							result += SetEquipGrid("PLANT", m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}
@@ -472,7 +472,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result = SetEquipGrid("FLEET", m_bInquireOnly);
+							result += SetEquipGrid("FLEET", m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}

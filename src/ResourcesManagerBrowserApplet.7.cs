@@ -484,7 +484,7 @@ namespace Welririx.ResourcesManager
                         // rm_ReserveTrans before the view swap, so the reserves control can bind
                         // to them.
                         CompList.Add(compPartReserveTransactionCollection, rm_ReserveTrans);
-                        rReturn = this.SwapView("uccInformation", sCurrentPage);
+                        rReturn += this.SwapView("uccInformation", sCurrentPage);
 
                     }
 

@@ -297,7 +297,7 @@ namespace Welririx.ResourcesManager {
 					//now do the supervisors listing...
 					oResult += this.BuildDDBSupervisors();
 
-					oResult = LoadChildNodes(IDS_NODE_ROOT, m_sCurrentUser);
+					oResult += LoadChildNodes(IDS_NODE_ROOT, m_sCurrentUser);
 					
 				}
 			}
