@@ -444,7 +444,8 @@ namespace Welririx.ResourcesManager
 
 			string[] sNodeComponents = sNodeId.Split('.');
             
-            // node structure: <employee id>.STOCKAREANODE.<stock area>.PARTNODE.<part number>.<detial node>
+            // node structure: <employee id>.{PARTNODE|CLASSNODE.<class>}.<detail node>.<stock area>.<part number>,
+            // as LoadStockAreaPartNodes builds it
             string sPartNumber = sNodeComponents[sNodeComponents.Length - 1];
             string sStockArea = sNodeComponents[sNodeComponents.Length - 2];          
 
