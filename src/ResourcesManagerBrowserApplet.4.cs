@@ -68,6 +68,7 @@ namespace Welririx.ResourcesManager
 				foreach (IEmployeeManager employeeMgr in employeeMgrs)
 				{
 					IAvailabilityCollection availabilities = (IAvailabilityCollection)NewComponent("Welririx.Resources.AvailabilityCollection");
+					dAvailableHoursForDay = 0;
 					// Every later query is skipped once an earlier one has failed. The failed
 					// result carries forward to later employees, so their figures stay zero.
 					if (availabilities != null && result.IsSuccess)
@@ -103,7 +104,6 @@ namespace Welririx.ResourcesManager
 						basicCriteria.Add(new IDOpNestCollection(before, Concatinator.And, Concatinator.None));
 						basicCriteria.Add(new IDOpNestCollection(after, Concatinator.And, Concatinator.None));
 
-						dAvailableHoursForDay = 0;
 						result = availabilities.Load(basicCriteria);
 
 						// A shift's hours are its end time minus its begin time; several shifts on
@@ -125,6 +125,7 @@ namespace Welririx.ResourcesManager
 					//get leave time for the current employee.
 					
 					IEmployeeLeave objEmployeeLeave = (IEmployeeLeave)NewComponent("Welririx.Resources.EmployeeLeave");
+					dLeaveHours = 0;
 					if (objEmployeeLeave != null && result.IsSuccess)
 					{
 						
@@ -139,7 +140,6 @@ namespace Welririx.ResourcesManager
 						basicCriteria.Add(new IDOperativeByCommonID(sTable, sKey, ComparisonOperator.GreaterThanEqual, dtViewDate));
 						basicCriteria.Add(new IDOperativeByCommonID(sTable, sKey, ComparisonOperator.LessThan, dtViewDate.AddDays(1)));
 						
-						dLeaveHours = 0;
 						// A single leave record is loaded, so only its hours count even if several
 						// fall on the same day.
 						result = objEmployeeLeave.Load(basicCriteria);
@@ -314,8 +314,8 @@ namespace Welririx.ResourcesManager
 			trustedSupervisors.Columns.Add("gcInquireOnly", typeof(bool));
 
 			bool isInquireOnly = true;
-			// The loop runs without a null check on the collection, which is only assigned above
-			// when it is not null.
+			// A collection that could not be created leaves the table empty.
+			if (TrustedSupervisorMgrs != null)
 			foreach (ITrustedSupervisorManager mgr in TrustedSupervisorMgrs)
 			{
 				// The flag is reset for each supervisor, so one row's setting never carries into

@@ -529,9 +529,9 @@ namespace Welririx.ResourcesManager
                     // viewed day.
                     foreach (DataRowView row in dt.DefaultView)
                     {
-                        // A DBNull or unparsable charge-from value throws here. The empty catch
-                        // swallows it, so dsFinal keeps only the rows imported before the failing
-                        // one, and the method still returns its earlier result.
+                        // A DBNull or unparsable charge-from value throws here. The catch turns
+                        // it into an error result, and dsFinal keeps only the rows imported
+                        // before the failing one.
                         DateTime FromDate = Convert.ToDateTime(row.Row[gcSummaryChargeFromLabel]);
 
                         if (FromDate.ToShortDateString().Equals(dtDate.ToShortDateString()))
@@ -540,9 +540,9 @@ namespace Welririx.ResourcesManager
                         }
                     }
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
-
+                    result += new Result(-1, ResultSeverity.Error, ex.Message);
                 }
             }
 

@@ -80,8 +80,8 @@ namespace Welririx.ResourcesManager
 					// Convert.ToInt32 throws FormatException if the segment is not numeric, and
 					// the exception reaches the caller.
 					curGroupProject.GroupProjectKey = System.Convert.ToInt32(sNodeId);
-					((IComponent)curGroupProject).LoadByKey();
-					if(curGroupProject != null)
+					result = ((IComponent)curGroupProject).LoadByKey();
+					if(result.IsSuccess && !result.IsNoDataFound)
 					{
 						//only pass NumberDate to schedulings.
 						IGroupProjectCollection gpCollects = (IGroupProjectCollection) NewComponent("Welririx.WorkManagement.GroupProjectCollection");
@@ -106,8 +106,8 @@ namespace Welririx.ResourcesManager
 				case "Work Orders":
 					IWorkOrder curWorkOrder = (IWorkOrder) NewComponent("Welririx.WorkManagement.WorkOrder");
 					curWorkOrder.WorkOrderNumber = System.Convert.ToInt32(sNodeId);
-					((IComponent)curWorkOrder).LoadByKey();
-					if(curWorkOrder != null)
+					result = ((IComponent)curWorkOrder).LoadByKey();
+					if(result.IsSuccess && !result.IsNoDataFound)
 					{
 						//only pass NumberDate to schedulings.
 						result = empSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
@@ -123,8 +123,8 @@ namespace Welririx.ResourcesManager
 				case IDS_NODE_SERVICE:
 					IServiceRequest curService = (IServiceRequest) NewComponent("Welririx.CRM.ServiceRequest");
 					curService.ServiceRequestNumber = System.Convert.ToInt32(sNodeId);
-					((IComponent)curService).LoadByID();
-					if(curService != null)
+					result = ((IComponent)curService).LoadByID();
+					if(result.IsSuccess && !result.IsNoDataFound)
 					{
 						//only pass NumberDate to schedulings.
 						result = empSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
