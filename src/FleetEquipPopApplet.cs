@@ -136,12 +136,12 @@ namespace Welririx.ResourcesManager
 				fleetEquip.ID = sFleetEquipID;
 				result = fleetEquip.LoadByID();
 
-				if (fleetEquip != null)
+				if (result.IsSuccess && !result.IsNoDataFound)
 				{
 					fleetManager.Asset.AssetKey = fleetEquip.AssetKey;
 					if (this.ValidatePageControls())
 					{
-						fleetManager.Load();
+						result = fleetManager.Load();
 						// A manager key above 2 is treated as an existing assignment, so no new
 						// manager record is added.
 						if (fleetManager.EquipmentManagerKey > 2)
@@ -161,7 +161,7 @@ namespace Welririx.ResourcesManager
 							
 							this.OpenMessageBox(sCaption);
 						}
-						else
+						else if (result.IsSuccess)
 						{
 							fleetManager.Manager.EmployeeID = m_sCurrentUser;
 							fleetManager.CurrentManager.EmployeeID = m_sCurrentUser;

@@ -144,7 +144,7 @@ namespace Welririx.ResourcesManager
 				plantEquip.ID = sPlantEquipID;
 				result = plantEquip.LoadByID();
 
-				if (plantEquip != null)
+				if (result.IsSuccess && !result.IsNoDataFound)
 				{
 					// The manager record is located through the asset key of the loaded equipment,
 					// not through the ID typed or chosen.
@@ -165,7 +165,7 @@ namespace Welririx.ResourcesManager
 
 							OpenMessageBox(sErrText);
 						}
-						else
+						else if (result.IsSuccess)
 						{
 							// Both the manager and the current manager are set to the current
 							// employee before the insert.

@@ -157,7 +157,7 @@ namespace Welririx.ResourcesManager
 				vehicle.ID = sVehicleID;
 				result = vehicle.LoadByID();
 
-				if (vehicle != null)
+				if (result.IsSuccess && !result.IsNoDataFound)
 				{
 					vehicleManager.Asset.AssetKey = vehicle.AssetKey;
 					if (ValidatePageControls())
@@ -176,7 +176,7 @@ namespace Welririx.ResourcesManager
 							
 							OpenMessageBox(sErrText);
 						}
-						else
+						else if (result.IsSuccess)
 						{
 							// Manager and current manager both become the current employee before
 							// the insert.
