@@ -164,7 +164,7 @@ namespace Welririx.ResourcesManager
                     LoadLocalString(ref sAlreadyAdded, "sAddedService");
                     OpenMessageBox(sAlreadyAdded);
                 }
-                else
+                else if (result.IsSuccess)
                 {
                     // set EmployeeID
                     srm.Manager.EmployeeID = m_sCurrentUser;

@@ -130,7 +130,7 @@ namespace Welririx.ResourcesManager
                     LoadLocalString(ref sAlreadyAdded, "sAddedStockArea");
                     OpenMessageBox(sAlreadyAdded);
                 }
-                else
+                else if (result.IsSuccess)
                 {
                     result = ResourcesManagerBaseMethods.AddTransaction(sam);
                     if (result.IsSuccess)

@@ -177,7 +177,7 @@ namespace Welririx.ResourcesManager
                         LoadLocalString(ref sMessage, "sAddedWorkOrder");
                         OpenMessageBox(sMessage);
                     }
-                    else
+                    else if (r.IsSuccess)
                     {
                         // The new record is stored under m_sCurrentUser, which InitView set from
                         // its argument.

@@ -54,6 +54,19 @@ ProjectDescription=Main renewal
         }
 
         [Fact]
+        public void TheWorkOrderPopupChecksDuplicatesForTheSupervisorItAddsFor()
+        {
+            var shell = TestSession.Open("S1", Records);
+            shell.ExpandNode("Work Orders");
+
+            Assert.Null(shell.OpenChild("Welririx.ResourcesManager.WorkOrderPopApplet", "S2"));
+            Assert.Null(shell.Answer("2211"));
+
+            Assert.Equal(new[] { 2211 }, WorkOrdersOf("S2"));
+            Assert.DoesNotContain(shell.Messages, m => m.Contains("duplicate Work Order"));
+        }
+
+        [Fact]
         public void RemovingAGroupProjectFromMyGridKeepsAnotherSupervisorsLink()
         {
             var shell = TestSession.Open("S1", Records);
