@@ -137,8 +137,8 @@ namespace Welririx.ResourcesManager
                 dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.AssetType", ComparisonOperator.Equal, nAssetType));
                 dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.CompletedDateTime", ComparisonOperator.IsNull, null));
                 dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.AssignedTo", ComparisonOperator.IsNull, null));
-                // An inspection number of 0 or 1 is treated as no filter.
-                if (nInspecNumber > 1)
+                // An inspection number of 0 (none typed) is treated as no filter.
+                if (nInspecNumber > 0)
                 {
                     dbc.Add(new IDOperativeByCommonID("AssetManagement", "AssetInspection.InspectionNumber", ComparisonOperator.Equal, nInspecNumber));
                 }
@@ -189,6 +189,7 @@ namespace Welririx.ResourcesManager
                 iAIC.CommonInspectionKey = nInspectionKey;
                 result += iAIC.LoadByKey();
                 iAIC.AssignedTo.EmployeeID = this.m_sCurrentUser;
+                result += ResourcesManagerBaseMethods.UpdateTransaction(iAIC as IComponent);
                 // An empty or one-character moniker means there is no type table, so only the main
                 // inspection record is updated.
                 string tableMoniker = BaseClassUtil.GetAssetInspectionTableMoniker(iAIC.AssetType.AssetType, "S");
@@ -199,7 +200,6 @@ namespace Welririx.ResourcesManager
                     result += IBO.SetProperty("InspectionNumber", iAIC.InspectionNumber);
                     result += IBO.Load();
                     result += IBO.SetProperty("AssignedTo.EmployeeID", this.m_sCurrentUser);
-                    result += ResourcesManagerBaseMethods.UpdateTransaction(iAIC as IComponent);
                     // The two records are updated in separate transactions, so one can succeed
                     // while the other fails.
                     result += ResourcesManagerBaseMethods.UpdateTransaction(IBO);
