@@ -532,9 +532,9 @@ namespace Welririx.ResourcesManager
 				IEmployee oEmp;
 				oEmp = (IEmployee)NewComponent("Welririx.Resources.Employee");
 
-				// The branch tests the resource ID but loads the employee from m_EmpId. Without an
-				// ID, the pool is found through the current user as supervisor.
-				if (m_sResourceID != String.Empty)
+				// The employee's own pool is found from m_EmpId. Without an employee ID, the pool is
+				// found through the current user as supervisor.
+				if (m_EmpId != String.Empty)
 				{
 					oEmp.EmployeeID = m_EmpId;
 					oEmp.LoadByID();
