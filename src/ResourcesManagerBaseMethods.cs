@@ -98,6 +98,7 @@ namespace Welririx.ResourcesManager
                 catch (Exception ex)
                 {
                     VisualApplet.OpenErrorBox(ex, VContext.Page);
+                    result += new Result(-1, ResultSeverity.Error, ex.Message);
                 }
             }
             if (result.IsSuccess)
