@@ -7,7 +7,7 @@ namespace Welririx.ResourcesManager
 	{
 		public const long FailedLoadingMainObjBind = 1056499;
 		public const long FailedLoadingEmployeeById = 1056498;
-		public const long FailedLoadingChildNodes = 1056498;
+		public const long FailedLoadingChildNodes = 1056496;
 		public const long FailedDeletingObjByKey = 1056497;
 		/// <summary>
 		/// Empty, so no message text comes from this struct.
