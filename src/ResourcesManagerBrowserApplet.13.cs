@@ -286,15 +286,14 @@ namespace Welririx.ResourcesManager
                         oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.Manager.EmployeeID", ComparisonOperator.Equals, m_sCurrentUser));
                         oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.WorkOrderNumber", ComparisonOperator.Equals, iWorkOrderNum));
 
-                        // oResult is assigned here rather than added to, so the reload check below
-                        // sees only the last row's outcome.
-                        oResult = oWorkOrderManager.Load(oOpColl);
+                        // Each row's outcome is added, so a failure on any row stops the reload below.
+                        oResult += oWorkOrderManager.Load(oOpColl);
                         if (oWorkOrderManager.IsLoaded == false)
                         {
                             oWorkOrderManager.Manager.EmployeeID = m_sCurrentUser;
                             oWorkOrderManager.WorkOrder.WorkOrderNumber = iWorkOrderNum;
 
-                            oResult = ResourcesManagerBaseMethods.AddTransaction(oWorkOrderManager);
+                            oResult += ResourcesManagerBaseMethods.AddTransaction(oWorkOrderManager);
                         }
                     }
                 }
@@ -331,15 +330,14 @@ namespace Welririx.ResourcesManager
                     oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.Equals, m_sCurrentUser));
                     oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.Equals, iServiceRequestNum));
 
-                    // As with work orders, only the last row's result decides whether the tree is
-                    // reloaded.
-                    oResult = oServiceRequestManager.Load(oOpColl);
+                    // As with work orders, a failure on any row stops the reload.
+                    oResult += oServiceRequestManager.Load(oOpColl);
                     if (oServiceRequestManager.IsLoaded == false)
                     {
                         oServiceRequestManager.Manager.EmployeeID = m_sCurrentUser;
                         oServiceRequestManager.ServiceRequest.ServiceRequestNumber = iServiceRequestNum;
 
-                        oResult = ResourcesManagerBaseMethods.AddTransaction(oServiceRequestManager);
+                        oResult += ResourcesManagerBaseMethods.AddTransaction(oServiceRequestManager);
                     }
                 }
                 if (oResult.IsSuccess == true)
@@ -374,15 +372,14 @@ namespace Welririx.ResourcesManager
                     oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager.EmployeeID", ComparisonOperator.Equals, m_sCurrentUser));
                     oOpColl.Add(new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.GroupProject.GroupProjectKey", ComparisonOperator.Equals, iGroupProjectKey));
 
-                    // As with the other lists, only the last row's result decides whether the tree
-                    // is reloaded.
-                    oResult = oGroupProjectManager.Load(oOpColl);
+                    // As with the other lists, a failure on any row stops the reload.
+                    oResult += oGroupProjectManager.Load(oOpColl);
                     if (oGroupProjectManager.IsLoaded == false)
                     {
                         oGroupProjectManager.Manager.EmployeeID = m_sCurrentUser;
                         oGroupProjectManager.GroupProject.GroupProjectKey = iGroupProjectKey;
 
-                        oResult = ResourcesManagerBaseMethods.AddTransaction(oGroupProjectManager);
+                        oResult += ResourcesManagerBaseMethods.AddTransaction(oGroupProjectManager);
                     }
                 }
                 if (oResult.IsSuccess == true)
