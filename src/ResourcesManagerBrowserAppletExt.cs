@@ -514,11 +514,12 @@ namespace Welririx.ResourcesManager
 						//if we are allocating fleet, plant or vehicle, due to the work orders,they need to be passed through, else employee
 						var oInspect = (IAssetInspection)NewComponent("Welririx.AssetManagement.AssetInspection");
 						oInspect.CommonInspectionKey = childKey;
-						// Inspections use Load instead of LoadByKey, and the load result is then
-						// overwritten by the CallChildApplet result.
+						// Inspections use Load instead of LoadByKey, and the pop-up opens only when
+						// the load succeeds.
 						result += oInspect.Load();
-						result = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", OnScheduledEquipClosed, new object[] {
-							oInspect,	m_sCurrentUser, nodeKey});
+						if (result.IsSuccess)
+							result = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet", OnScheduledEquipClosed, new object[] {
+								oInspect,	m_sCurrentUser, nodeKey});
 						break;
 				}
 			}
@@ -547,8 +548,8 @@ namespace Welririx.ResourcesManager
 						oWo.WorkOrderNumber = Convert.ToInt32(childKey);
 						result = oWo.LoadByKey();
 
-						// The schedule pop-up opens only when the parent record loads, unlike
-						// RuleAddAssignEquipSchedules, which opens it regardless.
+						// The schedule pop-up opens only when the parent record loads, unlike the
+						// work cases of RuleAddAssignEquipSchedules, which open it regardless.
 						if (result.IsSuccess)
 							result = CallChildApplet("Welririx.ResourcesManager.SchedulePopApplet",
 								OnScheduledClosed, new object[] { oWo, m_sCurrentUser, "Employee" });
