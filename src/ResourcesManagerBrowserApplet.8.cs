@@ -139,9 +139,9 @@ namespace Welririx.ResourcesManager{
 			// IndexOutOfRangeException. The segment before the part number is the stock area.
 			string sInfo = saNodeId[1];
 			string sNodeID = saNodeId[saNodeId.Length-2];
-			// The lookup id and the id used to remove and add differ in spelling; removal runs
+			// The collection of an earlier call is removed before the new one is added; removal runs
 			// only when the lookup finds an entry.
-			IIssueTransactionCollection ii = (IIssueTransactionCollection)CompList.GetByID("IssueTransColleciotn");
+			IIssueTransactionCollection ii = (IIssueTransactionCollection)CompList.GetByID("IssueTransCollection");
 			if(ii != null)
 				CompList.Remove(ii,"IssueTransCollection");
 			ii = (IIssueTransactionCollection)NewComponent("Welririx.Inventory.IssueTransactionCollection");
