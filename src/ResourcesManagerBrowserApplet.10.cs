@@ -548,7 +548,7 @@ namespace Welririx.ResourcesManager
                 res = SetEquipCompList(vehicleManagers, m_sCurrentUser);
                 if (!res.IsSuccess) break;
                 res = this.SwapView(IDS_DETAILS_UIA_INFORMATION, path);
-                // SwapView's result is overwritten, so only the grid refresh result is returned.
+                if (!res.IsSuccess) break;
                 res = SetEquipGrid(IDS_Vehicle, m_bInquireOnly);
               }
             }
@@ -583,6 +583,7 @@ namespace Welririx.ResourcesManager
               res = SetEquipCompList(plantManagers, m_sCurrentUser);
               if (!res.IsSuccess) break;
               res = this.SwapView(IDS_DETAILS_UIA_INFORMATION, path);
+              if (!res.IsSuccess) break;
               res = SetEquipGrid(IDS_n_Plant, m_bInquireOnly);
             }
             break;
@@ -613,6 +614,7 @@ namespace Welririx.ResourcesManager
               res = SetEquipCompList(fleetManagers, m_sCurrentUser);
               if (!res.IsSuccess) break;
               res = this.SwapView(IDS_DETAILS_UIA_INFORMATION, path);
+              if (!res.IsSuccess) break;
               res = SetEquipGrid(IDS_Fleet, m_bInquireOnly);
             }
             break;

@@ -56,8 +56,10 @@ namespace Welririx.ResourcesManager{
 							if(!r.IsSuccess)
 								break;		
 							r = SwapView(uccInformation.ClientID,svpath);
-							// Assignment drops the SwapView result; only the grid setup and the
-							// loan status column outcome are returned.
+							// The same stop when the view can't be swapped in, so no grid is set up
+							// on the old view.
+							if(!r.IsSuccess)
+								break;
 							r = SetEquipGrid("FLEET",m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
@@ -81,6 +83,8 @@ namespace Welririx.ResourcesManager{
 							if(!r.IsSuccess)
 								break;		
 							r = SwapView(uccInformation.ClientID,svpath);
+							if(!r.IsSuccess)
+								break;
 							r = SetEquipGrid("PLANT",m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
@@ -102,6 +106,8 @@ namespace Welririx.ResourcesManager{
 							if(!r.IsSuccess)
 								break;		
 							r = SwapView(uccInformation.ClientID,svpath);
+							if(!r.IsSuccess)
+								break;
 							r = SetEquipGrid("VEHICLE",m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
