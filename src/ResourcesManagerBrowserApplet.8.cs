@@ -290,10 +290,7 @@ namespace Welririx.ResourcesManager{
 				{
 					IGroupProjectPlantEquipmentCostCollection peWOCostGP = (IGroupProjectPlantEquipmentCostCollection)NewComponent("Welririx.WorkManagement.GroupProjectPlantEquipmentCostCollection");
 					peWOCostGP.EquipmentUnit = Convert.ToInt32(sID);
-					// Plain assignment replaces the Result gathered so far, so an earlier failure
-					// from the work order load or Clear calls is lost; the method returns only
-					// what the last assignment and later += steps produced.
-					r = peWOCostGP.Load();
+					r += peWOCostGP.Load();
 					if(peWOCostGP.Count > 0)
 					{
 						foreach(IGroupProjectPlantEquipmentCost wOCt in peWOCostGP)
@@ -311,7 +308,7 @@ namespace Welririx.ResourcesManager{
 				{
 					IPlantEquipmentInspectionCostCollection peWOCostSR = (IPlantEquipmentInspectionCostCollection)NewComponent("Welririx.CRM.PlantEquipmentInspectionCostCollection");
 					peWOCostSR.EquipmentUnit = Convert.ToInt32(sID);
-					r = peWOCostSR.Load();
+					r += peWOCostSR.Load();
 					if(peWOCostSR.Count > 0)
 					{
 						foreach(IPlantEquipmentInspectionCost wOCt in peWOCostSR)
@@ -357,7 +354,7 @@ namespace Welririx.ResourcesManager{
 				IGroupProjectVehicleCostCollection ddGPLabCosts = (IGroupProjectVehicleCostCollection)CompList.GetByID(rm_GPVehCostBind);
 				IGroupProjectVehicleCostCollection vWOCostGP = (IGroupProjectVehicleCostCollection)NewComponent("Welririx.WorkManagement.GroupProjectVehicleCostCollection");
 				vWOCostGP.Vehicle = Convert.ToInt32(sID);
-				r = vWOCostGP.Load();
+				r += vWOCostGP.Load();
 				ddGPLabCosts.Clear();
 				if(vWOCostGP.Count > 0)
 				{
@@ -374,7 +371,7 @@ namespace Welririx.ResourcesManager{
 				IVehicleInspectionCostCollection ddLabCostsIns = (IVehicleInspectionCostCollection)CompList.GetByID(rm_SRVehCostBind);
 				IVehicleInspectionCostCollection vWOCostSR = (IVehicleInspectionCostCollection)NewComponent("Welririx.CRM.VehicleInspectionCostCollection");
 				vWOCostSR.Vehicle = Convert.ToInt32(sID);
-				r = vWOCostSR.Load();
+				r += vWOCostSR.Load();
 				ddLabCostsIns.Clear();
 				if(vWOCostSR.Count > 0)
 				{
@@ -397,11 +394,11 @@ namespace Welririx.ResourcesManager{
 			ILaborCostCollection wCosts = (ILaborCostCollection)NewComponent("Welririx.WorkManagement.LaborCostCollection");
 			wCosts.Employee = sID;
 			r = wCosts.Load();
-			// The bound collection is cleared only when the load succeeds, so on a failed load it
-			// keeps the charges of the previously shown employee.
+			// The bound collections are cleared even when a load fails, so none keeps the charges
+			// of the previously shown employee.
+			ddLabCosts.Clear();
 			if(r.IsSuccess)
 			{
-				ddLabCosts.Clear();
 				foreach(ILaborCost wOCt in wCosts)
 				{
 				    DateTime dtTemp = wOCt.ChargeDateTime;
@@ -414,10 +411,10 @@ namespace Welririx.ResourcesManager{
 				IGroupProjectLaborCostCollection ddGPLabCosts = (IGroupProjectLaborCostCollection)CompList.GetByID(rm_GPLaborCostBind);
 				IGroupProjectLaborCostCollection wCostsGP = (IGroupProjectLaborCostCollection)NewComponent("Welririx.WorkManagement.GroupProjectLaborCostCollection");
 				wCostsGP.Employee = sID;
-				r = wCostsGP.Load();
+				r += wCostsGP.Load();
+				ddGPLabCosts.Clear();
 				if(r.IsSuccess)
 				{
-					ddGPLabCosts.Clear();
 					foreach(IGroupProjectLaborCost wOCt in wCostsGP)
 					{
 						DateTime dtTemp = wOCt.ChargeDateTime;
@@ -431,10 +428,10 @@ namespace Welririx.ResourcesManager{
 				ILaborInspectionCostCollection ddLabCostsIns = (ILaborInspectionCostCollection)CompList.GetByID(rm_SRLaborCostBind);
 				ILaborInspectionCostCollection wCostsIns = (ILaborInspectionCostCollection)NewComponent("Welririx.CRM.LaborInspectionCostCollection");
 				wCostsIns.Employee = sID;
-				r = wCostsIns.Load();
+				r += wCostsIns.Load();
+				ddLabCostsIns.Clear();
 				if(r.IsSuccess)
 				{
-					ddLabCostsIns.Clear();
 					foreach(ILaborInspectionCost wOCt in wCostsIns)
 					{
 						DateTime dtTemp = wOCt.ChargeDateTimeStart;
@@ -450,10 +447,10 @@ namespace Welririx.ResourcesManager{
 				ddLabCostsEmpLeave.Employee = sID;
 				// The names are swapped compared with the blocks above: ddLabCostsEmpLeave is the
 				// freshly loaded source and wCostsEmpLeave is the bound collection from CompList.
-				r = ddLabCostsEmpLeave.Load();
+				r += ddLabCostsEmpLeave.Load();
+				r += wCostsEmpLeave.Clear();
 				if(r.IsSuccess)
 				{
-					r += wCostsEmpLeave.Clear();
 					foreach(IEmployeeLeave wOCt in ddLabCostsEmpLeave)
 					{
 						DateTime dtTemp = wOCt.LeaveDateTime;
@@ -466,12 +463,12 @@ namespace Welririx.ResourcesManager{
 				IEmployeeOtherCollection ddLabCostsEmpOther = (IEmployeeOtherCollection)NewComponent("Welririx.Resources.EmployeeOtherCollection");
 				IEmployeeOtherCollection wCostsEmpOther = (IEmployeeOtherCollection)CompList.GetByID(rm_EmployeeOtherBind);
 				ddLabCostsEmpOther.Employee = sID;
-				// Uses += here, so a failure in any earlier block that survived the preceding
-				// assignments also stops the other-charges collection from being refreshed.
+				// Uses += here, so a failure in any earlier block also stops the other-charges
+				// collection from being refilled.
 				r += ddLabCostsEmpOther.Load();
+				r += wCostsEmpOther.Clear();
 				if(r.IsSuccess)
 				{
-					r += wCostsEmpOther.Clear();
 					foreach(IEmployeeOther wOCt in ddLabCostsEmpOther)
 					{
 						if(wOCt.ChargeDateTime.ToShortDateString() == dtCurr.ToShortDateString())
@@ -490,9 +487,9 @@ namespace Welririx.ResourcesManager{
 			IFleetEquipmentCostCollection wCosts = (IFleetEquipmentCostCollection)NewComponent("Welririx.WorkManagement.FleetEquipmentCostCollection");
 			wCosts.EquipmentUnit = Convert.ToInt32(sID);
 			r = wCosts.Load();
+			ddLabCosts.Clear();
 			if(r.IsSuccess)
 			{
-				ddLabCosts.Clear();
 				foreach(IFleetEquipmentCost wOCt in wCosts)
 				{
 				    DateTime dtTemp = wOCt.ChargeDateTime;
@@ -505,10 +502,10 @@ namespace Welririx.ResourcesManager{
 				IGroupProjectFleetEquipmentCostCollection ddGPLabCosts = (IGroupProjectFleetEquipmentCostCollection)CompList.GetByID(rm_GPFeqCostBind);
 				IGroupProjectFleetEquipmentCostCollection wCostsGP = (IGroupProjectFleetEquipmentCostCollection)NewComponent("Welririx.WorkManagement.GroupProjectFleetEquipmentCostCollection");
 				wCostsGP.EquipmentUnit = Convert.ToInt32(sID);
-				r = wCostsGP.Load();
+				r += wCostsGP.Load();
+				ddGPLabCosts.Clear();
 				if(r.IsSuccess)
 				{
-					ddGPLabCosts.Clear();
 					foreach(IGroupProjectFleetEquipmentCost wOCt in wCostsGP)
 					{
 						DateTime dtTemp = wOCt.ChargeDateTime;
@@ -522,10 +519,10 @@ namespace Welririx.ResourcesManager{
 				IFleetEquipmentInspectionCostCollection ddLabCostsIns = (IFleetEquipmentInspectionCostCollection)CompList.GetByID(rm_SRFeqCostBind);
 				IFleetEquipmentInspectionCostCollection wCostsIns = (IFleetEquipmentInspectionCostCollection)NewComponent("Welririx.CRM.FleetEquipmentInspectionCostCollection");
 				wCostsIns.EquipmentUnit = Convert.ToInt32(sID);
-				r = wCostsIns.Load();
+				r += wCostsIns.Load();
+				ddLabCostsIns.Clear();
 				if(r.IsSuccess)
 				{
-					ddLabCostsIns.Clear();
 					foreach(IFleetEquipmentInspectionCost wOCt in wCostsIns)
 					{
 						if(wOCt.ChargeDateTimeStart.ToShortDateString() == dtCurr.ToShortDateString() )
