@@ -131,6 +131,18 @@ LeaveDateTimeEnd=2025-03-10 10:00
         }
 
         [Fact]
+        public void VehicleTimeAddedFromItsBreakdownShowsThere()
+        {
+            var shell = TestSession.Open("S1", Records + "\n[Welririx.AssetManagement.Fleet.Vehicle]\nAssetKey=2441\nID=VH-1\n", "2025-03-10");
+            Assert.Null(shell.ClickNode("Vehicle.Time Breakdown.2441"));
+
+            AddTime(shell, "gd_WOTimeBreakdown", "RuleAddEquipUsage",
+                "ebWorkOrder=2401;editBoxOperator=E1;editBoxQuantityUsed=12;editboxChargeFrom=2025-03-10;editboxChargeTo=2025-03-10");
+
+            Assert.Equal(new[] { "2401" }, TestSession.GridKeys(shell, "gd_WOTimeBreakdown"));
+        }
+
+        [Fact]
         public void OtherTimeIsChangedAndLabourDeletedFromTheBreakdown()
         {
             var shell = OpenTimeBreakdownOfE1();
