@@ -109,7 +109,7 @@ namespace Welririx.ResourcesManager {
                         filter.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Part.PartNumber",
                             ComparisonOperator.Equals, material.Part.PartNumber));
                         filter.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",
-                            ComparisonOperator.GreaterThan, material.QuantityUsed));
+                            ComparisonOperator.GreaterThanEqualTo, material.QuantityUsed));
 
                         result = issues.Load(filter);
                         // A failed load and an empty result both lead to the insufficient-parts

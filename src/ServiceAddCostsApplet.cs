@@ -402,10 +402,9 @@ namespace Welririx.ResourcesManager
 						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.ServiceRequestNumber.ServiceRequestNumber"
 							, ComparisonOperator.Equals , comp.ServiceRequest.ServiceRequestNumber));
 						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Part.PartNumber" , ComparisonOperator.Equals , comp.Part.PartNumber));
-						// The comparison is strictly greater, so an issue of exactly the used
-						// quantity does not qualify. For example, an issue of 5 with 5 used gives
-						// no match and the InsufficientParts message.
-						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Quantity" , ComparisonOperator.Greater , comp.QuantityUsed));
+						// An issue of at least the used quantity qualifies. For example, an issue
+						// of 5 with 5 used matches.
+						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Quantity" , ComparisonOperator.GreaterEqual , comp.QuantityUsed));
 						
 						res = coll.Load(dbOpColl);
 						if (res.IsSuccess && !res.IsNoDataFound)

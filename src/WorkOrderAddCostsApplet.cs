@@ -399,10 +399,9 @@ namespace Welririx.ResourcesManager {
 						DBOperativeCollection dbCollection = new DBOperativeCollection();
 						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.WorkOrder.WorkOrderNumber", ComparisonOperator.Equals, tempMaterialCost.WorkOrder.WorkOrderNumber ));
 						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Part.PartNumber", ComparisonOperator.Equals, tempMaterialCost.Part.PartNumber ));
-						// Requires an issue of this part to this work order with a quantity
-						// strictly greater than the amount used. An issue exactly equal to the
-						// quantity used fails the check.
-						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",ComparisonOperator.GreaterThan, tempMaterialCost.QuantityUsed ));
+						// Requires an issue of this part to this work order with a quantity at
+						// least the amount used.
+						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",ComparisonOperator.GreaterThanEqualTo, tempMaterialCost.QuantityUsed ));
 						res = tempIssueTransactionCollection.Load(dbCollection);
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{

@@ -13,9 +13,9 @@ namespace Welririx.ResourcesManager.Tests
     /// the cost nodes are clicked by id).</summary>
     public class Job16CostsTests
     {
-        /// <summary>S1 with employee E1, expired employee E9, budget BN-1, work order 2410, fleet unit
-        /// FE-1, part P-1 (10 issued to 2410), part P-2 (none issued), and a labour and a fleet cost of
-        /// 2410 on 2025-03-10.</summary>
+        /// <summary>S1 with employee E1, expired employee E9, budget BN-1, work order 2410, group project
+        /// 2470, service request 2460, fleet unit FE-1, part P-1 (10 issued to each of the three), part
+        /// P-2 (none issued), and a labour and a fleet cost of 2410 on 2025-03-10.</summary>
         const string Records = TestSession.People + @"
 [Welririx.Resources.Employee]
 EmployeeID=E9
@@ -43,6 +43,20 @@ PartNumber=P-2
 TransactionKey=2430
 Part.PartNumber=P-1
 WorkOrder.WorkOrderNumber=2410
+Quantity=10
+[Welririx.WorkManagement.GroupProject]
+GroupProjectKey=2470
+[Welririx.Inventory.IssueTransaction]
+TransactionKey=2471
+Part.PartNumber=P-1
+GroupProject.GroupProjectKey=2470
+Quantity=10
+[Welririx.CRM.ServiceRequest]
+ServiceRequestNumber=2460
+[Welririx.Inventory.IssueTransaction]
+TransactionKey=2461
+Part.PartNumber=P-1
+ServiceRequestNumber.ServiceRequestNumber=2460
 Quantity=10
 [Welririx.WorkManagement.LaborCost]
 CostKey=2440
@@ -141,11 +155,16 @@ InspectionType=Annual safety
             Assert.Equal("F" + costs[0].CostKey, Cell(row, "gcSummaryOrdinal"));
         }
 
-        [Fact]
-        public void APartCorrectedAfterARefusalIsChargedAsTyped()
+        /// <summary>The corrected part is charged with all of the 10 issued to the work.</summary>
+        [Theory]
+        [InlineData("Work Orders.Costs.Material.2410", "EBQuantityUsed")]
+        [InlineData("Group Projects.Costs.Material.2470", "EBQuantityUsed")]
+        [InlineData("Services.Costs.Material.2460", "ebBQuantityUsed")]
+        public void APartCorrectedAfterARefusalIsChargedAsTyped(string node, string quantityBox)
         {
-            Shell shell = OpenCosts("Material");
-            AddCost(shell, "Material", "RuleAddMaterialUsage", "ebPartNumber=P-2;EBQuantityUsed=5;editboxChargeFrom=2025-03-10");
+            Shell shell = TestSession.Open("S1", Records, "2025-03-10");
+            Assert.Null(shell.ClickNode(node));
+            AddCost(shell, "Material", "RuleAddMaterialUsage", "ebPartNumber=P-2;" + quantityBox + "=10;editboxChargeFrom=2025-03-10");
             Assert.Contains(shell.Messages, m => m.EndsWith("Not enough of this part has been issued."));
 
             Assert.Null(shell.Set("ebPartNumber", "P-1"));
@@ -153,6 +172,7 @@ InspectionType=Annual safety
 
             GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_MaterialCosts"));
             Assert.Equal("P-1", Cell(row, "gcSummaryItem"));
+            Assert.Equal(10.0, Convert.ToDouble(Cell(row, "gcSummaryUsage")));
         }
 
         [Fact]
@@ -188,7 +208,7 @@ InspectionType=Annual safety
             "Employee E9 has expired.")]
         [InlineData("Fleet Equipment", "RuleAddEquipUsage", "ebEquipment=FE-1;editboxChargeFrom=2025-03-10;uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber=BN-404",
             "Invalid equipment ID.")]
-        [InlineData("Material", "RuleAddMaterialUsage", "ebPartNumber=P-1;EBQuantityUsed=10;editboxChargeFrom=2025-03-10",
+        [InlineData("Material", "RuleAddMaterialUsage", "ebPartNumber=P-1;EBQuantityUsed=11;editboxChargeFrom=2025-03-10",
             "Not enough of this part has been issued.")]
         public void ChargesThatFailTheChecksAreRefusedWithAMessageAndNotStored(string kind, string saveRule, string fields, string message)
         {
