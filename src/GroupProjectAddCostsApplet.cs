@@ -677,9 +677,14 @@ namespace Welririx.ResourcesManager {
             }
 
             // The time boxes are expected to hold "H:mm" text. Both parts are read by index, so a
-            // value without a colon leaves only one element in the split array.
+            // value without a colon, which leaves only one element, is refused with the time error.
             tempFrom = fromTime.Split(':');
             tempTo = toTime.Split(':');
+            if (tempFrom.Length < 2 || tempTo.Length < 2) {
+                string message = "Enter the charge times as H:M.";
+                this.LoadLocalString(ref message, "ChargeTimeFormat");
+                return new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, message);
+            }
 
             //created test date times just for comparing.
             DateTime testCDTime, testCDTimeEnd;

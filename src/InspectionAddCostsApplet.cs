@@ -503,6 +503,13 @@ namespace Welririx.ResourcesManager
 
             timeResultFrom = strValueFrom.Split(new char[] { ':' });
             timeResultTo = strValueTo.Split(new char[] { ':' });
+            //A time without a colon (or an empty box) is refused with the time error.
+            if (timeResultFrom.Length < 2 || timeResultTo.Length < 2)
+            {
+                string strFormat = "Enter the charge times as H:M.";
+                LoadLocalString(ref strFormat, "ChargeTimeFormat");
+                return new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, strFormat);
+            }
             //Create DateTime variables and call DateTime.Compare to compare the two dates.
             DateTime oStartDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(timeResultFrom[0]), Converter.CastToInt(timeResultFrom[1]), 0);
             DateTime oEndDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(timeResultTo[0]), Converter.CastToInt(timeResultTo[1]), 0);

@@ -1190,10 +1190,16 @@ namespace Welririx.ResourcesManager
                 sToTime = val.ToString();
             }
 
-            // The time text must contain a colon. "930" splits to a single element, and reading
-            // index 1 would then throw.
+            // The time text must contain a colon. "930" splits to a single element and is
+            // refused with code 2 before index 1 is read.
             chargefromtime = sFromTime.Split(':');
             chargetotime = sToTime.Split(':');
+            if (chargefromtime.Length < 2 || chargetotime.Length < 2)
+            {
+                string msgTimeFormat = "Enter the charge times as H:M.";
+                this.LoadLocalString(ref msgTimeFormat, "ChargeTimeFormat");
+                return new Result(2, ResultSeverity.Error, msgTimeFormat);
+            }
 
             DateTime dtFrom, dtTo;
             // Both times are placed on today's date so that only the clock parts are compared. For

@@ -494,9 +494,15 @@ namespace Welririx.ResourcesManager {
 				sEndTime = oTmpVal.ToString();
 
 			// The time boxes must hold "H:M" text. A value with no colon leaves only one element,
-			// so reading index 1 below throws IndexOutOfRangeException.
+			// so it is refused with the time error before index 1 is read.
 			aBeginTime = sBeginTime.Split(':');
 			aEndTime = sEndTime.Split(':');
+			if (aBeginTime.Length < 2 || aEndTime.Length < 2)
+			{
+				string msg = "Enter the charge times as H:M.";
+				LoadLocalString(ref msg, "ChargeTimeFormat");
+				return new Result((int)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msg);
+			}
 
 			// Both times are placed on today's date only so that their clock parts can be
 			// compared; the date part plays no role in the comparison.

@@ -74,6 +74,21 @@ ChargeDateTime=2025-03-10 09:00
 ChargeDateTimeEnd=2025-03-10 11:00
 ";
 
+        /// <summary>Inspection 2450 of S1, of the type "Annual safety" (key 2451).</summary>
+        const string Inspection = @"
+[Welririx.AssetManagement.AssetType]
+AssetType=11
+[Welririx.AssetManagement.AssetInspection]
+CommonInspectionKey=2450
+InspectionNumber=7450
+InspectionType=Annual safety
+AssetType.AssetType=11
+AssignedTo.EmployeeID=S1
+[Welririx.AssetManagement.AssetInspectionType]
+InspectionTypeKey=2451
+InspectionType=Annual safety
+";
+
         static readonly Dictionary<string, string> Grids = new Dictionary<string, string>
         {
             { "Labor", "gd_LaborCosts" }, { "Fleet Equipment", "gd_EquipCosts" }, { "Material", "gd_MaterialCosts" }
@@ -130,19 +145,7 @@ ChargeDateTimeEnd=2025-03-10 11:00
         [Fact]
         public void AnInspectionFleetCostOverTwoDaysIsStoredAsTwoRecordsOfTheInspectionsType()
         {
-            Shell shell = TestSession.Open("S1", Records + @"
-[Welririx.AssetManagement.AssetType]
-AssetType=11
-[Welririx.AssetManagement.AssetInspection]
-CommonInspectionKey=2450
-InspectionNumber=7450
-InspectionType=Annual safety
-AssetType.AssetType=11
-AssignedTo.EmployeeID=S1
-[Welririx.AssetManagement.AssetInspectionType]
-InspectionTypeKey=2451
-InspectionType=Annual safety
-", "2025-03-10");
+            Shell shell = TestSession.Open("S1", Records + Inspection, "2025-03-10");
             Assert.Null(shell.ClickNode("Inspection.Costs.Fleet Equipment.2450"));
 
             AddCost(shell, "Fleet Equipment", "RuleAddEquipUsage", "ebEquipment=FE-1;editBoxQuantityUsed=2;editboxChargeFrom=2025-03-10;"
@@ -218,6 +221,26 @@ InspectionType=Annual safety
 
             Assert.Contains(shell.Messages, m => m.EndsWith(message));
             Assert.Empty(StoredCosts());
+            Assert.EndsWith("AddCostsApplet", shell.ActiveApplet.Moniker);
+        }
+
+        /// <summary>Labour with no end date: a time box left empty or typed without its colon, or an end
+        /// time before the start time, is refused with a message in each kind of work.</summary>
+        [Theory]
+        [InlineData("Inspection.Costs.Labor.2450", "ebChargeFromTime=", "Enter the charge times as H:M.")]
+        [InlineData("Services.Costs.Labor.2460", "ebChargeFromTime=930", "Enter the charge times as H:M.")]
+        [InlineData("Work Orders.Costs.Labor.2410", "ebChargeToTime=1700", "Enter the charge times as H:M.")]
+        [InlineData("Group Projects.Costs.Labor.2470", "ebChargeFromTime=930", "Enter the charge times as H:M.")]
+        [InlineData("Inspection.Costs.Labor.2450", "ebChargeFromTime=17:00;ebChargeToTime=8:00", "The charge-to time is earlier than the charge-from time.")]
+        [InlineData("Group Projects.Costs.Labor.2470", "ebChargeFromTime=17:00;ebChargeToTime=8:00", "The charge-to time is earlier than the charge-from time.")]
+        public void ChargeTimesThatFailTheChecksAreRefusedWithAMessage(string node, string times, string message)
+        {
+            Shell shell = TestSession.Open("S1", Records + Inspection, "2025-03-10");
+            Assert.Null(shell.ClickNode(node));
+
+            AddCost(shell, "Labor", "RuleAddLaborUsage", "editboxEmployee=E1;editboxHoursWorked=4;editboxChargeFrom=2025-03-10;" + times);
+
+            Assert.Contains(shell.Messages, m => m.EndsWith(message));
             Assert.EndsWith("AddCostsApplet", shell.ActiveApplet.Moniker);
         }
 
