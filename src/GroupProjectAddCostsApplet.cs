@@ -129,7 +129,8 @@ namespace Welririx.ResourcesManager {
                                     result += material.CommitTransaction();
 
                                     // Close the view... all is well.
-                                    result += this.CloseView(material.GroupProject.GroupProjectKey, "Material", "Group Projects");
+                                    if (result.IsSuccess)
+                                        result += this.CloseView(material.GroupProject.GroupProjectKey, "Material", "Group Projects");
                                 } else {
                                     result += material.RollBackTransaction();
                                 }

@@ -426,7 +426,8 @@ namespace Welririx.ResourcesManager
 									res += comp.CommitTransaction();
 									// Closes only after a successful commit; a failed Add or
 									// Update rolls back and keeps the window open.
-									res += CloseView(comp.ServiceRequest.ServiceRequestNumber , "Material" , "Services");
+									if (res.IsSuccess)
+										res += CloseView(comp.ServiceRequest.ServiceRequestNumber , "Material" , "Services");
 								}
 								else
 								{

@@ -419,9 +419,8 @@ namespace Welririx.ResourcesManager {
 								if (res.IsSuccess)
 								{
 									res += tempMaterialCost.CommitTransaction();
-									// Closing the view runs even if the commit returned a failure,
-									// because that result is not checked first.
-									res += CloseView(tempMaterialCost.WorkOrder.WorkOrderNumber, "Material", "Work Orders");
+									if (res.IsSuccess)
+										res += CloseView(tempMaterialCost.WorkOrder.WorkOrderNumber, "Material", "Work Orders");
 								}
 								else
 								{
@@ -664,9 +663,7 @@ namespace Welririx.ResourcesManager {
                 if (res.IsSuccess)
                 {
                     res += wo.CommitTransaction("AddCosts");
-                    // Replaces res with the reload result, so an earlier warning accumulated in
-                    // res is dropped here.
-                    res = wo.LaborCosts.Load ();
+                    res += wo.LaborCosts.Load ();
                 }
                 else
                 {
