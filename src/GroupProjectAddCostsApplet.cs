@@ -109,7 +109,7 @@ namespace Welririx.ResourcesManager {
                         filter.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Part.PartNumber",
                             ComparisonOperator.Equals, material.Part.PartNumber));
                         filter.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",
-                            ComparisonOperator.GreaterThan, material.QuantityUsed));
+                            ComparisonOperator.GreaterThanEqualTo, material.QuantityUsed));
 
                         result = issues.Load(filter);
                         // A failed load and an empty result both lead to the insufficient-parts
@@ -129,7 +129,8 @@ namespace Welririx.ResourcesManager {
                                     result += material.CommitTransaction();
 
                                     // Close the view... all is well.
-                                    result += this.CloseView(material.GroupProject.GroupProjectKey, "Material", "Group Projects");
+                                    if (result.IsSuccess)
+                                        result += this.CloseView(material.GroupProject.GroupProjectKey, "Material", "Group Projects");
                                 } else {
                                     result += material.RollBackTransaction();
                                 }
@@ -677,9 +678,14 @@ namespace Welririx.ResourcesManager {
             }
 
             // The time boxes are expected to hold "H:mm" text. Both parts are read by index, so a
-            // value without a colon leaves only one element in the split array.
+            // value without a colon, which leaves only one element, is refused with the time error.
             tempFrom = fromTime.Split(':');
             tempTo = toTime.Split(':');
+            if (tempFrom.Length < 2 || tempTo.Length < 2) {
+                string message = "Enter the charge times as H:M.";
+                this.LoadLocalString(ref message, "ChargeTimeFormat");
+                return new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, message);
+            }
 
             //created test date times just for comparing.
             DateTime testCDTime, testCDTimeEnd;

@@ -402,10 +402,9 @@ namespace Welririx.ResourcesManager
 						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.ServiceRequestNumber.ServiceRequestNumber"
 							, ComparisonOperator.Equals , comp.ServiceRequest.ServiceRequestNumber));
 						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Part.PartNumber" , ComparisonOperator.Equals , comp.Part.PartNumber));
-						// The comparison is strictly greater, so an issue of exactly the used
-						// quantity does not qualify. For example, an issue of 5 with 5 used gives
-						// no match and the InsufficientParts message.
-						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Quantity" , ComparisonOperator.Greater , comp.QuantityUsed));
+						// An issue of at least the used quantity qualifies. For example, an issue
+						// of 5 with 5 used matches.
+						dbOpColl.Add(new IDOperativeByCommonID("Inventory" , "IssueTransaction.Quantity" , ComparisonOperator.GreaterEqual , comp.QuantityUsed));
 						
 						res = coll.Load(dbOpColl);
 						if (res.IsSuccess && !res.IsNoDataFound)
@@ -427,7 +426,8 @@ namespace Welririx.ResourcesManager
 									res += comp.CommitTransaction();
 									// Closes only after a successful commit; a failed Add or
 									// Update rolls back and keeps the window open.
-									res += CloseView(comp.ServiceRequest.ServiceRequestNumber , "Material" , "Services");
+									if (res.IsSuccess)
+										res += CloseView(comp.ServiceRequest.ServiceRequestNumber , "Material" , "Services");
 								}
 								else
 								{
@@ -1191,10 +1191,16 @@ namespace Welririx.ResourcesManager
                 sToTime = val.ToString();
             }
 
-            // The time text must contain a colon. "930" splits to a single element, and reading
-            // index 1 would then throw.
+            // The time text must contain a colon. "930" splits to a single element and is
+            // refused with code 2 before index 1 is read.
             chargefromtime = sFromTime.Split(':');
             chargetotime = sToTime.Split(':');
+            if (chargefromtime.Length < 2 || chargetotime.Length < 2)
+            {
+                string msgTimeFormat = "Enter the charge times as H:M.";
+                this.LoadLocalString(ref msgTimeFormat, "ChargeTimeFormat");
+                return new Result(2, ResultSeverity.Error, msgTimeFormat);
+            }
 
             DateTime dtFrom, dtTo;
             // Both times are placed on today's date so that only the clock parts are compared. For

@@ -399,10 +399,9 @@ namespace Welririx.ResourcesManager {
 						DBOperativeCollection dbCollection = new DBOperativeCollection();
 						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.WorkOrder.WorkOrderNumber", ComparisonOperator.Equals, tempMaterialCost.WorkOrder.WorkOrderNumber ));
 						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Part.PartNumber", ComparisonOperator.Equals, tempMaterialCost.Part.PartNumber ));
-						// Requires an issue of this part to this work order with a quantity
-						// strictly greater than the amount used. An issue exactly equal to the
-						// quantity used fails the check.
-						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",ComparisonOperator.GreaterThan, tempMaterialCost.QuantityUsed ));
+						// Requires an issue of this part to this work order with a quantity at
+						// least the amount used.
+						dbCollection.Add(new IDOperativeByCommonID("Inventory", "IssueTransaction.Quantity",ComparisonOperator.GreaterThanEqualTo, tempMaterialCost.QuantityUsed ));
 						res = tempIssueTransactionCollection.Load(dbCollection);
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{
@@ -420,9 +419,8 @@ namespace Welririx.ResourcesManager {
 								if (res.IsSuccess)
 								{
 									res += tempMaterialCost.CommitTransaction();
-									// Closing the view runs even if the commit returned a failure,
-									// because that result is not checked first.
-									res += CloseView(tempMaterialCost.WorkOrder.WorkOrderNumber, "Material", "Work Orders");
+									if (res.IsSuccess)
+										res += CloseView(tempMaterialCost.WorkOrder.WorkOrderNumber, "Material", "Work Orders");
 								}
 								else
 								{
@@ -495,9 +493,15 @@ namespace Welririx.ResourcesManager {
 				sEndTime = oTmpVal.ToString();
 
 			// The time boxes must hold "H:M" text. A value with no colon leaves only one element,
-			// so reading index 1 below throws IndexOutOfRangeException.
+			// so it is refused with the time error before index 1 is read.
 			aBeginTime = sBeginTime.Split(':');
 			aEndTime = sEndTime.Split(':');
+			if (aBeginTime.Length < 2 || aEndTime.Length < 2)
+			{
+				string msg = "Enter the charge times as H:M.";
+				LoadLocalString(ref msg, "ChargeTimeFormat");
+				return new Result((int)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msg);
+			}
 
 			// Both times are placed on today's date only so that their clock parts can be
 			// compared; the date part plays no role in the comparison.
@@ -659,9 +663,7 @@ namespace Welririx.ResourcesManager {
                 if (res.IsSuccess)
                 {
                     res += wo.CommitTransaction("AddCosts");
-                    // Replaces res with the reload result, so an earlier warning accumulated in
-                    // res is dropped here.
-                    res = wo.LaborCosts.Load ();
+                    res += wo.LaborCosts.Load ();
                 }
                 else
                 {

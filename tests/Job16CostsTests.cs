@@ -13,9 +13,9 @@ namespace Welririx.ResourcesManager.Tests
     /// the cost nodes are clicked by id).</summary>
     public class Job16CostsTests
     {
-        /// <summary>S1 with employee E1, expired employee E9, budget BN-1, work order 2410, fleet unit
-        /// FE-1, part P-1 (10 issued to 2410), part P-2 (none issued), and a labour and a fleet cost of
-        /// 2410 on 2025-03-10.</summary>
+        /// <summary>S1 with employee E1, expired employee E9, budget BN-1, work order 2410, group project
+        /// 2470, service request 2460, fleet unit FE-1, part P-1 (10 issued to each of the three), part
+        /// P-2 (none issued), and a labour and a fleet cost of 2410 on 2025-03-10.</summary>
         const string Records = TestSession.People + @"
 [Welririx.Resources.Employee]
 EmployeeID=E9
@@ -44,6 +44,20 @@ TransactionKey=2430
 Part.PartNumber=P-1
 WorkOrder.WorkOrderNumber=2410
 Quantity=10
+[Welririx.WorkManagement.GroupProject]
+GroupProjectKey=2470
+[Welririx.Inventory.IssueTransaction]
+TransactionKey=2471
+Part.PartNumber=P-1
+GroupProject.GroupProjectKey=2470
+Quantity=10
+[Welririx.CRM.ServiceRequest]
+ServiceRequestNumber=2460
+[Welririx.Inventory.IssueTransaction]
+TransactionKey=2461
+Part.PartNumber=P-1
+ServiceRequestNumber.ServiceRequestNumber=2460
+Quantity=10
 [Welririx.WorkManagement.LaborCost]
 CostKey=2440
 WorkOrder.WorkOrderNumber=2410
@@ -58,6 +72,21 @@ EquipmentUnit.AssetKey=2420
 QuantityUsed=2
 ChargeDateTime=2025-03-10 09:00
 ChargeDateTimeEnd=2025-03-10 11:00
+";
+
+        /// <summary>Inspection 2450 of S1, of the type "Annual safety" (key 2451).</summary>
+        const string Inspection = @"
+[Welririx.AssetManagement.AssetType]
+AssetType=11
+[Welririx.AssetManagement.AssetInspection]
+CommonInspectionKey=2450
+InspectionNumber=7450
+InspectionType=Annual safety
+AssetType.AssetType=11
+AssignedTo.EmployeeID=S1
+[Welririx.AssetManagement.AssetInspectionType]
+InspectionTypeKey=2451
+InspectionType=Annual safety
 ";
 
         static readonly Dictionary<string, string> Grids = new Dictionary<string, string>
@@ -116,19 +145,7 @@ ChargeDateTimeEnd=2025-03-10 11:00
         [Fact]
         public void AnInspectionFleetCostOverTwoDaysIsStoredAsTwoRecordsOfTheInspectionsType()
         {
-            Shell shell = TestSession.Open("S1", Records + @"
-[Welririx.AssetManagement.AssetType]
-AssetType=11
-[Welririx.AssetManagement.AssetInspection]
-CommonInspectionKey=2450
-InspectionNumber=7450
-InspectionType=Annual safety
-AssetType.AssetType=11
-AssignedTo.EmployeeID=S1
-[Welririx.AssetManagement.AssetInspectionType]
-InspectionTypeKey=2451
-InspectionType=Annual safety
-", "2025-03-10");
+            Shell shell = TestSession.Open("S1", Records + Inspection, "2025-03-10");
             Assert.Null(shell.ClickNode("Inspection.Costs.Fleet Equipment.2450"));
 
             AddCost(shell, "Fleet Equipment", "RuleAddEquipUsage", "ebEquipment=FE-1;editBoxQuantityUsed=2;editboxChargeFrom=2025-03-10;"
@@ -141,11 +158,16 @@ InspectionType=Annual safety
             Assert.Equal("F" + costs[0].CostKey, Cell(row, "gcSummaryOrdinal"));
         }
 
-        [Fact]
-        public void APartCorrectedAfterARefusalIsChargedAsTyped()
+        /// <summary>The corrected part is charged with all of the 10 issued to the work.</summary>
+        [Theory]
+        [InlineData("Work Orders.Costs.Material.2410", "EBQuantityUsed")]
+        [InlineData("Group Projects.Costs.Material.2470", "EBQuantityUsed")]
+        [InlineData("Services.Costs.Material.2460", "ebBQuantityUsed")]
+        public void APartCorrectedAfterARefusalIsChargedAsTyped(string node, string quantityBox)
         {
-            Shell shell = OpenCosts("Material");
-            AddCost(shell, "Material", "RuleAddMaterialUsage", "ebPartNumber=P-2;EBQuantityUsed=5;editboxChargeFrom=2025-03-10");
+            Shell shell = TestSession.Open("S1", Records, "2025-03-10");
+            Assert.Null(shell.ClickNode(node));
+            AddCost(shell, "Material", "RuleAddMaterialUsage", "ebPartNumber=P-2;" + quantityBox + "=10;editboxChargeFrom=2025-03-10");
             Assert.Contains(shell.Messages, m => m.EndsWith("Not enough of this part has been issued."));
 
             Assert.Null(shell.Set("ebPartNumber", "P-1"));
@@ -153,6 +175,7 @@ InspectionType=Annual safety
 
             GridState.GridRow row = Assert.Single(TestSession.Rows(shell, "gd_MaterialCosts"));
             Assert.Equal("P-1", Cell(row, "gcSummaryItem"));
+            Assert.Equal(10.0, Convert.ToDouble(Cell(row, "gcSummaryUsage")));
         }
 
         [Fact]
@@ -188,7 +211,7 @@ InspectionType=Annual safety
             "Employee E9 has expired.")]
         [InlineData("Fleet Equipment", "RuleAddEquipUsage", "ebEquipment=FE-1;editboxChargeFrom=2025-03-10;uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber=BN-404",
             "Invalid equipment ID.")]
-        [InlineData("Material", "RuleAddMaterialUsage", "ebPartNumber=P-1;EBQuantityUsed=10;editboxChargeFrom=2025-03-10",
+        [InlineData("Material", "RuleAddMaterialUsage", "ebPartNumber=P-1;EBQuantityUsed=11;editboxChargeFrom=2025-03-10",
             "Not enough of this part has been issued.")]
         public void ChargesThatFailTheChecksAreRefusedWithAMessageAndNotStored(string kind, string saveRule, string fields, string message)
         {
@@ -198,6 +221,26 @@ InspectionType=Annual safety
 
             Assert.Contains(shell.Messages, m => m.EndsWith(message));
             Assert.Empty(StoredCosts());
+            Assert.EndsWith("AddCostsApplet", shell.ActiveApplet.Moniker);
+        }
+
+        /// <summary>Labour with no end date: a time box left empty or typed without its colon, or an end
+        /// time before the start time, is refused with a message in each kind of work.</summary>
+        [Theory]
+        [InlineData("Inspection.Costs.Labor.2450", "ebChargeFromTime=", "Enter the charge times as H:M.")]
+        [InlineData("Services.Costs.Labor.2460", "ebChargeFromTime=930", "Enter the charge times as H:M.")]
+        [InlineData("Work Orders.Costs.Labor.2410", "ebChargeToTime=1700", "Enter the charge times as H:M.")]
+        [InlineData("Group Projects.Costs.Labor.2470", "ebChargeFromTime=930", "Enter the charge times as H:M.")]
+        [InlineData("Inspection.Costs.Labor.2450", "ebChargeFromTime=17:00;ebChargeToTime=8:00", "The charge-to time is earlier than the charge-from time.")]
+        [InlineData("Group Projects.Costs.Labor.2470", "ebChargeFromTime=17:00;ebChargeToTime=8:00", "The charge-to time is earlier than the charge-from time.")]
+        public void ChargeTimesThatFailTheChecksAreRefusedWithAMessage(string node, string times, string message)
+        {
+            Shell shell = TestSession.Open("S1", Records + Inspection, "2025-03-10");
+            Assert.Null(shell.ClickNode(node));
+
+            AddCost(shell, "Labor", "RuleAddLaborUsage", "editboxEmployee=E1;editboxHoursWorked=4;editboxChargeFrom=2025-03-10;" + times);
+
+            Assert.Contains(shell.Messages, m => m.EndsWith(message));
             Assert.EndsWith("AddCostsApplet", shell.ActiveApplet.Moniker);
         }
 
