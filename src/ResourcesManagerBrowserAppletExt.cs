@@ -267,8 +267,8 @@ namespace Welririx.ResourcesManager
 			var iEquipKey = GetEquipmentKeyFromTree();
 
 			// For equipment time entries the applet gets the node type as the first argument and
-			// the equipment key second, the reverse order of RuleAddCosts, and OnUpdateCosts
-			// receives them back in the same order.
+			// the equipment key second, the reverse order of RuleAddCosts. OnUpdateCosts
+			// receives what the applet closes with: the key first and the type second.
 			result = CallChildApplet("Welririx.ResourcesManager.WorkOrderAddCostsApplet", OnUpdateCosts, new object[] { IDS_NODE_FLEETEQUIP, iEquipKey });
 
 			return result;
