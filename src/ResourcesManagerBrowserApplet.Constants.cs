@@ -15,14 +15,14 @@ namespace Welririx.ResourcesManager
         protected const string IDS_STOCKAREA_PATH = "/StockArea/";
 
         /// <summary>The applet folder; the equipment views sit in its parent.</summary>
-        protected const string IDS_4 = "ResourcesManagerApplet";
+        protected const string IDS_APPLET_FOLDER = "ResourcesManagerApplet";
         protected const string IDS_CONST_USERCONTROLS_VEHICLE_PATH = "/Employee/ResourceVehicles.ascx";
         protected const string IDS_CONST_USERCONTROLS_PLANT_PATH = "/Employee/ResourcePlantEquipment.ascx";
         protected const string IDS_CONST_USERCONTROLS_FLEET_PATH = "/Employee/ResourceFleetEquipment.ascx";
 
         // Equipment grid kinds (SetEquipGrid compares them upper-cased).
         protected const string IDS_Vehicle = "VEHICLE";
-        protected const string IDS_n_Plant = "PLANT";
+        protected const string IDS_Plant = "PLANT";
         protected const string IDS_Fleet = "FLEET";
 
         // Query module and manager paths.

@@ -538,10 +538,10 @@ namespace Welririx.ResourcesManager
                   htDeleteNodeId(sNodeId);
                 }
 
-                // The details path is cut just before the position of IDS_4 in PagePath, one
-                // character earlier, and the vehicle user control path is appended. If IDS_4 is
-                // not found, IndexOf returns -1 and Substring throws.
-                string path = PagePath.Substring(0, PagePath.IndexOf(IDS_4) - 1);
+                // The details path is cut just before the position of IDS_APPLET_FOLDER in
+                // PagePath, one character earlier, and the vehicle user control path is appended.
+                // If IDS_APPLET_FOLDER is not found, IndexOf returns -1 and Substring throws.
+                string path = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER) - 1);
                 path += IDS_CONST_USERCONTROLS_VEHICLE_PATH;
 
                 VehicleManagerCollection vehicleManagers = NewComponent<VehicleManagerCollection>();
@@ -576,7 +576,7 @@ namespace Welririx.ResourcesManager
                 htDeleteNodeId(sNodeId);
               }
 
-              string path = PagePath.Substring(0, PagePath.IndexOf(IDS_4) - 1);
+              string path = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER) - 1);
               path += IDS_CONST_USERCONTROLS_PLANT_PATH;
 
               PlantEquipmentManagerCollection plantManagers = NewComponent<PlantEquipmentManagerCollection>();
@@ -584,7 +584,7 @@ namespace Welririx.ResourcesManager
               if (!res.IsSuccess) break;
               res = this.SwapView(IDS_DETAILS_UIA_INFORMATION, path);
               if (!res.IsSuccess) break;
-              res = SetEquipGrid(IDS_n_Plant, m_bInquireOnly);
+              res = SetEquipGrid(IDS_Plant, m_bInquireOnly);
             }
             break;
           case IDS_NODE_FLEETEQUIP:
@@ -607,7 +607,7 @@ namespace Welririx.ResourcesManager
                 htDeleteNodeId(sNodeId);
               }
 
-              string path = PagePath.Substring(0, PagePath.IndexOf(IDS_4) - 1);
+              string path = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER) - 1);
               path += IDS_CONST_USERCONTROLS_FLEET_PATH;
 
               FleetEquipmentManagerCollection fleetManagers = NewComponent<FleetEquipmentManagerCollection>();
