@@ -386,8 +386,8 @@ namespace Welririx.ResourcesManager
 			// PagePath must contain "ResourcesManagerApplet" after position 0. Otherwise Substring
 			// gets a negative length and throws. The equipment control lives in the sibling
 			// Employee folder.
-			string equipPath = PagePath.Substring(0, PagePath.IndexOf("ResourcesManagerApplet")-1);
-			equipPath += @"/Employee/ResourceVehicles.ascx";
+			string equipPath = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+			equipPath += IDS_CONST_USERCONTROLS_VEHICLE_PATH;
 
 			switch(sNodes.Length)
 			{
@@ -400,7 +400,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result += SetEquipGrid("VEHICLE", m_bInquireOnly);
+							result += SetEquipGrid(IDS_Vehicle, m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}
@@ -423,8 +423,8 @@ namespace Welririx.ResourcesManager
 			Result result = Result.Success;
 			string[] sNodes = sNodeId.Split('.');
 			string sParent = sNodes[0];
-			string equipPath = PagePath.Substring(0, PagePath.IndexOf("ResourcesManagerApplet")-1);
-			equipPath += @"/Employee/ResourcePlantEquipment.ascx";
+			string equipPath = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+			equipPath += IDS_CONST_USERCONTROLS_PLANT_PATH;
 
 			switch(sNodes.Length)
 			{
@@ -437,7 +437,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result += SetEquipGrid("PLANT", m_bInquireOnly);
+							result += SetEquipGrid(IDS_Plant, m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}
@@ -458,8 +458,8 @@ namespace Welririx.ResourcesManager
 			Result result = Result.Success;
 			string[] sNodes = sNodeId.Split('.');
 			string sParent = sNodes[0];
-			string equipPath = PagePath.Substring(0, PagePath.IndexOf("ResourcesManagerApplet")-1);
-			equipPath += @"/Employee/ResourceFleetEquipment.ascx";
+			string equipPath = PagePath.Substring(0, PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+			equipPath += IDS_CONST_USERCONTROLS_FLEET_PATH;
 
 			switch(sNodes.Length)
 			{
@@ -472,7 +472,7 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 						{
 							result = this.SwapView("uccInformation", equipPath);
-							result += SetEquipGrid("FLEET", m_bInquireOnly);
+							result += SetEquipGrid(IDS_Fleet, m_bInquireOnly);
 							result += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 					}

@@ -46,8 +46,8 @@ namespace Welririx.ResourcesManager{
 							// Builds the view path from the part of PagePath before
 							// "ResourcesManagerApplet", dropping the separator in front of it;
 							// IndexOf returning -1 would give a negative length and throw.
-							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf("ResourcesManagerApplet")-1);
-							svpath += "/Employee/ResourceFleetEquipment.ascx";											
+							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+							svpath += IDS_CONST_USERCONTROLS_FLEET_PATH;											
 							IFleetEquipmentManagerCollection	ctlFleet				= (IFleetEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.FleetEquipmentManagerCollection");
 							r = SetEquipCompList(ctlFleet,sCurrentUser);
 							// Stops before swapping the view when the equipment component list
@@ -60,7 +60,7 @@ namespace Welririx.ResourcesManager{
 							// on the old view.
 							if(!r.IsSuccess)
 								break;
-							r = SetEquipGrid("FLEET",m_bInquireOnly);
+							r = SetEquipGrid(IDS_Fleet,m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 							//if user is clicking an item
@@ -77,15 +77,15 @@ namespace Welririx.ResourcesManager{
 						if(saNodeId.Length ==1)
 						{
 							IPlantEquipmentManagerCollection	ctlPlant				= (IPlantEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.PlantEquipmentManagerCollection");
-							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf("ResourcesManagerApplet")-1);
-							svpath += "/Employee/ResourcePlantEquipment.ascx";
+							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+							svpath += IDS_CONST_USERCONTROLS_PLANT_PATH;
 							r = SetEquipCompList(ctlPlant,sCurrentUser);
 							if(!r.IsSuccess)
 								break;		
 							r = SwapView(uccInformation.ClientID,svpath);
 							if(!r.IsSuccess)
 								break;
-							r = SetEquipGrid("PLANT",m_bInquireOnly);
+							r = SetEquipGrid(IDS_Plant,m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 							//if user is clicking an item
@@ -100,15 +100,15 @@ namespace Welririx.ResourcesManager{
 						if(saNodeId.Length ==1)
 						{
 							IVehicleManagerCollection	ctlVeh				= (IVehicleManagerCollection)NewComponent("Welririx.ResourcesManager.VehicleManagerCollection");
-							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf("ResourcesManagerApplet")-1);
-							svpath += "/Employee/ResourceVehicles.ascx";	
+							string svpath	= 	PagePath.Substring(0,PagePath.IndexOf(IDS_APPLET_FOLDER)-1);
+							svpath += IDS_CONST_USERCONTROLS_VEHICLE_PATH;	
 							r = SetEquipCompList(ctlVeh,sCurrentUser);
 							if(!r.IsSuccess)
 								break;		
 							r = SwapView(uccInformation.ClientID,svpath);
 							if(!r.IsSuccess)
 								break;
-							r = SetEquipGrid("VEHICLE",m_bInquireOnly);
+							r = SetEquipGrid(IDS_Vehicle,m_bInquireOnly);
 							r += AddGridColumnLoanStatus("gResourceEquipment");
 						}
 							//if user is clicking an item

@@ -104,7 +104,7 @@ namespace Welririx.ResourcesManager
             // becomes "~/Modules/ResourcesManager". PagePath must contain that segment, or the
             // length passed to Substring goes negative and an ArgumentOutOfRangeException is
             // thrown.
-            string sPagePath = this.PagePath.Substring(0, this.PagePath.IndexOf("ResourcesManagerApplet") - 1);
+            string sPagePath = this.PagePath.Substring(0, this.PagePath.IndexOf(IDS_APPLET_FOLDER) - 1);
 
             string[] sNodes = sNodeId.Split('.');
             switch (sNodes.Length)
@@ -365,7 +365,7 @@ namespace Welririx.ResourcesManager
             this.ClearStateValue("CurrentPage");
 
             IEmployee employee = null;
-            string sPagePath = this.PagePath.Substring(0, this.PagePath.IndexOf("ResourcesManagerApplet") - 1);
+            string sPagePath = this.PagePath.Substring(0, this.PagePath.IndexOf(IDS_APPLET_FOLDER) - 1);
 
             string[] sNodes = sNodeId.Split('.');
             string nodeDesc = sNodes[0];

@@ -601,7 +601,7 @@ namespace Welririx.ResourcesManager
                     }
                     else if (rReturn.IsNoDataFound)
                     {
-                        string sInvalidRecordRemoval = LoadLocalString("InvalidRecordRemoval");
+                        string sInvalidRecordRemoval = LoadLocalString(IDS_INVALID_RECORD_REMOVAL);
                         OpenMessageBox(sInvalidRecordRemoval, CmdShowMessageBox.MessageBoxType.Error);
                     }
                 }
@@ -734,7 +734,7 @@ namespace Welririx.ResourcesManager
                     }
                     else if (rReturn.IsNoDataFound)
                     {
-                        string sInvalidRecordRemoval = LoadLocalString("InvalidRecordRemoval");
+                        string sInvalidRecordRemoval = LoadLocalString(IDS_INVALID_RECORD_REMOVAL);
                         OpenMessageBox(sInvalidRecordRemoval, CmdShowMessageBox.MessageBoxType.Error);
                     }
                 }
