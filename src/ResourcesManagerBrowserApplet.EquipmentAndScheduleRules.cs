@@ -58,10 +58,9 @@ namespace Welririx.ResourcesManager
 							}
 							else
 							{
-								string LocErrorResult;
-								LocErrorResult = "ResourceLoanedOut";
-								oResult += LoadLocalString(ref LocErrorResult, LocErrorResult);
-								oResult += OpenMessageBox(LocErrorResult);
+								string sLoanedOutMsg = "ResourceLoanedOut";
+								oResult += LoadLocalString(ref sLoanedOutMsg, sLoanedOutMsg);
+								oResult += OpenMessageBox(sLoanedOutMsg);
 								oResult += UpdateInfoPanel(IDS_NODE_FLEETEQUIP, m_sCurrentUser);
 							}
 						}
@@ -87,10 +86,9 @@ namespace Welririx.ResourcesManager
 							}
 							else
 							{
-								string LocErrorResult1;
-								LocErrorResult1 = "ResourceLoanedOut";
-								oResult += LoadLocalString(ref LocErrorResult1, LocErrorResult1);
-								oResult += OpenMessageBox(LocErrorResult1);
+								string sLoanedOutMsg = "ResourceLoanedOut";
+								oResult += LoadLocalString(ref sLoanedOutMsg, sLoanedOutMsg);
+								oResult += OpenMessageBox(sLoanedOutMsg);
 								oResult += UpdateInfoPanel(IDS_NODE_PLANTEQUIP, m_sCurrentUser);
 							}
 
@@ -117,10 +115,9 @@ namespace Welririx.ResourcesManager
 							}
 							else
 							{
-								string LocErrorResult2;
-								LocErrorResult2 = "ResourceLoanedOut";
-								oResult += LoadLocalString(ref LocErrorResult2, LocErrorResult2);
-								oResult += OpenMessageBox(LocErrorResult2);
+								string sLoanedOutMsg = "ResourceLoanedOut";
+								oResult += LoadLocalString(ref sLoanedOutMsg, sLoanedOutMsg);
+								oResult += OpenMessageBox(sLoanedOutMsg);
 								oResult += UpdateInfoPanel(IDS_NODE_VEHICLE, m_sCurrentUser);
 							}
 						}
@@ -158,8 +155,7 @@ namespace Welririx.ResourcesManager
 		{
 			Welririx.Core.Result oResult = Welririx.Core.Result.Success;
 			int iScheduleKey = 0;
-			bool bHasData = false;
-			bHasData = GetScheduleGridState(out iScheduleKey);
+			bool bHasData = GetScheduleGridState(out iScheduleKey);
 			if (bHasData)
 			{
 				IPlantEquipmentSchedule oPlantEquipmentSchedule = (IPlantEquipmentSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentSchedule");
@@ -188,8 +184,7 @@ namespace Welririx.ResourcesManager
 		{
 			Welririx.Core.Result oResult = Welririx.Core.Result.Success;
 			int iScheduleKey = 0;
-			bool bHasData = false;
-			bHasData = GetScheduleGridState(out iScheduleKey);
+			bool bHasData = GetScheduleGridState(out iScheduleKey);
 			if (bHasData)
 			{
 				IVehicleSchedule oVehicleSchedule = (IVehicleSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleSchedule");
@@ -218,8 +213,7 @@ namespace Welririx.ResourcesManager
 		{
 			Welririx.Core.Result oResult = Welririx.Core.Result.Success;
 			int iScheduleKey = 0;
-			bool bHasData = false;
-			bHasData = GetScheduleGridState(out iScheduleKey);
+			bool bHasData = GetScheduleGridState(out iScheduleKey);
 			if (bHasData)
 			{
 				IFleetEquipmentSchedule oFleetEquipmentSchedule = (IFleetEquipmentSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentSchedule");
@@ -279,9 +273,8 @@ namespace Welririx.ResourcesManager
 		{
 			Welririx.Core.Result oResult = Welririx.Core.Result.Success;
 			int iScheduleKey = 0;
-			bool bHasData = false;
 			IEmployeeSchedule oEmpSchedule = (IEmployeeSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeSchedule");
-			bHasData = GetScheduleGridState(out iScheduleKey);
+			bool bHasData = GetScheduleGridState(out iScheduleKey);
 			if (bHasData && oEmpSchedule != null)
 			{
 				oEmpSchedule.ScheduleKey = iScheduleKey;
@@ -455,10 +448,9 @@ namespace Welririx.ResourcesManager
 					}
 					else
 					{
-						string LocErrorResult1;
-						LocErrorResult1 = "ResourceLoanedOut";
-						oResult += LoadLocalString(ref LocErrorResult1, LocErrorResult1);
-						oResult += OpenMessageBox(LocErrorResult1);
+						string sLoanedOutMsg = "ResourceLoanedOut";
+						oResult += LoadLocalString(ref sLoanedOutMsg, sLoanedOutMsg);
+						oResult += OpenMessageBox(sLoanedOutMsg);
 						oResult += UpdateInfoPanel("Employees", m_sCurrentUser);
 					}
 
