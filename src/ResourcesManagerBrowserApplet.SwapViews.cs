@@ -24,10 +24,8 @@ namespace Welririx.ResourcesManager
             // tree. A root node such as "WO" has one segment and shows the list; a four-segment id
             // goes to the assignment and cost view.
             string[] sNodes = sNodeId.Split('.');
-            int iCounter_1 = 0; 
             ////  qualify up the information panel, see if the node id is a component 
-            iCounter_1 = sNodes.Length;
-            switch (iCounter_1)
+            switch (sNodes.Length)
             {
                 case 1:
                     rReturn += this.SetWOCompList(this.m_sCurrentUser,
@@ -168,7 +166,7 @@ namespace Welririx.ResourcesManager
                     DataSet dsEquipData = null;
                     // Unboxing requires "ViewDate" to be in state as a DateTime. A missing value
                     // or one of another type throws before any view is swapped.
-                    DateTime dt7DaysEarlierTime = (DateTime)this.GetStateValue("ViewDate");
+                    DateTime dtViewDate = (DateTime)this.GetStateValue("ViewDate");
                     // Context values other than the assigned and time breakdown nodes fall through
                     // without swapping the view, and the current information panel stays as it is.
                     switch (navigationContext)
@@ -293,7 +291,7 @@ namespace Welririx.ResourcesManager
                     collection.Manager = sCurrentUser;
                     collection.LoadByID();
 
-                    var eChargeRateCollection = (Welririx.Inventory.IStockAreaCollection)this.NewComponent("Welririx.Inventory.StockAreaCollection");
+                    var stockAreas = (Welririx.Inventory.IStockAreaCollection)this.NewComponent("Welririx.Inventory.StockAreaCollection");
 
                     // Each managed stock area is loaded on its own by key, and the loaded areas
                     // are collected under "StockArea" for the info grid.
@@ -303,9 +301,9 @@ namespace Welririx.ResourcesManager
                         stockArea.StockAreaKey = manager.StockArea.StockAreaKey;
                         stockArea.LoadByKey();
 
-                        eChargeRateCollection.Add(stockArea);
+                        stockAreas.Add(stockArea);
                     }
-                    this.CompList.Add(eChargeRateCollection, "StockArea");
+                    this.CompList.Add(stockAreas, "StockArea");
 
                     pagePath = (this.PagePath + "/StockArea/StockAreaInfo.ascx");
                     rReturn = this.SwapView("uccInformation", pagePath);
