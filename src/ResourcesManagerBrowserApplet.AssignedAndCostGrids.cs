@@ -110,15 +110,14 @@ namespace Welririx.ResourcesManager
 			try
 			{
 				//Get the expanded nodeID here
-                Welririx.UI.Web.Controls.TreeSelectionState m_oTreeState;
-				m_oTreeState = GetControlValue(IDS_ResoucesManager_Tree) as Welririx.UI.Web.Controls.TreeSelectionState;
+				Welririx.UI.Web.Controls.TreeSelectionState oTreeState = GetControlValue(IDS_ResoucesManager_Tree) as Welririx.UI.Web.Controls.TreeSelectionState;
 
-				if ( m_oTreeState != null )
+				if ( oTreeState != null )
 				{
 					// Loads the children of the node the user acted on, for the current user. If
 					// the tree has no selection state, it returns Success without loading
 					// anything.
-					result = LoadChildNodes (m_oTreeState.ActionNodeId, m_sCurrentUser);
+					result = LoadChildNodes (oTreeState.ActionNodeId, m_sCurrentUser);
 				}
 			}
 			catch( System.Exception )

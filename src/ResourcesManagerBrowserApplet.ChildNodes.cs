@@ -257,13 +257,12 @@ namespace Welririx.ResourcesManager
 				if (uccInfo == null) 
 					uccInfo = (UserControlContainer)GetControlValue("uccInformation");
 				// The tree control is needed only to build the root level.
-				object ob;
-				ob = FindControl(IDS_ResoucesManager_Tree);
+				object oTree = FindControl(IDS_ResoucesManager_Tree);
 
 				switch(sParent)
 				{
 					case IDS_NODE_ROOT:
-						result = LoadRootNodes(ob);
+						result = LoadRootNodes(oTree);
 						break;
 					case "Employees":
 						result = LoadEmployee(sNodeId, sCurrentUser);
@@ -614,12 +613,12 @@ namespace Welririx.ResourcesManager
 					string temp = sNodeId.ToUpper();
 					if (temp.IndexOf("ASSIGN") > 0)
 					{
-						IWorkOrderManager servReqMgr = (IWorkOrderManager) NewComponent("Welririx.ResourcesManager.WorkOrderManager"); 
+						IWorkOrderManager woMgr = (IWorkOrderManager) NewComponent("Welririx.ResourcesManager.WorkOrderManager"); 
 						result = LoadAssignedDetailNodes(sNodeId);
 					}
 					else if (temp.IndexOf("COST") > 0)
 					{
-						IWorkOrderManager servReqMgr = (IWorkOrderManager) NewComponent("Welririx.ResourcesManager.WorkOrderManager"); 
+						IWorkOrderManager woMgr = (IWorkOrderManager) NewComponent("Welririx.ResourcesManager.WorkOrderManager"); 
 						result = LoadCostDetailNodes(sNodeId);
 					}
 					break;
@@ -671,12 +670,12 @@ namespace Welririx.ResourcesManager
 					string temp = sNodeId.ToUpper();
 					if (temp.IndexOf("ASSIGN") > 0)
 					{
-						IGroupProjectManager servReqMgr = (IGroupProjectManager) NewComponent("Welririx.ResourcesManager.GroupProjectManager"); 
+						IGroupProjectManager gpMgr = (IGroupProjectManager) NewComponent("Welririx.ResourcesManager.GroupProjectManager"); 
 						result = LoadAssignedDetailNodes(sNodeId);
 					}
 					else if (temp.IndexOf("COST") > 0)
 					{
-						IGroupProjectManager servReqMgr = (IGroupProjectManager) NewComponent("Welririx.ResourcesManager.GroupProjectManager"); 
+						IGroupProjectManager gpMgr = (IGroupProjectManager) NewComponent("Welririx.ResourcesManager.GroupProjectManager"); 
 						result = LoadCostDetailNodes(sNodeId);
 					}
 					break;
