@@ -340,11 +340,11 @@ namespace Welririx.ResourcesManager
 
                         if (sam.IsLoaded)
                         {
-                            string numexist = "Not able to add duplicate Stock Area.";
+                            string sDuplicateMsg = "Not able to add duplicate Stock Area.";
                             // The literal is the fallback text passed by reference to
                             // LoadLocalString under "sAddedStockArea".
-                            LoadLocalString(ref numexist, "sAddedStockArea");
-                            this.OpenMessageBox(numexist);
+                            LoadLocalString(ref sDuplicateMsg, "sAddedStockArea");
+                            this.OpenMessageBox(sDuplicateMsg);
                         }
                         else
                             rReturn = ResourcesManagerBaseMethods.AddTransaction(sam);
@@ -634,7 +634,7 @@ namespace Welririx.ResourcesManager
                 // i.e. -1 = unsaved record, > 1 saved record w/ valid key
                 if (intKey > 1 && rReturn.IsSuccess)
                 {
-                    IGroupProjectManager srManager = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
+                    IGroupProjectManager gpManager = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
                     DBOperativeCollection dop = new DBOperativeCollection();
                     DBOperativeCollection dopSubClause = new DBOperativeCollection();
 
@@ -647,21 +647,21 @@ namespace Welririx.ResourcesManager
 
                     // Unlike the other delete rules, this one has no separate no-data branch.
                     // Anything counted as success moves on to the delete.
-                    rReturn = srManager.Load(dop);
+                    rReturn = gpManager.Load(dop);
 
                     // checks before calling delete if there is a record loaded and
                     // that there are records to delete
                     if (rReturn.IsSuccess)
                     {
-                        rReturn = srManager.BeginTransaction("DeleteManagerList");
+                        rReturn = gpManager.BeginTransaction("DeleteManagerList");
                         if (rReturn.IsSuccess)
                         {
 
-                            rReturn = srManager.Delete();
+                            rReturn = gpManager.Delete();
                             if (rReturn.IsSuccess)
-                                rReturn = srManager.CommitTransaction("DeleteManagerList");
+                                rReturn = gpManager.CommitTransaction("DeleteManagerList");
                             else
-                                rReturn = srManager.RollBackTransaction("DeleteManagerList");
+                                rReturn = gpManager.RollBackTransaction("DeleteManagerList");
                         }
                     }
                 }
