@@ -22,10 +22,10 @@ namespace Welririx.ResourcesManager{
 				// Node ids are dot-separated paths; the first segment picks the branch, and a
 				// single segment means the branch root itself was clicked.
 				string[] saNodeId = sNodeId.Split('.');
-				string sNodeID = saNodeId[0];
+				string sRootNode = saNodeId[0];
 				
 				UserControlContainer uccInformation = (UserControlContainer)GetStateValue("uccValue");
-				switch(sNodeID)
+				switch(sRootNode)
 				{
 					case "Employees":
 						EmployeeSwapView(sNodeId,m_sCurrentUser);
@@ -144,19 +144,19 @@ namespace Welririx.ResourcesManager{
 			// Requires at least two segments; a root id with no dot throws
 			// IndexOutOfRangeException. The segment before the part number is the stock area.
 			string sInfo = saNodeId[1];
-			string sNodeID = saNodeId[saNodeId.Length-2];
+			string sStockArea = saNodeId[saNodeId.Length-2];
 			// The collection of an earlier call is removed before the new one is added; removal runs
 			// only when the lookup finds an entry.
-			IIssueTransactionCollection ii = (IIssueTransactionCollection)CompList.GetByID("IssueTransCollection");
-			if(ii != null)
-				CompList.Remove(ii,"IssueTransCollection");
-			ii = (IIssueTransactionCollection)NewComponent("Welririx.Inventory.IssueTransactionCollection");
+			IIssueTransactionCollection issueTransactions = (IIssueTransactionCollection)CompList.GetByID("IssueTransCollection");
+			if(issueTransactions != null)
+				CompList.Remove(issueTransactions,"IssueTransCollection");
+			issueTransactions = (IIssueTransactionCollection)NewComponent("Welririx.Inventory.IssueTransactionCollection");
 			DBOperativeCollection wocDBOpCol = new DBOperativeCollection();
-			wocDBOpCol.Add(new IDOperativeByCommonID("Inventory","IssueTransaction.StockInformation.StockArea.StockArea",ComparisonOperator.Equal,sNodeID));
-			r += ii.Load(wocDBOpCol);
+			wocDBOpCol.Add(new IDOperativeByCommonID("Inventory","IssueTransaction.StockInformation.StockArea.StockArea",ComparisonOperator.Equal,sStockArea));
+			r += issueTransactions.Load(wocDBOpCol);
 			// Registered under "IssueTransCollection" so later code can find the loaded
 			// transactions by that name.
-			CompList.Add(ii,"IssueTransCollection");
+			CompList.Add(issueTransactions,"IssueTransCollection");
 			return r;
 		}
 
@@ -243,10 +243,10 @@ namespace Welririx.ResourcesManager{
 			// when viewing for another user.
 			if(m_sCurrentUser == AppletUser)
 			{
-				Welririx.UI.Web.Controls.TreeNodeWeb rn = new Welririx.UI.Web.Controls.TreeNodeWeb(IDS_NODE_TRUSTEDSUP,NodeTrustedSupervisors());
-				rn.IconUrl = "none";
-				rn.ContextMenu.Add(new MenuCommand(AddTrustedSupervisorList(), "OnAddListRule"));
-				r += Page.AddCommand(new CmdAddTreeNode(IDS_ResoucesManager_Tree,IDS_NODE_ROOT,rn));
+				Welririx.UI.Web.Controls.TreeNodeWeb trustedSupNode = new Welririx.UI.Web.Controls.TreeNodeWeb(IDS_NODE_TRUSTEDSUP,NodeTrustedSupervisors());
+				trustedSupNode.IconUrl = "none";
+				trustedSupNode.ContextMenu.Add(new MenuCommand(AddTrustedSupervisorList(), "OnAddListRule"));
+				r += Page.AddCommand(new CmdAddTreeNode(IDS_ResoucesManager_Tree,IDS_NODE_ROOT,trustedSupNode));
 				TrustedUsersVisible = true;
 			}
 			return r;
