@@ -32,7 +32,7 @@ using System.Collections.Generic;
             wom.AssignedTo = sCurrentUser;
             wom.LoadByAssignedTo(AppletUser);
             String sGridId = GetDecoratedName("gdWorkOrder");
-            int iRowCount = 0;
+            int iWorkOrderNum = 0;
             int iLastKey = 0;
 			Welririx.UI.Web.Controls.Grid WOGrid = (Welririx.UI.Web.Controls.Grid)this.FindControl(sGridId);
 			Welririx.UI.Web.Controls.GridState gsState = this.GetControlValue(sGridId) as Welririx.UI.Web.Controls.GridState;            
@@ -53,16 +53,16 @@ using System.Collections.Generic;
                     {
                         // The number goes through ToString and Int32.Parse, so a value outside the
                         // Int32 range throws here and is not caught by this method.
-                        iRowCount = Int32.Parse(woCurrent.WorkOrderNumber.ToString());
+                        iWorkOrderNum = Int32.Parse(woCurrent.WorkOrderNumber.ToString());
                         
                         // Rows are skipped when the number equals the previous one, so only
                         // consecutive duplicates are collapsed. For example, 5, 5, 7, 5 adds 5, 7,
                         // 5. Work order number 1 is also never added here.
-                        if (iRowCount != iLastKey && iRowCount != 1)
+                        if (iWorkOrderNum != iLastKey && iWorkOrderNum != 1)
                         {
                             String RowId = WOGrid.AddRow();
                             DataRow r = dt.NewRow();
-                            r["WorkOrderKey"] = iRowCount;
+                            r["WorkOrderKey"] = iWorkOrderNum;
                             dt.Rows.Add(r);
 
                             this.SetWorkOrderGrid(WOGrid, RowId, woCurrent);
@@ -84,7 +84,7 @@ using System.Collections.Generic;
             // The duplicate tracking restarts for the manager list. A work order that is both
             // assigned to and managed by the user can therefore appear twice in the grid and the
             // table.
-            iRowCount = 0;
+            iWorkOrderNum = 0;
             iLastKey = 0;
             if (wom2.Count > 0)
             {
@@ -94,15 +94,15 @@ using System.Collections.Generic;
                     dt.Columns.Add("WorkOrderKey", Type.GetType("System.Int32"));
                 foreach (IWorkOrderManager workOrderCurrent in wom2)
                 {
-                    iRowCount = workOrderCurrent.WorkOrder.WorkOrderNumber;
+                    iWorkOrderNum = workOrderCurrent.WorkOrder.WorkOrderNumber;
                     
                     // As in the first pass, only a repeat of the immediately preceding number is
                     // skipped. Unlike the first pass, number 1 is not excluded.
-                    if (iRowCount != iLastKey)
+                    if (iWorkOrderNum != iLastKey)
                     {
-                        string RowId = (string)WOGrid.AddRow();
+                        string RowId = WOGrid.AddRow();
                         DataRow r = dt.NewRow();
-                        r["WorkOrderKey"] = iRowCount;
+                        r["WorkOrderKey"] = iWorkOrderNum;
                         dt.Rows.Add(r);
                         this.SetWorkOrderGrid(WOGrid, RowId, workOrderCurrent.WorkOrder);
 
@@ -168,7 +168,7 @@ using System.Collections.Generic;
         private Result SetEquipData(DataSet ds, Object oWO, Object oGP, Object oSR, Object objType)
         {
             DataRow dr = null;
-            String sGrid = (String)GetDecoratedName("gd_Assigned");
+            String sGrid = GetDecoratedName("gd_Assigned");
 			Welririx.UI.Web.Controls.Grid g = (Welririx.UI.Web.Controls.Grid)this.FindControl(sGrid);
             dr = ds.Tables[0].NewRow();
             Result myResult = Result.Success;
@@ -497,7 +497,6 @@ using System.Collections.Generic;
             // not loaded.
             string isSupervisor = "Y";
 
-            dboc = new DBOperativeCollection();
             dboc.Add(new IDOperativeByCommonID("Resources", "Employee.IsSupervisor", ComparisonOperator.Equals, isSupervisor));
 
             if (trustedSupervisors != null)
@@ -529,10 +528,10 @@ using System.Collections.Generic;
 
             string supervisorId = "";
 
-            GridState gridLocationsCurrent = (GridState)this.GetControlValueContaining("gdTrustedSupervisors");
-            if ((gridLocationsCurrent != null) && (gridLocationsCurrent.DeletedKeys.Count > 0))
+            GridState gsTrustedSupervisors = (GridState)this.GetControlValueContaining("gdTrustedSupervisors");
+            if ((gsTrustedSupervisors != null) && (gsTrustedSupervisors.DeletedKeys.Count > 0))
             {
-                supervisorId = gridLocationsCurrent.DeletedKeys[0].ToString();
+                supervisorId = gsTrustedSupervisors.DeletedKeys[0].ToString();
             }
 
             if (supervisorId.Length > 0)
