@@ -312,7 +312,7 @@ namespace Welririx.ResourcesManager
         string nKey = saSplit[1];
 
         DBOperativeCollection dbops = new DBOperativeCollection();
-        bool res2 = false;
+        bool bLinkDeleted = false;
         switch (sNodeType)
         {
           case IDS_NODE_TRUSTEDSUP:
@@ -428,9 +428,9 @@ namespace Welririx.ResourcesManager
                 if (workOrderManager.WorkOrder.WorkOrderNumber == Convert.ToInt32(nKey))
                 {
                   res = ResourcesManagerBaseMethods.DeleteTransaction(workOrderManager);
-                  // res2 records whether a manager link was actually deleted, which decides below
-                  // between removing the tree node and showing the invalid-removal message.
-                  res2 = res.IsSuccess;
+                  // bLinkDeleted records whether a manager link was actually deleted, which decides
+                  // below between removing the tree node and showing the invalid-removal message.
+                  bLinkDeleted = res.IsSuccess;
                   notExist = false;
                   if (res.IsSuccess)
                   {
@@ -460,7 +460,7 @@ namespace Welririx.ResourcesManager
             {
               // Reached when the assignment was cleared but no manager link was deleted; the
               // informational message is shown and the tree node is left in place.
-              if (!res2)
+              if (!bLinkDeleted)
               {
                 string sMsg = LoadLocalString(IDS_INVALID_RECORD_REMOVAL);
                 OpenMessageBox(sMsg, CmdShowMessageBox.MessageBoxType.Informational);
@@ -484,9 +484,9 @@ namespace Welririx.ResourcesManager
                 if (serviceManager.ServiceRequest.ServiceRequestNumber == Convert.ToInt32(nKey))
                 {
                   res = ResourcesManagerBaseMethods.DeleteTransaction(serviceManager);
-                  // res2 stays false when no manager link matches the key, and the informational
-                  // message below is then shown.
-                  res2 = res.IsSuccess;
+                  // bLinkDeleted stays false when no manager link matches the key, and the
+                  // informational message below is then shown.
+                  bLinkDeleted = res.IsSuccess;
                   if (res.IsSuccess)
                   {
                     res += Page.AddCommand(new CmdTreeDeleteNode(IDS_ResoucesManager_Tree, sNodeId));
@@ -510,7 +510,7 @@ namespace Welririx.ResourcesManager
 
             if (res.IsSuccess)
             {
-              if (!res2)
+              if (!bLinkDeleted)
               {
                 string sMsg = LoadLocalString(IDS_INVALID_RECORD_REMOVAL);
                 OpenMessageBox(sMsg, CmdShowMessageBox.MessageBoxType.Informational);
