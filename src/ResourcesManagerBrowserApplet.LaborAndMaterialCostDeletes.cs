@@ -35,22 +35,21 @@ namespace Welririx.ResourcesManager
                 //get the selected node information
                 string sNodeInfo = tss.ActionNodeId;
                 string[] sNode = sNodeInfo.Split('.');
-                string sEmployeeId = sNode[0];
+                string sParent = sNode[0];
                 string sType = sNode[1];
                 string sKey = sNode[2];
                 string sActivity = sNode[3];
 
                 //get the cost key that selected from UI.
-                int nCostKey = 0;
                 // Returns 0 unless exactly one row is marked deleted in the grid chosen by the
                 // node key.
-                nCostKey = GetDeletedKey(sKey);
+                int nCostKey = GetDeletedKey(sKey);
 
                 //if 0, means no data selected 
                 if (nCostKey > 1)
                 {
                     //for project task
-                    if (sEmployeeId == IDS_NODE_GP)
+                    if (sParent == IDS_NODE_GP)
                     {
                         IGroupProjectLaborCost component = (IGroupProjectLaborCost)NewComponent("Welririx.WorkManagement.GroupProjectLaborCost");
                         if (component != null)
@@ -79,7 +78,7 @@ namespace Welririx.ResourcesManager
 
                         //for work order
                     }
-                    else if (sEmployeeId == "Work Orders")
+                    else if (sParent == "Work Orders")
                     {
                         ILaborCost component = (ILaborCost)NewComponent("Welririx.WorkManagement.LaborCost");
                         if (component != null)
@@ -104,7 +103,7 @@ namespace Welririx.ResourcesManager
 
                         //for Asset Service Request
                     }
-                    else if (sEmployeeId == IDS_NODE_SERVICE)
+                    else if (sParent == IDS_NODE_SERVICE)
                     {
                         ILaborInspectionCost component = (ILaborInspectionCost)NewComponent("Welririx.CRM.LaborInspectionCost");
                         if (component != null)
@@ -131,7 +130,7 @@ namespace Welririx.ResourcesManager
 
                         //for Asset Inspection
                     }
-                    else if (sEmployeeId == IDS_NODE_INSPECTION)
+                    else if (sParent == IDS_NODE_INSPECTION)
                     {
                         IAssetInspectionLaborCost component = (IAssetInspectionLaborCost)NewComponent("Welririx.AssetManagement.AssetInspectionLaborCost");
                         if (component != null)
@@ -180,20 +179,19 @@ namespace Welririx.ResourcesManager
                 //get the selected node information
                 string sNodeInfo = tss.ActionNodeId;
                 string[] sNode = sNodeInfo.Split('.');
-                string sEmployeeId = sNode[0];
+                string sParent = sNode[0];
                 string sType = sNode[1];
                 string sKey = sNode[2];
                 string sActivity = sNode[3];
 
                 //get the cost key that selected from UI.
-                int nCostKey = 0;
-                nCostKey = GetDeletedKey(sKey);
+                int nCostKey = GetDeletedKey(sKey);
 
                 //if 0, means no data selected 
                 if (nCostKey > 1)
                 {
                     //for project task
-                    if (sEmployeeId == IDS_NODE_GP)
+                    if (sParent == IDS_NODE_GP)
                     {
                         IGroupProjectPartCost component = (IGroupProjectPartCost)
                         NewComponent("Welririx.WorkManagement.GroupProjectPartCost");
@@ -219,7 +217,7 @@ namespace Welririx.ResourcesManager
 
                         //for work order
                     }
-                    else if (sEmployeeId == "Work Orders")
+                    else if (sParent == "Work Orders")
                     {
                         IMaterialCost component = (IMaterialCost)NewComponent("Welririx.WorkManagement.MaterialCost");
                         if (component != null)
@@ -244,7 +242,7 @@ namespace Welririx.ResourcesManager
 
                         //for Asset Service Request
                     }
-                    else if (sEmployeeId == IDS_NODE_SERVICE)
+                    else if (sParent == IDS_NODE_SERVICE)
                     {
                         IMaterialInspectionCost component = (IMaterialInspectionCost)NewComponent("Welririx.CRM.MaterialInspectionCost");
                         if (component != null)
@@ -309,13 +307,13 @@ namespace Welririx.ResourcesManager
                     break;
             }
 
-            GridState gsNotesAccepted = (GridState)GetControlValueContaining(sControl);
-            if (gsNotesAccepted != null)
+            GridState gsCosts = (GridState)GetControlValueContaining(sControl);
+            if (gsCosts != null)
             {
                 //only have one record was selected (to delete)
-                if (gsNotesAccepted.DeletedKeys.Count == 1)
+                if (gsCosts.DeletedKeys.Count == 1)
                 {
-                    string sSelectedKey = Converter.CastToString(gsNotesAccepted.DeletedKeys[0]);
+                    string sSelectedKey = Converter.CastToString(gsCosts.DeletedKeys[0]);
                     // The first character of the stored key is a prefix; for example "C42" gives
                     // 42.
                     nCostKey = Converter.CastToInt(sSelectedKey.Substring(1));
@@ -336,7 +334,7 @@ namespace Welririx.ResourcesManager
 
             int nCostKey = 0;
 
-            const string DeleteMaterialColumnName = "gcSummaryOrdinal";
+            const string OrdinalColumnName = "gcSummaryOrdinal";
 
             switch (sNodeStart)
             {
@@ -361,14 +359,14 @@ namespace Welririx.ResourcesManager
                     break;
             }
 
-            GridState gsNotesAccepted = (GridState)GetControlValueContaining(sControl);
-            if (gsNotesAccepted != null)
+            GridState gsCosts = (GridState)GetControlValueContaining(sControl);
+            if (gsCosts != null)
             {
                 //only have one record was selected (to update)
-                if (gsNotesAccepted.Data.Table.Rows.Count == 1)
+                if (gsCosts.Data.Table.Rows.Count == 1)
                 {
                     //get the data from gridstate
-                    string sSelectedKey = gsNotesAccepted.Data.Table.Rows[0][DeleteMaterialColumnName].ToString();
+                    string sSelectedKey = gsCosts.Data.Table.Rows[0][OrdinalColumnName].ToString();
                     nCostKey = Converter.CastToInt(sSelectedKey.Substring(1));
                 }
 
