@@ -78,8 +78,8 @@ namespace Welririx.ResourcesManager
                             ds.Tables[0].Rows.Add(new object[] {
                                     "L" + oComponent.GetProperty("CostKey").ToString(),
                                      Converter.CastToInt(oComponent.GetProperty("CostKey")),
-                                    ((DateTime)(object)oComponent.GetProperty("ChargeDateTime")),
-                                    ((DateTime)(object)oComponent.GetProperty("ChargeDateTimeEnd")),
+                                    ((DateTime)oComponent.GetProperty("ChargeDateTime")),
+                                    ((DateTime)oComponent.GetProperty("ChargeDateTimeEnd")),
                                     IDS_NODE_LABOR,
                                     "",
                                     oComponent.GetProperty("Employee.EmployeeID").ToString(),
@@ -101,15 +101,15 @@ namespace Welririx.ResourcesManager
                             ds.Tables[0].Rows.Add(new object[] {
                                     "F" + oComponent.GetProperty("CostKey").ToString(),
                                      Converter.CastToInt(oComponent.GetProperty("CostKey")),
-                                    ((DateTime)(object)oComponent.GetProperty("ChargeDateTime")),
-                                    ((DateTime)(object)oComponent.GetProperty("ChargeDateTimeEnd")),
+                                    ((DateTime)oComponent.GetProperty("ChargeDateTime")),
+                                    ((DateTime)oComponent.GetProperty("ChargeDateTimeEnd")),
                                     IDS_NODE_FLEETEQUIP,
                                     oComponent.GetProperty("EquipmentType.Code"),
                                     oComponent.GetProperty("EquipmentUnit.ID").ToString(),
                                     oComponent.GetProperty("EquipmentType.Description").ToString() + oComponent.GetProperty("EquipmentUnit.UnitDesc").ToString(),
                                     Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")),
                                     "units",
-                                    Converter.CastToDouble(Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate"))),
+                                    Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate")),
                                     oComponent.GetProperty("SourceBudgetKey.BudgetNumberKey"),
                                     oComponent.GetProperty("DestinationBudgetKey.BudgetNumberKey"),
                                     oComponent.GetProperty("Comments").ToString(),
@@ -122,15 +122,15 @@ namespace Welririx.ResourcesManager
                             ds.Tables[0].Rows.Add(new object[] {
                                 "P" + oComponent.GetProperty("CostKey").ToString(),
                                  Converter.CastToInt(oComponent.GetProperty("CostKey")),
-                                ((DateTime)(object)oComponent.GetProperty("ChargeDateTime")),
-                                ((DateTime)(object)oComponent.GetProperty("ChargeDateTimeEnd")),
+                                ((DateTime)oComponent.GetProperty("ChargeDateTime")),
+                                ((DateTime)oComponent.GetProperty("ChargeDateTimeEnd")),
                                 IDS_NODE_PLANTEQUIP,
                                 oComponent.GetProperty("EquipmentType.Code"),
                                 oComponent.GetProperty("EquipmentUnit.ID").ToString(),
                                 oComponent.GetProperty("EquipmentType.Description").ToString() + oComponent.GetProperty("EquipmentUnit.UnitDesc").ToString(),
                                 Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")),
                                 "units",
-                                Converter.CastToDouble(Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate"))),
+                                Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate")),
                                 oComponent.GetProperty("SourceBudgetKey.BudgetNumberKey"),
                                 oComponent.GetProperty("DestinationBudgetKey.BudgetNumberKey"),
                                 oComponent.GetProperty("Comments").ToString(),
@@ -144,15 +144,15 @@ namespace Welririx.ResourcesManager
                             ds.Tables[0].Rows.Add(new object[] {
                                 "V" + oComponent.GetProperty("CostKey").ToString(),
                                  Converter.CastToInt(oComponent.GetProperty("CostKey")),
-                                ((DateTime)(object)oComponent.GetProperty("ChargeDateTime")),
-                                ((DateTime)(object)oComponent.GetProperty("ChargeDateTimeEnd")),
+                                ((DateTime)oComponent.GetProperty("ChargeDateTime")),
+                                ((DateTime)oComponent.GetProperty("ChargeDateTimeEnd")),
                                 IDS_NODE_VEHICLE,
                                 oComponent.GetProperty("VehicleType.Code"),
                                 oComponent.GetProperty("Vehicle.ID").ToString(),
                                 oComponent.GetProperty("VehicleType.Description").ToString() + oComponent.GetProperty("Vehicle.UnitDesc").ToString(),
                                 Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")),
                                 "units",
-                                Converter.CastToDouble(Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate"))),
+                                Converter.CastToDouble(oComponent.GetProperty("QuantityUsed")) * Converter.CastToDouble(oComponent.GetProperty("Rate")),
                                 oComponent.GetProperty("SourceBudgetKey.BudgetNumberKey"),
                                 oComponent.GetProperty("DestinationBudgetKey.BudgetNumberKey"),
                                 oComponent.GetProperty("Comments").ToString(),
@@ -416,11 +416,9 @@ namespace Welririx.ResourcesManager
                 string sSubChild = sNodes[2];
                 string sSubSubChild = sNodes[3];
 
-                int iKey = 0;
-
                 // The key of the row to delete is looked up by the cost kind. Keys of 1 or less
                 // mean nothing is deleted, but the info panel is still refreshed.
-                iKey = this.GetDeletedKey(sSubChild);
+                int iKey = this.GetDeletedKey(sSubChild);
 
                 if (iKey > 1)
                 {
