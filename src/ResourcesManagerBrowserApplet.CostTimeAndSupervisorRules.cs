@@ -151,12 +151,10 @@ namespace Welririx.ResourcesManager
 				var nodeKey = aSelectedNode[2];
 				var childKey = aSelectedNode[3];
 
-				var iKeyUpdated = 1;
-				var sKeyUpdated = NullDefault.StringDefault;
-				sKeyUpdated = Converter.CastToString(objCostUpdatedKey);
+				var sKeyUpdated = Converter.CastToString(objCostUpdatedKey);
 				// The first character of the updated key is dropped before conversion, so a key
 				// such as "R42" gives 42. An empty key makes Substring(1) throw.
-				iKeyUpdated = Converter.CastToInt(sKeyUpdated.Substring(1));
+				var iKeyUpdated = Converter.CastToInt(sKeyUpdated.Substring(1));
 
 				switch (nodeType)
 				{

@@ -26,12 +26,12 @@ namespace Welririx.ResourcesManager
 		public Result RuleDeleteEmpTB() 
 		{
 			Result r = Result.Success;
-			GridState ds = (GridState)this.GetControlValueContaining("gd_WOEmployeeTimeBreakdown");
+			GridState gsCosts = (GridState)this.GetControlValueContaining("gd_WOEmployeeTimeBreakdown");
 
-			if (ds != null && ds.DeletedKeys.Count > 0)
+			if (gsCosts != null && gsCosts.DeletedKeys.Count > 0)
 			{
 				// Keys of 1 or below are skipped, and no cost component is created for them.
-				int costKey = Converter.CastToInt(ds.DeletedKeys[0]);
+				int costKey = Converter.CastToInt(gsCosts.DeletedKeys[0]);
 
 				if (costKey > 1)
 				{
@@ -64,11 +64,11 @@ namespace Welririx.ResourcesManager
 		public Result RuleDeleteSREmpTB() 
 		{
 			Result r = Result.Success;
-			GridState ds = (GridState)this.GetControlValueContaining("gd_SREmployeeTimeBreakdown");
+			GridState gsCosts = (GridState)this.GetControlValueContaining("gd_SREmployeeTimeBreakdown");
 
-			if (ds != null && ds.DeletedKeys.Count > 0)
+			if (gsCosts != null && gsCosts.DeletedKeys.Count > 0)
 			{
-				int costKey = Converter.CastToInt(ds.DeletedKeys[0]);
+				int costKey = Converter.CastToInt(gsCosts.DeletedKeys[0]);
 
 				if (costKey > 1)
 				{
@@ -344,8 +344,7 @@ namespace Welririx.ResourcesManager
 				{
 					// For any other depth, segment 1 is the numeric id and segment 0 is the
 					// source. The argument order also changes, with the action name coming first.
-					int id = 0;
-					id = Converter.CastToInt(nodes[1]);	
+					int id = Converter.CastToInt(nodes[1]);	
 					r += this.CallChildApplet( "Welririx.Inventory.Transactions.TransactionsApplet", null, new object[] {"Reserve", id, nodes[0].ToString()} );					
 				}
 			}
@@ -453,16 +452,13 @@ namespace Welririx.ResourcesManager
 				else 
 					if (nodes.Length == 4) // Stock Item Node selected
 				{
-					string sEntityType = "";
-					string sEntityKey = "";
-					sEntityType = nodes[2];
-					sEntityKey = nodes[3];					
+					string sEntityType = nodes[2];
+					string sEntityKey = nodes[3];					
 					r += this.CallChildApplet( "Welririx.Inventory.Transactions.TransactionsApplet", null, new object[] {sEntityType, "Issue", sEntityKey} );
 				}
 				else  // Reservation
 				{
-					int id = 0;
-					id = Converter.CastToInt(nodes[1]);	
+					int id = Converter.CastToInt(nodes[1]);	
 					// Reservation nodes use the same id and source layout and the same argument
 					// order as the fallback branch in ReserveTransaction.
 					r += this.CallChildApplet( "Welririx.Inventory.Transactions.TransactionsApplet", null, new object[] {"Issue", id, nodes[0].ToString()} );					
