@@ -42,15 +42,15 @@ namespace Welririx.ResourcesManager
 				// under the new one.
 				empSchedules.Clear();
 			}
-			IFleetEquipmentScheduleCollection vehSchedules = (IFleetEquipmentScheduleCollection) CompList.GetByID(rm_FeqScheduleBind);
-			if (vehSchedules == null)
+			IFleetEquipmentScheduleCollection feqSchedules = (IFleetEquipmentScheduleCollection) CompList.GetByID(rm_FeqScheduleBind);
+			if (feqSchedules == null)
 			{
-				vehSchedules = (IFleetEquipmentScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection"); 
-				CompList.Add((IComponent) vehSchedules, rm_FeqScheduleBind);
+				feqSchedules = (IFleetEquipmentScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection"); 
+				CompList.Add((IComponent) feqSchedules, rm_FeqScheduleBind);
 			}
 			else
 			{
-				vehSchedules.Clear();
+				feqSchedules.Clear();
 			}
 			IPlantEquipmentScheduleCollection pieSchedules = (IPlantEquipmentScheduleCollection)CompList.GetByID(rm_PeqScheduleBind);
 			if (pieSchedules == null)
@@ -92,7 +92,7 @@ namespace Welririx.ResourcesManager
 						// Each later fetch runs only while every earlier fetch has succeeded.
 						// Failures are added into result, so the first error is kept.
 						if (result.IsSuccess )
-							result += vehSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
+							result += feqSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess )
 							result += pieSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
 						// The combined vehicle collection is filled only when the first three
@@ -112,7 +112,7 @@ namespace Welririx.ResourcesManager
 						//only pass NumberDate to schedulings.
 						result = empSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
-							result += vehSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
+							result += feqSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
 							result += pieSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 						if (!result.IsSuccess)
@@ -129,7 +129,7 @@ namespace Welririx.ResourcesManager
 						//only pass NumberDate to schedulings.
 						result = empSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
-							result = vehSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
+							result = feqSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
 							result = pieSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 						if (!result.IsSuccess)
@@ -174,10 +174,10 @@ namespace Welririx.ResourcesManager
 						empSchedules.Inspection=iInspectionNum;
 						result += empSchedules.Load();
 
-						vehSchedules.AssetType=iActivity;
-						vehSchedules.Source=sSource;
-						vehSchedules.Inspection=iInspectionNum;
-						result += vehSchedules.Load();
+						feqSchedules.AssetType=iActivity;
+						feqSchedules.Source=sSource;
+						feqSchedules.Inspection=iInspectionNum;
+						result += feqSchedules.Load();
 
 						pieSchedules.AssetType=iActivity;
 						pieSchedules.Source=sSource;
