@@ -173,11 +173,11 @@ namespace Welririx.ResourcesManager
                     {
                         case IDS_NODE_ASSIGNED:
                             {
-                                string sTemp = this.PagePath + "/AssignedGrid.ascx";
+                                string sAssignedGridPage = this.PagePath + "/AssignedGrid.ascx";
                                 // The assigned grid path is recorded as CurrentPage before the
                                 // swap, so later requests know which page is showing.
-                                this.SaveStateValue("CurrentPage",sTemp);
-                                rReturn = this.SwapView("uccInformation", sTemp);
+                                this.SaveStateValue("CurrentPage",sAssignedGridPage);
+                                rReturn = this.SwapView("uccInformation", sAssignedGridPage);
                                 rReturn += this.LoadEquipAssignedGrid(resourceId, resourceType);
                                 rReturn += this.LoadSchedulesGrid(resourceType, resourceId);
                                 // The resource type and id are kept in fields so that later grid
@@ -483,9 +483,9 @@ namespace Welririx.ResourcesManager
                     {
                         case IDS_NODE_ASSIGNED:
                             DataSet dsEmpAssignData = null;
-                            string sTemp1 = this.PagePath + "/Employee/EmployeeAssignment.ascx";
-                            this.SaveStateValue("CurrentPage",sTemp1);
-                            rReturn = this.SwapView("uccInformation", sTemp1);
+                            string sAssignmentPage = this.PagePath + "/Employee/EmployeeAssignment.ascx";
+                            this.SaveStateValue("CurrentPage",sAssignmentPage);
+                            rReturn = this.SwapView("uccInformation", sAssignmentPage);
                             rReturn += this.LoadEmpAssignedGrid(resourceID);
                             rReturn += this.LoadSchedulesGrid("Employee", resourceID);
                             if (rReturn.IsSuccess)
@@ -504,9 +504,9 @@ namespace Welririx.ResourcesManager
 
                         case IDS_NODE_EMPJOBCLASS:
 
-                            string sTemp2 = sPagePath + "/Employee/EmployeeJobClassifications.ascx";
-                            this.SaveStateValue("CurrentPage", sTemp2);
-                            rReturn = this.SwapView("uccInformation", sTemp2);
+                            string sJobClassPage = sPagePath + "/Employee/EmployeeJobClassifications.ascx";
+                            this.SaveStateValue("CurrentPage", sJobClassPage);
+                            rReturn = this.SwapView("uccInformation", sJobClassPage);
                             var jobClassification = (Grid)this.FindControl("EmployeeJobClassifications_Grid1");
                             jobClassification.Bind = "Employee.JobClassifications";
 
