@@ -151,9 +151,9 @@ namespace Welririx.ResourcesManager{
 			if(issueTransactions != null)
 				CompList.Remove(issueTransactions,"IssueTransCollection");
 			issueTransactions = (IIssueTransactionCollection)NewComponent("Welririx.Inventory.IssueTransactionCollection");
-			DBOperativeCollection wocDBOpCol = new DBOperativeCollection();
-			wocDBOpCol.Add(new IDOperativeByCommonID("Inventory","IssueTransaction.StockInformation.StockArea.StockArea",ComparisonOperator.Equal,sStockArea));
-			r += issueTransactions.Load(wocDBOpCol);
+			DBOperativeCollection issueFilter = new DBOperativeCollection();
+			issueFilter.Add(new IDOperativeByCommonID("Inventory","IssueTransaction.StockInformation.StockArea.StockArea",ComparisonOperator.Equal,sStockArea));
+			r += issueTransactions.Load(issueFilter);
 			// Registered under "IssueTransCollection" so later code can find the loaded
 			// transactions by that name.
 			CompList.Add(issueTransactions,"IssueTransCollection");
