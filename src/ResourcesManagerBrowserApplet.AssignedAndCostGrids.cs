@@ -124,8 +124,8 @@ namespace Welririx.ResourcesManager
 			{
 				string sMsg = "";
 				LoadLocalString (ref sMsg, "LoadChildrenRule", new string[] { });
-				result.Add(ResourcesManagerAppletErrors.FailedLoadingEmployeeById, ResultSeverity.Information, sMsg);
-				result.Add(ResourcesManagerAppletErrors.FailedLoadingEmployeeById, ResultSeverity.Information, "Failed to load child nodes");
+				result.Add(1056498, ResultSeverity.Information, sMsg);
+				result.Add(1056498, ResultSeverity.Information, "Failed to load child nodes");
 			}
 
 			return result;
