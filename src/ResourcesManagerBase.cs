@@ -1972,8 +1972,7 @@ namespace Welririx.ResourcesManager
             oWOManagers.Manager = sAppletUser;
 
             DBOperativeCollection myIDSOps = new DBOperativeCollection();
-            DBOperativeCollection myIDSOps0 = new DBOperativeCollection();
-            DBOperativeCollection parentIDSOps = new DBOperativeCollection();
+            DBOperativeCollection dateRangeIDSOps = new DBOperativeCollection();
             // A "ViewDate" held in state overrides today's date as the start of the window.
             DateTime dateTimeNow = (GetStateValue("ViewDate") != null) ? GetStateValue<DateTime>("ViewDate") : ServerApplication.GetDateNow();
             // Truncates to midnight so the window covers whole days. For example, with iViewRange
@@ -1986,14 +1985,14 @@ namespace Welririx.ResourcesManager
             // conditions then apply.
             if (iViewRange != 0)
             {
-                myIDSOps0.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
-                myIDSOps0.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
-                DBOperativeCollection myIDSOps1 = new DBOperativeCollection();
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
+                DBOperativeCollection scheduleIDSOps = new DBOperativeCollection();
                 // The two bounds are ANDed together, then ORed with a null schedule. Orders that
                 // have no scheduled date therefore always pass the window.
-                myIDSOps1.Add(new IDOpNestCollection(myIDSOps0, Concatinator.And, Concatinator.Or));
-                myIDSOps1.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
-                myIDSOps.Add(new IDOpNestCollection(myIDSOps1, Concatinator.Or, Concatinator.And));
+                scheduleIDSOps.Add(new IDOpNestCollection(dateRangeIDSOps, Concatinator.And, Concatinator.Or));
+                scheduleIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
+                myIDSOps.Add(new IDOpNestCollection(scheduleIDSOps, Concatinator.Or, Concatinator.And));
             }
             myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.CompletedDateTime", ComparisonOperator.EqualorIsNull, null));
             // The manager query runs first, so its orders take precedence and keep their position
@@ -2008,26 +2007,26 @@ namespace Welririx.ResourcesManager
             // The operative collections are reused for the assigned-to query, so they must be
             // cleared first. Otherwise the manager conditions would carry over.
             myIDSOps.Clear();
-            myIDSOps0.Clear();
+            dateRangeIDSOps.Clear();
             if (iViewRange != 0)
             {
-                myIDSOps0.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
-                myIDSOps0.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
-                DBOperativeCollection myIDSOps1 = new DBOperativeCollection();
-                myIDSOps1.Add(new IDOpNestCollection(myIDSOps0, Concatinator.And, Concatinator.Or));
-                myIDSOps1.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
-                myIDSOps.Add(new IDOpNestCollection(myIDSOps1, Concatinator.Or, Concatinator.And));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
+                DBOperativeCollection scheduleIDSOps = new DBOperativeCollection();
+                scheduleIDSOps.Add(new IDOpNestCollection(dateRangeIDSOps, Concatinator.And, Concatinator.Or));
+                scheduleIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
+                myIDSOps.Add(new IDOpNestCollection(scheduleIDSOps, Concatinator.Or, Concatinator.And));
             }
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.CompletedDateTime", ComparisonOperator.EqualorIsNull, null));
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator.Like, sAppletUser));
 
 
-            IWorkOrderCollection getWOCompList1 = NewComponent<IWorkOrderCollection>();
-            returnValue += getWOCompList1.Load(myIDSOps);
+            IWorkOrderCollection oAssignedWorkOrders = NewComponent<IWorkOrderCollection>();
+            returnValue += oAssignedWorkOrders.Load(myIDSOps);
             if (returnValue.IsSuccess)
             {
                 //This results are only WorkOrders that are assigned to this user.
-                foreach (IWorkOrder oWorkOrder in getWOCompList1)
+                foreach (IWorkOrder oWorkOrder in oAssignedWorkOrders)
                 {
                     // Skips orders already picked up through the manager link.
                     if (!addedWONos.Contains(oWorkOrder.WorkOrderNumber))
