@@ -1195,9 +1195,9 @@ namespace Welririx.ResourcesManager
               DBOperativeCollection myIDSOps = new DBOperativeCollection();
               string sComID = "ResourcesManager";
               string sSub = "EmployeeManager.Manager.EmployeeID";
-              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, (object)sAppUser));
+              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, sAppUser));
               sSub = "EmployeeManager.CurrentManager.EmployeeID";
-              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, (object)sAppUser));
+              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, sAppUser));
               // The two Like conditions are ORed inside one nest, and the nest is ANDed with
               // anything else in the parent collection.
               parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1467,8 +1467,8 @@ namespace Welririx.ResourcesManager
                      // The caller's object replaces any cached collection. The earlier lookup
                      // exists only to remove the old entry under the same key.
                      oFleetCol = (IFleetEquipmentManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      // As for employees, the owning manager and the current manager are ORed, so
                      // lent and borrowed equipment both appear.
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1483,8 +1483,8 @@ namespace Welririx.ResourcesManager
                      oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
                      if (oPlantCol != null) CompList.RemoveByID("PlantEquipmentManagers");
                      oPlantCol = (IPlantEquipmentManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
                      oResult += oPlantCol.Load(parentIDSOps);
                      CompList.Add(oPlantCol, "PlantEquipmentManagers");
@@ -1497,8 +1497,8 @@ namespace Welririx.ResourcesManager
                      oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
                      if (oVehicleCol != null) CompList.RemoveByID("VehicleManagers");
                      oVehicleCol = (IVehicleManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
                      oResult += oVehicleCol.Load(parentIDSOps);
                      CompList.Add(oVehicleCol, "VehicleManagers");
@@ -1840,7 +1840,7 @@ namespace Welririx.ResourcesManager
 
             // ID's
             myIDSOps.Add
-                (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager", ComparisonOperator.Equal, (object)sAppletUser));
+                (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager", ComparisonOperator.Equal, sAppletUser));
 
             myIDSOps.Add
                 (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.IsResolved", ComparisonOperator.Like, "N"));
@@ -1858,7 +1858,7 @@ namespace Welririx.ResourcesManager
             // are cleared first.
             myIDSOps.Clear();
             myIDSOps.Add
-                (new IDOperativeByCommonID("CRM", "ServiceRequest.Inspector.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                (new IDOperativeByCommonID("CRM", "ServiceRequest.Inspector.EmployeeID", ComparisonOperator.Like, sAppletUser));
 
             myIDSOps.Add
                 (new IDOperativeByCommonID("CRM", "ServiceRequest.IsResolved", ComparisonOperator.Like, "N"));
@@ -1979,7 +1979,7 @@ namespace Welririx.ResourcesManager
             // 7 the filter keeps scheduled times after day 0 at 00:00 and up to day 7 at 00:00,
             // plus unscheduled orders.
             dateTimeNow = new DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day, 0, 0, 0);
-            DateTime dateTimeAdded = dateTimeNow.AddDays(Converter.CastToDouble(iViewRange));
+            DateTime dateTimeAdded = dateTimeNow.AddDays(iViewRange);
             myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.Manager", ComparisonOperator.Equal, sAppletUser));
             // A range of 0 means no date filter at all. Only the manager and not-completed
             // conditions then apply.
@@ -2161,7 +2161,7 @@ namespace Welririx.ResourcesManager
 
             // ID's
             myIDSOps.Add
-                (new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager", ComparisonOperator.Equal, (object)sAppletUser));
+                (new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager", ComparisonOperator.Equal, sAppletUser));
 
             returnValue = oGPManagers.Load(null, myIDSOps);
 
