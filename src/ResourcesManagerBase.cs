@@ -756,9 +756,7 @@ namespace Welririx.ResourcesManager
            
             Result returnValue = Result.Success;
 
-            IStockAreaManagerCollection getStockAreaMgrsCompList = null;
-
-            getStockAreaMgrsCompList = (IStockAreaManagerCollection)base.CompList.GetByID
+            IStockAreaManagerCollection getStockAreaMgrsCompList = (IStockAreaManagerCollection)base.CompList.GetByID
                 ("StockAreaManagerCollection");
             
             if (getStockAreaMgrsCompList != null)
@@ -775,9 +773,7 @@ namespace Welririx.ResourcesManager
 
             base.CompList.Add(getStockAreaMgrsCompList, "StockAreaManagerCollection");         
             
-            IStockAreaCollection getStockAreaCompList = null;
-            
-            getStockAreaCompList = (IStockAreaCollection)base.NewComponent
+            IStockAreaCollection getStockAreaCompList = (IStockAreaCollection)base.NewComponent
                 ("Welririx.Inventory.StockAreaCollection");
             
             foreach (IStockAreaManager mgr in getStockAreaMgrsCompList)
@@ -882,9 +878,7 @@ namespace Welririx.ResourcesManager
 
             object tree = FindControl(IDS_ResoucesManager_Tree);
 
-            IStockAreaManagerCollection oSAmanager = null;
-
-            oSAmanager = (IStockAreaManagerCollection)CompList.GetByID("StockAreaManagerCollection");
+            IStockAreaManagerCollection oSAmanager = (IStockAreaManagerCollection)CompList.GetByID("StockAreaManagerCollection");
             
                         
             if (oSAmanager != null)                                                            
@@ -1185,8 +1179,7 @@ namespace Welririx.ResourcesManager
           public Result SetEmpCompList(string sAppUser)
           {
               Result result = Result.Success;
-              IEmployeeManagerCollection oEmpManagerCollection = null;
-              oEmpManagerCollection = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
+              IEmployeeManagerCollection oEmpManagerCollection = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
               if (oEmpManagerCollection != null) CompList.RemoveByID(rm_EMCollectionBind);
 
               oEmpManagerCollection = (IEmployeeManagerCollection)NewComponent("Welririx.ResourcesManager.EmployeeManagerCollection");
@@ -1214,8 +1207,7 @@ namespace Welririx.ResourcesManager
          {
              Result oRetResult = ResetNode(sNodeId);
 
-              IEmployeeManagerCollection getEmpMgrsCompList;
-              getEmpMgrsCompList = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
+              IEmployeeManagerCollection getEmpMgrsCompList = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
               if (getEmpMgrsCompList != null)
               {
                   if (getEmpMgrsCompList.Count > 0)
@@ -1461,8 +1453,7 @@ namespace Welririx.ResourcesManager
              {
                  case "Welririx.ResourcesManager.FleetEquipmentManagerCollection":
                      #region Set Fleet Equipment 
-                     IFleetEquipmentManagerCollection oFleetCol;
-                     oFleetCol = (IFleetEquipmentManagerCollection)CompList.GetByID("FleetEquipmentManagers");
+                     IFleetEquipmentManagerCollection oFleetCol = (IFleetEquipmentManagerCollection)CompList.GetByID("FleetEquipmentManagers");
                      if (oFleetCol != null) CompList.RemoveByID("FleetEquipmentManagers");
                      // The caller's object replaces any cached collection. The earlier lookup
                      // exists only to remove the old entry under the same key.
@@ -1479,8 +1470,7 @@ namespace Welririx.ResourcesManager
 
                  case "Welririx.ResourcesManager.PlantEquipmentManagerCollection":
                      #region Set Plant Equipment 
-                     IPlantEquipmentManagerCollection oPlantCol;
-                     oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
+                     IPlantEquipmentManagerCollection oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
                      if (oPlantCol != null) CompList.RemoveByID("PlantEquipmentManagers");
                      oPlantCol = (IPlantEquipmentManagerCollection)objType;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
@@ -1493,8 +1483,7 @@ namespace Welririx.ResourcesManager
 
                  case "Welririx.ResourcesManager.VehicleManagerCollection":
                      #region Set Vehicle 
-                     IVehicleManagerCollection oVehicleCol;
-                     oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
+                     IVehicleManagerCollection oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
                      if (oVehicleCol != null) CompList.RemoveByID("VehicleManagers");
                      oVehicleCol = (IVehicleManagerCollection)objType;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
