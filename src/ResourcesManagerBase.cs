@@ -885,11 +885,11 @@ namespace Welririx.ResourcesManager
             {
                 if (oSAmanager.Count > 0)
                 {
-                    foreach (IStockAreaManager sAreaManager in oSAmanager)
+                    foreach (IStockAreaManager oAreaManager in oSAmanager)
                     {
-                        if (sAreaManager.StockArea.HasStockAreaAccess())
+                        if (oAreaManager.StockArea.HasStockAreaAccess())
                         {                            
-                            string stockNumber = sAreaManager.StockArea.StockArea;
+                            string stockNumber = oAreaManager.StockArea.StockArea;
                             returnValue = LoadTreeNodes(tree, sNodeId + "." + stockNumber,
                             stockNumber, "page", stockMenuCommand, sNodeId);                            
                         }
@@ -1293,11 +1293,11 @@ namespace Welririx.ResourcesManager
              // Everything after the first dot is the id, so an id that itself contains dots stays
              // whole. For example, "Employees.A.B" gives "A.B".
              string sEmployeeId = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
-             IEmployee empTemp = (IEmployee)base.NewComponent("Welririx.Resources.Employee");
-             empTemp.EmployeeID = sEmployeeId;
-             empTemp.LoadByKey();
+             IEmployee oEmployee = (IEmployee)base.NewComponent("Welririx.Resources.Employee");
+             oEmployee.EmployeeID = sEmployeeId;
+             oEmployee.LoadByKey();
 
-             if (empTemp.Contact.Identity.FirstName != String.Empty || empTemp.Contact.Identity.LastName != String.Empty)
+             if (oEmployee.Contact.Identity.FirstName != String.Empty || oEmployee.Contact.Identity.LastName != String.Empty)
              {
                  result = AddEmployeeSubNode(sNodeId, sEmployeeId);
              }
@@ -1377,7 +1377,7 @@ namespace Welririx.ResourcesManager
          public Result LoadFleetEquipmentNode(object objTree, IFleetEquipmentManager objFleetEquipManager, string sNodeId, bool bInquireOnly, string sCurrentUser)
          {
              Result returnResult = Result.Success;
-             string fqKey = objFleetEquipManager.Asset.ID;
+             string fqID = objFleetEquipManager.Asset.ID;
              string asKey = objFleetEquipManager.Asset.AssetKey.ToString();
              string strIcon = "resource";
              MenuCommandCollection fqLoanMenu = new MenuCommandCollection();
@@ -1407,7 +1407,7 @@ namespace Welririx.ResourcesManager
 
              }
 
-             returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, fqKey, strIcon, fqLoanMenu, sNodeId);
+             returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, fqID, strIcon, fqLoanMenu, sNodeId);
 
              return returnResult;
          }
@@ -1438,12 +1438,12 @@ namespace Welririx.ResourcesManager
          /// instance is loaded and cached under the type's key. Any other type falls through with
          /// nothing loaded and returns Success.
          /// </summary>
-         public Result SetEquipCompList(object objType, string sAppletUser)                     
+         public Result SetEquipCompList(object objCollection, string sAppletUser)                     
          {  
            
              Result oResult = Result.Success;
 
-             string sEquipType = objType.GetType().ToString();
+             string sEquipType = objCollection.GetType().ToString();
 
              DBOperativeCollection myIDSOps = new DBOperativeCollection();
 
@@ -1457,7 +1457,7 @@ namespace Welririx.ResourcesManager
                      if (oFleetCol != null) CompList.RemoveByID("FleetEquipmentManagers");
                      // The caller's object replaces any cached collection. The earlier lookup
                      // exists only to remove the old entry under the same key.
-                     oFleetCol = (IFleetEquipmentManagerCollection)objType;
+                     oFleetCol = (IFleetEquipmentManagerCollection)objCollection;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      // As for employees, the owning manager and the current manager are ORed, so
@@ -1472,7 +1472,7 @@ namespace Welririx.ResourcesManager
                      #region Set Plant Equipment 
                      IPlantEquipmentManagerCollection oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
                      if (oPlantCol != null) CompList.RemoveByID("PlantEquipmentManagers");
-                     oPlantCol = (IPlantEquipmentManagerCollection)objType;
+                     oPlantCol = (IPlantEquipmentManagerCollection)objCollection;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1485,7 +1485,7 @@ namespace Welririx.ResourcesManager
                      #region Set Vehicle 
                      IVehicleManagerCollection oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
                      if (oVehicleCol != null) CompList.RemoveByID("VehicleManagers");
-                     oVehicleCol = (IVehicleManagerCollection)objType;
+                     oVehicleCol = (IVehicleManagerCollection)objCollection;
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1529,7 +1529,7 @@ namespace Welririx.ResourcesManager
          public Result LoadPlantEquipNode(object objTree, IPlantEquipmentManager objPlantEquipManager, string sNodeId, bool bInquireOnly, string sCurrentUser)                                    
          {
              Result returnResult = Result.Success;
-            string plantKey = objPlantEquipManager.Asset.ID;
+            string plantID = objPlantEquipManager.Asset.ID;
             string asKey = objPlantEquipManager.Asset.AssetKey.ToString();
             string strIcon = "resource";
             MenuCommandCollection plantLoanMenu = new MenuCommandCollection();
@@ -1559,7 +1559,7 @@ namespace Welririx.ResourcesManager
 
             }
 
-            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, plantKey, strIcon, plantLoanMenu, sNodeId);
+            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, plantID, strIcon, plantLoanMenu, sNodeId);
             return returnResult;
          }
 
@@ -1594,7 +1594,7 @@ namespace Welririx.ResourcesManager
          public Result LoadVehicleNode(object objTree, IVehicleManager objVehicleManager, string sNodeId, bool bInquireOnly, string sCurrentUser)                                    
          {
              Result returnResult = Result.Success;
-            string vehicleKey = objVehicleManager.Asset.ID;
+            string vehicleID = objVehicleManager.Asset.ID;
             string asKey = objVehicleManager.Asset.AssetKey.ToString();
             string strIcon = "resource";
             MenuCommandCollection vehicleLoanMenu = new MenuCommandCollection();
@@ -1624,7 +1624,7 @@ namespace Welririx.ResourcesManager
 
             }
 
-            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, vehicleKey, strIcon, vehicleLoanMenu, sNodeId);
+            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, vehicleID, strIcon, vehicleLoanMenu, sNodeId);
             
             return returnResult;
          }
@@ -2351,14 +2351,14 @@ namespace Welririx.ResourcesManager
             {
                 returnValue = AddChildNode(sNodeID, sPage + ".Assigned." + sSplit[1], NodeAssigned(), "none");
 
-                MenuCommandCollection oLoanMenu = new MenuCommandCollection();
+                MenuCommandCollection oAssignedMenu = new MenuCommandCollection();
                 if (!bInquireOnly)
                 {
-                    oLoanMenu.Add(new MenuCommand(InsertCostFromSchedule(), "InsertCostFromSchedules"));
+                    oAssignedMenu.Add(new MenuCommand(InsertCostFromSchedule(), "InsertCostFromSchedules"));
                     if (bIsWorkOrder)
-                        oLoanMenu.Add(new MenuCommand(InsertCostFromEstimate(), "InsertCostFromEstimates"));
+                        oAssignedMenu.Add(new MenuCommand(InsertCostFromEstimate(), "InsertCostFromEstimates"));
                 }
-                returnValue += Page.AddCommand(new CmdAddTreeContextMenuCommands(IDS_ResoucesManager_Tree, sPage + ".Assigned." + sSplit[1], false, oLoanMenu));
+                returnValue += Page.AddCommand(new CmdAddTreeContextMenuCommands(IDS_ResoucesManager_Tree, sPage + ".Assigned." + sSplit[1], false, oAssignedMenu));
 
                 // Replaces the accumulated result, so a failure from the menu command is not
                 // reported.
