@@ -86,92 +86,92 @@ namespace Welririx.ResourcesManager
 
         public string AddEmployeeList()
         {
-            string sNoClass = "Add Employee";
+            string sAddEmployeeList = "Add Employee";
 
-            base.LoadLocalString(ref sNoClass, "AddEmployeeList");
+            base.LoadLocalString(ref sAddEmployeeList, "AddEmployeeList");
 
-            return sNoClass;
+            return sAddEmployeeList;
         }
 
         public string AddFleetEquipmentList()
         {
-            string sNoClass = "Add Fleet Equipment to List";
+            string sAddFleetEquipmentList = "Add Fleet Equipment to List";
 
-            base.LoadLocalString(ref sNoClass, "AddFleetEquipmentList");
+            base.LoadLocalString(ref sAddFleetEquipmentList, "AddFleetEquipmentList");
 
-            return sNoClass;
+            return sAddFleetEquipmentList;
         }
 
         public string AddPlantEquipmentList()
         {
-            string sNoClass = "Add Plant Equipment to List";
+            string sAddPlantEquipmentList = "Add Plant Equipment to List";
 
-            base.LoadLocalString(ref sNoClass, "AddPlantEquipmentList");
+            base.LoadLocalString(ref sAddPlantEquipmentList, "AddPlantEquipmentList");
 
-            return sNoClass;
+            return sAddPlantEquipmentList;
         }
 
         public string AddVehicleList()
         {
-            string sNoClass = "Add Vehicle to List";
+            string sAddVehicleList = "Add Vehicle to List";
 
-            base.LoadLocalString(ref sNoClass, "AddPVehicleList");
+            base.LoadLocalString(ref sAddVehicleList, "AddPVehicleList");
 
-            return sNoClass;
+            return sAddVehicleList;
         }
 
         public string AddStockAreaList()
         {
-            string sNoClass = "Add Stock Area to List";
+            string sAddStockAreaList = "Add Stock Area to List";
 
-            base.LoadLocalString(ref sNoClass, "AddStockAreaList");
+            base.LoadLocalString(ref sAddStockAreaList, "AddStockAreaList");
 
-            return sNoClass;
+            return sAddStockAreaList;
         }
 
         public string AddWorkOrder()
         {
-            string sNoClass = "Add Work Order";
+            string sAddWorkOrder = "Add Work Order";
 
-            base.LoadLocalString(ref sNoClass, "AddWorkOrder");
+            base.LoadLocalString(ref sAddWorkOrder, "AddWorkOrder");
 
-            return sNoClass;
+            return sAddWorkOrder;
         }
 
         public string AddWorkOrderList()
         {
-            string sNoClass = "Add Work Order to List";
+            string sAddWorkOrderList = "Add Work Order to List";
 
-            base.LoadLocalString(ref sNoClass, "AddWorkOrderList");
+            base.LoadLocalString(ref sAddWorkOrderList, "AddWorkOrderList");
 
-            return sNoClass;
+            return sAddWorkOrderList;
         }
 
         public string AddGroupProjectList()
         {
-            string sNoClass = "Add Group Project to List";
+            string sAddGroupProjectList = "Add Group Project to List";
 
-            base.LoadLocalString(ref sNoClass, "AddGroupProjectList");
+            base.LoadLocalString(ref sAddGroupProjectList, "AddGroupProjectList");
 
-            return sNoClass;
+            return sAddGroupProjectList;
         }
 
         public string AddServiceRequestList()
         {
-            string sNoClass = "Add Service Request to List";
+            string sAddServiceRequestList = "Add Service Request to List";
 
-            base.LoadLocalString(ref sNoClass, "AddServiceRequestList");
+            base.LoadLocalString(ref sAddServiceRequestList, "AddServiceRequestList");
 
-            return sNoClass;
+            return sAddServiceRequestList;
         }
 
         public string AddTrustedSupervisorList()
         {
-            string sNoClass = "Trust another Supervisor";
+            string sAddTrustedSupervisorList = "Trust another Supervisor";
 
-            base.LoadLocalString(ref sNoClass, "AddTrustedSupervisorList");
+            base.LoadLocalString(ref sAddTrustedSupervisorList, "AddTrustedSupervisorList");
 
-            return sNoClass;
+            return sAddTrustedSupervisorList;
         }
 
         public string EmployeeCalendarViewer()
