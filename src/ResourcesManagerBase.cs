@@ -1255,13 +1255,13 @@ namespace Welririx.ResourcesManager
                      else
                      {
                          empLoan.Add(new MenuCommand(RevokeResourceOption(rm_EMPLOYEE), "RevokeResource"));
-                         sIcon = "resourceout";
+                         sIcon = IDS_TREE_ICON_EMPLOYEE_LOANED_OUT;
                      }
                  }
                  else
                  {
                      empLoan.Add(new MenuCommand(ReturnResourceOption(rm_EMPLOYEE), "ReturnResource"));
-                     sIcon = "resourcein";
+                     sIcon = IDS_TREE_ICON_EMPLOYEE_ONLOAN;
                  }
                  empLoan.Add(new MenuCommand(OpenEmployee(), "OpenViewerRule"));
                  empLoan.Add(new MenuCommand(EmployeeCalendarViewer(), "OpenEmployeeCalendar"));
@@ -1396,13 +1396,13 @@ namespace Welririx.ResourcesManager
                      else  // manager != assisgned to
                      {
                          fqLoanMenu.Add(new MenuCommand(RevokeResourceOption("FEQ"), "RevokeResource"));
-                         strIcon = "resourceout";
+                         strIcon = IDS_TREE_ICON_FLEETEQUIP_LOANED_OUT;
                      }
                  }
                  else  //  manager != userName
                  {
                      fqLoanMenu.Add(new MenuCommand(ReturnResourceOption("FEQ"), "ReturnResource"));
-                     strIcon = "resourcein";
+                     strIcon = IDS_TREE_ICON_FLEETEQUIP_ONLOAN;
                  }
 
              }
@@ -1548,13 +1548,13 @@ namespace Welririx.ResourcesManager
                     else  // manager != assisgned to
                     {
                         plantLoanMenu.Add(new MenuCommand(RevokeResourceOption("PEQ"), "RevokeResource"));
-                        strIcon = "resourceout";
+                        strIcon = IDS_TREE_ICON_PLANTEQUIP_LOANED_OUT;
                     }
                 }
                 else  //  manager != userName
                 {
                     plantLoanMenu.Add(new MenuCommand(ReturnResourceOption("PEQ"), "ReturnResource"));
-                    strIcon = "resourcein";
+                    strIcon = IDS_TREE_ICON_PLANTEQUIP_ONLOAN;
                 }
 
             }
@@ -1613,13 +1613,13 @@ namespace Welririx.ResourcesManager
                     else  // manager != assisgned to
                     {
                         vehicleLoanMenu.Add(new MenuCommand(RevokeResourceOption("VEH"), "RevokeResource"));
-                        strIcon = "resourceout";
+                        strIcon = IDS_TREE_ICON_VEHICLE_LOANED_OUT;
                     }
                 }
                 else  //  manager != userName
                 {
                     vehicleLoanMenu.Add(new MenuCommand(ReturnResourceOption("VEH"), "ReturnResource"));
-                    strIcon = "resourcein";   
+                    strIcon = IDS_TREE_ICON_VEHICLE_ONLOAN;   
                 }
 
             }
@@ -2133,11 +2133,11 @@ namespace Welririx.ResourcesManager
             Result returnValue = Result.Success;
 
 
-            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID("GroupProjectWO");
+            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID(rm_GroupProjectBind);
 
             if (getGPCompList != null)
             {
-                CompList.RemoveByID("GroupProjectWO");
+                CompList.RemoveByID(rm_GroupProjectBind);
             }
 
             getGPCompList = (IGroupProjectCollection)NewComponent
@@ -2164,7 +2164,7 @@ namespace Welririx.ResourcesManager
                 }
             }
 
-            CompList.Add(getGPCompList, "GroupProjectWO");
+            CompList.Add(getGPCompList, rm_GroupProjectBind);
             return returnValue;
         }
 
@@ -2194,7 +2194,7 @@ namespace Welririx.ResourcesManager
 
             object oTree = FindControl(IDS_ResoucesManager_Tree);
 
-            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID("GroupProjectWO");
+            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID(rm_GroupProjectBind);
 
             if (getGPCompList != null)
             {
