@@ -806,7 +806,6 @@ namespace Welririx.ResourcesManager
             string[] oSplitId = sNodeId.Split('.');
             // The stock area is the last segment of the id. For example, "u.Stock Area.SA1" gives
             // "SA1".
-            string sAppUser = oSplitId[0];
             string stockId = oSplitId[oSplitId.Length - 1];
             
             
@@ -916,8 +915,6 @@ namespace Welririx.ResourcesManager
             Result returnValue = ResetNode(sNodeId);
             bool bHasMenuCommands = false;
             string[] arrNodeId = sNodeId.Split('.');
-
-            string sAppUserID = arrNodeId[0];
 
             if (sNodeId.IndexOf(IDS_NODE_CLASSIFICATION) > 0)
             {
@@ -1091,7 +1088,6 @@ namespace Welririx.ResourcesManager
 
                   string[] arrNodeId = sNodeId.Split('.');
 
-                  string sAppUserID = arrNodeId[0];
                   string sPartNumber = arrNodeId[arrNodeId.Length - 1];
                   string sStockArea = arrNodeId[arrNodeId.Length - 2];
 
@@ -1422,7 +1418,6 @@ namespace Welririx.ResourcesManager
          
              Result result = ResetNode(sNodeId);
              string[] arNodes = sNodeId.Split('.');
-             string sNodeName = arNodes[0];
 
              result = AddChildNode(sNodeId, sAssignPrefix + "." + arNodes[1], NodeAssigned(), "none");
              result = NoMoreTreeNodes(sAssignPrefix + "." + arNodes[1]);
@@ -2228,7 +2223,6 @@ namespace Welririx.ResourcesManager
         public Result LoadTrustedSupervisorNodes(string sAppletUser, string sNodeId)
         {
             Result returnValue = ResetNode(sNodeId);
-            string sNodeName = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
 
             ITrustedSupervisorManagerCollection oTrustedSupervisorManager =
                 (ITrustedSupervisorManagerCollection)NewComponent("Welririx.ResourcesManager.TrustedSupervisorManagerCollection");
@@ -2439,7 +2433,6 @@ namespace Welririx.ResourcesManager
         /// </summary>
         public Result AddChildNode(string sNodeId, string sChildNode, string sIconFileName)
         {
-            Result result = Result.Success;
             TreeNodeWeb oNode = new TreeNodeWeb(sChildNode, sChildNode);
             oNode.IconUrl = sIconFileName;
 
@@ -2447,7 +2440,6 @@ namespace Welririx.ResourcesManager
         }
         public Result AddChildNode(string sNodeId, string sChildNodeId, string sChildNode, string sIconFileName)
         {
-            Result returnValue = Result.Success;
             TreeNodeWeb oNode = new TreeNodeWeb(sChildNodeId, sChildNode);
             oNode.IconUrl = sIconFileName;
             return AddTreeNode(sNodeId, oNode);
@@ -2478,8 +2470,6 @@ namespace Welririx.ResourcesManager
         /// </summary>
         protected void RemoveTreeNode(string sNodeId)
         {
-            string[] arNodes = sNodeId.Split('.');
-            string sNodeName = arNodes[0];
             if (htHasNodeId(sNodeId))
             {
                 htDeleteNodeId(sNodeId);
