@@ -1231,7 +1231,7 @@ namespace Welririx.ResourcesManager
          {
              Result returnValue = Result.Success;
 
-             string sEmpNumber;
+             string sEmpNodeId;
              string sEmpName;
              string sIcon = "resource";
 
@@ -1266,13 +1266,13 @@ namespace Welririx.ResourcesManager
              object tree = FindControl(IDS_ResoucesManager_Tree);
              // The node id is always "Employees." plus the employee id. LoadEmployeeSubNodes
              // relies on this and takes everything after the first dot as the id.
-             sEmpNumber = "Employees." + oEmployeeManager.Employee.EmployeeID;
+             sEmpNodeId = "Employees." + oEmployeeManager.Employee.EmployeeID;
              // The label falls back to "(No Name)" only when both first and last name are empty.
              if (oEmployeeManager.Employee.Contact.Identity.FirstName.Length > 0 || oEmployeeManager.Employee.Contact.Identity.LastName.Length > 0)
                  sEmpName = oEmployeeManager.Employee.EmployeeID + " - " + oEmployeeManager.Employee.Name;
              else
                  sEmpName = oEmployeeManager.Employee.EmployeeID + " (No Name)";
-             returnValue = LoadTreeNodes(tree, sEmpNumber, sEmpName, sIcon, empLoan, IDS_NODE_EMP);
+             returnValue = LoadTreeNodes(tree, sEmpNodeId, sEmpName, sIcon, empLoan, IDS_NODE_EMP);
             
              return returnValue;
          }
@@ -2224,17 +2224,17 @@ namespace Welririx.ResourcesManager
         {
             Result returnValue = ResetNode(sNodeId);
 
-            ITrustedSupervisorManagerCollection oTrustedSupervisorManager =
+            ITrustedSupervisorManagerCollection oTrustedSupervisorManagers =
                 (ITrustedSupervisorManagerCollection)NewComponent("Welririx.ResourcesManager.TrustedSupervisorManagerCollection");
 
-            oTrustedSupervisorManager.Manager = sAppletUser;
+            oTrustedSupervisorManagers.Manager = sAppletUser;
 
 
-            oTrustedSupervisorManager.LoadByID();
+            oTrustedSupervisorManagers.LoadByID();
 
-            if (oTrustedSupervisorManager.Count > 0)
+            if (oTrustedSupervisorManagers.Count > 0)
             {
-                foreach (ITrustedSupervisorManager oTrustSupManager in oTrustedSupervisorManager)
+                foreach (ITrustedSupervisorManager oTrustSupManager in oTrustedSupervisorManagers)
                 {
                     returnValue = AddTreeNode(sNodeId, sNodeId + "." + oTrustSupManager.TrustedSupervisor.EmployeeID, oTrustSupManager.TrustedSupervisor.EmployeeID + "(" + oTrustSupManager.TrustedSupervisor.Contact.Identity.LastName + ", " + oTrustSupManager.TrustedSupervisor.Contact.Identity.FirstName + ")", "page");
                     returnValue = NoMoreTreeNodes(sNodeId + "." + oTrustSupManager.TrustedSupervisor.EmployeeID);
