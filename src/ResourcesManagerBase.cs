@@ -86,92 +86,92 @@ namespace Welririx.ResourcesManager
 
         public string AddEmployeeList()
         {
-            string sNoClass = "Add Employee";
+            string sAddEmployeeList = "Add Employee";
 
-            base.LoadLocalString(ref sNoClass, "AddEmployeeList");
+            base.LoadLocalString(ref sAddEmployeeList, "AddEmployeeList");
 
-            return sNoClass;
+            return sAddEmployeeList;
         }
 
         public string AddFleetEquipmentList()
         {
-            string sNoClass = "Add Fleet Equipment to List";
+            string sAddFleetEquipmentList = "Add Fleet Equipment to List";
 
-            base.LoadLocalString(ref sNoClass, "AddFleetEquipmentList");
+            base.LoadLocalString(ref sAddFleetEquipmentList, "AddFleetEquipmentList");
 
-            return sNoClass;
+            return sAddFleetEquipmentList;
         }
 
         public string AddPlantEquipmentList()
         {
-            string sNoClass = "Add Plant Equipment to List";
+            string sAddPlantEquipmentList = "Add Plant Equipment to List";
 
-            base.LoadLocalString(ref sNoClass, "AddPlantEquipmentList");
+            base.LoadLocalString(ref sAddPlantEquipmentList, "AddPlantEquipmentList");
 
-            return sNoClass;
+            return sAddPlantEquipmentList;
         }
 
         public string AddVehicleList()
         {
-            string sNoClass = "Add Vehicle to List";
+            string sAddVehicleList = "Add Vehicle to List";
 
-            base.LoadLocalString(ref sNoClass, "AddPVehicleList");
+            base.LoadLocalString(ref sAddVehicleList, "AddPVehicleList");
 
-            return sNoClass;
+            return sAddVehicleList;
         }
 
         public string AddStockAreaList()
         {
-            string sNoClass = "Add Stock Area to List";
+            string sAddStockAreaList = "Add Stock Area to List";
 
-            base.LoadLocalString(ref sNoClass, "AddStockAreaList");
+            base.LoadLocalString(ref sAddStockAreaList, "AddStockAreaList");
 
-            return sNoClass;
+            return sAddStockAreaList;
         }
 
         public string AddWorkOrder()
         {
-            string sNoClass = "Add Work Order";
+            string sAddWorkOrder = "Add Work Order";
 
-            base.LoadLocalString(ref sNoClass, "AddWorkOrder");
+            base.LoadLocalString(ref sAddWorkOrder, "AddWorkOrder");
 
-            return sNoClass;
+            return sAddWorkOrder;
         }
 
         public string AddWorkOrderList()
         {
-            string sNoClass = "Add Work Order to List";
+            string sAddWorkOrderList = "Add Work Order to List";
 
-            base.LoadLocalString(ref sNoClass, "AddWorkOrderList");
+            base.LoadLocalString(ref sAddWorkOrderList, "AddWorkOrderList");
 
-            return sNoClass;
+            return sAddWorkOrderList;
         }
 
         public string AddGroupProjectList()
         {
-            string sNoClass = "Add Group Project to List";
+            string sAddGroupProjectList = "Add Group Project to List";
 
-            base.LoadLocalString(ref sNoClass, "AddGroupProjectList");
+            base.LoadLocalString(ref sAddGroupProjectList, "AddGroupProjectList");
 
-            return sNoClass;
+            return sAddGroupProjectList;
         }
 
         public string AddServiceRequestList()
         {
-            string sNoClass = "Add Service Request to List";
+            string sAddServiceRequestList = "Add Service Request to List";
 
-            base.LoadLocalString(ref sNoClass, "AddServiceRequestList");
+            base.LoadLocalString(ref sAddServiceRequestList, "AddServiceRequestList");
 
-            return sNoClass;
+            return sAddServiceRequestList;
         }
 
         public string AddTrustedSupervisorList()
         {
-            string sNoClass = "Trust another Supervisor";
+            string sAddTrustedSupervisorList = "Trust another Supervisor";
 
-            base.LoadLocalString(ref sNoClass, "AddTrustedSupervisorList");
+            base.LoadLocalString(ref sAddTrustedSupervisorList, "AddTrustedSupervisorList");
 
-            return sNoClass;
+            return sAddTrustedSupervisorList;
         }
 
         public string EmployeeCalendarViewer()
@@ -756,9 +756,7 @@ namespace Welririx.ResourcesManager
            
             Result returnValue = Result.Success;
 
-            IStockAreaManagerCollection getStockAreaMgrsCompList = null;
-
-            getStockAreaMgrsCompList = (IStockAreaManagerCollection)base.CompList.GetByID
+            IStockAreaManagerCollection getStockAreaMgrsCompList = (IStockAreaManagerCollection)base.CompList.GetByID
                 ("StockAreaManagerCollection");
             
             if (getStockAreaMgrsCompList != null)
@@ -775,9 +773,7 @@ namespace Welririx.ResourcesManager
 
             base.CompList.Add(getStockAreaMgrsCompList, "StockAreaManagerCollection");         
             
-            IStockAreaCollection getStockAreaCompList = null;
-            
-            getStockAreaCompList = (IStockAreaCollection)base.NewComponent
+            IStockAreaCollection getStockAreaCompList = (IStockAreaCollection)base.NewComponent
                 ("Welririx.Inventory.StockAreaCollection");
             
             foreach (IStockAreaManager mgr in getStockAreaMgrsCompList)
@@ -810,7 +806,6 @@ namespace Welririx.ResourcesManager
             string[] oSplitId = sNodeId.Split('.');
             // The stock area is the last segment of the id. For example, "u.Stock Area.SA1" gives
             // "SA1".
-            string sAppUser = oSplitId[0];
             string stockId = oSplitId[oSplitId.Length - 1];
             
             
@@ -882,20 +877,18 @@ namespace Welririx.ResourcesManager
 
             object tree = FindControl(IDS_ResoucesManager_Tree);
 
-            IStockAreaManagerCollection oSAmanager = null;
-
-            oSAmanager = (IStockAreaManagerCollection)CompList.GetByID("StockAreaManagerCollection");
+            IStockAreaManagerCollection oSAmanager = (IStockAreaManagerCollection)CompList.GetByID("StockAreaManagerCollection");
             
                         
             if (oSAmanager != null)                                                            
             {
                 if (oSAmanager.Count > 0)
                 {
-                    foreach (IStockAreaManager sAreaManager in oSAmanager)
+                    foreach (IStockAreaManager oAreaManager in oSAmanager)
                     {
-                        if (sAreaManager.StockArea.HasStockAreaAccess())
+                        if (oAreaManager.StockArea.HasStockAreaAccess())
                         {                            
-                            string stockNumber = sAreaManager.StockArea.StockArea;
+                            string stockNumber = oAreaManager.StockArea.StockArea;
                             returnValue = LoadTreeNodes(tree, sNodeId + "." + stockNumber,
                             stockNumber, "page", stockMenuCommand, sNodeId);                            
                         }
@@ -922,8 +915,6 @@ namespace Welririx.ResourcesManager
             Result returnValue = ResetNode(sNodeId);
             bool bHasMenuCommands = false;
             string[] arrNodeId = sNodeId.Split('.');
-
-            string sAppUserID = arrNodeId[0];
 
             if (sNodeId.IndexOf(IDS_NODE_CLASSIFICATION) > 0)
             {
@@ -1097,7 +1088,6 @@ namespace Welririx.ResourcesManager
 
                   string[] arrNodeId = sNodeId.Split('.');
 
-                  string sAppUserID = arrNodeId[0];
                   string sPartNumber = arrNodeId[arrNodeId.Length - 1];
                   string sStockArea = arrNodeId[arrNodeId.Length - 2];
 
@@ -1185,8 +1175,7 @@ namespace Welririx.ResourcesManager
           public Result SetEmpCompList(string sAppUser)
           {
               Result result = Result.Success;
-              IEmployeeManagerCollection oEmpManagerCollection = null;
-              oEmpManagerCollection = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
+              IEmployeeManagerCollection oEmpManagerCollection = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
               if (oEmpManagerCollection != null) CompList.RemoveByID(rm_EMCollectionBind);
 
               oEmpManagerCollection = (IEmployeeManagerCollection)NewComponent("Welririx.ResourcesManager.EmployeeManagerCollection");
@@ -1195,9 +1184,9 @@ namespace Welririx.ResourcesManager
               DBOperativeCollection myIDSOps = new DBOperativeCollection();
               string sComID = "ResourcesManager";
               string sSub = "EmployeeManager.Manager.EmployeeID";
-              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, (object)sAppUser));
+              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, sAppUser));
               sSub = "EmployeeManager.CurrentManager.EmployeeID";
-              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, (object)sAppUser));
+              myIDSOps.Add(new IDOperativeByCommonID(sComID, sSub, ComparisonOperator.Like, sAppUser));
               // The two Like conditions are ORed inside one nest, and the nest is ANDed with
               // anything else in the parent collection.
               parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1214,8 +1203,7 @@ namespace Welririx.ResourcesManager
          {
              Result oRetResult = ResetNode(sNodeId);
 
-              IEmployeeManagerCollection getEmpMgrsCompList;
-              getEmpMgrsCompList = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
+              IEmployeeManagerCollection getEmpMgrsCompList = (IEmployeeManagerCollection)CompList.GetByID(rm_EMCollectionBind);
               if (getEmpMgrsCompList != null)
               {
                   if (getEmpMgrsCompList.Count > 0)
@@ -1243,7 +1231,7 @@ namespace Welririx.ResourcesManager
          {
              Result returnValue = Result.Success;
 
-             string sEmpNumber;
+             string sEmpNodeId;
              string sEmpName;
              string sIcon = "resource";
 
@@ -1263,13 +1251,13 @@ namespace Welririx.ResourcesManager
                      else
                      {
                          empLoan.Add(new MenuCommand(RevokeResourceOption(rm_EMPLOYEE), "RevokeResource"));
-                         sIcon = "resourceout";
+                         sIcon = IDS_TREE_ICON_EMPLOYEE_LOANED_OUT;
                      }
                  }
                  else
                  {
                      empLoan.Add(new MenuCommand(ReturnResourceOption(rm_EMPLOYEE), "ReturnResource"));
-                     sIcon = "resourcein";
+                     sIcon = IDS_TREE_ICON_EMPLOYEE_ONLOAN;
                  }
                  empLoan.Add(new MenuCommand(OpenEmployee(), "OpenViewerRule"));
                  empLoan.Add(new MenuCommand(EmployeeCalendarViewer(), "OpenEmployeeCalendar"));
@@ -1278,13 +1266,13 @@ namespace Welririx.ResourcesManager
              object tree = FindControl(IDS_ResoucesManager_Tree);
              // The node id is always "Employees." plus the employee id. LoadEmployeeSubNodes
              // relies on this and takes everything after the first dot as the id.
-             sEmpNumber = "Employees." + oEmployeeManager.Employee.EmployeeID;
+             sEmpNodeId = "Employees." + oEmployeeManager.Employee.EmployeeID;
              // The label falls back to "(No Name)" only when both first and last name are empty.
              if (oEmployeeManager.Employee.Contact.Identity.FirstName.Length > 0 || oEmployeeManager.Employee.Contact.Identity.LastName.Length > 0)
                  sEmpName = oEmployeeManager.Employee.EmployeeID + " - " + oEmployeeManager.Employee.Name;
              else
                  sEmpName = oEmployeeManager.Employee.EmployeeID + " (No Name)";
-             returnValue = LoadTreeNodes(tree, sEmpNumber, sEmpName, sIcon, empLoan, IDS_NODE_EMP);
+             returnValue = LoadTreeNodes(tree, sEmpNodeId, sEmpName, sIcon, empLoan, IDS_NODE_EMP);
             
              return returnValue;
          }
@@ -1301,11 +1289,11 @@ namespace Welririx.ResourcesManager
              // Everything after the first dot is the id, so an id that itself contains dots stays
              // whole. For example, "Employees.A.B" gives "A.B".
              string sEmployeeId = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
-             IEmployee empTemp = (IEmployee)base.NewComponent("Welririx.Resources.Employee");
-             empTemp.EmployeeID = sEmployeeId;
-             empTemp.LoadByKey();
+             IEmployee oEmployee = (IEmployee)base.NewComponent("Welririx.Resources.Employee");
+             oEmployee.EmployeeID = sEmployeeId;
+             oEmployee.LoadByKey();
 
-             if (empTemp.Contact.Identity.FirstName != String.Empty || empTemp.Contact.Identity.LastName != String.Empty)
+             if (oEmployee.Contact.Identity.FirstName != String.Empty || oEmployee.Contact.Identity.LastName != String.Empty)
              {
                  result = AddEmployeeSubNode(sNodeId, sEmployeeId);
              }
@@ -1385,7 +1373,7 @@ namespace Welririx.ResourcesManager
          public Result LoadFleetEquipmentNode(object objTree, IFleetEquipmentManager objFleetEquipManager, string sNodeId, bool bInquireOnly, string sCurrentUser)
          {
              Result returnResult = Result.Success;
-             string fqKey = objFleetEquipManager.Asset.ID;
+             string fqID = objFleetEquipManager.Asset.ID;
              string asKey = objFleetEquipManager.Asset.AssetKey.ToString();
              string strIcon = "resource";
              MenuCommandCollection fqLoanMenu = new MenuCommandCollection();
@@ -1404,18 +1392,18 @@ namespace Welririx.ResourcesManager
                      else  // manager != assisgned to
                      {
                          fqLoanMenu.Add(new MenuCommand(RevokeResourceOption("FEQ"), "RevokeResource"));
-                         strIcon = "resourceout";
+                         strIcon = IDS_TREE_ICON_FLEETEQUIP_LOANED_OUT;
                      }
                  }
                  else  //  manager != userName
                  {
                      fqLoanMenu.Add(new MenuCommand(ReturnResourceOption("FEQ"), "ReturnResource"));
-                     strIcon = "resourcein";
+                     strIcon = IDS_TREE_ICON_FLEETEQUIP_ONLOAN;
                  }
 
              }
 
-             returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, fqKey, strIcon, fqLoanMenu, sNodeId);
+             returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, fqID, strIcon, fqLoanMenu, sNodeId);
 
              return returnResult;
          }
@@ -1430,7 +1418,6 @@ namespace Welririx.ResourcesManager
          
              Result result = ResetNode(sNodeId);
              string[] arNodes = sNodeId.Split('.');
-             string sNodeName = arNodes[0];
 
              result = AddChildNode(sNodeId, sAssignPrefix + "." + arNodes[1], NodeAssigned(), "none");
              result = NoMoreTreeNodes(sAssignPrefix + "." + arNodes[1]);
@@ -1446,12 +1433,12 @@ namespace Welririx.ResourcesManager
          /// instance is loaded and cached under the type's key. Any other type falls through with
          /// nothing loaded and returns Success.
          /// </summary>
-         public Result SetEquipCompList(object objType, string sAppletUser)                     
+         public Result SetEquipCompList(object objCollection, string sAppletUser)                     
          {  
            
              Result oResult = Result.Success;
 
-             string sEquipType = objType.GetType().ToString();
+             string sEquipType = objCollection.GetType().ToString();
 
              DBOperativeCollection myIDSOps = new DBOperativeCollection();
 
@@ -1461,14 +1448,13 @@ namespace Welririx.ResourcesManager
              {
                  case "Welririx.ResourcesManager.FleetEquipmentManagerCollection":
                      #region Set Fleet Equipment 
-                     IFleetEquipmentManagerCollection oFleetCol;
-                     oFleetCol = (IFleetEquipmentManagerCollection)CompList.GetByID("FleetEquipmentManagers");
+                     IFleetEquipmentManagerCollection oFleetCol = (IFleetEquipmentManagerCollection)CompList.GetByID("FleetEquipmentManagers");
                      if (oFleetCol != null) CompList.RemoveByID("FleetEquipmentManagers");
                      // The caller's object replaces any cached collection. The earlier lookup
                      // exists only to remove the old entry under the same key.
-                     oFleetCol = (IFleetEquipmentManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     oFleetCol = (IFleetEquipmentManagerCollection)objCollection;
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "FleetEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      // As for employees, the owning manager and the current manager are ORed, so
                      // lent and borrowed equipment both appear.
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
@@ -1479,12 +1465,11 @@ namespace Welririx.ResourcesManager
 
                  case "Welririx.ResourcesManager.PlantEquipmentManagerCollection":
                      #region Set Plant Equipment 
-                     IPlantEquipmentManagerCollection oPlantCol;
-                     oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
+                     IPlantEquipmentManagerCollection oPlantCol = (IPlantEquipmentManagerCollection)CompList.GetByID("PlantEquipmentManagers");
                      if (oPlantCol != null) CompList.RemoveByID("PlantEquipmentManagers");
-                     oPlantCol = (IPlantEquipmentManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     oPlantCol = (IPlantEquipmentManagerCollection)objCollection;
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "PlantEquipmentManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
                      oResult += oPlantCol.Load(parentIDSOps);
                      CompList.Add(oPlantCol, "PlantEquipmentManagers");
@@ -1493,12 +1478,11 @@ namespace Welririx.ResourcesManager
 
                  case "Welririx.ResourcesManager.VehicleManagerCollection":
                      #region Set Vehicle 
-                     IVehicleManagerCollection oVehicleCol;
-                     oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
+                     IVehicleManagerCollection oVehicleCol = (IVehicleManagerCollection)CompList.GetByID("VehicleManagers");
                      if (oVehicleCol != null) CompList.RemoveByID("VehicleManagers");
-                     oVehicleCol = (IVehicleManagerCollection)objType;
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
-                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.CurrentManager.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                     oVehicleCol = (IVehicleManagerCollection)objCollection;
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.Manager.EmployeeID", ComparisonOperator.Like, sAppletUser));
+                     myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "VehicleManager.CurrentManager.EmployeeID", ComparisonOperator.Like, sAppletUser));
                      parentIDSOps.Add(new IDOpNestCollection(myIDSOps, Concatinator.Or, Concatinator.And));
                      oResult += oVehicleCol.Load(parentIDSOps);
                      CompList.Add(oVehicleCol, "VehicleManagers");
@@ -1540,7 +1524,7 @@ namespace Welririx.ResourcesManager
          public Result LoadPlantEquipNode(object objTree, IPlantEquipmentManager objPlantEquipManager, string sNodeId, bool bInquireOnly, string sCurrentUser)                                    
          {
              Result returnResult = Result.Success;
-            string plantKey = objPlantEquipManager.Asset.ID;
+            string plantID = objPlantEquipManager.Asset.ID;
             string asKey = objPlantEquipManager.Asset.AssetKey.ToString();
             string strIcon = "resource";
             MenuCommandCollection plantLoanMenu = new MenuCommandCollection();
@@ -1559,18 +1543,18 @@ namespace Welririx.ResourcesManager
                     else  // manager != assisgned to
                     {
                         plantLoanMenu.Add(new MenuCommand(RevokeResourceOption("PEQ"), "RevokeResource"));
-                        strIcon = "resourceout";
+                        strIcon = IDS_TREE_ICON_PLANTEQUIP_LOANED_OUT;
                     }
                 }
                 else  //  manager != userName
                 {
                     plantLoanMenu.Add(new MenuCommand(ReturnResourceOption("PEQ"), "ReturnResource"));
-                    strIcon = "resourcein";
+                    strIcon = IDS_TREE_ICON_PLANTEQUIP_ONLOAN;
                 }
 
             }
 
-            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, plantKey, strIcon, plantLoanMenu, sNodeId);
+            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, plantID, strIcon, plantLoanMenu, sNodeId);
             return returnResult;
          }
 
@@ -1605,7 +1589,7 @@ namespace Welririx.ResourcesManager
          public Result LoadVehicleNode(object objTree, IVehicleManager objVehicleManager, string sNodeId, bool bInquireOnly, string sCurrentUser)                                    
          {
              Result returnResult = Result.Success;
-            string vehicleKey = objVehicleManager.Asset.ID;
+            string vehicleID = objVehicleManager.Asset.ID;
             string asKey = objVehicleManager.Asset.AssetKey.ToString();
             string strIcon = "resource";
             MenuCommandCollection vehicleLoanMenu = new MenuCommandCollection();
@@ -1624,18 +1608,18 @@ namespace Welririx.ResourcesManager
                     else  // manager != assisgned to
                     {
                         vehicleLoanMenu.Add(new MenuCommand(RevokeResourceOption("VEH"), "RevokeResource"));
-                        strIcon = "resourceout";
+                        strIcon = IDS_TREE_ICON_VEHICLE_LOANED_OUT;
                     }
                 }
                 else  //  manager != userName
                 {
                     vehicleLoanMenu.Add(new MenuCommand(ReturnResourceOption("VEH"), "ReturnResource"));
-                    strIcon = "resourcein";   
+                    strIcon = IDS_TREE_ICON_VEHICLE_ONLOAN;   
                 }
 
             }
 
-            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, vehicleKey, strIcon, vehicleLoanMenu, sNodeId);
+            returnResult = LoadTreeNodes(objTree, sNodeId + "." + asKey, vehicleID, strIcon, vehicleLoanMenu, sNodeId);
             
             return returnResult;
          }
@@ -1840,7 +1824,7 @@ namespace Welririx.ResourcesManager
 
             // ID's
             myIDSOps.Add
-                (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager", ComparisonOperator.Equal, (object)sAppletUser));
+                (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager", ComparisonOperator.Equal, sAppletUser));
 
             myIDSOps.Add
                 (new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.IsResolved", ComparisonOperator.Like, "N"));
@@ -1858,7 +1842,7 @@ namespace Welririx.ResourcesManager
             // are cleared first.
             myIDSOps.Clear();
             myIDSOps.Add
-                (new IDOperativeByCommonID("CRM", "ServiceRequest.Inspector.EmployeeID", ComparisonOperator.Like, (object)sAppletUser));
+                (new IDOperativeByCommonID("CRM", "ServiceRequest.Inspector.EmployeeID", ComparisonOperator.Like, sAppletUser));
 
             myIDSOps.Add
                 (new IDOperativeByCommonID("CRM", "ServiceRequest.IsResolved", ComparisonOperator.Like, "N"));
@@ -1972,28 +1956,27 @@ namespace Welririx.ResourcesManager
             oWOManagers.Manager = sAppletUser;
 
             DBOperativeCollection myIDSOps = new DBOperativeCollection();
-            DBOperativeCollection myIDSOps0 = new DBOperativeCollection();
-            DBOperativeCollection parentIDSOps = new DBOperativeCollection();
+            DBOperativeCollection dateRangeIDSOps = new DBOperativeCollection();
             // A "ViewDate" held in state overrides today's date as the start of the window.
             DateTime dateTimeNow = (GetStateValue("ViewDate") != null) ? GetStateValue<DateTime>("ViewDate") : ServerApplication.GetDateNow();
             // Truncates to midnight so the window covers whole days. For example, with iViewRange
             // 7 the filter keeps scheduled times after day 0 at 00:00 and up to day 7 at 00:00,
             // plus unscheduled orders.
             dateTimeNow = new DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day, 0, 0, 0);
-            DateTime dateTimeAdded = dateTimeNow.AddDays(Converter.CastToDouble(iViewRange));
+            DateTime dateTimeAdded = dateTimeNow.AddDays(iViewRange);
             myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.Manager", ComparisonOperator.Equal, sAppletUser));
             // A range of 0 means no date filter at all. Only the manager and not-completed
             // conditions then apply.
             if (iViewRange != 0)
             {
-                myIDSOps0.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
-                myIDSOps0.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
-                DBOperativeCollection myIDSOps1 = new DBOperativeCollection();
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
+                DBOperativeCollection scheduleIDSOps = new DBOperativeCollection();
                 // The two bounds are ANDed together, then ORed with a null schedule. Orders that
                 // have no scheduled date therefore always pass the window.
-                myIDSOps1.Add(new IDOpNestCollection(myIDSOps0, Concatinator.And, Concatinator.Or));
-                myIDSOps1.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
-                myIDSOps.Add(new IDOpNestCollection(myIDSOps1, Concatinator.Or, Concatinator.And));
+                scheduleIDSOps.Add(new IDOpNestCollection(dateRangeIDSOps, Concatinator.And, Concatinator.Or));
+                scheduleIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
+                myIDSOps.Add(new IDOpNestCollection(scheduleIDSOps, Concatinator.Or, Concatinator.And));
             }
             myIDSOps.Add(new IDOperativeByCommonID("ResourcesManager", "WorkOrderManager.WorkOrder.CompletedDateTime", ComparisonOperator.EqualorIsNull, null));
             // The manager query runs first, so its orders take precedence and keep their position
@@ -2008,26 +1991,26 @@ namespace Welririx.ResourcesManager
             // The operative collections are reused for the assigned-to query, so they must be
             // cleared first. Otherwise the manager conditions would carry over.
             myIDSOps.Clear();
-            myIDSOps0.Clear();
+            dateRangeIDSOps.Clear();
             if (iViewRange != 0)
             {
-                myIDSOps0.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
-                myIDSOps0.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
-                DBOperativeCollection myIDSOps1 = new DBOperativeCollection();
-                myIDSOps1.Add(new IDOpNestCollection(myIDSOps0, Concatinator.And, Concatinator.Or));
-                myIDSOps1.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
-                myIDSOps.Add(new IDOpNestCollection(myIDSOps1, Concatinator.Or, Concatinator.And));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThan, dateTimeNow));
+                dateRangeIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.LessThanorEqualTo, dateTimeAdded));
+                DBOperativeCollection scheduleIDSOps = new DBOperativeCollection();
+                scheduleIDSOps.Add(new IDOpNestCollection(dateRangeIDSOps, Concatinator.And, Concatinator.Or));
+                scheduleIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.EqualorIsNull, null));
+                myIDSOps.Add(new IDOpNestCollection(scheduleIDSOps, Concatinator.Or, Concatinator.And));
             }
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.CompletedDateTime", ComparisonOperator.EqualorIsNull, null));
             myIDSOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator.Like, sAppletUser));
 
 
-            IWorkOrderCollection getWOCompList1 = NewComponent<IWorkOrderCollection>();
-            returnValue += getWOCompList1.Load(myIDSOps);
+            IWorkOrderCollection oAssignedWorkOrders = NewComponent<IWorkOrderCollection>();
+            returnValue += oAssignedWorkOrders.Load(myIDSOps);
             if (returnValue.IsSuccess)
             {
                 //This results are only WorkOrders that are assigned to this user.
-                foreach (IWorkOrder oWorkOrder in getWOCompList1)
+                foreach (IWorkOrder oWorkOrder in oAssignedWorkOrders)
                 {
                     // Skips orders already picked up through the manager link.
                     if (!addedWONos.Contains(oWorkOrder.WorkOrderNumber))
@@ -2145,11 +2128,11 @@ namespace Welririx.ResourcesManager
             Result returnValue = Result.Success;
 
 
-            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID("GroupProjectWO");
+            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID(rm_GroupProjectBind);
 
             if (getGPCompList != null)
             {
-                CompList.RemoveByID("GroupProjectWO");
+                CompList.RemoveByID(rm_GroupProjectBind);
             }
 
             getGPCompList = (IGroupProjectCollection)NewComponent
@@ -2162,7 +2145,7 @@ namespace Welririx.ResourcesManager
 
             // ID's
             myIDSOps.Add
-                (new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager", ComparisonOperator.Equal, (object)sAppletUser));
+                (new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager", ComparisonOperator.Equal, sAppletUser));
 
             returnValue = oGPManagers.Load(null, myIDSOps);
 
@@ -2176,7 +2159,7 @@ namespace Welririx.ResourcesManager
                 }
             }
 
-            CompList.Add(getGPCompList, "GroupProjectWO");
+            CompList.Add(getGPCompList, rm_GroupProjectBind);
             return returnValue;
         }
 
@@ -2206,7 +2189,7 @@ namespace Welririx.ResourcesManager
 
             object oTree = FindControl(IDS_ResoucesManager_Tree);
 
-            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID("GroupProjectWO");
+            IGroupProjectCollection getGPCompList = (IGroupProjectCollection)CompList.GetByID(rm_GroupProjectBind);
 
             if (getGPCompList != null)
             {
@@ -2240,19 +2223,18 @@ namespace Welririx.ResourcesManager
         public Result LoadTrustedSupervisorNodes(string sAppletUser, string sNodeId)
         {
             Result returnValue = ResetNode(sNodeId);
-            string sNodeName = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
 
-            ITrustedSupervisorManagerCollection oTrustedSupervisorManager =
+            ITrustedSupervisorManagerCollection oTrustedSupervisorManagers =
                 (ITrustedSupervisorManagerCollection)NewComponent("Welririx.ResourcesManager.TrustedSupervisorManagerCollection");
 
-            oTrustedSupervisorManager.Manager = sAppletUser;
+            oTrustedSupervisorManagers.Manager = sAppletUser;
 
 
-            oTrustedSupervisorManager.LoadByID();
+            oTrustedSupervisorManagers.LoadByID();
 
-            if (oTrustedSupervisorManager.Count > 0)
+            if (oTrustedSupervisorManagers.Count > 0)
             {
-                foreach (ITrustedSupervisorManager oTrustSupManager in oTrustedSupervisorManager)
+                foreach (ITrustedSupervisorManager oTrustSupManager in oTrustedSupervisorManagers)
                 {
                     returnValue = AddTreeNode(sNodeId, sNodeId + "." + oTrustSupManager.TrustedSupervisor.EmployeeID, oTrustSupManager.TrustedSupervisor.EmployeeID + "(" + oTrustSupManager.TrustedSupervisor.Contact.Identity.LastName + ", " + oTrustSupManager.TrustedSupervisor.Contact.Identity.FirstName + ")", "page");
                     returnValue = NoMoreTreeNodes(sNodeId + "." + oTrustSupManager.TrustedSupervisor.EmployeeID);
@@ -2363,14 +2345,14 @@ namespace Welririx.ResourcesManager
             {
                 returnValue = AddChildNode(sNodeID, sPage + ".Assigned." + sSplit[1], NodeAssigned(), "none");
 
-                MenuCommandCollection oLoanMenu = new MenuCommandCollection();
+                MenuCommandCollection oAssignedMenu = new MenuCommandCollection();
                 if (!bInquireOnly)
                 {
-                    oLoanMenu.Add(new MenuCommand(InsertCostFromSchedule(), "InsertCostFromSchedules"));
+                    oAssignedMenu.Add(new MenuCommand(InsertCostFromSchedule(), "InsertCostFromSchedules"));
                     if (bIsWorkOrder)
-                        oLoanMenu.Add(new MenuCommand(InsertCostFromEstimate(), "InsertCostFromEstimates"));
+                        oAssignedMenu.Add(new MenuCommand(InsertCostFromEstimate(), "InsertCostFromEstimates"));
                 }
-                returnValue += Page.AddCommand(new CmdAddTreeContextMenuCommands(IDS_ResoucesManager_Tree, sPage + ".Assigned." + sSplit[1], false, oLoanMenu));
+                returnValue += Page.AddCommand(new CmdAddTreeContextMenuCommands(IDS_ResoucesManager_Tree, sPage + ".Assigned." + sSplit[1], false, oAssignedMenu));
 
                 // Replaces the accumulated result, so a failure from the menu command is not
                 // reported.
@@ -2451,7 +2433,6 @@ namespace Welririx.ResourcesManager
         /// </summary>
         public Result AddChildNode(string sNodeId, string sChildNode, string sIconFileName)
         {
-            Result result = Result.Success;
             TreeNodeWeb oNode = new TreeNodeWeb(sChildNode, sChildNode);
             oNode.IconUrl = sIconFileName;
 
@@ -2459,7 +2440,6 @@ namespace Welririx.ResourcesManager
         }
         public Result AddChildNode(string sNodeId, string sChildNodeId, string sChildNode, string sIconFileName)
         {
-            Result returnValue = Result.Success;
             TreeNodeWeb oNode = new TreeNodeWeb(sChildNodeId, sChildNode);
             oNode.IconUrl = sIconFileName;
             return AddTreeNode(sNodeId, oNode);
@@ -2490,8 +2470,6 @@ namespace Welririx.ResourcesManager
         /// </summary>
         protected void RemoveTreeNode(string sNodeId)
         {
-            string[] arNodes = sNodeId.Split('.');
-            string sNodeName = arNodes[0];
             if (htHasNodeId(sNodeId))
             {
                 htDeleteNodeId(sNodeId);
