@@ -247,8 +247,7 @@ namespace Welririx.ResourcesManager {
             // The start date comes from ChargeDateTime and the end date from ChargeDateTimeEnd.
             // The times come from the two time boxes and are appended to each date before parsing.
             // For example, a start date of 3 March with "08:00" gives 3 March 08:00.
-            DateTime chargeTemp = (DateTime)labor.ChargeDateTime;
-            chargeStart = DateTime.Parse(chargeTemp.ToShortDateString() + " " + fromTime);
+            chargeStart = DateTime.Parse(labor.ChargeDateTime.ToShortDateString() + " " + fromTime);
             chargeEnd = DateTime.Parse(labor.ChargeDateTimeEnd.ToShortDateString() + " " + toTime);
 
 
@@ -262,8 +261,8 @@ namespace Welririx.ResourcesManager {
                     // The costing helper calls AddLaborUsageRecord once for each piece of the
                     // range. If any piece fails, the whole group project transaction below is
                     // rolled back.
-                    result += ResourceUsageUtils.ResourceUsageDateAndTimeCosting((DateTime)labor.ChargeDateTime,
-                    (DateTime)labor.ChargeDateTimeEnd, chargeStart, chargeEnd, new ResourceUsageParams(), new ResourceUsageUtils.AddUsageRecord(AddLaborUsageRecord), base.CurrentUser);
+                    result += ResourceUsageUtils.ResourceUsageDateAndTimeCosting(labor.ChargeDateTime,
+                    labor.ChargeDateTimeEnd, chargeStart, chargeEnd, new ResourceUsageParams(), new ResourceUsageUtils.AddUsageRecord(AddLaborUsageRecord), base.CurrentUser);
                 }
 
                 if (result.IsSuccess) {
@@ -389,8 +388,7 @@ namespace Welririx.ResourcesManager {
             string sourceBudNum = "";
             string destBudNum = "";
 
-            object temp = null;
-            temp = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
+            object temp = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
             if (temp != null) {
                 sourceBudNum = temp.ToString();
                 if (sourceBudget != null && sourceBudNum != "") {
@@ -434,7 +432,6 @@ namespace Welririx.ResourcesManager {
 
                 string fromTime = "";
                 string toTime = "";
-                temp = null;
                 temp = this.GetControlValueContaining("ebChargeFromTime");
                 if (temp != null) {
                     fromTime = temp.ToString();
@@ -657,7 +654,7 @@ namespace Welririx.ResourcesManager {
             // ** Check for null ChargeDateTimeEnd and put the charge start in its place
             DateTime workingDateTimeEnd = new DateTime();
             DateTime chargeDateTimeStart = (DateTime)eqUsage.GetProperty("ChargeDateTime");
-            DateTime chargeDateTimeEnd = (DateTime)(DateTime)eqUsage.GetProperty("ChargeDateTimeEnd");
+            DateTime chargeDateTimeEnd = (DateTime)eqUsage.GetProperty("ChargeDateTimeEnd");
             if (chargeDateTimeEnd.Ticks == 0) {
                 workingDateTimeEnd = new DateTime(chargeDateTimeStart.Year, chargeDateTimeStart.Month, chargeDateTimeStart.Day, chargeDateTimeStart.Hour, chargeDateTimeStart.Minute, chargeDateTimeStart.Second, chargeDateTimeStart.Millisecond);
                 eqUsage.SetProperty("ChargeDateTimeEnd", workingDateTimeEnd);
@@ -857,8 +854,7 @@ namespace Welririx.ResourcesManager {
 
                 string fromTime = "";
                 string toTime = "";
-                object temp = null;
-                temp = this.GetControlValueContaining("ebChargeFromTime");
+                object temp = this.GetControlValueContaining("ebChargeFromTime");
                 if (temp != null) {
                     fromTime = temp.ToString();
                 }
@@ -882,10 +878,9 @@ namespace Welririx.ResourcesManager {
                 string sourceBudNum = "";
                 string destBudNum = "";
 
-                object temp1 = null;
-                temp1 = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
-                if (temp1 != null) {
-                    sourceBudNum = temp1.ToString();
+                temp = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
+                if (temp != null) {
+                    sourceBudNum = temp.ToString();
                     if (sourceBudget != null && sourceBudNum != "") {
                         sourceBudget.Code= sourceBudNum;
                         result += sourceBudget.Load();
@@ -897,10 +892,9 @@ namespace Welririx.ResourcesManager {
                     }
                 }
 
-                object temp2 = null;
-                temp2 = this.GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
-                if (temp2 != null) {
-                    destBudNum = temp2.ToString();
+                temp = this.GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
+                if (temp != null) {
+                    destBudNum = temp.ToString();
                     if (destBudget != null && destBudNum != "") {
                         destBudget.Code = destBudNum;
                         result += destBudget.Load();
@@ -1023,13 +1017,12 @@ namespace Welririx.ResourcesManager {
                 // Update sourceBudget and destBudget if User has entered valid budget numbers.
                 IBudgetNumber sourceBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
                 IBudgetNumber destBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
-                object temp1 = null;
                 string sourceBudNum = "";
                 string destBudNum = "";
 
-                temp1 = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
-                if (temp1 != null) {
-                    sourceBudNum = temp1.ToString();
+                temp = this.GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
+                if (temp != null) {
+                    sourceBudNum = temp.ToString();
                     if (sourceBudget != null && sourceBudNum != "") {
                         sourceBudget.Code= sourceBudNum;
                         returnValue += sourceBudget.Load();
@@ -1041,10 +1034,9 @@ namespace Welririx.ResourcesManager {
                     }
                 }
 
-                object temp2 = null;
-                temp2 = this.GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
-                if (temp2 != null) {
-                    destBudNum = temp2.ToString();
+                temp = this.GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
+                if (temp != null) {
+                    destBudNum = temp.ToString();
                     if (destBudget != null && destBudNum != "") {
                         destBudget.Code = destBudNum;
                         returnValue += destBudget.Load();
@@ -1261,29 +1253,29 @@ namespace Welririx.ResourcesManager {
                     string fromTime = string.Empty;
                     string toTime = string.Empty;
 
-                    DateTime fromTime1 = Welririx.Core.Business.NullDefault.DateTimeDefault;
-                    DateTime toTime1 = Welririx.Core.Business.NullDefault.DateTimeDefault;
+                    DateTime chargeStart = Welririx.Core.Business.NullDefault.DateTimeDefault;
+                    DateTime chargeEnd = Welririx.Core.Business.NullDefault.DateTimeDefault;
 
                     if (oComp != null)
                     {
                         if (m_CostType == "Material")
                         {
-                            fromTime1 = (DateTime)oComp.GetProperty("ChargeDateTime");
+                            chargeStart = (DateTime)oComp.GetProperty("ChargeDateTime");
                             EditBox ebChargeStartDateTime = (EditBox)this.FindControl("editboxChargeFrom");
                             if (ebChargeStartDateTime != null)
                             {
-                                this.SetControlValue("editboxChargeFrom", fromTime1);
+                                this.SetControlValue("editboxChargeFrom", chargeStart);
                             }
                         }
                         else
                         {
-                            fromTime1 = (DateTime)(DateTime)oComp.GetProperty("ChargeDateTime");
-                            toTime1 = (DateTime)oComp.GetProperty("ChargeDateTimeEnd");
+                            chargeStart = (DateTime)oComp.GetProperty("ChargeDateTime");
+                            chargeEnd = (DateTime)oComp.GetProperty("ChargeDateTimeEnd");
                             // The hour and minute are joined without padding, so 09:05 shows as
                             // "9:5". This text still splits on ':' and parses back to the same
                             // time.
-                            fromTime = fromTime1.Hour + ":" + fromTime1.Minute;
-                            toTime = toTime1.Hour + ":" + toTime1.Minute;
+                            fromTime = chargeStart.Hour + ":" + chargeStart.Minute;
+                            toTime = chargeEnd.Hour + ":" + chargeEnd.Minute;
 
                             EditBox ebChargeFrom = (EditBox)this.FindControl("ebChargeFromTime");
                             if (ebChargeFrom != null)
