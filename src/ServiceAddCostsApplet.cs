@@ -571,11 +571,8 @@ namespace Welririx.ResourcesManager
 				}
 			}
 
-			IBudgetNumber comp = null;
-			IBudgetNumber comp2 = null;
-
-			comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-			comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+			IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+			IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
 			object val;
 			string sSourceBudNum = "";
@@ -587,13 +584,13 @@ namespace Welririx.ResourcesManager
 			{
 				sSourceBudNum = val.ToString();
 
-				if (comp != null && sSourceBudNum!="")
+				if (sourceBudget != null && sSourceBudNum!="")
 				{
-					comp.Code = sSourceBudNum;
-					res += comp.Load();
-					if (res.IsSuccess && comp.IsLoaded)
+					sourceBudget.Code = sSourceBudNum;
+					res += sourceBudget.Load();
+					if (res.IsSuccess && sourceBudget.IsLoaded)
 					{
-						cost.SourceBudgetKey = comp;
+						cost.SourceBudgetKey = sourceBudget;
 					}
 				}
 				else
@@ -607,13 +604,13 @@ namespace Welririx.ResourcesManager
 			{
 				sDestBudNum = val.ToString();
 
-				if (comp2 != null && sDestBudNum!="")
+				if (destBudget != null && sDestBudNum!="")
 				{
-					comp2.Code = sDestBudNum;
-					res += comp2.Load();
-					if (res.IsSuccess && comp2.IsLoaded)
+					destBudget.Code = sDestBudNum;
+					res += destBudget.Load();
+					if (res.IsSuccess && destBudget.IsLoaded)
 					{
-						cost.DestinationBudgetKey = comp2;
+						cost.DestinationBudgetKey = destBudget;
 					}
 				}
 				else
@@ -867,11 +864,8 @@ namespace Welririx.ResourcesManager
 	
 				if (toBeAdded)
 				{
-					IBudgetNumber comp = null;
-					IBudgetNumber comp2 = null;
-
-					comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-					comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
 					object val;
 					string sSourceBudNum = "";
@@ -881,13 +875,13 @@ namespace Welririx.ResourcesManager
 					{
 						sSourceBudNum = val.ToString();
 
-						if (comp != null && sSourceBudNum!="")
+						if (sourceBudget != null && sSourceBudNum!="")
 						{
-							comp.Code = sSourceBudNum;
-							res += comp.Load();
-							if (res.IsSuccess && comp.IsLoaded)
+							sourceBudget.Code = sSourceBudNum;
+							res += sourceBudget.Load();
+							if (res.IsSuccess && sourceBudget.IsLoaded)
 							{
-								res += curComp.SetProperty("SourceBudgetKey", comp);
+								res += curComp.SetProperty("SourceBudgetKey", sourceBudget);
 							}
 						}
 						else
@@ -901,13 +895,13 @@ namespace Welririx.ResourcesManager
 					{
 						sDestBudNum = val.ToString();
 
-						if (comp2 != null && sDestBudNum!="")
+						if (destBudget != null && sDestBudNum!="")
 						{
-							comp2.Code = sDestBudNum;
-							res += comp2.Load();
-							if (res.IsSuccess && comp2.IsLoaded)
+							destBudget.Code = sDestBudNum;
+							res += destBudget.Load();
+							if (res.IsSuccess && destBudget.IsLoaded)
 							{
-								res += curComp.SetProperty("DestinationBudgetKey", comp2);
+								res += curComp.SetProperty("DestinationBudgetKey", destBudget);
 							}
 						}
 						else
@@ -1450,11 +1444,8 @@ namespace Welririx.ResourcesManager
 						DateTime.Parse(chargeEndTime.ToShortDateString() + " " + chargeTimeEnd) );
 
 					// SWPM00137706 Enable the user to change budget numbers
-					IBudgetNumber comp = null;
-					IBudgetNumber comp2 = null;
-
-					comp = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
-					comp2 = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber sourceBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber destBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
 
 					object val;
 					string sSourceBudNum = "";
@@ -1464,13 +1455,13 @@ namespace Welririx.ResourcesManager
 					{
 						sSourceBudNum = val.ToString();
 
-						if (comp != null && sSourceBudNum!="")
+						if (sourceBudget != null && sSourceBudNum!="")
 						{
-							comp.Code = sSourceBudNum;
-							res += comp.Load();
-							if (res.IsSuccess && comp.IsLoaded)
+							sourceBudget.Code = sSourceBudNum;
+							res += sourceBudget.Load();
+							if (res.IsSuccess && sourceBudget.IsLoaded)
 							{
-								res += oComp.SetProperty("SourceBudgetKey", comp);
+								res += oComp.SetProperty("SourceBudgetKey", sourceBudget);
 							}
 						}
 						else
@@ -1484,13 +1475,13 @@ namespace Welririx.ResourcesManager
 					{
 						sDestBudNum = val.ToString();
 
-						if (comp2 != null && sDestBudNum!="")
+						if (destBudget != null && sDestBudNum!="")
 						{
-							comp2.Code = sDestBudNum;
-							res += comp2.Load();
-							if (res.IsSuccess && comp2.IsLoaded)
+							destBudget.Code = sDestBudNum;
+							res += destBudget.Load();
+							if (res.IsSuccess && destBudget.IsLoaded)
 							{
-								res += oComp.SetProperty("DestinationBudgetKey", comp2);
+								res += oComp.SetProperty("DestinationBudgetKey", destBudget);
 							}
 						}
 						else
@@ -1653,11 +1644,8 @@ namespace Welririx.ResourcesManager
 				cost.ChargeDateTimeStart = DateTime.Parse(cost.ChargeDateTimeStart.ToShortDateString() + " " + chargeTimeStart);
 				cost.ChargeDateTimeEnd = DateTime.Parse(cost.ChargeDateTimeEnd.ToShortDateString() + " " + chargeTimeEnd);
 
-				IBudgetNumber comp = null;
-				IBudgetNumber comp2 = null;
-
-				comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-				comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+				IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+				IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
 				object val1, val2;
 				string sSourceBudNum = "";
@@ -1667,13 +1655,13 @@ namespace Welririx.ResourcesManager
 				{
 					sSourceBudNum = val1.ToString();
 
-					if (comp != null && sSourceBudNum!="")
+					if (sourceBudget != null && sSourceBudNum!="")
 					{
-						comp.Code = sSourceBudNum;
-						res += comp.Load();
-						if (res.IsSuccess && comp.IsLoaded)
+						sourceBudget.Code = sSourceBudNum;
+						res += sourceBudget.Load();
+						if (res.IsSuccess && sourceBudget.IsLoaded)
 						{
-							cost.SourceBudgetKey = comp;
+							cost.SourceBudgetKey = sourceBudget;
 						}
 					}
 					else
@@ -1687,13 +1675,13 @@ namespace Welririx.ResourcesManager
 				{
 					sDestBudNum = val2.ToString();
 
-					if (comp2 != null && sDestBudNum!="")
+					if (destBudget != null && sDestBudNum!="")
 					{
-						comp2.Code = sDestBudNum;
-						res += comp2.Load();
-						if (res.IsSuccess && comp2.IsLoaded)
+						destBudget.Code = sDestBudNum;
+						res += destBudget.Load();
+						if (res.IsSuccess && destBudget.IsLoaded)
 						{
-							cost.DestinationBudgetKey = comp2;
+							cost.DestinationBudgetKey = destBudget;
 						}
 					}
 					else
