@@ -481,11 +481,11 @@ namespace Welririx.ResourcesManager
                             res = AddNewLaborUsage();
                         }
                     }
-                    else if (res.Code == 2)
+                    else if (res.Code == (long)AppletErrorCode.TIMEIncorrect)
                     {
                         res = this.OpenMessageBox(res.Description);
                     }
-                    else if (res.Code == 1)
+                    else if (res.Code == (long)AppletErrorCode.DATESIncorrect)
                     {
                         res = this.OpenMessageBox(res.Description);
                     }
@@ -515,11 +515,11 @@ namespace Welririx.ResourcesManager
                         res = AddNewEquipUsage();
                     }
                 }
-                else if (res.Code == 2)
+                else if (res.Code == (long)AppletErrorCode.TIMEIncorrect)
                 {
                     res = this.OpenMessageBox(res.Description);
                 }
-                else if (res.Code == 1)
+                else if (res.Code == (long)AppletErrorCode.DATESIncorrect)
                 {
                     res = this.OpenMessageBox(res.Description);
                 }
@@ -1157,14 +1157,14 @@ namespace Welririx.ResourcesManager
 
             DateTime chargeto = NullDefault.DateTimeDefault;
             DateTime chargefrom = (DateTime)comp.GetProperty("ChargeDateTimeStart");
-            DateTime chargeFromTime = (DateTime)comp.GetProperty("ChargeDateTimeEnd");
+            DateTime chargeEndDate = (DateTime)comp.GetProperty("ChargeDateTimeEnd");
             // Zero ticks means no end date was entered. The start value is copied into the end,
             // making a same-day charge.
-            if (chargeFromTime.Ticks == 0)
+            if (chargeEndDate.Ticks == 0)
             {
                 chargeto = new DateTime(chargefrom.Year, chargefrom.Month, chargefrom.Day, chargefrom.Hour, chargefrom.Minute, chargefrom.Second, chargefrom.Millisecond);
                 comp.SetProperty("ChargeDateTimeEnd", chargeto);
-                chargeFromTime = chargeto;
+                chargeEndDate = chargeto;
             }
 
 
@@ -1193,7 +1193,7 @@ namespace Welririx.ResourcesManager
             {
                 string msgTimeFormat = "Enter the charge times as H:M.";
                 this.LoadLocalString(ref msgTimeFormat, "ChargeTimeFormat");
-                return new Result(2, ResultSeverity.Error, msgTimeFormat);
+                return new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msgTimeFormat);
             }
 
             DateTime dtFrom, dtTo;
@@ -1201,13 +1201,13 @@ namespace Welririx.ResourcesManager
             // example, 14:00 to 09:00 on the same day gives code 2.
             dtFrom = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargefromtime[0]), Converter.CastToInt(chargefromtime[1]), 0);
             dtTo = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargetotime[0]), Converter.CastToInt(chargetotime[1]), 0);
-            // chargeFromTime holds the end date (the start date when none was entered), so the
+            // chargeEndDate holds the end date (the start date when none was entered), so the
             // time check runs for every charge that starts and ends on one date.
-            if (dtTo < dtFrom && chargefrom.ToShortDateString() == chargeFromTime.ToShortDateString())
+            if (dtTo < dtFrom && chargefrom.ToShortDateString() == chargeEndDate.ToShortDateString())
             {
                 string msgCheckTime = "ChargeToLessThanChargeFromTime";
                 this.LoadLocalString(ref msgCheckTime, msgCheckTime);
-                res += new Result(2, ResultSeverity.Error, msgCheckTime);
+                res += new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msgCheckTime);
             }
 
             if (res.IsSuccess && (DateTime)comp.GetProperty("ChargeDateTimeEnd") < (DateTime)comp.GetProperty("ChargeDateTimeStart"))
@@ -1216,7 +1216,7 @@ namespace Welririx.ResourcesManager
                 // res is replaced here, so the date error carries only the message load result and
                 // code 1.
                 res = this.LoadLocalString(ref msgCheckDate, msgCheckDate);
-                res += new Result(1, ResultSeverity.Error, msgCheckDate);
+                res += new Result((long)AppletErrorCode.DATESIncorrect, ResultSeverity.Error, msgCheckDate);
             }
 
             return res;
@@ -1232,7 +1232,7 @@ namespace Welririx.ResourcesManager
 			int iSRNumber = Converter.CastToInt(GetControlValueContaining("ebServiceRequest"));
 			res = CallChildApplet("Welririx.CRM.SRLookupApplet" , 
 				new EventDelegate(this.BackFromServiceRequestPopup),
-				new object[] {false , false , (int)iSRNumber});
+				new object[] {false , false , iSRNumber});
 			return res;
 		}
 
@@ -1385,19 +1385,19 @@ namespace Welririx.ResourcesManager
 				DateTime chargeStartTime = (DateTime)oComp.GetProperty("ChargeDateTimeStart");
 				DateTime chargeEndTime = (DateTime)oComp.GetProperty("ChargeDateTimeEnd");
 
-				object ebstarttime;
+				object objValue;
 				string chargeTimeStart = "";
 				string chargeTimeEnd = "";
 
-				ebstarttime = GetControlValueContaining("ebChargeFromTime");
-				if (ebstarttime != null)
+				objValue = GetControlValueContaining("ebChargeFromTime");
+				if (objValue != null)
 				{
-					chargeTimeStart = ebstarttime.ToString();
+					chargeTimeStart = objValue.ToString();
 				}
-				ebstarttime = GetControlValueContaining("ebChargeToTime");
-				if (ebstarttime != null)
+				objValue = GetControlValueContaining("ebChargeToTime");
+				if (objValue != null)
 				{
-					chargeTimeEnd = ebstarttime.ToString();
+					chargeTimeEnd = objValue.ToString();
 				}
                 // An empty end date takes the start date with the typed end time before the
                 // employee expiry is checked.
@@ -1647,13 +1647,12 @@ namespace Welririx.ResourcesManager
 				IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 				IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
-				object val1, val2;
 				string sSourceBudNum = "";
 				string sDestBudNum = "";
-				val1 = GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
-				if (val1 != null )
+				val = GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
+				if (val != null )
 				{
-					sSourceBudNum = val1.ToString();
+					sSourceBudNum = val.ToString();
 
 					if (sourceBudget != null && sSourceBudNum!="")
 					{
@@ -1670,10 +1669,10 @@ namespace Welririx.ResourcesManager
 					}
 				}
 
-				val2 = GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
-				if (val2 != null )
+				val = GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
+				if (val != null )
 				{
-					sDestBudNum = val2.ToString();
+					sDestBudNum = val.ToString();
 
 					if (destBudget != null && sDestBudNum!="")
 					{
