@@ -315,12 +315,12 @@ namespace Welririx.ResourcesManager
         protected override void SaveStateSettings(bool final)
         {
             //Save the Applet state settings.
-            SaveStateValue("m_sCurrentUser", (object)m_sCurrentUser);
-            SaveStateValue("_TypeNumber", (object)m_TypeNumber);
-            SaveStateValue("_CostType", (object)m_CostType);
-            SaveStateValue("_Type", (object)m_Type);
-            SaveStateValue("_CurrPage", (object)m_Page);
-            SaveStateValue("COSTKEY", (object)m_CostKey);
+            SaveStateValue("m_sCurrentUser", m_sCurrentUser);
+            SaveStateValue("_TypeNumber", m_TypeNumber);
+            SaveStateValue("_CostType", m_CostType);
+            SaveStateValue("_Type", m_Type);
+            SaveStateValue("_CurrPage", m_Page);
+            SaveStateValue("COSTKEY", m_CostKey);
 
             base.SaveStateSettings(final);
         }
@@ -789,7 +789,6 @@ namespace Welririx.ResourcesManager
             Result res = Result.Success;
 
             IComponent oCostComp = null;
-            DBOperativeCollection oCompList = new DBOperativeCollection();
             IEquipmentAsset oEquipmentAsset = null;
 
             if (m_CostType == "Fleet Equipment")
@@ -945,7 +944,7 @@ namespace Welririx.ResourcesManager
                     res += oCostComp.CommitTransaction("AddInspCost");
 
                     //Update total Usage
-                    string strTotalUsage = ((object)GetControlValueContaining("ebTotalUsage")).ToString();
+                    string strTotalUsage = GetControlValueContaining("ebTotalUsage").ToString();
 
                     if (strTotalUsage.Length > 0 && oEquipmentAsset != null)
                     {
@@ -988,11 +987,11 @@ namespace Welririx.ResourcesManager
                     string strKey = "";
                     if (m_CostType == "Vehicle")
                     {
-                        strKey = ((object)oCostComp.GetProperty("Vehicle.AssetKey")).ToString();
+                        strKey = oCostComp.GetProperty("Vehicle.AssetKey").ToString();
                     }
                     else
                     {
-                        strKey = ((object)oCostComp.GetProperty("EquipmentUnit.AssetKey")).ToString();
+                        strKey = oCostComp.GetProperty("EquipmentUnit.AssetKey").ToString();
                     }
                     //Handle to return to the equiment screen
                     if (m_TypeNumber > 1)  //came from asset type inspection with detail bar open, go to work order usage tab
@@ -1085,7 +1084,7 @@ namespace Welririx.ResourcesManager
                     {
                         // Vehicle costs carry the vehicle type and vehicle key. Equipment costs
                         // get their unit and type in the shared block below.
-                        vehicleCostNew.VehicleType.Code = ((object)oCostCompPrev.GetProperty("VehicleType.Code")).ToString();
+                        vehicleCostNew.VehicleType.Code = oCostCompPrev.GetProperty("VehicleType.Code").ToString();
                         vehicleCostNew.Vehicle.AssetKey = Converter.CastToInt(oCostCompPrev.GetProperty("Vehicle.AssetKey"));
                         oCostComp = vehicleCostNew;
                     }
@@ -1105,7 +1104,7 @@ namespace Welririx.ResourcesManager
 
             // QuantityUsed is read back through its string form and must be a parseable number, or
             // double.Parse throws.
-            double quantityUsed = double.Parse(((object)oCostCompPrev.GetProperty("QuantityUsed")).ToString());
+            double quantityUsed = double.Parse(oCostCompPrev.GetProperty("QuantityUsed").ToString());
 
             // As with labour hours, the quantity is spread across pieces only when days is above
             // 0.
@@ -1420,7 +1419,7 @@ namespace Welririx.ResourcesManager
                 //Update total Usage
                 if (res.IsSuccess)
                 {
-                    string strTotalUsage = ((object)GetControlValueContaining("ebTotalUsage")).ToString();
+                    string strTotalUsage = GetControlValueContaining("ebTotalUsage").ToString();
 
                     if (strTotalUsage.Length > 0 && oEquipmentAsset != null)
                     {
@@ -1454,11 +1453,11 @@ namespace Welririx.ResourcesManager
                     string strKey = "";
                     if (m_CostType == "Vehicle")
                     {
-                        strKey = ((object)oCostComp.GetProperty("Vehicle.AssetKey")).ToString();
+                        strKey = oCostComp.GetProperty("Vehicle.AssetKey").ToString();
                     }
                     else
                     {
-                        strKey = ((object)oCostComp.GetProperty("EquipmentUnit.AssetKey")).ToString();
+                        strKey = oCostComp.GetProperty("EquipmentUnit.AssetKey").ToString();
                     }
                     //Handle to return to the equiment screen
                     if (m_TypeNumber > 1)  //came from asset type inspection with detail bar open, go to work order usage tab
