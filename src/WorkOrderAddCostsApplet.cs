@@ -882,10 +882,10 @@ namespace Welririx.ResourcesManager {
                     res += tempComp.CommitTransaction("AddWOCost");
 
 					//saving TotalUsage 
-					string stenValue =  GetControlValueContaining("ebTotalUsage").ToString();
-					if (stenValue.Length > 0 && tempEquip != null)
+					string sTotalUsage =  GetControlValueContaining("ebTotalUsage").ToString();
+					if (sTotalUsage.Length > 0 && tempEquip != null)
 					{
-						double dValue = Converter.CastToDouble(stenValue);
+						double dValue = Converter.CastToDouble(sTotalUsage);
 
 						tempEquip.TotalUsage = dValue;
 						// A reading of zero or less is not saved, so the stored meter value cannot
@@ -1012,7 +1012,7 @@ namespace Welririx.ResourcesManager {
                         break;
                     tempV.VehicleType.Code = oldEqUsageComp.GetProperty("VehicleType.Code").ToString();
                     tempV.Vehicle.AssetKey = Converter.CastToInt(oldEqUsageComp.GetProperty("Vehicle.AssetKey"));
-                    tempAddEqUsageComp = (IVehicleCost)tempV;
+                    tempAddEqUsageComp = tempV;
 
                     break;
             }
@@ -1296,10 +1296,10 @@ namespace Welririx.ResourcesManager {
 				if (res.IsSuccess) 
 				{
 					//saving TotalUsage 
-					string stenValue =  GetControlValueContaining("ebTotalUsage").ToString();
-					if (stenValue.Length > 0 && tempEquip != null)
+					string sTotalUsage =  GetControlValueContaining("ebTotalUsage").ToString();
+					if (sTotalUsage.Length > 0 && tempEquip != null)
 					{
-						double dValue = Converter.CastToDouble(stenValue);
+						double dValue = Converter.CastToDouble(sTotalUsage);
 
 						tempEquip.TotalUsage = dValue;
 						if(tempEquip.TotalUsage > 0)
