@@ -34,7 +34,7 @@ namespace Welririx.ResourcesManager {
         /// </summary>
         public Result RuleAddLaborUsage() {
             Result result = Result.Success;
-            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID("GroupProjectLaborCost");
+            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
             if (ValidatePageControls()) {
                 // Both values are trimmed, so an entry that is only spaces counts as missing.
                 if (labor.Employee.EmployeeID.Trim() == "" && labor.JobClassification.Code.Trim() == "") {
@@ -157,7 +157,7 @@ namespace Welririx.ResourcesManager {
         /// </summary>
         private Result AddNewLaborUsage() {
             Result result = Result.Success;
-            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID("GroupProjectLaborCost");
+            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
 
             // get attributes from existing employee to populate new record
             bool isValid = true;
@@ -295,7 +295,7 @@ namespace Welririx.ResourcesManager {
         private Result AddLaborUsageRecord(DateTime chargeStart, DateTime chargeEnd, double days, double percentageHours, ResourceUsageParams laborParams) {
             Result returnValue = Result.Success;
 
-            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID("GroupProjectLaborCost");
+            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
             IGroupProjectLaborCost newLabor = (IGroupProjectLaborCost)this.NewComponent("Welririx.WorkManagement.GroupProjectLaborCost");
             returnValue = newLabor.BeginTransaction("AddLaborCosts");
 
@@ -972,7 +972,7 @@ namespace Welririx.ResourcesManager {
         /// </summary>
         Result UpdateLaborUsage() {
             Result returnValue = Result.Success;
-            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID("GroupProjectLaborCost");
+            IGroupProjectLaborCost labor = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
 
             // get attributes from existing employee to populate 
             bool isValid = true;

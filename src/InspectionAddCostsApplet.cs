@@ -358,8 +358,7 @@ namespace Welririx.ResourcesManager
         {
             Result res = Result.Success;
 
-            // The literal matches rm_LaborCost.
-            IAssetInspectionLaborCost laborCost = (IAssetInspectionLaborCost)CompList.GetByID("LaborCost");
+            IAssetInspectionLaborCost laborCost = (IAssetInspectionLaborCost)CompList.GetByID(rm_LaborCost);
 
             if (laborCost != null)
             {

@@ -321,7 +321,7 @@ namespace Welririx.ResourcesManager {
         public Result RuleAddLaborUsage()
         {
             Result res = Result.Success;
-            ILaborCost tempLaborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost tempLaborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 
             if (tempLaborCost != null)
             {
@@ -537,7 +537,7 @@ namespace Welririx.ResourcesManager {
 		private Result AddNewLaborUsage()
         {
             Result res = Result.Success;
-            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
             bool bContinueProcessing = true;
            
            IWorkOrder wo = (IWorkOrder) NewComponent("Welririx.WorkManagement.WorkOrder");
@@ -695,7 +695,7 @@ namespace Welririx.ResourcesManager {
         private Result AddLaborUsageRecord(DateTime chargeStart, DateTime chargeEnd, double days, double percentageHours, ResourceUsageParams laborParams)
         {
             Result res = Result.Success;
-            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 
             ILaborCost tempLaborCost = (ILaborCost)NewComponent("Welririx.WorkManagement.LaborCost");
             res = tempLaborCost.BeginTransaction("AddLaborCosts");
@@ -1360,7 +1360,7 @@ namespace Welririx.ResourcesManager {
 		private Result UpdateLaborUsage()
 		{
 			Result res = Result.Success;
-			ILaborCost tempLCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+			ILaborCost tempLCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 			bool bContinueProcessing = true;
 
 			// Check whether employee expired
