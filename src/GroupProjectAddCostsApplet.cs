@@ -178,7 +178,7 @@ namespace Welririx.ResourcesManager {
                         // An ExpireDate of DateTime.MinValue means the employee never expires.
                         // Otherwise the employee must still be active at the end of the charge,
                         // not just at its start.
-                        if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT && employee.ExpireDate < labor.ChargeDateTimeEnd) {
+                        if (employee.ExpireDate != NULL_DATETIME_DEFAULT && employee.ExpireDate < labor.ChargeDateTimeEnd) {
                             string message = "ExpiredEmployee";
                             this.LoadLocalString(ref message, message, labor.Employee.EmployeeID);
                             this.OpenMessageBox(message, CmdShowMessageBox.MessageBoxType.ERROR);
@@ -982,7 +982,7 @@ namespace Welririx.ResourcesManager {
                     employee.EmployeeID = labor.Employee.EmployeeID;
                     returnValue = employee.LoadByID();
                     if (returnValue.IsSuccess && !returnValue.IsNoDataFound) {
-                        if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT && employee.ExpireDate < labor.ChargeDateTimeEnd) {
+                        if (employee.ExpireDate != NULL_DATETIME_DEFAULT && employee.ExpireDate < labor.ChargeDateTimeEnd) {
                             string message = "ExpiredEmployee";
                             this.LoadLocalString(ref message, message, labor.Employee.EmployeeID);
                             this.OpenMessageBox(message, CmdShowMessageBox.MessageBoxType.ERROR);
@@ -1379,7 +1379,7 @@ namespace Welririx.ResourcesManager {
         /// <summary>
         /// Stands for "no date", and in particular for an employee with no expiry date.
         /// </summary>
-        public static readonly DateTime staticNULL_DATETIME_DEFAULT = DateTime.MinValue;
+        public static readonly DateTime NULL_DATETIME_DEFAULT = DateTime.MinValue;
 
         private string rm_LaborCost = "GroupProjectLaborCost";
         private string rm_FleetEquipmentCost = "GroupProjectFleetEquipmentCost";

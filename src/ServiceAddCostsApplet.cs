@@ -65,7 +65,7 @@ namespace Welririx.ResourcesManager
 		/// Equal to DateTime.MinValue. An employee whose ExpireDate holds this value is treated as
 		/// never expiring.
 		/// </summary>
-		static public readonly DateTime staticNULL_DATETIME_DEFAULT = DateTime.MinValue;
+		static public readonly DateTime NULL_DATETIME_DEFAULT = DateTime.MinValue;
 		public override Result InitView()
 		{
 			Result res = Result.Success;
@@ -552,7 +552,7 @@ namespace Welririx.ResourcesManager
 					{
 						// A charge that ends after the employee's expiry date is refused. Only the
 						// message box reports it; res can still be success.
-						if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+						if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 							&& employee.ExpireDate < cost.ChargeDateTimeEnd)
 						{
 							string msgExpiredEmployee = "ExpiredEmployee";
@@ -843,7 +843,7 @@ namespace Welririx.ResourcesManager
 							
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{
-							if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+							if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 								&& employee.ExpireDate < chargeEndTime)
 							{
 								string msgExpiredEmployee = "ExpiredEmployee";
@@ -1414,7 +1414,7 @@ namespace Welririx.ResourcesManager
 							
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{
-							if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+							if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 								&& employee.ExpireDate < chargeEndTime)
 							{
 								string msgExpiredEmployee = "ExpiredEmployee";
@@ -1598,7 +1598,7 @@ namespace Welririx.ResourcesManager
 							
 					if (res.IsSuccess && !res.IsNoDataFound)
 					{
-						if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+						if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 							&& employee.ExpireDate < cost.ChargeDateTimeEnd)
 						{
 							string msgExpiredEmployee = "ExpiredEmployee";

@@ -225,7 +225,7 @@ namespace Welririx.ResourcesManager {
             return res;
         }
 
-        public static readonly DateTime staticNULL_DATETIME_DEFAULT = System.DateTime.MinValue;
+        public static readonly DateTime NULL_DATETIME_DEFAULT = System.DateTime.MinValue;
         private string rm_LaborCost = "LaborCost";
         private string rm_FleetEquipmentCost = "FleetEquipmentCost";
         private string rm_PlantEquipmentCost = "PlantEquipmentCost";
@@ -555,7 +555,7 @@ namespace Welririx.ResourcesManager {
                     res = tempEmp.LoadByID();
                     if (res.IsSuccess && !res.IsNoDataFound)
                     {
-                        if (tempEmp.ExpireDate != staticNULL_DATETIME_DEFAULT && tempEmp.ExpireDate < laborCost.ChargeDateTimeEnd)
+                        if (tempEmp.ExpireDate != NULL_DATETIME_DEFAULT && tempEmp.ExpireDate < laborCost.ChargeDateTimeEnd)
                         {
                             string msg = "ExpiredEmployee";
                             LoadLocalString(ref msg, msg, laborCost.Employee.EmployeeID);
@@ -1373,7 +1373,7 @@ namespace Welririx.ResourcesManager {
 					res = tempEmp.LoadByID();
 					if (res.IsSuccess && !res.IsNoDataFound)
 					{
-						if (tempEmp.ExpireDate != staticNULL_DATETIME_DEFAULT &&
+						if (tempEmp.ExpireDate != NULL_DATETIME_DEFAULT &&
 							tempEmp.ExpireDate < tempLCost.ChargeDateTimeEnd)
 						{
 							string msg = "ExpiredEmployee";
