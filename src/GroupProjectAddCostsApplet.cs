@@ -1112,9 +1112,9 @@ namespace Welririx.ResourcesManager {
         {
             Result result = Result.Success;
 
-            IGroupProjectLaborCost rm_LaborUsage = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
-            if (rm_LaborUsage != null)
-                rm_LaborUsage.Employee.EmployeeID = sEmpId;
+            IGroupProjectLaborCost laborUsage = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
+            if (laborUsage != null)
+                laborUsage.Employee.EmployeeID = sEmpId;
             result += InitView(sCostType);
             return result;
         }
@@ -1167,8 +1167,8 @@ namespace Welririx.ResourcesManager {
                 case "Labor":
                     {
                         m_Page = "/GroupProjectCostNewLabor.aspx";
-                        IGroupProjectLaborCost rm_LaborUsage = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
-                        rm_LaborUsage.GroupProject.GroupProjectKey = m_TypeNumber;
+                        IGroupProjectLaborCost laborUsage = (IGroupProjectLaborCost)this.CompList.GetByID(rm_LaborCost);
+                        laborUsage.GroupProject.GroupProjectKey = m_TypeNumber;
                         break;
                     }
                 case "Fleet Equipment":
@@ -1350,20 +1350,20 @@ namespace Welririx.ResourcesManager {
             Result returnValue = Welririx.Core.Result.Success;
             returnValue = base.SetDefaultValues();
             if (returnValue.IsSuccess) {
-                IGroupProjectLaborCost rm_LaborUsage = (IGroupProjectLaborCost)this.NewComponent("Welririx.WorkManagement.GroupProjectLaborCost");
-                this.CompList.Add(rm_LaborUsage, rm_LaborCost);
+                IGroupProjectLaborCost laborUsage = (IGroupProjectLaborCost)this.NewComponent("Welririx.WorkManagement.GroupProjectLaborCost");
+                this.CompList.Add(laborUsage, rm_LaborCost);
 
-                IGroupProjectFleetEquipmentCost rm_FleetUsage = (IGroupProjectFleetEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectFleetEquipmentCost");
-                this.CompList.Add(rm_FleetUsage, rm_FleetEquipmentCost);
+                IGroupProjectFleetEquipmentCost fleetUsage = (IGroupProjectFleetEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectFleetEquipmentCost");
+                this.CompList.Add(fleetUsage, rm_FleetEquipmentCost);
 
-                IGroupProjectPlantEquipmentCost rm_PlantUsage = (IGroupProjectPlantEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectPlantEquipmentCost");
-                this.CompList.Add(rm_PlantUsage, rm_PlantEquipmentCost);
+                IGroupProjectPlantEquipmentCost plantUsage = (IGroupProjectPlantEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectPlantEquipmentCost");
+                this.CompList.Add(plantUsage, rm_PlantEquipmentCost);
 
-                IGroupProjectPartCost rm_MaterialUsage = (IGroupProjectPartCost)this.NewComponent("Welririx.WorkManagement.GroupProjectPartCost");
-                this.CompList.Add(rm_MaterialUsage, rm_MaterialCost);
+                IGroupProjectPartCost materialUsage = (IGroupProjectPartCost)this.NewComponent("Welririx.WorkManagement.GroupProjectPartCost");
+                this.CompList.Add(materialUsage, rm_MaterialCost);
 
-                IGroupProjectVehicleCost rm_VehicleUsage = (IGroupProjectVehicleCost)this.NewComponent("Welririx.WorkManagement.GroupProjectVehicleCost");
-                this.CompList.Add(rm_VehicleUsage, rm_VehicleCost);
+                IGroupProjectVehicleCost vehicleUsage = (IGroupProjectVehicleCost)this.NewComponent("Welririx.WorkManagement.GroupProjectVehicleCost");
+                this.CompList.Add(vehicleUsage, rm_VehicleCost);
             }
 
             return returnValue;
