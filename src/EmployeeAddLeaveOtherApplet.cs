@@ -126,11 +126,11 @@ namespace Welririx.ResourcesManager
 								// Adding one day makes the span inclusive of the end date. For
 								// example, a start of the 3rd at 08:00 and an end of the 3rd at
 								// 17:00 gives 1 day 9 hours, so Days is 1.
-								TimeSpan tsTotalHours = employeeOther.ChargeDateTimeEnd.AddDays(1) - employeeOther.ChargeDateTime;
+								TimeSpan tsChargeSpan = employeeOther.ChargeDateTimeEnd.AddDays(1) - employeeOther.ChargeDateTime;
 								System.DateTime[] chargeDates;
 								// This assigns rather than adds, so any earlier messages in result
 								// are replaced by the outcome of the day lookup.
-								result = Welririx.Core.DateUtils.GetDays(out chargeDates, employeeOther.ChargeDateTime, 0, tsTotalHours.Days, false, true, true, this.CurrentUser);
+								result = Welririx.Core.DateUtils.GetDays(out chargeDates, employeeOther.ChargeDateTime, 0, tsChargeSpan.Days, false, true, true, this.CurrentUser);
 
 								foreach (DateTime dt in chargeDates)
 								{
@@ -222,11 +222,11 @@ namespace Welririx.ResourcesManager
 							{
 								// Adding one day makes the span inclusive of the end date. For
 								// example, leave from the 3rd to the 5th gives a Days value of 3.
-								TimeSpan tsTotalHours = employeeLeave.LeaveDateTimeEnd.AddDays(1) - employeeLeave.LeaveDateTime;
+								TimeSpan tsLeaveSpan = employeeLeave.LeaveDateTimeEnd.AddDays(1) - employeeLeave.LeaveDateTime;
 								System.DateTime[] chargeDates;
 								// This assigns rather than adds, so any earlier messages in result
 								// are replaced by the outcome of the day lookup.
-								result = Welririx.Core.DateUtils.GetDays(out chargeDates, employeeLeave.LeaveDateTime, 0, tsTotalHours.Days, false, true, true, this.CurrentUser);
+								result = Welririx.Core.DateUtils.GetDays(out chargeDates, employeeLeave.LeaveDateTime, 0, tsLeaveSpan.Days, false, true, true, this.CurrentUser);
 
 								foreach (DateTime dt in chargeDates)
 								{
