@@ -1171,7 +1171,7 @@ namespace Welririx.ResourcesManager {
 		private Result UpdateEquipUsage()
 		{
 			Result res = Result.Success;
-			IComponent tempAddEqUsageComp = null;
+			IComponent eqUsageComp = null;
 			string csTransName = "UpdateEquipCosts";
 			IEquipmentAsset tempEquip = null;
 
@@ -1183,7 +1183,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = fe.EquipmentUnit.ID;
 
 					res += tempEquip.LoadByID();
-					tempAddEqUsageComp = fe;
+					eqUsageComp = fe;
 
 					break;
 				case "Plant Equipment":
@@ -1192,7 +1192,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = pe.EquipmentUnit.ID;
 
 					res += tempEquip.LoadByID();
-					tempAddEqUsageComp = pe;
+					eqUsageComp = pe;
 
 					break;
 				case "Vehicle":
@@ -1201,7 +1201,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = v.Vehicle.ID;
 					res += tempEquip.LoadByID();
 
-					tempAddEqUsageComp = v;
+					eqUsageComp = v;
 					break;
 			}
 
@@ -1210,8 +1210,8 @@ namespace Welririx.ResourcesManager {
 			{
 				//Time
 				object oTmpVal;
-				DateTime dBegDateTime = (DateTime)tempAddEqUsageComp.GetProperty("ChargeDateTime");
-				DateTime dEndDateTime = (DateTime)tempAddEqUsageComp.GetProperty("ChargeDateTimeEnd");
+				DateTime dBegDateTime = (DateTime)eqUsageComp.GetProperty("ChargeDateTime");
+				DateTime dEndDateTime = (DateTime)eqUsageComp.GetProperty("ChargeDateTimeEnd");
 
 				string sFromTime = "";
 				string sToTime = "";
@@ -1230,8 +1230,8 @@ namespace Welririx.ResourcesManager {
 
 				// Rebuilds the start and end from their stored dates plus the times typed into the
 				// form.
-				res += tempAddEqUsageComp.SetProperty("ChargeDateTime", DateTime.Parse(dBegDateTime.ToShortDateString() + " " + sFromTime));
-				res += tempAddEqUsageComp.SetProperty("ChargeDateTimeEnd", DateTime.Parse(dEndDateTime.ToShortDateString() + " " + sToTime));
+				res += eqUsageComp.SetProperty("ChargeDateTime", DateTime.Parse(dBegDateTime.ToShortDateString() + " " + sFromTime));
+				res += eqUsageComp.SetProperty("ChargeDateTimeEnd", DateTime.Parse(dEndDateTime.ToShortDateString() + " " + sToTime));
 
 				IBudgetNumber tempSource = (IBudgetNumber) NewComponent("Welririx.Resources.BudgetNumber");
 				IBudgetNumber tempDest = (IBudgetNumber) NewComponent("Welririx.Resources.BudgetNumber");
@@ -1249,11 +1249,11 @@ namespace Welririx.ResourcesManager {
 						tempSource.Code = sSourceBudgetNum;
 						res += tempSource.Load();
 						if (res.IsSuccess && tempSource.IsLoaded)
-							res += tempAddEqUsageComp.SetProperty("SourceBudgetKey", tempSource);
+							res += eqUsageComp.SetProperty("SourceBudgetKey", tempSource);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.SetProperty("SourceBudgetKey", null);
+						res += eqUsageComp.SetProperty("SourceBudgetKey", null);
 					}
 				}
 
@@ -1266,11 +1266,11 @@ namespace Welririx.ResourcesManager {
 						tempDest.Code = sDestBudgetNum;
 						res += tempDest.Load();
 						if (res.IsSuccess && tempDest.IsLoaded)
-							res += tempAddEqUsageComp.SetProperty("DestinationBudgetKey", tempDest);
+							res += eqUsageComp.SetProperty("DestinationBudgetKey", tempDest);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.SetProperty("DestinationBudgetKey", null);
+						res += eqUsageComp.SetProperty("DestinationBudgetKey", null);
 					}
 				}
 
@@ -1278,18 +1278,18 @@ namespace Welririx.ResourcesManager {
 				{
 					// Each step replaces res, so warnings collected from the budget lookups are
 					// dropped once the transaction starts.
-					res = tempAddEqUsageComp.BeginTransaction(csTransName);
+					res = eqUsageComp.BeginTransaction(csTransName);
 					if(res.IsSuccess)
 					{
-						res = tempAddEqUsageComp.Update();
+						res = eqUsageComp.Update();
 					}
 					if(res.IsSuccess) 
 					{
-						res = tempAddEqUsageComp.CommitTransaction(csTransName);
+						res = eqUsageComp.CommitTransaction(csTransName);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.RollBackTransaction(csTransName);
+						res += eqUsageComp.RollBackTransaction(csTransName);
 					}
 				}
 
@@ -1328,11 +1328,11 @@ namespace Welririx.ResourcesManager {
 					string sCallBackKey = "";
 					if (m_CostType == "Vehicle")
 					{
-						sCallBackKey = tempAddEqUsageComp.GetProperty("Vehicle.AssetKey").ToString();
+						sCallBackKey = eqUsageComp.GetProperty("Vehicle.AssetKey").ToString();
 					}
 					else
 					{
-						sCallBackKey = tempAddEqUsageComp.GetProperty("EquipmentUnit.AssetKey").ToString();
+						sCallBackKey = eqUsageComp.GetProperty("EquipmentUnit.AssetKey").ToString();
 					}
 					if (m_TypeNumber > 1)
 					{
