@@ -1549,7 +1549,7 @@ namespace Welririx.ResourcesManager {
 		/// <param name="strChildDelegateMoniker"></param>
 		protected object GetChildDelegatePrimaryKey(String strChildDelegateMoniker)
 		{
-			object MySelectedKey = null;
+			object selectedKey = null;
 			// Any exception from the child lookup is shown in an error box and yields null, the
 			// same as having no key.
 			try
@@ -1560,7 +1560,7 @@ namespace Welririx.ResourcesManager {
 					object dpKey = base.GetDelegateProperty(theChild, "PrimaryKey");
 					if (dpKey != null)
 					{
-						MySelectedKey = dpKey;
+						selectedKey = dpKey;
 					}
 				}
 			}
@@ -1568,7 +1568,7 @@ namespace Welririx.ResourcesManager {
 			{
 				OpenErrorBox(ex);
 			}
-			return MySelectedKey;
+			return selectedKey;
 		}
 
         /// <summary>
