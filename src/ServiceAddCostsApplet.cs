@@ -65,7 +65,7 @@ namespace Welririx.ResourcesManager
 		/// Equal to DateTime.MinValue. An employee whose ExpireDate holds this value is treated as
 		/// never expiring.
 		/// </summary>
-		static public readonly DateTime staticNULL_DATETIME_DEFAULT = DateTime.MinValue;
+		static public readonly DateTime NULL_DATETIME_DEFAULT = DateTime.MinValue;
 		public override Result InitView()
 		{
 			Result res = Result.Success;
@@ -481,11 +481,11 @@ namespace Welririx.ResourcesManager
                             res = AddNewLaborUsage();
                         }
                     }
-                    else if (res.Code == 2)
+                    else if (res.Code == (long)AppletErrorCode.TIMEIncorrect)
                     {
                         res = this.OpenMessageBox(res.Description);
                     }
-                    else if (res.Code == 1)
+                    else if (res.Code == (long)AppletErrorCode.DATESIncorrect)
                     {
                         res = this.OpenMessageBox(res.Description);
                     }
@@ -515,11 +515,11 @@ namespace Welririx.ResourcesManager
                         res = AddNewEquipUsage();
                     }
                 }
-                else if (res.Code == 2)
+                else if (res.Code == (long)AppletErrorCode.TIMEIncorrect)
                 {
                     res = this.OpenMessageBox(res.Description);
                 }
-                else if (res.Code == 1)
+                else if (res.Code == (long)AppletErrorCode.DATESIncorrect)
                 {
                     res = this.OpenMessageBox(res.Description);
                 }
@@ -552,7 +552,7 @@ namespace Welririx.ResourcesManager
 					{
 						// A charge that ends after the employee's expiry date is refused. Only the
 						// message box reports it; res can still be success.
-						if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+						if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 							&& employee.ExpireDate < cost.ChargeDateTimeEnd)
 						{
 							string msgExpiredEmployee = "ExpiredEmployee";
@@ -571,11 +571,8 @@ namespace Welririx.ResourcesManager
 				}
 			}
 
-			IBudgetNumber comp = null;
-			IBudgetNumber comp2 = null;
-
-			comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-			comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+			IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+			IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
 			object val;
 			string sSourceBudNum = "";
@@ -587,13 +584,13 @@ namespace Welririx.ResourcesManager
 			{
 				sSourceBudNum = val.ToString();
 
-				if (comp != null && sSourceBudNum!="")
+				if (sourceBudget != null && sSourceBudNum!="")
 				{
-					comp.Code = sSourceBudNum;
-					res += comp.Load();
-					if (res.IsSuccess && comp.IsLoaded)
+					sourceBudget.Code = sSourceBudNum;
+					res += sourceBudget.Load();
+					if (res.IsSuccess && sourceBudget.IsLoaded)
 					{
-						cost.SourceBudgetKey = comp;
+						cost.SourceBudgetKey = sourceBudget;
 					}
 				}
 				else
@@ -607,13 +604,13 @@ namespace Welririx.ResourcesManager
 			{
 				sDestBudNum = val.ToString();
 
-				if (comp2 != null && sDestBudNum!="")
+				if (destBudget != null && sDestBudNum!="")
 				{
-					comp2.Code = sDestBudNum;
-					res += comp2.Load();
-					if (res.IsSuccess && comp2.IsLoaded)
+					destBudget.Code = sDestBudNum;
+					res += destBudget.Load();
+					if (res.IsSuccess && destBudget.IsLoaded)
 					{
-						cost.DestinationBudgetKey = comp2;
+						cost.DestinationBudgetKey = destBudget;
 					}
 				}
 				else
@@ -846,7 +843,7 @@ namespace Welririx.ResourcesManager
 							
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{
-							if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+							if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 								&& employee.ExpireDate < chargeEndTime)
 							{
 								string msgExpiredEmployee = "ExpiredEmployee";
@@ -867,11 +864,8 @@ namespace Welririx.ResourcesManager
 	
 				if (toBeAdded)
 				{
-					IBudgetNumber comp = null;
-					IBudgetNumber comp2 = null;
-
-					comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-					comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
 					object val;
 					string sSourceBudNum = "";
@@ -881,13 +875,13 @@ namespace Welririx.ResourcesManager
 					{
 						sSourceBudNum = val.ToString();
 
-						if (comp != null && sSourceBudNum!="")
+						if (sourceBudget != null && sSourceBudNum!="")
 						{
-							comp.Code = sSourceBudNum;
-							res += comp.Load();
-							if (res.IsSuccess && comp.IsLoaded)
+							sourceBudget.Code = sSourceBudNum;
+							res += sourceBudget.Load();
+							if (res.IsSuccess && sourceBudget.IsLoaded)
 							{
-								res += curComp.SetProperty("SourceBudgetKey", comp);
+								res += curComp.SetProperty("SourceBudgetKey", sourceBudget);
 							}
 						}
 						else
@@ -901,13 +895,13 @@ namespace Welririx.ResourcesManager
 					{
 						sDestBudNum = val.ToString();
 
-						if (comp2 != null && sDestBudNum!="")
+						if (destBudget != null && sDestBudNum!="")
 						{
-							comp2.Code = sDestBudNum;
-							res += comp2.Load();
-							if (res.IsSuccess && comp2.IsLoaded)
+							destBudget.Code = sDestBudNum;
+							res += destBudget.Load();
+							if (res.IsSuccess && destBudget.IsLoaded)
 							{
-								res += curComp.SetProperty("DestinationBudgetKey", comp2);
+								res += curComp.SetProperty("DestinationBudgetKey", destBudget);
 							}
 						}
 						else
@@ -1163,14 +1157,14 @@ namespace Welririx.ResourcesManager
 
             DateTime chargeto = NullDefault.DateTimeDefault;
             DateTime chargefrom = (DateTime)comp.GetProperty("ChargeDateTimeStart");
-            DateTime chargeFromTime = (DateTime)comp.GetProperty("ChargeDateTimeEnd");
+            DateTime chargeEndDate = (DateTime)comp.GetProperty("ChargeDateTimeEnd");
             // Zero ticks means no end date was entered. The start value is copied into the end,
             // making a same-day charge.
-            if (chargeFromTime.Ticks == 0)
+            if (chargeEndDate.Ticks == 0)
             {
                 chargeto = new DateTime(chargefrom.Year, chargefrom.Month, chargefrom.Day, chargefrom.Hour, chargefrom.Minute, chargefrom.Second, chargefrom.Millisecond);
                 comp.SetProperty("ChargeDateTimeEnd", chargeto);
-                chargeFromTime = chargeto;
+                chargeEndDate = chargeto;
             }
 
 
@@ -1199,7 +1193,7 @@ namespace Welririx.ResourcesManager
             {
                 string msgTimeFormat = "Enter the charge times as H:M.";
                 this.LoadLocalString(ref msgTimeFormat, "ChargeTimeFormat");
-                return new Result(2, ResultSeverity.Error, msgTimeFormat);
+                return new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msgTimeFormat);
             }
 
             DateTime dtFrom, dtTo;
@@ -1207,13 +1201,13 @@ namespace Welririx.ResourcesManager
             // example, 14:00 to 09:00 on the same day gives code 2.
             dtFrom = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargefromtime[0]), Converter.CastToInt(chargefromtime[1]), 0);
             dtTo = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, Converter.CastToInt(chargetotime[0]), Converter.CastToInt(chargetotime[1]), 0);
-            // chargeFromTime holds the end date (the start date when none was entered), so the
+            // chargeEndDate holds the end date (the start date when none was entered), so the
             // time check runs for every charge that starts and ends on one date.
-            if (dtTo < dtFrom && chargefrom.ToShortDateString() == chargeFromTime.ToShortDateString())
+            if (dtTo < dtFrom && chargefrom.ToShortDateString() == chargeEndDate.ToShortDateString())
             {
                 string msgCheckTime = "ChargeToLessThanChargeFromTime";
                 this.LoadLocalString(ref msgCheckTime, msgCheckTime);
-                res += new Result(2, ResultSeverity.Error, msgCheckTime);
+                res += new Result((long)AppletErrorCode.TIMEIncorrect, ResultSeverity.Error, msgCheckTime);
             }
 
             if (res.IsSuccess && (DateTime)comp.GetProperty("ChargeDateTimeEnd") < (DateTime)comp.GetProperty("ChargeDateTimeStart"))
@@ -1222,7 +1216,7 @@ namespace Welririx.ResourcesManager
                 // res is replaced here, so the date error carries only the message load result and
                 // code 1.
                 res = this.LoadLocalString(ref msgCheckDate, msgCheckDate);
-                res += new Result(1, ResultSeverity.Error, msgCheckDate);
+                res += new Result((long)AppletErrorCode.DATESIncorrect, ResultSeverity.Error, msgCheckDate);
             }
 
             return res;
@@ -1238,7 +1232,7 @@ namespace Welririx.ResourcesManager
 			int iSRNumber = Converter.CastToInt(GetControlValueContaining("ebServiceRequest"));
 			res = CallChildApplet("Welririx.CRM.SRLookupApplet" , 
 				new EventDelegate(this.BackFromServiceRequestPopup),
-				new object[] {false , false , (int)iSRNumber});
+				new object[] {false , false , iSRNumber});
 			return res;
 		}
 
@@ -1391,19 +1385,19 @@ namespace Welririx.ResourcesManager
 				DateTime chargeStartTime = (DateTime)oComp.GetProperty("ChargeDateTimeStart");
 				DateTime chargeEndTime = (DateTime)oComp.GetProperty("ChargeDateTimeEnd");
 
-				object ebstarttime;
+				object objValue;
 				string chargeTimeStart = "";
 				string chargeTimeEnd = "";
 
-				ebstarttime = GetControlValueContaining("ebChargeFromTime");
-				if (ebstarttime != null)
+				objValue = GetControlValueContaining("ebChargeFromTime");
+				if (objValue != null)
 				{
-					chargeTimeStart = ebstarttime.ToString();
+					chargeTimeStart = objValue.ToString();
 				}
-				ebstarttime = GetControlValueContaining("ebChargeToTime");
-				if (ebstarttime != null)
+				objValue = GetControlValueContaining("ebChargeToTime");
+				if (objValue != null)
 				{
-					chargeTimeEnd = ebstarttime.ToString();
+					chargeTimeEnd = objValue.ToString();
 				}
                 // An empty end date takes the start date with the typed end time before the
                 // employee expiry is checked.
@@ -1420,7 +1414,7 @@ namespace Welririx.ResourcesManager
 							
 						if (res.IsSuccess && !res.IsNoDataFound)
 						{
-							if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+							if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 								&& employee.ExpireDate < chargeEndTime)
 							{
 								string msgExpiredEmployee = "ExpiredEmployee";
@@ -1450,11 +1444,8 @@ namespace Welririx.ResourcesManager
 						DateTime.Parse(chargeEndTime.ToShortDateString() + " " + chargeTimeEnd) );
 
 					// SWPM00137706 Enable the user to change budget numbers
-					IBudgetNumber comp = null;
-					IBudgetNumber comp2 = null;
-
-					comp = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
-					comp2 = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber sourceBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
+					IBudgetNumber destBudget = (IBudgetNumber)this.NewComponent("Welririx.Resources.BudgetNumber");
 
 					object val;
 					string sSourceBudNum = "";
@@ -1464,13 +1455,13 @@ namespace Welririx.ResourcesManager
 					{
 						sSourceBudNum = val.ToString();
 
-						if (comp != null && sSourceBudNum!="")
+						if (sourceBudget != null && sSourceBudNum!="")
 						{
-							comp.Code = sSourceBudNum;
-							res += comp.Load();
-							if (res.IsSuccess && comp.IsLoaded)
+							sourceBudget.Code = sSourceBudNum;
+							res += sourceBudget.Load();
+							if (res.IsSuccess && sourceBudget.IsLoaded)
 							{
-								res += oComp.SetProperty("SourceBudgetKey", comp);
+								res += oComp.SetProperty("SourceBudgetKey", sourceBudget);
 							}
 						}
 						else
@@ -1484,13 +1475,13 @@ namespace Welririx.ResourcesManager
 					{
 						sDestBudNum = val.ToString();
 
-						if (comp2 != null && sDestBudNum!="")
+						if (destBudget != null && sDestBudNum!="")
 						{
-							comp2.Code = sDestBudNum;
-							res += comp2.Load();
-							if (res.IsSuccess && comp2.IsLoaded)
+							destBudget.Code = sDestBudNum;
+							res += destBudget.Load();
+							if (res.IsSuccess && destBudget.IsLoaded)
 							{
-								res += oComp.SetProperty("DestinationBudgetKey", comp2);
+								res += oComp.SetProperty("DestinationBudgetKey", destBudget);
 							}
 						}
 						else
@@ -1607,7 +1598,7 @@ namespace Welririx.ResourcesManager
 							
 					if (res.IsSuccess && !res.IsNoDataFound)
 					{
-						if (employee.ExpireDate != staticNULL_DATETIME_DEFAULT
+						if (employee.ExpireDate != NULL_DATETIME_DEFAULT
 							&& employee.ExpireDate < cost.ChargeDateTimeEnd)
 						{
 							string msgExpiredEmployee = "ExpiredEmployee";
@@ -1653,27 +1644,23 @@ namespace Welririx.ResourcesManager
 				cost.ChargeDateTimeStart = DateTime.Parse(cost.ChargeDateTimeStart.ToShortDateString() + " " + chargeTimeStart);
 				cost.ChargeDateTimeEnd = DateTime.Parse(cost.ChargeDateTimeEnd.ToShortDateString() + " " + chargeTimeEnd);
 
-				IBudgetNumber comp = null;
-				IBudgetNumber comp2 = null;
+				IBudgetNumber sourceBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
+				IBudgetNumber destBudget = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
 
-				comp = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-				comp2 = (IBudgetNumber)NewComponent("Welririx.Resources.BudgetNumber");
-
-				object val1, val2;
 				string sSourceBudNum = "";
 				string sDestBudNum = "";
-				val1 = GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
-				if (val1 != null )
+				val = GetControlValueContaining("uccSourceBudgetNum_Content_SearchEdit_ebBudgetNumber");
+				if (val != null )
 				{
-					sSourceBudNum = val1.ToString();
+					sSourceBudNum = val.ToString();
 
-					if (comp != null && sSourceBudNum!="")
+					if (sourceBudget != null && sSourceBudNum!="")
 					{
-						comp.Code = sSourceBudNum;
-						res += comp.Load();
-						if (res.IsSuccess && comp.IsLoaded)
+						sourceBudget.Code = sSourceBudNum;
+						res += sourceBudget.Load();
+						if (res.IsSuccess && sourceBudget.IsLoaded)
 						{
-							cost.SourceBudgetKey = comp;
+							cost.SourceBudgetKey = sourceBudget;
 						}
 					}
 					else
@@ -1682,18 +1669,18 @@ namespace Welririx.ResourcesManager
 					}
 				}
 
-				val2 = GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
-				if (val2 != null )
+				val = GetControlValueContaining("uccDestBudgetNum_Content_SearchEdit_ebBudgetNumber");
+				if (val != null )
 				{
-					sDestBudNum = val2.ToString();
+					sDestBudNum = val.ToString();
 
-					if (comp2 != null && sDestBudNum!="")
+					if (destBudget != null && sDestBudNum!="")
 					{
-						comp2.Code = sDestBudNum;
-						res += comp2.Load();
-						if (res.IsSuccess && comp2.IsLoaded)
+						destBudget.Code = sDestBudNum;
+						res += destBudget.Load();
+						if (res.IsSuccess && destBudget.IsLoaded)
 						{
-							cost.DestinationBudgetKey = comp2;
+							cost.DestinationBudgetKey = destBudget;
 						}
 					}
 					else

@@ -225,7 +225,7 @@ namespace Welririx.ResourcesManager {
             return res;
         }
 
-        public static readonly DateTime staticNULL_DATETIME_DEFAULT = System.DateTime.MinValue;
+        public static readonly DateTime NULL_DATETIME_DEFAULT = System.DateTime.MinValue;
         private string rm_LaborCost = "LaborCost";
         private string rm_FleetEquipmentCost = "FleetEquipmentCost";
         private string rm_PlantEquipmentCost = "PlantEquipmentCost";
@@ -321,7 +321,7 @@ namespace Welririx.ResourcesManager {
         public Result RuleAddLaborUsage()
         {
             Result res = Result.Success;
-            ILaborCost tempLaborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost tempLaborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 
             if (tempLaborCost != null)
             {
@@ -537,7 +537,7 @@ namespace Welririx.ResourcesManager {
 		private Result AddNewLaborUsage()
         {
             Result res = Result.Success;
-            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
             bool bContinueProcessing = true;
            
            IWorkOrder wo = (IWorkOrder) NewComponent("Welririx.WorkManagement.WorkOrder");
@@ -555,7 +555,7 @@ namespace Welririx.ResourcesManager {
                     res = tempEmp.LoadByID();
                     if (res.IsSuccess && !res.IsNoDataFound)
                     {
-                        if (tempEmp.ExpireDate != staticNULL_DATETIME_DEFAULT && tempEmp.ExpireDate < laborCost.ChargeDateTimeEnd)
+                        if (tempEmp.ExpireDate != NULL_DATETIME_DEFAULT && tempEmp.ExpireDate < laborCost.ChargeDateTimeEnd)
                         {
                             string msg = "ExpiredEmployee";
                             LoadLocalString(ref msg, msg, laborCost.Employee.EmployeeID);
@@ -695,7 +695,7 @@ namespace Welririx.ResourcesManager {
         private Result AddLaborUsageRecord(DateTime chargeStart, DateTime chargeEnd, double days, double percentageHours, ResourceUsageParams laborParams)
         {
             Result res = Result.Success;
-            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+            ILaborCost laborCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 
             ILaborCost tempLaborCost = (ILaborCost)NewComponent("Welririx.WorkManagement.LaborCost");
             res = tempLaborCost.BeginTransaction("AddLaborCosts");
@@ -882,10 +882,10 @@ namespace Welririx.ResourcesManager {
                     res += tempComp.CommitTransaction("AddWOCost");
 
 					//saving TotalUsage 
-					string stenValue =  GetControlValueContaining("ebTotalUsage").ToString();
-					if (stenValue.Length > 0 && tempEquip != null)
+					string sTotalUsage =  GetControlValueContaining("ebTotalUsage").ToString();
+					if (sTotalUsage.Length > 0 && tempEquip != null)
 					{
-						double dValue = Converter.CastToDouble(stenValue);
+						double dValue = Converter.CastToDouble(sTotalUsage);
 
 						tempEquip.TotalUsage = dValue;
 						// A reading of zero or less is not saved, so the stored meter value cannot
@@ -1012,7 +1012,7 @@ namespace Welririx.ResourcesManager {
                         break;
                     tempV.VehicleType.Code = oldEqUsageComp.GetProperty("VehicleType.Code").ToString();
                     tempV.Vehicle.AssetKey = Converter.CastToInt(oldEqUsageComp.GetProperty("Vehicle.AssetKey"));
-                    tempAddEqUsageComp = (IVehicleCost)tempV;
+                    tempAddEqUsageComp = tempV;
 
                     break;
             }
@@ -1171,7 +1171,7 @@ namespace Welririx.ResourcesManager {
 		private Result UpdateEquipUsage()
 		{
 			Result res = Result.Success;
-			IComponent tempAddEqUsageComp = null;
+			IComponent eqUsageComp = null;
 			string csTransName = "UpdateEquipCosts";
 			IEquipmentAsset tempEquip = null;
 
@@ -1183,7 +1183,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = fe.EquipmentUnit.ID;
 
 					res += tempEquip.LoadByID();
-					tempAddEqUsageComp = fe;
+					eqUsageComp = fe;
 
 					break;
 				case "Plant Equipment":
@@ -1192,7 +1192,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = pe.EquipmentUnit.ID;
 
 					res += tempEquip.LoadByID();
-					tempAddEqUsageComp = pe;
+					eqUsageComp = pe;
 
 					break;
 				case "Vehicle":
@@ -1201,7 +1201,7 @@ namespace Welririx.ResourcesManager {
 					tempEquip.ID = v.Vehicle.ID;
 					res += tempEquip.LoadByID();
 
-					tempAddEqUsageComp = v;
+					eqUsageComp = v;
 					break;
 			}
 
@@ -1210,8 +1210,8 @@ namespace Welririx.ResourcesManager {
 			{
 				//Time
 				object oTmpVal;
-				DateTime dBegDateTime = (DateTime)tempAddEqUsageComp.GetProperty("ChargeDateTime");
-				DateTime dEndDateTime = (DateTime)tempAddEqUsageComp.GetProperty("ChargeDateTimeEnd");
+				DateTime dBegDateTime = (DateTime)eqUsageComp.GetProperty("ChargeDateTime");
+				DateTime dEndDateTime = (DateTime)eqUsageComp.GetProperty("ChargeDateTimeEnd");
 
 				string sFromTime = "";
 				string sToTime = "";
@@ -1230,8 +1230,8 @@ namespace Welririx.ResourcesManager {
 
 				// Rebuilds the start and end from their stored dates plus the times typed into the
 				// form.
-				res += tempAddEqUsageComp.SetProperty("ChargeDateTime", DateTime.Parse(dBegDateTime.ToShortDateString() + " " + sFromTime));
-				res += tempAddEqUsageComp.SetProperty("ChargeDateTimeEnd", DateTime.Parse(dEndDateTime.ToShortDateString() + " " + sToTime));
+				res += eqUsageComp.SetProperty("ChargeDateTime", DateTime.Parse(dBegDateTime.ToShortDateString() + " " + sFromTime));
+				res += eqUsageComp.SetProperty("ChargeDateTimeEnd", DateTime.Parse(dEndDateTime.ToShortDateString() + " " + sToTime));
 
 				IBudgetNumber tempSource = (IBudgetNumber) NewComponent("Welririx.Resources.BudgetNumber");
 				IBudgetNumber tempDest = (IBudgetNumber) NewComponent("Welririx.Resources.BudgetNumber");
@@ -1249,11 +1249,11 @@ namespace Welririx.ResourcesManager {
 						tempSource.Code = sSourceBudgetNum;
 						res += tempSource.Load();
 						if (res.IsSuccess && tempSource.IsLoaded)
-							res += tempAddEqUsageComp.SetProperty("SourceBudgetKey", tempSource);
+							res += eqUsageComp.SetProperty("SourceBudgetKey", tempSource);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.SetProperty("SourceBudgetKey", null);
+						res += eqUsageComp.SetProperty("SourceBudgetKey", null);
 					}
 				}
 
@@ -1266,11 +1266,11 @@ namespace Welririx.ResourcesManager {
 						tempDest.Code = sDestBudgetNum;
 						res += tempDest.Load();
 						if (res.IsSuccess && tempDest.IsLoaded)
-							res += tempAddEqUsageComp.SetProperty("DestinationBudgetKey", tempDest);
+							res += eqUsageComp.SetProperty("DestinationBudgetKey", tempDest);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.SetProperty("DestinationBudgetKey", null);
+						res += eqUsageComp.SetProperty("DestinationBudgetKey", null);
 					}
 				}
 
@@ -1278,28 +1278,28 @@ namespace Welririx.ResourcesManager {
 				{
 					// Each step replaces res, so warnings collected from the budget lookups are
 					// dropped once the transaction starts.
-					res = tempAddEqUsageComp.BeginTransaction(csTransName);
+					res = eqUsageComp.BeginTransaction(csTransName);
 					if(res.IsSuccess)
 					{
-						res = tempAddEqUsageComp.Update();
+						res = eqUsageComp.Update();
 					}
 					if(res.IsSuccess) 
 					{
-						res = tempAddEqUsageComp.CommitTransaction(csTransName);
+						res = eqUsageComp.CommitTransaction(csTransName);
 					}
 					else
 					{
-						res += tempAddEqUsageComp.RollBackTransaction(csTransName);
+						res += eqUsageComp.RollBackTransaction(csTransName);
 					}
 				}
 
 				if (res.IsSuccess) 
 				{
 					//saving TotalUsage 
-					string stenValue =  GetControlValueContaining("ebTotalUsage").ToString();
-					if (stenValue.Length > 0 && tempEquip != null)
+					string sTotalUsage =  GetControlValueContaining("ebTotalUsage").ToString();
+					if (sTotalUsage.Length > 0 && tempEquip != null)
 					{
-						double dValue = Converter.CastToDouble(stenValue);
+						double dValue = Converter.CastToDouble(sTotalUsage);
 
 						tempEquip.TotalUsage = dValue;
 						if(tempEquip.TotalUsage > 0)
@@ -1328,11 +1328,11 @@ namespace Welririx.ResourcesManager {
 					string sCallBackKey = "";
 					if (m_CostType == "Vehicle")
 					{
-						sCallBackKey = tempAddEqUsageComp.GetProperty("Vehicle.AssetKey").ToString();
+						sCallBackKey = eqUsageComp.GetProperty("Vehicle.AssetKey").ToString();
 					}
 					else
 					{
-						sCallBackKey = tempAddEqUsageComp.GetProperty("EquipmentUnit.AssetKey").ToString();
+						sCallBackKey = eqUsageComp.GetProperty("EquipmentUnit.AssetKey").ToString();
 					}
 					if (m_TypeNumber > 1)
 					{
@@ -1360,7 +1360,7 @@ namespace Welririx.ResourcesManager {
 		private Result UpdateLaborUsage()
 		{
 			Result res = Result.Success;
-			ILaborCost tempLCost = (ILaborCost)this.CompList.GetByID("LaborCost");
+			ILaborCost tempLCost = (ILaborCost)this.CompList.GetByID(rm_LaborCost);
 			bool bContinueProcessing = true;
 
 			// Check whether employee expired
@@ -1373,7 +1373,7 @@ namespace Welririx.ResourcesManager {
 					res = tempEmp.LoadByID();
 					if (res.IsSuccess && !res.IsNoDataFound)
 					{
-						if (tempEmp.ExpireDate != staticNULL_DATETIME_DEFAULT &&
+						if (tempEmp.ExpireDate != NULL_DATETIME_DEFAULT &&
 							tempEmp.ExpireDate < tempLCost.ChargeDateTimeEnd)
 						{
 							string msg = "ExpiredEmployee";
@@ -1549,7 +1549,7 @@ namespace Welririx.ResourcesManager {
 		/// <param name="strChildDelegateMoniker"></param>
 		protected object GetChildDelegatePrimaryKey(String strChildDelegateMoniker)
 		{
-			object MySelectedKey = null;
+			object selectedKey = null;
 			// Any exception from the child lookup is shown in an error box and yields null, the
 			// same as having no key.
 			try
@@ -1560,7 +1560,7 @@ namespace Welririx.ResourcesManager {
 					object dpKey = base.GetDelegateProperty(theChild, "PrimaryKey");
 					if (dpKey != null)
 					{
-						MySelectedKey = dpKey;
+						selectedKey = dpKey;
 					}
 				}
 			}
@@ -1568,7 +1568,7 @@ namespace Welririx.ResourcesManager {
 			{
 				OpenErrorBox(ex);
 			}
-			return MySelectedKey;
+			return selectedKey;
 		}
 
         /// <summary>
