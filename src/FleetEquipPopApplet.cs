@@ -170,10 +170,8 @@ namespace Welririx.ResourcesManager
 							{
 								// nodeId is worked out but not passed on, so the fleet equipment
 								// node is always the one reloaded.
-								string nodeId="";
-														
 								//check hashtable containskey Fleet Equip
-								nodeId = "Fleet Equipment." + fleetManager.Asset.AssetKey;
+								string nodeId = "Fleet Equipment." + fleetManager.Asset.AssetKey;
 
 								if(!htHasNodeId(nodeId))
 								{

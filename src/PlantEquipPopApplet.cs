@@ -174,8 +174,7 @@ namespace Welririx.ResourcesManager
 							result = plantEquipManager.AddPlantEquipmentManager();
 							if (result.IsSuccess)
 							{
-								string sTreeNodeId = "";
-								sTreeNodeId = "Plant Equipment." + plantEquipManager.Asset.AssetKey;
+								string sTreeNodeId = "Plant Equipment." + plantEquipManager.Asset.AssetKey;
 								if (!htHasNodeId(sTreeNodeId))
 								{
 									if (htHasNodeId(IDS_NODE_PLANTEQUIP))

@@ -177,8 +177,7 @@ namespace Welririx.ResourcesManager
                         // Refresh the most specific node present: the request's own node, then the
                         // services node, then the root. For example, request 42 looks for
                         // "Services.42" first.
-                        string sNodeId = "";
-                        sNodeId = "Services." + srm.ServiceRequest.ServiceRequestNumber;
+                        string sNodeId = "Services." + srm.ServiceRequest.ServiceRequestNumber;
 
                         // checks if there is a node for Service Request.
                         if (!htHasNodeId(sNodeId))

@@ -137,8 +137,7 @@ namespace Welririx.ResourcesManager
                     {
                         // Works out the most specific existing node: the area's own node, then the
                         // stock area node, then the root.
-                        string sNodeId = "";
-                        sNodeId = "Stock Area." + sam.StockArea.StockArea;
+                        string sNodeId = "Stock Area." + sam.StockArea.StockArea;
 
                         // checks if there is a node for Stock Area.
                         if (!htHasNodeId(sNodeId))

@@ -185,10 +185,9 @@ namespace Welririx.ResourcesManager
 							result = vehicleManager.AddVehicleManager();
 							if (result.IsSuccess)
 							{
-								string sTreeNodeId = "";
 								// For asset key 42 this builds "Vehicle.42". If that node is
 								// missing, it falls back to the vehicle branch, then to the root.
-								sTreeNodeId = rm_VehicleBind + "." + vehicleManager.Asset.AssetKey;
+								string sTreeNodeId = rm_VehicleBind + "." + vehicleManager.Asset.AssetKey;
 								if (!htHasNodeId(sTreeNodeId))
 								{
 									if (htHasNodeId(rm_VehicleBind))

@@ -187,8 +187,7 @@ namespace Welririx.ResourcesManager
                         if (r.IsSuccess)
                         {
                          
-						    string sNodeId = "";
-						    sNodeId = "Work Orders." + WorkOrderManager.WorkOrder.WorkOrderNumber;			
+						    string sNodeId = "Work Orders." + WorkOrderManager.WorkOrder.WorkOrderNumber;			
 						    // The tree refreshes the work order's own node, for example "Work
 						    // Orders.1234", if it exists. Otherwise it refreshes "Work Orders",
 						    // and failing that the root.
