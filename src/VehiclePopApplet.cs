@@ -16,10 +16,6 @@ namespace Welririx.ResourcesManager
 	/// </summary>
 	public class VehiclePopApplet : ResourcesManagerBrowserApplet
 	{
-		/// <summary>
-		/// Also used as the tree node ID of the vehicle branch and as the prefix of each vehicle
-		/// node ID.
-		/// </summary>
 		private const string rm_VehicleBind = "Vehicle";
 		private const string rm_VehicleMoniker   = "Welririx.AssetManagement.Fleet.Vehicle";
 		private const string rm_VehicleManagerMoniker = "Welririx.ResourcesManager.VehicleManager";
@@ -187,15 +183,15 @@ namespace Welririx.ResourcesManager
 							{
 								// For asset key 42 this builds "Vehicle.42". If that node is
 								// missing, it falls back to the vehicle branch, then to the root.
-								string sTreeNodeId = rm_VehicleBind + "." + vehicleManager.Asset.AssetKey;
+								string sTreeNodeId = IDS_NODE_VEHICLE + "." + vehicleManager.Asset.AssetKey;
 								if (!htHasNodeId(sTreeNodeId))
 								{
-									if (htHasNodeId(rm_VehicleBind))
-										sTreeNodeId = rm_VehicleBind;
+									if (htHasNodeId(IDS_NODE_VEHICLE))
+										sTreeNodeId = IDS_NODE_VEHICLE;
 									else
 										sTreeNodeId = IDS_NODE_ROOT;
 								}
-								result += LoadChildNodes(rm_VehicleBind, m_sCurrentUser);
+								result += LoadChildNodes(IDS_NODE_VEHICLE, m_sCurrentUser);
 							}
 						}
 					}

@@ -29,7 +29,7 @@ namespace Welririx.ResourcesManager
 
 		#region Applet Lifecycle Methods
 		#region RetrieveStateSettings
-		protected override Welririx.Core.Result RetrieveStateSettings()
+		protected override Result RetrieveStateSettings()
 		{
 			// The current user is restored from state on each request, so the other methods can
 			// use it after a postback.
@@ -38,9 +38,9 @@ namespace Welririx.ResourcesManager
 		}
 		#endregion
 		#region InitialLoad
-		protected override Welririx.Core.Result InitialLoad()
+		protected override Result InitialLoad()
 		{
-			Welririx.Core.Result r = Welririx.Core.Result.Success;
+			Result r = Result.Success;
 			r = base.InitialLoad();
 			if (r.IsSuccess)
 			{
@@ -88,24 +88,24 @@ namespace Welririx.ResourcesManager
 		#region Methods
 		#region InitView
 
-		public Welririx.Core.Result InitView(string sCurrentUser)
+		public Result InitView(string sCurrentUser)
 		{
-			Welririx.Core.Result r = Welririx.Core.Result.Success;
+			Result r = Result.Success;
 
 			r = SetDefaultValue();
 
 			m_sCurrentUser = sCurrentUser;
 			// The search grid calls ReturnFromPopup when it closes. The bound column is
 			// WorkOrderNumber.
-			r += OpenGenericSearchWindow(new Welririx.UI.Web.Events.EventDelegate(ReturnFromPopup), true, false, rm_WorkOrderMoniker, rm_WorkOrderBind + ".WorkOrderNumber");
+			r += OpenGenericSearchWindow(new EventDelegate(ReturnFromPopup), true, false, rm_WorkOrderMoniker, rm_WorkOrderBind + ".WorkOrderNumber");
 			return r;
         }
 
 		#endregion
 		#region ReturnFromPopup
-		public Welririx.Core.Result ReturnFromPopup(params object[] parameters)
+		public Result ReturnFromPopup(params object[] parameters)
 		{
-			Welririx.Core.Result r = Result.Success;
+			Result r = Result.Success;
 
 			// Only a GridState passed as the first parameter is handled. Any other input returns
 			// success and changes nothing.
@@ -127,37 +127,37 @@ namespace Welririx.ResourcesManager
 		}
 		#endregion
         #region SetDefaultValue
-        public Welririx.Core.Result SetDefaultValue()
+        public Result SetDefaultValue()
 		{
-			Welririx.Core.Result r = Welririx.Core.Result.Success;
-			IWorkOrderManager WorkOrderManager = (IWorkOrderManager) this.NewComponent("Welririx.ResourcesManager.WorkOrderManager");
-			this.CompList.Add(WorkOrderManager, rm_WorkOrderManagerBind);										        
+			Result r = Result.Success;
+			IWorkOrderManager woManager = (IWorkOrderManager) NewComponent("Welririx.ResourcesManager.WorkOrderManager");
+			CompList.Add(woManager, rm_WorkOrderManagerBind);										        
 
 			return r;
         }
         #endregion			
 		#region RefreshNodeRule
-		public override Welririx.Core.Result RefreshNodeRule(string sNodeId)
+		public override Result RefreshNodeRule(string sNodeId)
 		{
 			return LoadChildNodes(sNodeId, m_sCurrentUser);
 		}
 		#endregion		
 		#region UpdateWorkOrderRule
-		public Welririx.Core.Result UpdateWorkOrderRule(string sWorkOrder)
+		public Result UpdateWorkOrderRule(string sWorkOrder)
 		{
-			Welririx.Core.Result r = Result.Success;
+			Result r = Result.Success;
 
 
             // The manager is registered by SetDefaultValue. If it is absent, nothing is added and
             // the result is success.
-            IWorkOrderManager WorkOrderManager = (IWorkOrderManager)CompList.GetByID(rm_WorkOrderManagerBind);
-            if (WorkOrderManager != null)
+            IWorkOrderManager woManager = (IWorkOrderManager)CompList.GetByID(rm_WorkOrderManagerBind);
+            if (woManager != null)
             {
                 // Clearing first stops a record loaded for an earlier row from making this row
                 // look like a duplicate.
-                WorkOrderManager.Clear();
-                Welririx.Core.Data.DBOperativeCollection dbOpSearch = new Welririx.Core.Data.DBOperativeCollection();
-                Welririx.Core.Data.DBOperativeCollection dbOpInnerSearch = new Welririx.Core.Data.DBOperativeCollection();
+                woManager.Clear();
+                DBOperativeCollection dbOpSearch = new DBOperativeCollection();
+                DBOperativeCollection dbOpInnerSearch = new DBOperativeCollection();
 
                 dbOpSearch.Add(new IDOperativeByCommonID("ResourcesManager", rm_WorkOrderManagerBind + ".Manager.EmployeeID", ComparisonOperator.Equal, m_sCurrentUser));
                 // Convert.ToInt32 throws if the cell text is not a whole number.
@@ -167,11 +167,11 @@ namespace Welririx.ResourcesManager
 
                 if (ValidatePageControls())
                 {
-                    r = WorkOrderManager.Load(dbOpSearch);
+                    r = woManager.Load(dbOpSearch);
 
                     // A record loaded for this user and work order means the pick is already in
                     // the list, so only the warning is shown.
-                    if (WorkOrderManager.IsLoaded)
+                    if (woManager.IsLoaded)
                     {
                         string sMessage = "Not able to add duplicate Work Order.";
                         LoadLocalString(ref sMessage, "sAddedWorkOrder");
@@ -181,20 +181,20 @@ namespace Welririx.ResourcesManager
                     {
                         // The new record is stored under m_sCurrentUser, which InitView set from
                         // its argument.
-                        WorkOrderManager.Manager.EmployeeID = this.m_sCurrentUser;
-                        WorkOrderManager.WorkOrder.WorkOrderNumber = System.Convert.ToInt32(sWorkOrder);
-                        r = ResourcesManagerBaseMethods.AddTransaction(WorkOrderManager);
+                        woManager.Manager.EmployeeID = m_sCurrentUser;
+                        woManager.WorkOrder.WorkOrderNumber = System.Convert.ToInt32(sWorkOrder);
+                        r = ResourcesManagerBaseMethods.AddTransaction(woManager);
                         if (r.IsSuccess)
                         {
                          
-						    string sNodeId = "Work Orders." + WorkOrderManager.WorkOrder.WorkOrderNumber;			
+						    string sNodeId = "Work Orders." + woManager.WorkOrder.WorkOrderNumber;			
 						    // The tree refreshes the work order's own node, for example "Work
 						    // Orders.1234", if it exists. Otherwise it refreshes "Work Orders",
 						    // and failing that the root.
 						    if(!htHasNodeId(sNodeId))
 						    {
-							    if (htHasNodeId("Work Orders"))
-								    sNodeId = "Work Orders";
+							    if (htHasNodeId(IDS_NODE_WO))
+								    sNodeId = IDS_NODE_WO;
 							    else
 								    sNodeId = IDS_NODE_ROOT;
 						    }						            			
