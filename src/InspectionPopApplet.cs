@@ -100,7 +100,7 @@ namespace Welririx.ResourcesManager
                 DropDownBox ddb = (DropDownBox)this.FindControl("ddbAssetType");
                 if (ddb != null)
                 {
-                    IAssetTypeCollection atc = Welririx.Core.ServerApplication.NewComponent<IAssetTypeCollection>();
+                    IAssetTypeCollection atc = ServerApplication.NewComponent<IAssetTypeCollection>();
                     result += atc.Load();
                     if (result.IsSuccess)
                     {
@@ -179,30 +179,30 @@ namespace Welririx.ResourcesManager
             GridState gsInspections = (GridState)GetControlValueContaining("gdInspections");
             int nInspectionKey;
 
-            IAssetInspection iAIC = (IAssetInspection)NewComponent("Welririx.AssetManagement.AssetInspection");
+            IAssetInspection inspection = (IAssetInspection)NewComponent("Welririx.AssetManagement.AssetInspection");
             // Each selected inspection is reassigned to the current user, and the matching type
             // table row is updated too.
             foreach (GridState.GridRow row in gsInspections.SelectedRows)
             {
                 nInspectionKey = Converter.CastToInt(row.Cells["gcKey"].Value);
 
-                iAIC.CommonInspectionKey = nInspectionKey;
-                result += iAIC.LoadByKey();
-                iAIC.AssignedTo.EmployeeID = this.m_sCurrentUser;
-                result += ResourcesManagerBaseMethods.UpdateTransaction(iAIC as IComponent);
+                inspection.CommonInspectionKey = nInspectionKey;
+                result += inspection.LoadByKey();
+                inspection.AssignedTo.EmployeeID = m_sCurrentUser;
+                result += ResourcesManagerBaseMethods.UpdateTransaction(inspection);
                 // An empty or one-character moniker means there is no type table, so only the main
                 // inspection record is updated.
-                string tableMoniker = BaseClassUtil.GetAssetInspectionTableMoniker(iAIC.AssetType.AssetType, "S");
+                string tableMoniker = BaseClassUtil.GetAssetInspectionTableMoniker(inspection.AssetType.AssetType, "S");
                 if (tableMoniker.Length > 1)
                 {
                     //find the corresponding component
-                    IComponent IBO = NewComponent(tableMoniker);
-                    result += IBO.SetProperty("InspectionNumber", iAIC.InspectionNumber);
-                    result += IBO.Load();
-                    result += IBO.SetProperty("AssignedTo.EmployeeID", this.m_sCurrentUser);
+                    IComponent typeTableRecord = NewComponent(tableMoniker);
+                    result += typeTableRecord.SetProperty("InspectionNumber", inspection.InspectionNumber);
+                    result += typeTableRecord.Load();
+                    result += typeTableRecord.SetProperty("AssignedTo.EmployeeID", m_sCurrentUser);
                     // The two records are updated in separate transactions, so one can succeed
                     // while the other fails.
-                    result += ResourcesManagerBaseMethods.UpdateTransaction(IBO);
+                    result += ResourcesManagerBaseMethods.UpdateTransaction(typeTableRecord);
                 }
             }
 
