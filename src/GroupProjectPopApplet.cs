@@ -1,6 +1,7 @@
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
+using Welririx.UI.Web.Controls;
 
 namespace Welririx.ResourcesManager
 {
@@ -32,12 +33,12 @@ namespace Welririx.ResourcesManager
 
             // One below the configured unpaged lookup limit, so with a limit of 500 at most 499
             // records are requested.
-            MaxRecords = Welririx.Core.ServerApplication.SysConfig.MaximumUnPagedLookups - 1;
+            MaxRecords = ServerApplication.SysConfig.MaximumUnPagedLookups - 1;
             result += this.PerformSearch();
             return result;
         }
 
-        protected override Result LoadGridData(DataTablePager table, Welririx.UI.Web.Controls.GridState gridState)
+        protected override Result LoadGridData(DataTablePager table, GridState gridState)
         {
             Result result = Result.Success;
             //rename Columns
@@ -58,7 +59,7 @@ namespace Welririx.ResourcesManager
             Result result = Result.Success;
             // The grid is looked up by a control name containing "sGrid"; the cast throws if that
             // control is not a GridState.
-            Welririx.UI.Web.Controls.GridState gridState = (Welririx.UI.Web.Controls.GridState)this.GetControlValueContaining("sGrid");
+            GridState gridState = (GridState)GetControlValueContaining("sGrid");
 
             // With no row selected the popup stays open and success is still returned, so the user
             // can pick again.

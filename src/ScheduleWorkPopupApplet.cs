@@ -149,7 +149,7 @@ namespace Welririx.ResourcesManager
             // Open requests: inspector is the manager and no inspected time is set yet.
             operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.Equal, m_sCurrentManager));
             commonId = "ServiceRequest.InspectedDateTime";
-            operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.IsNull, (string)null));
+            operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.IsNull, null));
 
             IServiceRequestCollection requests = (IServiceRequestCollection)NewComponent("Welririx.CRM.ServiceRequestCollection");
             if (requests != null)
@@ -228,7 +228,7 @@ namespace Welririx.ResourcesManager
             // Open orders: assigned to the manager and not yet completed.
             operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.Equal, m_sCurrentManager));
             commonId = "WorkOrder.CompletedDateTime";
-            operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.IsNull, (string)null));
+            operatives.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.IsNull, null));
 
             IWorkOrderCollection workOrders = (IWorkOrderCollection)NewComponent("Welririx.WorkManagement.WorkOrderCollection");
             if (workOrders != null)
