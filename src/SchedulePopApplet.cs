@@ -77,8 +77,7 @@ namespace Welririx.ResourcesManager
 			// type leaves every number at zero and the schedule type unmatched.
 			m_ScheduleType = key.GetType().ToString();
 
-			IEmployeeSchedule sched;
-			sched = (IEmployeeSchedule)CompList.GetByID(rm_ScheduleEmployee);
+			IEmployeeSchedule sched = (IEmployeeSchedule)CompList.GetByID(rm_ScheduleEmployee);
 
 			IWorkOrder aWO;
 			IGroupProject aGP;
@@ -230,8 +229,7 @@ namespace Welririx.ResourcesManager
 
 			if (base.Page.ViewPage == "SchedulePopup.aspx")
 			{
-				IEmployeeSchedule schedEmp;
-				schedEmp = (IEmployeeSchedule)CompList.GetByID(rm_ScheduleEmployee);
+				IEmployeeSchedule schedEmp = (IEmployeeSchedule)CompList.GetByID(rm_ScheduleEmployee);
 
 				#region init location of schedule popup
 				EditBox ebNumber = (EditBox)FindControl("ebNumber");
@@ -491,24 +489,19 @@ namespace Welririx.ResourcesManager
 
 			if (result.IsSuccess)
 			{
-				IEmployeeSchedule oEmpSchedule;
-				oEmpSchedule = (IEmployeeSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeSchedule");
+				IEmployeeSchedule oEmpSchedule = (IEmployeeSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeSchedule");
 				base.CompList.Add(oEmpSchedule, rm_ScheduleEmployee);
 
-				IWorkOrder aWO;
-				aWO = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
+				IWorkOrder aWO = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
 				base.CompList.Add(aWO, rm_WorkOrder);
 
-				IGroupProject aGP;
-				aGP = (IGroupProject)NewComponent("Welririx.WorkManagement.GroupProject");
+				IGroupProject aGP = (IGroupProject)NewComponent("Welririx.WorkManagement.GroupProject");
 				base.CompList.Add(aGP, rm_GroupProject);
 
-				IServiceRequest aSR;
-				aSR = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
+				IServiceRequest aSR = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
 				base.CompList.Add(aSR, rm_ServiceRequest);
 
-				IAssetInspection aInsp;
-				aInsp = (IAssetInspection)NewComponent("Welririx.AssetManagement.AssetInspection");
+				IAssetInspection aInsp = (IAssetInspection)NewComponent("Welririx.AssetManagement.AssetInspection");
 				base.CompList.Add(aInsp, rm_Inspection);
 			}
 
@@ -529,8 +522,7 @@ namespace Welririx.ResourcesManager
 				DateTime dtEnd = new DateTime(m_EndDate.Year, m_EndDate.Month, m_EndDate.Day);
 				DateTime dtCalDate = new DateTime(m_StartDate.Year, m_StartDate.Month, m_StartDate.Day);
 
-				IEmployee oEmp;
-				oEmp = (IEmployee)NewComponent("Welririx.Resources.Employee");
+				IEmployee oEmp = (IEmployee)NewComponent("Welririx.Resources.Employee");
 
 				// The employee's own pool is found from m_EmpId. Without an employee ID, the pool is
 				// found through the current user as supervisor.
@@ -539,8 +531,7 @@ namespace Welririx.ResourcesManager
 					oEmp.EmployeeID = m_EmpId;
 					oEmp.LoadByID();
 
-					IPoolEmployee oPoolEmployee;
-					oPoolEmployee = (IPoolEmployee)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployee");
+					IPoolEmployee oPoolEmployee = (IPoolEmployee)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployee");
 
 					oPoolEmployee.Employee = oEmp;
 					result = oPoolEmployee.LoadByID();
@@ -553,13 +544,11 @@ namespace Welririx.ResourcesManager
 				}
 				else
 				{
-					IEmployee oSupEmp;
-					oSupEmp = (IEmployee)NewComponent("Welririx.Resources.Employee");
+					IEmployee oSupEmp = (IEmployee)NewComponent("Welririx.Resources.Employee");
 					oSupEmp.EmployeeID = base.CurrentUser.Employee.EmployeeID;
 					result = oSupEmp.Load();
 
-					IPoolEmployee oPool;
-					oPool = (IPoolEmployee)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployee");
+					IPoolEmployee oPool = (IPoolEmployee)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployee");
 					oPool.Employee.Supervisor = oSupEmp;
 					result = oPool.LoadByID();
 
@@ -572,8 +561,7 @@ namespace Welririx.ResourcesManager
 
 				if (result.IsSuccess)
 				{
-					IPoolEmployeeTypeCollection pColl;
-					pColl = (IPoolEmployeeTypeCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployeeTypeCollection");
+					IPoolEmployeeTypeCollection pColl = (IPoolEmployeeTypeCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PoolEmployeeTypeCollection");
 
 					if (pColl != null)
 					{
@@ -863,8 +851,7 @@ namespace Welririx.ResourcesManager
 					DateTime dtStart = new DateTime(dtDate.Year, dtDate.Month, dtDate.Day, Converter.CastToInt(sSelectionFrom[0]), Converter.CastToInt(sSelectionFrom[1]), 0);
 					DateTime dtEnd = new DateTime(dtDate.Year, dtDate.Month, dtDate.Day, Converter.CastToInt(sSelectionTo[0]), Converter.CastToInt(sSelectionTo[1]), 0);
 
-					IEmployeeSchedule oEmpSchedule;
-					oEmpSchedule = (IEmployeeSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeSchedule");
+					IEmployeeSchedule oEmpSchedule = (IEmployeeSchedule)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeSchedule");
 
 					if (result.IsSuccess && oEmpSchedule != null)
 					{
@@ -1009,8 +996,7 @@ namespace Welririx.ResourcesManager
 				}
 				else
 				{
-					string[] sDurationArray;
-					sDurationArray = sDuration.Split(new char[] { ':' });
+					string[] sDurationArray = sDuration.Split(new char[] { ':' });
 
 					m_Duration = new TimeSpan(Converter.CastToInt(sDurationArray[0]), Converter.CastToInt(sDurationArray[1]), 0);
 				}
@@ -1027,10 +1013,8 @@ namespace Welririx.ResourcesManager
 					m_EndTime = "23:59";
 				}
 
-				string[] sStartTime;
-				string[] sEndTime;
-				sStartTime = m_StartTime.Split(new char[] { ':' });
-				sEndTime = m_EndTime.Split(new char[] { ':' });
+				string[] sStartTime = m_StartTime.Split(new char[] { ':' });
+				string[] sEndTime = m_EndTime.Split(new char[] { ':' });
 
 				// The start must be strictly before the end. The hours are compared first, and the
 				// minutes only when the hours are equal. For example, 09:30 against 09:30 fails,
@@ -1169,8 +1153,7 @@ namespace Welririx.ResourcesManager
 
 					if (!bValid)
 					{
-						IWorkOrderManagerCollection aWOMgrColl;
-						aWOMgrColl = (IWorkOrderManagerCollection)NewComponent("Welririx.ResourcesManager.WorkOrderManagerCollection");
+						IWorkOrderManagerCollection aWOMgrColl = (IWorkOrderManagerCollection)NewComponent("Welririx.ResourcesManager.WorkOrderManagerCollection");
 
 						if (aWOMgrColl != null && result.IsSuccess)
 						{
@@ -1197,8 +1180,7 @@ namespace Welririx.ResourcesManager
 						// if this work order doesn't belong to the manager, still need to check on the group project manager
 						int iGroupProjectKey = aWorkOrder.GroupProject.GroupProjectKey;
 
-						IGroupProjectManager aGPMgrColl;
-						aGPMgrColl = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
+						IGroupProjectManager aGPMgrColl = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
 
 						if (aGPMgrColl == null)
 						{
@@ -1219,8 +1201,7 @@ namespace Welririx.ResourcesManager
 					break;
 
 				case "ServiceRequest":
-					IServiceRequest aServiceRequest;
-					aServiceRequest = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
+					IServiceRequest aServiceRequest = (IServiceRequest)NewComponent("Welririx.CRM.ServiceRequest");
 
 					aServiceRequest.ServiceRequestNumber = iWorkID;
 					result += aServiceRequest.Load();
@@ -1242,8 +1223,7 @@ namespace Welririx.ResourcesManager
 						break;
 					}
 
-					IServiceRequestManagerCollection aSRColl;
-					aSRColl = (IServiceRequestManagerCollection)NewComponent("Welririx.ResourcesManager.ServiceRequestManagerCollection");
+					IServiceRequestManagerCollection aSRColl = (IServiceRequestManagerCollection)NewComponent("Welririx.ResourcesManager.ServiceRequestManagerCollection");
 
 					if (aSRColl == null)
 					{
@@ -1269,8 +1249,7 @@ namespace Welririx.ResourcesManager
 
 
 				case "GroupProject":
-					IGroupProjectManager aGroupProjectMgr;
-					aGroupProjectMgr = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
+					IGroupProjectManager aGroupProjectMgr = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
 
 					DBOperativeCollection operGroupProject = new DBOperativeCollection();
 					operGroupProject.Add(new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager.EmployeeID", ComparisonOperator.EqualsTo, m_sCurrentUser));
@@ -1299,13 +1278,11 @@ namespace Welririx.ResourcesManager
 
 			// look at schedulees available between start and end dates.
 			DBOperativeCollection dbSchedOper = new DBOperativeCollection();
-			IEmployeeScheduleCollection oSchedEmps;
-			oSchedEmps = (IEmployeeScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeScheduleCollection");
+			IEmployeeScheduleCollection oSchedEmps = (IEmployeeScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeScheduleCollection");
 			if (oSchedEmps != null)
 			{
 				string sDBOperNS = "ResourcesManager.Scheduling";
-				string sDBOperCol;
-				sDBOperCol = "EmployeeSchedule.Employee.EmployeeID";
+				string sDBOperCol = "EmployeeSchedule.Employee.EmployeeID";
 				dbSchedOper.Add(new IDOperativeByCommonID(sDBOperNS, sDBOperCol, ComparisonOperator.EqualsTo, sEmployeeID));
 				sDBOperCol = "EmployeeSchedule.ScheduledStartDateTime";
 				// The date filters are added only when a date was set, so an unset start or end
@@ -1320,8 +1297,7 @@ namespace Welririx.ResourcesManager
 			}
 
 			// Get Employee Available time
-			IAvailabilityCollection empAvails;
-			empAvails = (IAvailabilityCollection)NewComponent("Welririx.Resources.AvailabilityCollection");
+			IAvailabilityCollection empAvails = (IAvailabilityCollection)NewComponent("Welririx.Resources.AvailabilityCollection");
 			if (empAvails != null)
 			{
 				empAvails.Employee = sEmployeeID;
@@ -1384,17 +1360,14 @@ namespace Welririx.ResourcesManager
 
 			// look at schedulees available between start and end dates.
 			IComponentCollection _oResourceColl = null;
-			DBOperativeCollection dbSchedOper;
-			dbSchedOper = new DBOperativeCollection();
+			DBOperativeCollection dbSchedOper = new DBOperativeCollection();
 
-			string sDBOperNS = "";
+			string sDBOperNS = "ResourcesManager.Scheduling";
 			string sDBOperCol = "";
-			sDBOperNS = "ResourcesManager.Scheduling";
 			switch (sResourceType)
 			{
 				case "Plant Equipment":
-					IPlantEquipmentScheduleCollection oSchedPEqs;
-					oSchedPEqs = (IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
+					IPlantEquipmentScheduleCollection oSchedPEqs = (IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
 					if (oSchedPEqs == null)
 					{
 						break;
@@ -1404,8 +1377,7 @@ namespace Welririx.ResourcesManager
 					break;
 
 				case "Fleet Equipment":
-					IFleetEquipmentScheduleCollection oSchedFEqs;
-					oSchedFEqs = (IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
+					IFleetEquipmentScheduleCollection oSchedFEqs = (IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
 					if (oSchedFEqs == null)
 					{
 						break;
@@ -1415,8 +1387,7 @@ namespace Welririx.ResourcesManager
 					break;
 
 				case "Vehicle":
-					IVehicleScheduleCollection oSchedVehs;
-					oSchedVehs = (IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
+					IVehicleScheduleCollection oSchedVehs = (IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
 					if (oSchedVehs == null)
 					{
 						break;
@@ -1722,8 +1693,7 @@ namespace Welririx.ResourcesManager
 						DateTime dtStart = DateTime.Parse(dtDate.ToShortDateString() + " " + sTimeStart);
 						DateTime dtEnd = DateTime.Parse(dtDate.ToShortDateString() + " " + sTimeEnd);
 
-						string sWorkDesc = "";
-						sWorkDesc = (string)GetControlValue("htmlWorkDesc");
+						string sWorkDesc = (string)GetControlValue("htmlWorkDesc");
 
 						// The booking goes ahead only when the requested from–to times lie inside
 						// the selected free slot. Otherwise nothing is booked and the view stays
@@ -1819,10 +1789,9 @@ namespace Welririx.ResourcesManager
 
 				case "Inspection":
 
-					IAssetInspection oInsp;
 					// The inspection is reloaded by the common key kept in state, so this relies
 					// on that key having been set when the view opened.
-					oInsp = (IAssetInspection)CompList.GetByID(rm_Inspection);
+					IAssetInspection oInsp = (IAssetInspection)CompList.GetByID(rm_Inspection);
 					oInsp.CommonInspectionKey = m_CommonInspectionKey;
 					result += oInsp.Load();
 
@@ -1851,8 +1820,7 @@ namespace Welririx.ResourcesManager
 			// m_sResourceType is overwritten with the localized "Employee" text.
 			result += base.LoadLocalString(ref m_sResourceType, "Employee");
 
-			IEmployeeManagerCollection aEmpMgrColl;
-			aEmpMgrColl = (IEmployeeManagerCollection)NewComponent("Welririx.ResourcesManager.EmployeeManagerCollection");
+			IEmployeeManagerCollection aEmpMgrColl = (IEmployeeManagerCollection)NewComponent("Welririx.ResourcesManager.EmployeeManagerCollection");
 
 			if (aEmpMgrColl != null)
 			{
@@ -1914,9 +1882,8 @@ namespace Welririx.ResourcesManager
 			DateTime dtNewStart;
 			DateTime dtNewEnd;
 
-			TimeSpan ts;
 
-			ts = System.TimeSpan.MinValue;
+			TimeSpan ts = System.TimeSpan.MinValue;
 
 			IDictionaryEnumerator primEnum = htAvail.GetEnumerator();
 			while (primEnum.MoveNext())
@@ -1992,8 +1959,7 @@ namespace Welririx.ResourcesManager
 			switch (m_sResourceType)
 			{
 				case "Fleet Equipment":
-					IFleetEquipmentManagerCollection aFEqMgrColl;
-					aFEqMgrColl = (IFleetEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.FleetEquipmentManagerCollection");
+					IFleetEquipmentManagerCollection aFEqMgrColl = (IFleetEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.FleetEquipmentManagerCollection");
 
 					if (aFEqMgrColl != null)
 					{
@@ -2021,8 +1987,7 @@ namespace Welririx.ResourcesManager
 					break;
 
 				case "Plant Equipment":
-					IPlantEquipmentManagerCollection aPEqMgrColl;
-					aPEqMgrColl = (IPlantEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.PlantEquipmentManagerCollection");
+					IPlantEquipmentManagerCollection aPEqMgrColl = (IPlantEquipmentManagerCollection)NewComponent("Welririx.ResourcesManager.PlantEquipmentManagerCollection");
 
 					if (aPEqMgrColl != null)
 					{
@@ -2046,8 +2011,7 @@ namespace Welririx.ResourcesManager
 					break;
 
 				case "Vehicle":
-					IVehicleManagerCollection aVehMgrColl;
-					aVehMgrColl = (IVehicleManagerCollection)NewComponent("Welririx.ResourcesManager.VehicleManagerCollection");
+					IVehicleManagerCollection aVehMgrColl = (IVehicleManagerCollection)NewComponent("Welririx.ResourcesManager.VehicleManagerCollection");
 
 					if (aVehMgrColl != null)
 					{
@@ -2100,8 +2064,7 @@ namespace Welririx.ResourcesManager
 
 			if (oWorkOrder != null)
 			{
-				IEmployeeScheduleCollection oEmpScheds;
-				oEmpScheds = (IEmployeeScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeScheduleCollection");
+				IEmployeeScheduleCollection oEmpScheds = (IEmployeeScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.EmployeeScheduleCollection");
 				if (oEmpScheds != null)
 				{
 					// All four schedule collections are filtered by the same work order number and
@@ -2115,8 +2078,7 @@ namespace Welririx.ResourcesManager
 					}
 				}
 
-				IPlantEquipmentScheduleCollection oPLschedules;
-				oPLschedules = (IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
+				IPlantEquipmentScheduleCollection oPLschedules = (IPlantEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection");
 
 				if (oPLschedules != null)
 				{
@@ -2128,8 +2090,7 @@ namespace Welririx.ResourcesManager
 					}
 				}
 
-				IFleetEquipmentScheduleCollection oFEschedules;
-				oFEschedules = (IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
+				IFleetEquipmentScheduleCollection oFEschedules = (IFleetEquipmentScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.FleetEquipmentScheduleCollection");
 
 				if (oFEschedules != null)
 				{
@@ -2141,8 +2102,7 @@ namespace Welririx.ResourcesManager
 					}
 				}
 
-				IVehicleScheduleCollection oVschedules;
-				oVschedules = (IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
+				IVehicleScheduleCollection oVschedules = (IVehicleScheduleCollection)NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection");
 
 				if (oVschedules != null)
 				{
