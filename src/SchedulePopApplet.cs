@@ -240,31 +240,31 @@ namespace Welririx.ResourcesManager
 
 				if (ebNumber != null)
 				{
-					string sWorkOrder = "";
+					string sWorkType = "";
 					switch (m_ScheduleType)
 					{
 						case "Welririx.WorkManagement.WorkOrder":
-							sWorkOrder = "WorkOrder";
+							sWorkType = "WorkOrder";
 							ebNumber.Bind = "ScheduleEmployee.WorkOrder.WorkOrderNumber";
 							break;
 
 						case "Welririx.WorkManagement.GroupProject":
-							sWorkOrder = "GroupProject";
+							sWorkType = "GroupProject";
 							ebNumber.Bind = "ScheduleEmployee.GroupProject.GroupProjectKey";
 							break;
 
 						case "Welririx.CRM.ServiceRequest":
-							sWorkOrder = "ServiceRequest";
+							sWorkType = "ServiceRequest";
 							ebNumber.Bind = "ScheduleEmployee.ServiceRequestNumber.ServiceRequestNumber";
 							break;
 
 						case "Welririx.AssetManagement.AssetInspection":
-							sWorkOrder = "Inspection";
+							sWorkType = "Inspection";
 							break;
 					}
 
-					result += base.LoadLocalString(ref sWorkOrder, sWorkOrder);
-					ebNumber.LabelText = sWorkOrder;
+					result += base.LoadLocalString(ref sWorkType, sWorkType);
+					ebNumber.LabelText = sWorkType;
 
 					// Once a work order number above 1 is on the schedule, the number box is
 					// locked and its lookup button hidden.
@@ -1180,9 +1180,9 @@ namespace Welririx.ResourcesManager
 						// if this work order doesn't belong to the manager, still need to check on the group project manager
 						int iGroupProjectKey = aWorkOrder.GroupProject.GroupProjectKey;
 
-						IGroupProjectManager aGPMgrColl = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
+						IGroupProjectManager aGPMgr = (IGroupProjectManager)NewComponent("Welririx.ResourcesManager.GroupProjectManager");
 
-						if (aGPMgrColl == null)
+						if (aGPMgr == null)
 						{
 							break;
 						}
@@ -1191,7 +1191,7 @@ namespace Welririx.ResourcesManager
 						operGP.Add(new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.GroupProject.GroupProjectKey", ComparisonOperator.EqualsTo, iGroupProjectKey));
 						operGP.Add(new IDOperativeByCommonID("ResourcesManager", "GroupProjectManager.Manager.EmployeeID", ComparisonOperator.EqualsTo, m_sCurrentUser));
 
-						result = aGPMgrColl.Load(operGP);
+						result = aGPMgr.Load(operGP);
 
 						if (result.IsSuccess && !result.IsNoDataFound)
 						{
@@ -1231,11 +1231,11 @@ namespace Welririx.ResourcesManager
 					}
 
 					{
-					DBOperativeCollection operWO = new DBOperativeCollection();
-					operWO.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.EqualsTo, m_sCurrentUser));
-					operWO.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.EqualsTo, aServiceRequest.ServiceRequestNumber));
+					DBOperativeCollection operSR = new DBOperativeCollection();
+					operSR.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.Manager.EmployeeID", ComparisonOperator.EqualsTo, m_sCurrentUser));
+					operSR.Add(new IDOperativeByCommonID("ResourcesManager", "ServiceRequestManager.ServiceRequest.ServiceRequestNumber", ComparisonOperator.EqualsTo, aServiceRequest.ServiceRequestNumber));
 
-					result = aSRColl.Load(operWO);
+					result = aSRColl.Load(operSR);
 					}
 
 					if (!result.IsSuccess || result.IsNoDataFound)
@@ -1359,7 +1359,7 @@ namespace Welririx.ResourcesManager
 			Result result = Result.Success;
 
 			// look at schedulees available between start and end dates.
-			IComponentCollection _oResourceColl = null;
+			IComponentCollection oResourceColl = null;
 			DBOperativeCollection dbSchedOper = new DBOperativeCollection();
 
 			string sDBOperNS = "ResourcesManager.Scheduling";
@@ -1373,7 +1373,7 @@ namespace Welririx.ResourcesManager
 						break;
 					}
 					sDBOperCol = "PlantEquipmentSchedule";
-					_oResourceColl = oSchedPEqs;
+					oResourceColl = oSchedPEqs;
 					break;
 
 				case "Fleet Equipment":
@@ -1383,7 +1383,7 @@ namespace Welririx.ResourcesManager
 						break;
 					}
 					sDBOperCol = "FleetEquipmentSchedule";
-					_oResourceColl = oSchedFEqs;
+					oResourceColl = oSchedFEqs;
 					break;
 
 				case "Vehicle":
@@ -1393,7 +1393,7 @@ namespace Welririx.ResourcesManager
 						break;
 					}
 					sDBOperCol = "VehicleSchedule";
-					_oResourceColl = oSchedVehs;
+					oResourceColl = oSchedVehs;
 					break;
 			}
 
@@ -1409,30 +1409,30 @@ namespace Welririx.ResourcesManager
 			htAvailability = new Hashtable();
 
 			// Get Availability from Resource Schedule Collection
-			if (_oResourceColl != null)
+			if (oResourceColl != null)
 			{
-				result += _oResourceColl.Load(dbSchedOper);
+				result += oResourceColl.Load(dbSchedOper);
 
 				Hashtable htTimeAvailable = new Hashtable();
 
 				TimeSpan tsRange = (m_EndDate - m_StartDate);
 
 				DateTime dtCal = m_StartDate;
-				DateTime dtSart = m_StartDate;
+				DateTime dtRangeEnd = m_StartDate;
 				DateTime dtEnd = m_StartDate;
 
 				for (int iDay = 0; iDay < tsRange.Days; iDay++)
 				{
 					// For assets, each day starts as one free range from m_StartTime to m_EndTime,
-					// and the schedules are cut out of it. dtSart holds the range end.
+					// and the schedules are cut out of it.
 					dtCal = DateTime.Parse(dtCal.ToShortDateString() + " " + m_StartTime);
-					dtSart = DateTime.Parse(dtCal.ToShortDateString() + " " + m_EndTime);
+					dtRangeEnd = DateTime.Parse(dtCal.ToShortDateString() + " " + m_EndTime);
 
 					htTimeAvailable.Clear();
 
-					htTimeAvailable.Add(dtCal, dtSart);
+					htTimeAvailable.Add(dtCal, dtRangeEnd);
 
-					foreach (IComponent oSchedResource in _oResourceColl)
+					foreach (IComponent oSchedResource in oResourceColl)
 					{
 						DateTime dtSchedStart = (DateTime)oSchedResource.GetProperty("ScheduledStartDateTime");
 						DateTime dtSchedEnd = (DateTime)oSchedResource.GetProperty("ScheduledCompletionDateTime");
@@ -2017,17 +2017,17 @@ namespace Welririx.ResourcesManager
 					{
 						aVehMgrColl.Manager = m_sCurrentUser;
 						result += aVehMgrColl.Load();
-						foreach (IVehicleManager vMggr in aVehMgrColl)
+						foreach (IVehicleManager vehMgr in aVehMgrColl)
 						{
 							Hashtable htAvail;
-							result += LoadResourceAvailability("Vehicle", vMggr.Asset.AssetKey.ToString(), out htAvail);
+							result += LoadResourceAvailability("Vehicle", vehMgr.Asset.AssetKey.ToString(), out htAvail);
 
 							ArrayList aList = new ArrayList();
-							aList.Add(vMggr.Asset.ID);
+							aList.Add(vehMgr.Asset.ID);
 							aList.Add(htAvail);
 							if (result.IsSuccess)
 							{
-								htTable.Add(vMggr.Asset.AssetKey, aList);
+								htTable.Add(vehMgr.Asset.AssetKey, aList);
 							}
 						}
 					}
