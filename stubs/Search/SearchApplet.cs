@@ -41,7 +41,7 @@ namespace Welririx.Search
                 rec.FromRow(row);
                 if (!criteria.All(c => Converter.CastToString(rec.GetProperty(c.Path)).IndexOf(c.Text, StringComparison.OrdinalIgnoreCase) >= 0))
                     continue;
-                table.Rows.Add(binds.Select(b => rec.GetProperty(b) ?? (object)DBNull.Value).ToArray());
+                table.Rows.Add(binds.Select(b => rec.GetProperty(b) ?? DBNull.Value).ToArray());
                 if (MaxRecords > 0 && table.Rows.Count >= MaxRecords) break;
             }
             return LoadGridData(table, grid.State);

@@ -386,7 +386,7 @@ namespace Welririx.UI.Web
             }
             else
             {
-                answer = values.Select(v => (object)Typed(v)).ToArray();
+                answer = values.Select(v => Typed(v)).ToArray();
             }
             windows.Remove(w);
             VisualApplet owner = w.Owner;

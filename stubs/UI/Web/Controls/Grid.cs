@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
 
