@@ -37,8 +37,8 @@ namespace Welririx.ResourcesManager.Host
                 Console.WriteLine(ex.Message);
                 return 1;
             }
-            string opened = shell.Open(Applet);
-            if (opened != null) Console.WriteLine(opened);
+            string why = shell.Open(Applet);
+            if (why != null) Console.WriteLine(why);
             shell.Render(Console.Out);
             string line;
             while ((line = Console.ReadLine()) != null)

@@ -369,11 +369,11 @@ namespace Welririx.UI.Web
             values = values ?? new string[0];
             object[] answer;
             List<BusinessComponent> records = null;
-            MethodInfo editor = WindowAnswer(w.Moniker);
-            if (editor != null)
+            MethodInfo windowAnswer = WindowAnswer(w.Moniker);
+            if (windowAnswer != null)
             {
                 object[] call = { w.Args ?? new object[0], values, null };
-                string why = (string)editor.Invoke(null, call);
+                string why = (string)windowAnswer.Invoke(null, call);
                 if (why != null) return why;
                 answer = (object[])call[2];
             }
