@@ -1,5 +1,5 @@
 // Stand-in for the maker's paged result table (Welririx.Core.Data.Paging.DataTablePager): the
-// rows a search brings, as a DataTable. (Kept beside the search applet, its only user.)
+// rows a search brings, as a DataTable.
 using System.Data;
 
 namespace Welririx.Core.Data.Paging
