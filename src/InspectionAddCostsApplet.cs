@@ -7,7 +7,6 @@ using Welririx.Inventory;
 using Welririx.Resources;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Data;
 using Welririx.WorkManagement;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;

@@ -18,8 +18,7 @@ namespace Welririx.ResourcesManager
 	public class ServiceAddCostsApplet : ChildVisualApplet
 	{
 		/// <summary>
-		/// The numeric values must match the Result codes built in CheckChargeFields, because the
-		/// rule methods branch on res.Code 1 and 2.
+		/// The Result codes that CheckChargeFields builds and the rule methods branch on.
 		/// </summary>
 		public enum AppletErrorCode 
 		{
