@@ -52,25 +52,25 @@ namespace Welririx.ResourcesManager
 			{
 				feqSchedules.Clear();
 			}
-			IPlantEquipmentScheduleCollection pieSchedules = (IPlantEquipmentScheduleCollection)CompList.GetByID(rm_PeqScheduleBind);
-			if (pieSchedules == null)
+			IPlantEquipmentScheduleCollection peqSchedules = (IPlantEquipmentScheduleCollection)CompList.GetByID(rm_PeqScheduleBind);
+			if (peqSchedules == null)
 			{
-				pieSchedules=(IPlantEquipmentScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection"); 
-				CompList.Add((IComponent) pieSchedules, rm_PeqScheduleBind);
+				peqSchedules=(IPlantEquipmentScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.PlantEquipmentScheduleCollection"); 
+				CompList.Add((IComponent) peqSchedules, rm_PeqScheduleBind);
 			}
 			else
 			{
-				pieSchedules.Clear();
+				peqSchedules.Clear();
 			}
-			IVehicleScheduleCollection vehmSchedules = (IVehicleScheduleCollection) CompList.GetByID(rm_VehScheduleBind);
-			if (vehmSchedules == null)
+			IVehicleScheduleCollection vehSchedules = (IVehicleScheduleCollection) CompList.GetByID(rm_VehScheduleBind);
+			if (vehSchedules == null)
 			{
-				vehmSchedules = (IVehicleScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection"); 
-				CompList.Add((IComponent) vehmSchedules, rm_VehScheduleBind);
+				vehSchedules = (IVehicleScheduleCollection) NewComponent("Welririx.ResourcesManager.Scheduling.VehicleScheduleCollection"); 
+				CompList.Add((IComponent) vehSchedules, rm_VehScheduleBind);
 			}
 			else
 			{
-				vehmSchedules.Clear();
+				vehSchedules.Clear();
 			}
 			// Owner types not listed here leave all four collections empty and return Success.
 			switch(sNodeStart)
@@ -94,13 +94,13 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess )
 							result += feqSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess )
-							result += pieSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
+							result += peqSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate"));
 						// The combined vehicle collection is filled only when the first three
 						// fetches all succeeded.
 						if (!result.IsSuccess )
 							break;
 						// This collection combines vehicle and fleet schedules for the response.
-						result += vehmSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate")); // this is is a comnined (vehicle + fleet) collection, used for response.
+						result += vehSchedules.GetScheduleWithNumDate("GroupProject", curGroupProject.GroupProjectKey, (DateTime) GetStateValue("ViewDate")); // this is is a comnined (vehicle + fleet) collection, used for response.
 					}
 					break;
 				case "Work Orders":
@@ -114,10 +114,10 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 							result += feqSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
-							result += pieSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
+							result += peqSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 						if (!result.IsSuccess)
 							break;
-						result += vehmSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
+						result += vehSchedules.GetScheduleWithNumDate("WorkOrder", curWorkOrder.WorkOrderNumber, (DateTime) GetStateValue("ViewDate"));
 					}
 					break;
 				case IDS_NODE_SERVICE:
@@ -131,10 +131,10 @@ namespace Welririx.ResourcesManager
 						if (result.IsSuccess)
 							result = feqSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 						if (result.IsSuccess)
-							result = pieSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
+							result = peqSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 						if (!result.IsSuccess)
 							break;
-						result = vehmSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
+						result = vehSchedules.GetScheduleWithNumDate("ServiceRequest", curService.ServiceRequestNumber, (DateTime) GetStateValue("ViewDate"));
 					}
 					break;
 				case IDS_NODE_INSPECTION:
@@ -179,15 +179,15 @@ namespace Welririx.ResourcesManager
 						feqSchedules.Inspection=iInspectionNum;
 						result += feqSchedules.Load();
 
-						pieSchedules.AssetType=iActivity;
-						pieSchedules.Source=sSource;
-						pieSchedules.Inspection=iInspectionNum;
-						result += pieSchedules.Load();
+						peqSchedules.AssetType=iActivity;
+						peqSchedules.Source=sSource;
+						peqSchedules.Inspection=iInspectionNum;
+						result += peqSchedules.Load();
 
-						vehmSchedules.AssetType=iActivity;
-						vehmSchedules.Source=sSource;
-						vehmSchedules.Inspection=iInspectionNum;
-						result += vehmSchedules.Load();
+						vehSchedules.AssetType=iActivity;
+						vehSchedules.Source=sSource;
+						vehSchedules.Inspection=iInspectionNum;
+						result += vehSchedules.Load();
 					}
 					break;
 			}

@@ -41,13 +41,13 @@ namespace Welririx.ResourcesManager
 					if (em == null) break;
 					if(borrowedRsrc)
 					{
-						DBOperativeCollection dboBorrowedRsrcManager1 = new DBOperativeCollection();
-						string ownerID1 = "ResourcesManager";
-						string propertyName1 = "EmployeeManager.CurrentManager.EmployeeID";
-						dboBorrowedRsrcManager1.Add(new IDOperativeByCommonID(ownerID1, propertyName1, ComparisonOperator.EqualTo, m_sCurrentUser));
-						propertyName1 = "EmployeeManager.Employee.EmployeeID";
-						dboBorrowedRsrcManager1.Add(new IDOperativeByCommonID(ownerID1, propertyName1, ComparisonOperator.EqualTo, theID));
-						result += em.Load(dboBorrowedRsrcManager1);
+						DBOperativeCollection dboBorrowedRsrcManager = new DBOperativeCollection();
+						string ownerID = "ResourcesManager";
+						string propertyName = "EmployeeManager.CurrentManager.EmployeeID";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, m_sCurrentUser));
+						propertyName = "EmployeeManager.Employee.EmployeeID";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, theID));
+						result += em.Load(dboBorrowedRsrcManager);
 					}
 					else
 					{
@@ -82,13 +82,13 @@ namespace Welririx.ResourcesManager
 
 					if(borrowedRsrc)
 					{
-						DBOperativeCollection dboBorrowedRsrcManager2 = new DBOperativeCollection();
-						string ownerID2 = "ResourcesManager";
-						string propertyName2 = "PlantEquipmentManager.CurrentManager.EmployeeID";
-						dboBorrowedRsrcManager2.Add(new IDOperativeByCommonID(ownerID2, propertyName2, ComparisonOperator.EqualTo, m_sCurrentUser));
-						propertyName2 = "PlantEquipmentManager.Asset.AssetKey";
-						dboBorrowedRsrcManager2.Add(new IDOperativeByCommonID(ownerID2, propertyName2, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
-						result = pem.Load(dboBorrowedRsrcManager2);
+						DBOperativeCollection dboBorrowedRsrcManager = new DBOperativeCollection();
+						string ownerID = "ResourcesManager";
+						string propertyName = "PlantEquipmentManager.CurrentManager.EmployeeID";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, m_sCurrentUser));
+						propertyName = "PlantEquipmentManager.Asset.AssetKey";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
+						result = pem.Load(dboBorrowedRsrcManager);
 					}
 					else
 					{
@@ -127,13 +127,13 @@ namespace Welririx.ResourcesManager
 
 					if(borrowedRsrc)
 					{
-						DBOperativeCollection dboBorrowedRsrcManager3 = new DBOperativeCollection();
-						string ownerID3 = "ResourcesManager";
-						string propertyName3 = "FleetEquipmentManager.CurrentManager.EmployeeID";
-						dboBorrowedRsrcManager3.Add(new IDOperativeByCommonID(ownerID3, propertyName3, ComparisonOperator.EqualTo, m_sCurrentUser));
-						propertyName3 = "FleetEquipmentManager.Asset.AssetKey";
-						dboBorrowedRsrcManager3.Add(new IDOperativeByCommonID(ownerID3, propertyName3, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
-						result = fem.Load(dboBorrowedRsrcManager3);
+						DBOperativeCollection dboBorrowedRsrcManager = new DBOperativeCollection();
+						string ownerID = "ResourcesManager";
+						string propertyName = "FleetEquipmentManager.CurrentManager.EmployeeID";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, m_sCurrentUser));
+						propertyName = "FleetEquipmentManager.Asset.AssetKey";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
+						result = fem.Load(dboBorrowedRsrcManager);
 					}
 					else
 					{
@@ -172,13 +172,13 @@ namespace Welririx.ResourcesManager
 
 					if(borrowedRsrc)
 					{
-						DBOperativeCollection dboBorrowedRsrcManager4 = new DBOperativeCollection();
-						string ownerID4 = "ResourcesManager";
-						string propertyName4 = "VehicleManager.CurrentManager.EmployeeID";
-						dboBorrowedRsrcManager4.Add(new IDOperativeByCommonID(ownerID4, propertyName4, ComparisonOperator.EqualTo, m_sCurrentUser));
-						propertyName4 = "VehicleManager.Asset.AssetKey";
-						dboBorrowedRsrcManager4.Add(new IDOperativeByCommonID(ownerID4, propertyName4, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
-						result = vm.Load(dboBorrowedRsrcManager4);
+						DBOperativeCollection dboBorrowedRsrcManager = new DBOperativeCollection();
+						string ownerID = "ResourcesManager";
+						string propertyName = "VehicleManager.CurrentManager.EmployeeID";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, m_sCurrentUser));
+						propertyName = "VehicleManager.Asset.AssetKey";
+						dboBorrowedRsrcManager.Add(new IDOperativeByCommonID(ownerID, propertyName, ComparisonOperator.EqualTo, Converter.CastToInt(theID)));
+						result = vm.Load(dboBorrowedRsrcManager);
 					}
 					else
 					{
