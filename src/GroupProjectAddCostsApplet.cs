@@ -341,20 +341,20 @@ namespace Welririx.ResourcesManager {
             Result result = Result.Success;
 
             IComponent baseEquipUsage = null;
-            IEquipmentAsset formExtension = null;
+            IEquipmentAsset equipAsset = null;
 
 
             // m_CostType must be one of the three equipment names. For any other value,
-            // baseEquipUsage and formExtension stay null.
+            // baseEquipUsage and equipAsset stay null.
             switch (m_CostType) {
                 case "Fleet Equipment":
                     {
                         IGroupProjectFleetEquipmentCost newFleetUsage = (IGroupProjectFleetEquipmentCost)this.CompList.GetByID(rm_FleetEquipmentCost);
                         if (newFleetUsage != null) {
                             baseEquipUsage = newFleetUsage;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
-                            formExtension.ID = newFleetUsage.EquipmentUnit.ID;
-                            result += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
+                            equipAsset.ID = newFleetUsage.EquipmentUnit.ID;
+                            result += equipAsset.LoadByID();
                         }
                         break;
                     }
@@ -363,9 +363,9 @@ namespace Welririx.ResourcesManager {
                         IGroupProjectPlantEquipmentCost newPlantUsage = (IGroupProjectPlantEquipmentCost)this.CompList.GetByID(rm_PlantEquipmentCost);
                         if (newPlantUsage != null) {
                             baseEquipUsage = newPlantUsage;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
-                            formExtension.ID = newPlantUsage.EquipmentUnit.ID;
-                            result += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
+                            equipAsset.ID = newPlantUsage.EquipmentUnit.ID;
+                            result += equipAsset.LoadByID();
                         }
                         break;
                     }
@@ -374,9 +374,9 @@ namespace Welririx.ResourcesManager {
                         IGroupProjectVehicleCost newVehicleUsage = (IGroupProjectVehicleCost)this.CompList.GetByID(rm_VehicleCost);
                         if (newVehicleUsage != null) {
                             baseEquipUsage = newVehicleUsage;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
-                            formExtension.ID = newVehicleUsage.Vehicle.ID;
-                            result += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
+                            equipAsset.ID = newVehicleUsage.Vehicle.ID;
+                            result += equipAsset.LoadByID();
                         }
                         break;
                     }
@@ -424,10 +424,10 @@ namespace Welririx.ResourcesManager {
                 // Vehicles keep their asset under Vehicle, while fleet and plant keep it under
                 // EquipmentUnit. The same split appears in every equipment path.
                 if (m_CostType == "Vehicle") {
-                    result += baseEquipUsage.SetProperty("Vehicle.AssetKey", formExtension.AssetKey);
+                    result += baseEquipUsage.SetProperty("Vehicle.AssetKey", equipAsset.AssetKey);
                 }
                 else {
-                    result += baseEquipUsage.SetProperty("EquipmentUnit.AssetKey", formExtension.AssetKey);
+                    result += baseEquipUsage.SetProperty("EquipmentUnit.AssetKey", equipAsset.AssetKey);
                 }
 
                 string fromTime = "";
@@ -469,17 +469,17 @@ namespace Welririx.ResourcesManager {
                     // committed, and only when the box holds a value above 0. Blank or zero leaves
                     // the equipment's stored total unchanged.
                     string totUsage = this.GetControlValueContaining("ebTotalUsage").ToString();
-                    if (totUsage.Length > 0 && formExtension != null) {
+                    if (totUsage.Length > 0 && equipAsset != null) {
                         double totalUsageNum = Converter.CastToDouble(totUsage);
-                        formExtension.TotalUsage = totalUsageNum;
-                        if (formExtension.TotalUsage > 0) {
-                            result += formExtension.BeginTransaction("EquipmentTotalUsage");
+                        equipAsset.TotalUsage = totalUsageNum;
+                        if (equipAsset.TotalUsage > 0) {
+                            result += equipAsset.BeginTransaction("EquipmentTotalUsage");
                             if (result.IsSuccess) {
-                                result += formExtension.Update();
+                                result += equipAsset.Update();
                                 if (result.IsSuccess) {
-                                    result += formExtension.CommitTransaction("EquipmentTotalUsage");
+                                    result += equipAsset.CommitTransaction("EquipmentTotalUsage");
                                 } else {
-                                    result += formExtension.RollBackTransaction("EquipmentTotalUsage");
+                                    result += equipAsset.RollBackTransaction("EquipmentTotalUsage");
                                 }
                             }
                         }
@@ -529,7 +529,7 @@ namespace Welririx.ResourcesManager {
 
             IComponent oEquipUsage = null;    //ie. IGroupProjectFleetEquipmentCost
             IComponent oEquipUsageTemp = null;//ie. IGroupProjectFleetEquipmentCost
-            IEquipmentAsset formExtension = null;
+            IEquipmentAsset equipAsset = null;
 
 
             //Get the old record first.
@@ -539,9 +539,9 @@ namespace Welririx.ResourcesManager {
                         IGroupProjectFleetEquipmentCost fleetUsageOld = (IGroupProjectFleetEquipmentCost)this.CompList.GetByID(rm_FleetEquipmentCost);
                         if (fleetUsageOld != null) {
                             oEquipUsage = fleetUsageOld;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
-                            formExtension.ID = fleetUsageOld.EquipmentUnit.ID;
-                            returnValue += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
+                            equipAsset.ID = fleetUsageOld.EquipmentUnit.ID;
+                            returnValue += equipAsset.LoadByID();
                             IGroupProjectFleetEquipmentCost fleetUsageNew = (IGroupProjectFleetEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectFleetEquipmentCost");
                             if (fleetUsageNew != null) {
                                 oEquipUsageTemp = fleetUsageNew;
@@ -554,9 +554,9 @@ namespace Welririx.ResourcesManager {
                         IGroupProjectPlantEquipmentCost plantUsageOld = (IGroupProjectPlantEquipmentCost)this.CompList.GetByID(rm_PlantEquipmentCost);
                         if (plantUsageOld != null) {
                             oEquipUsage = plantUsageOld;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
-                            formExtension.ID = plantUsageOld.EquipmentUnit.ID;
-                            returnValue += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
+                            equipAsset.ID = plantUsageOld.EquipmentUnit.ID;
+                            returnValue += equipAsset.LoadByID();
                             IGroupProjectPlantEquipmentCost plantUsageNew = (IGroupProjectPlantEquipmentCost)this.NewComponent("Welririx.WorkManagement.GroupProjectPlantEquipmentCost");
                             if (plantUsageNew != null) {
                                 oEquipUsageTemp = plantUsageNew;
@@ -569,9 +569,9 @@ namespace Welririx.ResourcesManager {
                         IGroupProjectVehicleCost vehicleUsageOld = (IGroupProjectVehicleCost)this.CompList.GetByID(rm_VehicleCost);
                         if (vehicleUsageOld != null) {
                             oEquipUsage = vehicleUsageOld;
-                            formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
-                            formExtension.ID = vehicleUsageOld.Vehicle.ID;
-                            returnValue += formExtension.LoadByID();
+                            equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
+                            equipAsset.ID = vehicleUsageOld.Vehicle.ID;
+                            returnValue += equipAsset.LoadByID();
 
                             IGroupProjectVehicleCost vehicleUsageNew = (IGroupProjectVehicleCost)this.NewComponent("Welririx.WorkManagement.GroupProjectVehicleCost");
                             if (vehicleUsageNew != null) {
@@ -819,32 +819,32 @@ namespace Welririx.ResourcesManager {
             IComponent baseEquipUsage = null;
             string transactionName = "UpdateEquipCosts";
 
-            IEquipmentAsset formExtension = null;
+            IEquipmentAsset equipAsset = null;
             switch (m_CostType) {
                 case "Fleet Equipment":
                     {
                         IGroupProjectFleetEquipmentCost fleetUsage = (IGroupProjectFleetEquipmentCost)this.CompList.GetByID(rm_FleetEquipmentCost);
-                        formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
-                        formExtension.ID = fleetUsage.EquipmentUnit.ID;
-                        result += formExtension.LoadByID();
+                        equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.FleetEquipment");
+                        equipAsset.ID = fleetUsage.EquipmentUnit.ID;
+                        result += equipAsset.LoadByID();
                         baseEquipUsage = fleetUsage;
                         break;
                     }
                 case "Plant Equipment":
                     {
                         IGroupProjectPlantEquipmentCost plantUsage = (IGroupProjectPlantEquipmentCost)this.CompList.GetByID(rm_PlantEquipmentCost);
-                        formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
-                        formExtension.ID = plantUsage.EquipmentUnit.ID;
-                        result += formExtension.LoadByID();
+                        equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Plant.PlantEquipment");
+                        equipAsset.ID = plantUsage.EquipmentUnit.ID;
+                        result += equipAsset.LoadByID();
                         baseEquipUsage = plantUsage;
                         break;
                     }
                 case "Vehicle":
                     {
                         IGroupProjectVehicleCost vehicleUsage = (IGroupProjectVehicleCost)this.CompList.GetByID(rm_VehicleCost);
-                        formExtension = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
-                        formExtension.ID = vehicleUsage.Vehicle.ID;
-                        result += formExtension.LoadByID();
+                        equipAsset = (IEquipmentAsset)this.NewComponent("Welririx.AssetManagement.Fleet.Vehicle");
+                        equipAsset.ID = vehicleUsage.Vehicle.ID;
+                        result += equipAsset.LoadByID();
                         baseEquipUsage = vehicleUsage;
                         break;
                     }
@@ -925,19 +925,19 @@ namespace Welririx.ResourcesManager {
                     // Total usage is written only after a successful save, and only when the value
                     // is above 0, in the same way as the add path.
                     string totUsage = this.GetControlValueContaining("ebTotalUsage").ToString();
-                    if (totUsage.Length > 0 && formExtension != null) {
+                    if (totUsage.Length > 0 && equipAsset != null) {
                         double totalUsageNum = Converter.CastToDouble(totUsage);
-                        formExtension.TotalUsage = totalUsageNum;
+                        equipAsset.TotalUsage = totalUsageNum;
                         // Update operand if user has updated totalUsage field
-                        if (formExtension.TotalUsage > 0) {
-                            result += formExtension.BeginTransaction("EquipmentTotalUsage");
+                        if (equipAsset.TotalUsage > 0) {
+                            result += equipAsset.BeginTransaction("EquipmentTotalUsage");
                             if (result.IsSuccess) {
-                                result += formExtension.Update();
+                                result += equipAsset.Update();
                                 if (result.IsSuccess) {
-                                    result += formExtension.CommitTransaction("EquipmentTotalUsage");
+                                    result += equipAsset.CommitTransaction("EquipmentTotalUsage");
                                 }
                                 else {
-                                    result += formExtension.RollBackTransaction("EquipmentTotalUsage");
+                                    result += equipAsset.RollBackTransaction("EquipmentTotalUsage");
                                 }
                             }
                         }
